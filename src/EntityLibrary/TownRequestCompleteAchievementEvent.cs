@@ -1,0 +1,47 @@
+using Peldevio;
+
+namespace EntityLibrary
+{
+	/// <summary>
+	/// Client request to complete the achievement AchievementID.
+	/// </summary>
+	public class TownRequestCompleteAchievementEvent : EntityEvent
+	{
+		public TownRequestCompleteAchievementEvent()
+		{
+			AchievementID = 0;
+		}
+
+		~TownRequestCompleteAchievementEvent()
+		{
+			
+		}
+
+		public ushort AchievementID{ set; get; }
+
+		/// <summary>
+		/// A ushort ID. Deserialize must read the same width.
+		/// </summary>
+		public override void Serialize( StreamEncoder Encoder )
+		{
+			Encoder.EncodeUShort( AchievementID );
+		}
+
+		public override void Deserialize( StreamDecoder Decoder )
+		{
+			AchievementID = Decoder.DecodeUShort();
+		}
+
+		public static int GetStaticClassID()
+		{
+			return 88;
+		}
+
+		public override int GetClassID()
+		{
+			return GetStaticClassID();
+		}
+
+		
+	}
+}

@@ -1,0 +1,47 @@
+using Peldevio;
+
+namespace EntityLibrary
+{
+	/// <summary>
+	/// Asks to remove a note for a question. It carries the question number as a ushort.
+	/// </summary>
+	public class TownRequestRemoveNoteEvent : EntityEvent
+	{
+		public TownRequestRemoveNoteEvent()
+		{
+			QuestionNumber = 0;
+		}
+
+		~TownRequestRemoveNoteEvent()
+		{
+			
+		}
+
+		public ushort QuestionNumber{ set; get; }
+
+		/// <summary>
+		/// Two bytes. Deserialize must read the same width.
+		/// </summary>
+		public override void Serialize( StreamEncoder Encoder )
+		{
+			Encoder.EncodeUShort( QuestionNumber );
+		}
+
+		public override void Deserialize( StreamDecoder Decoder )
+		{
+			QuestionNumber = Decoder.DecodeUShort();
+		}
+
+		public static int GetStaticClassID()
+		{
+			return 75;
+		}
+
+		public override int GetClassID()
+		{
+			return GetStaticClassID();
+		}
+
+		
+	}
+}
