@@ -113,11 +113,11 @@ namespace ClientComponents
 
         public override ushort GetGatewayChannelID()
         {
-            return (ushort)ChannelID.GATEWAY_CHATROOM;
+            return (ushort)EGatewayChannelID.EGCID_CHAT;
         }
         public override int GetComponentID()
         {
-            return (int)ClientComponentType.CHAT;
+            return (int)EClientComponentID.ECCID_CHAT;
         }
         #region Command
         public override void OnCommand(string[] CmdStringArray)

@@ -7,7 +7,7 @@ namespace ClientComponents
     /// Client that owns one instance of each feature component and registers them with the base
     /// class in a fixed order.
     /// </summary>
-    public class GameClient : Client
+    public class GameClient : Peldevio.Client
     {
         public GameClient()
         {
@@ -85,7 +85,7 @@ namespace ClientComponents
         {
             // Looks the town component up through the base class by index 1 rather than using the
             // Town property.
-            var townComp = GetClientComponent<TownComponent>(1);
+            var townComp = GetClientComponent<TownComponent>((int)EClientComponentID.ECCID_TOWN);
             var ent = townComp.GetPlayerEntity();
             if (ent == null)
                 return false;

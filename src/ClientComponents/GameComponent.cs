@@ -52,7 +52,7 @@ namespace ClientComponents {
             GetFramework().OnReceiveEvent += this.OnReceiveEvent;
 
             // RankComponent的Delegate
-            RankComponent _RankComponent = TargetClient.GetClientComponent<RankComponent>(CLIENT_COMPONENT_ID.CCID_RANK);
+            RankComponent _RankComponent = TargetClient.GetClientComponent<RankComponent>((int)EClientComponentID.ECCID_RANK);
             if (_RankComponent != null) {
                 _RankComponent.OnPKListUpdate += this._OnNotifyPKListEvent;
             }
@@ -163,12 +163,12 @@ namespace ClientComponents {
 
         public override ushort GetGatewayChannelID()
         {
-            return (ushort)ECLIENT_DEFAULT_CHANNEL_ID.ECDCI_COMMU;
+            return (ushort)EGatewayChannelID.EGCID_GAME;
         }
 
         public override int GetComponentID()
         {
-            return (int)CLIENT_COMPONENT_ID.CCID_GAME;
+            return (int)EClientComponentID.ECCID_GAME;
         }
 
         public override Entity GetPlayerEntity()

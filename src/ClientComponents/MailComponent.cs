@@ -147,12 +147,12 @@ namespace ClientComponents
 		/// </summary>
 		public override UInt16 GetGatewayChannelID()
 		{
-			return 11;
+			return (UInt16)EGatewayChannelID.EGCID_MAIL;
 		}
 
 		public override Int32 GetComponentID()
 		{
-			return 3;
+			return (Int32)EClientComponentID.ECCID_MAIL;
 		}
 
 		public override Peldevio.Entity GetPlayerEntity()

@@ -100,12 +100,12 @@ namespace ClientComponents
 
         public override ushort GetGatewayChannelID()
         {
-            return (ushort)ChannelList.EC_MATCH;
+            return (ushort)EGatewayChannelID.EGCID_MATCH;
         }
 
         public override int GetComponentID()
         {
-            return 6;
+            return (int)EClientComponentID.ECCID_MATCH;
         }
 
         /// <summary>

@@ -213,7 +213,7 @@ namespace ClientComponents
         {
             // Fixed gateway channel for this component. It has to match the channel the server
             // side uses for it.
-            return 13;
+            return (ushort)EGatewayChannelID.EGCID_RANK;
         }
 
         /// <summary>
@@ -223,7 +223,7 @@ namespace ClientComponents
         public override int GetComponentID()
         {
             // Fixed component ID. It has to stay unique among the client components.
-            return 5;
+            return (int)EClientComponentID.ECCID_RANK;
         }
 
         /// <summary>

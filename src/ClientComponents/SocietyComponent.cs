@@ -67,8 +67,8 @@ namespace ClientComponents
 			
 		}
 		
-		public override ushort GetGatewayChannelID() { return 12; }
-		public override int GetComponentID() { return (int)EEntityComponent.EEC_SOCIETY; }
+		public override ushort GetGatewayChannelID() { return (ushort)EGatewayChannelID.EGCID_SOCIETY; }
+		public override int GetComponentID() { return (int)EClientComponentID.ECCID_SOCIETY; }
 		
 		public override Entity GetPlayerEntity() { return m_SocietyPlayerEntity; } 
 		
@@ -221,15 +221,15 @@ namespace ClientComponents
 				// Keyed by TargetID, so a second entity for the same target replaces the first in
 				// the map.
 				m_SocietyMap[Soc.TargetID] = Soc;
-				if (Soc.State == (int)ESocietyState.ESS_INVITE)
+				if (Soc.State == (int)ESocietyEntityState.ESES_SEND_INVITE)
 				{
 					PeldevioDebug.Log(LOG_SCOPE, "Invite PlayerID[" + Soc.TargetID + "].");
 				}
-				else if (Soc.State == (int)ESocietyState.ESS_FRIEND_REQUEST)
+				else if (Soc.State == (int)ESocietyEntityState.ESES_WAIT_AGREE)
 				{
 					PeldevioDebug.Log(LOG_SCOPE, "PlayerID[" + Soc.TargetID + "] wait your respond.");
 				}
-				else if (Soc.State == (int)ESocietyState.ESS_FRIEND_OK)
+				else if (Soc.State == (int)ESocietyEntityState.ESES_APPROVE)
 				{
 					PeldevioDebug.Log(LOG_SCOPE, "Friend PlayerID[" + Soc.TargetID + "].");
 				}
@@ -347,7 +347,7 @@ namespace ClientComponents
 			
 			foreach (System.Collections.Generic.KeyValuePair<ulong, SocietyEntity> _Pair in m_SocietyMap)
 			{
-				if (_Pair.Value.State != (int)ESocietyState.ESS_FRIEND_OK)	continue;
+				if (_Pair.Value.State != (int)ESocietyEntityState.ESES_APPROVE)	continue;
 				if (_Pair.Value.GiftTime < _Now)
 				{
 					yield return _Pair.Value;
@@ -359,7 +359,7 @@ namespace ClientComponents
 		{
 			foreach (System.Collections.Generic.KeyValuePair<ulong, SocietyEntity> _Pair in m_SocietyMap)
 			{
-				if (_Pair.Value.State == (int)ESocietyState.ESS_FRIEND_REQUEST)
+				if (_Pair.Value.State == (int)ESocietyEntityState.ESES_WAIT_AGREE)
 				{
 					yield return _Pair.Value;
 				}
@@ -375,7 +375,7 @@ namespace ClientComponents
 		{
 			foreach (System.Collections.Generic.KeyValuePair<ulong, SocietyEntity> _Pair in m_SocietyMap)
 			{
-				if (_Pair.Value.State == (int)ESocietyState.ESS_FRIEND_OK)
+				if (_Pair.Value.State == (int)ESocietyEntityState.ESES_APPROVE)
 				{
 					yield return _Pair.Value;
 				}
@@ -403,7 +403,7 @@ namespace ClientComponents
 			{
 				foreach (System.Collections.Generic.KeyValuePair<ulong, SocietyEntity> _Pair in m_SocietyMap)
 				{
-					if (_Pair.Value.State == (int)ESocietyState.ESS_FRIEND_OK)
+					if (_Pair.Value.State == (int)ESocietyEntityState.ESES_APPROVE)
 					{
 						yield return _Pair.Value;
 					}
@@ -416,7 +416,7 @@ namespace ClientComponents
 				System.Collections.Generic.List<SocietyEntity> _EntList = new System.Collections.Generic.List<SocietyEntity>();
 				foreach (System.Collections.Generic.KeyValuePair<ulong, SocietyEntity> _Pair in m_SocietyMap)
 				{
-					if (_Pair.Value.State == (int)ESocietyState.ESS_FRIEND_OK)
+					if (_Pair.Value.State == (int)ESocietyEntityState.ESES_APPROVE)
 					{
 						_EntList.Add(_Pair.Value);
 					}
@@ -466,7 +466,7 @@ namespace ClientComponents
 				int _Res = 0;
 				foreach (System.Collections.Generic.KeyValuePair<ulong, SocietyEntity> _Pair in m_SocietyMap)
 				{
-					if (_Pair.Value.State == (int)ESocietyState.ESS_FRIEND_OK)
+					if (_Pair.Value.State == (int)ESocietyEntityState.ESES_APPROVE)
 					{
 						_Res++;
 					}
@@ -482,7 +482,7 @@ namespace ClientComponents
 				int _Res = 0;
 				foreach (System.Collections.Generic.KeyValuePair<ulong, SocietyEntity> _Pair in m_SocietyMap)
 				{
-					if (_Pair.Value.State != (int)ESocietyState.ESS_FRIEND_OK)	continue;
+					if (_Pair.Value.State != (int)ESocietyEntityState.ESES_APPROVE)	continue;
 					if (_Pair.Value.New)
 					{
 						_Res++;
@@ -499,7 +499,7 @@ namespace ClientComponents
 				int _Res = 0;
 				foreach (System.Collections.Generic.KeyValuePair<ulong, SocietyEntity> _Pair in m_SocietyMap)
 				{
-					if (_Pair.Value.State == (int)ESocietyState.ESS_FRIEND_REQUEST)
+					if (_Pair.Value.State == (int)ESocietyEntityState.ESES_WAIT_AGREE)
 					{
 						_Res++;
 					}
@@ -556,7 +556,7 @@ namespace ClientComponents
 			
 			// Only a pending incoming request (ESS_FRIEND_REQUEST) can be answered; in any other
 			// state nothing is sent.
-			if (Soc.State != (int)ESocietyState.ESS_FRIEND_REQUEST)
+			if (Soc.State != (int)ESocietyEntityState.ESES_WAIT_AGREE)
 			{
 				return;
 			}
@@ -733,7 +733,7 @@ namespace ClientComponents
 					// ESS_RANDOM. They are kept apart from m_SocietyMap so friend counts and state
 					// filters skip them.
 					SocietyEntity Soc = new SocietyEntity();
-					Soc.State = (byte)ESocietyState.ESS_RANDOM;
+					Soc.State = (byte)ESocietyEntityState.ESES_RANDOM;
 					Soc.TargetID = _Evt.m_SocietyList[_Index].m_unTargetID;
 					Soc.TargetName = _Evt.m_SocietyList[_Index].m_strName;
 					Soc.PlayerLevel = _Evt.m_SocietyList[_Index].m_usLevel;

@@ -910,7 +910,7 @@ namespace ClientComponents
             }
 
             int ItemTotalCount = 0;
-            for (EItemType eItemType = EItemType.EIT_WEAPON; eItemType < EItemType.EIT_TOTAL; ++eItemType)
+            for (EItemType eItemType = EItemType.EIT_WEAPON; eItemType < EItemType.EIT_MAX; ++eItemType)
             {
                 foreach (var itemEntity in m_PlayerEntity.m_ItemEntityes[eItemType])
                 {
@@ -1595,7 +1595,7 @@ namespace ClientComponents
 
             // Results outside the known enum range are logged and dropped so the cast below always
             // names a defined value.
-            if (TheEvt.Result >= (byte)ENoteResult.ENR_TOTAL)
+            if (TheEvt.Result >= (byte)ENoteResult.ENR_MAX)
             {
                 PeldevioDebug.Warning("NoteResult", "ENR_UNKNOWN");
                 return;

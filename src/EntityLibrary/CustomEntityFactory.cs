@@ -185,10 +185,11 @@ namespace EntityLibrary
         EIR_USE = 5,
         EIR_BUY = 6,
         EIR_SELL = 7,
+        EIR_NOT_IN_YOR_POCKET = 8,
         /// <summary>
         /// EIR_MAX counts the results before it and is not itself a result.
         /// </summary>
-        EIR_MAX = 8,
+        EIR_MAX = 9,
     }
 
     public enum EMailAppendixType

@@ -31,7 +31,7 @@ namespace EntityLibrary
             Result = Decoder.DecodeByte();
         }
 
-        public static int GetStaticClassID() { return (int)ECustomEventID.EEEID_MATCH_NOTIFY_PVC_GAME_RESULT_EVENT; }
+        public static int GetStaticClassID() { return (int)ECustomEventID.EEEID_MATCH_NOTIFY_P_V_C_GAME_RESULT_EVENT; }
         public override int GetClassID() { return GetStaticClassID(); }
     }
 }

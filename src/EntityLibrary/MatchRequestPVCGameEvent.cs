@@ -36,7 +36,7 @@ namespace EntityLibrary
         {
         }
 
-        public static int GetStaticClassID() { return (int)ECustomEventID.EEEID_MATCH_REQUEST_PVC_GAME_EVENT; }
+        public static int GetStaticClassID() { return (int)ECustomEventID.EEEID_MATCH_REQUEST_P_V_C_GAME_EVENT; }
         public override int GetClassID() { return GetStaticClassID(); }
     }
 }

@@ -150,7 +150,7 @@ namespace Peldevio
 
 		private void OnConnect(Connector.ConnectionResult Result)
         {
-            if (Result.Result == Connector.EConnectionResult.ECR_OK)
+            if (Result.Result == Connector.ConnectionResult.EResult.ER_SUCCESS)
             {
                 // Trigger callback
                 ChangeState(EClientState.ECS_CONNECTED);

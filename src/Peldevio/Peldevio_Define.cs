@@ -114,7 +114,12 @@ namespace Peldevio
 
         EGMT_LOADMAP,
 
-        EGMT_MAX
+        EGMT_MAX,
+
+        /// <summary>
+        /// Ping echo in the gateway space: the same id as the ping request the client sends.
+        /// </summary>
+        EGMT_PING = 17
 
     }
 
