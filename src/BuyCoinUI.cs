@@ -163,11 +163,11 @@ public class BuyCoinUI : UIScriptBase {
 			
 			// The two badge panels are required as well. A missing one makes the whole load run
 			// again next frame.
-			if( !FindPanel( out m_CheapPanel, m_sCheapPanelID ) )
+			if( !UIPageBase.FindPanel( out m_CheapPanel, m_sCheapPanelID ) )
 			{
 				return;
 			}
-			if( !FindPanel( out m_HotPanel, m_sHotPanelID ) )
+			if( !UIPageBase.FindPanel( out m_HotPanel, m_sHotPanelID ) )
 			{
 				return;
 			}

@@ -338,9 +338,9 @@ public class BuyDiamondUI : UIScriptBase
                     return;
             }
             
-            if(!FindPanel(out m_CheapPanel, m_sCheapPanelID))
+            if(!UIPageBase.FindPanel(out m_CheapPanel, m_sCheapPanelID))
                 return;
-            if(!FindPanel(out m_HotPanel, m_sHotPanelID))
+            if(!UIPageBase.FindPanel(out m_HotPanel, m_sHotPanelID))
                 return;
             
             UIManager.SetUIPositionZ(m_PanelGameObject, -1000.0f);

@@ -215,7 +215,7 @@ public class CharacterCreateUI : MonoBehaviour
 		// The parameters hold selection indices. The server expects item IDs, so each index is
 		// mapped per item type before sending.
 		ushort shHairID   = m_CharacterCreateSystem.GetItemID(EItemType.EIT_HAIR,shHair);
-		ushort shHelmetID = m_CharacterCreateSystem.GetItemID(EItemType.EIT_HELMET,shHelmet);
+		ushort shHelmetID = m_CharacterCreateSystem.GetItemID(EItemType.EIT_HEAD,shHelmet);
 		ushort shFaceID   = m_CharacterCreateSystem.GetItemID(EItemType.EIT_FACE,shFace);
 		ushort shWeaponID = m_CharacterCreateSystem.GetItemID(EItemType.EIT_WEAPON,shWeapon);
 		ushort shBodyID   = m_CharacterCreateSystem.GetItemID(EItemType.EIT_BODY,shBody);

@@ -447,7 +447,7 @@ public class CommonUIManager : MonoBehaviour
 	/// This only queues the box. It opens on a later Update, once no other box is visible. The
 	/// entry is dropped with an error until InitUIScript has created the MsgBoxUI.
 	/// </summary>
-	public void							AddMessageBoxQueue		(MsgBoxUI.EFunctionType eType, MsgBoxUI.EMsgBoxStyle eStyle, string sTitle, string sContent, int nButtonType)
+	public void							AddMessageBoxQueue		(MsgBoxUI.EFunctionType eType, MsgBoxUI.EMsgBoxStyle eStyle, string sTitle, string sContent, int nButtonType = 0)
 	{
 		if(m_bDebugLog)
 		{

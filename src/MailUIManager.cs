@@ -43,7 +43,7 @@ public sealed class MailUIManager
     {
         Peldevio.PeldevioDebug.Log(LOG_SCOPE, "OnEnter");
 
-        m_MailComponent = Game.GetInstance().GetGameClient().GetClientComponent< ClientComponents.MailComponent >((uint)Game.EClientComponentType.ECCT_MAIL);
+        m_MailComponent = Game.GetInstance().GetGameClient().GetClientComponent< ClientComponents.MailComponent >((int)ClientComponents.EClientComponentID.ECCID_MAIL);
 
         m_MailComponent.OnNotifyMailChange += OnMailChange;
         m_MailComponent.OnNotifyGiftChange += OnGiftChange;
@@ -344,7 +344,7 @@ public sealed class MailUIManager
 
         string strInfo = "";
         string strIconName = "";
-        if (MEnt.Appendix == ( uint )EntityLibrary.AssignmentItemType.EAIT_ITEM)
+        if (MEnt.Appendix == ( uint )EntityLibrary.EMailAppendixType.EMAT_ITEM)
         {
             EntityLibrary.ItemTemplate _MailItemTemplate = EntityLibrary.TableManager.GetItemTemplate(MEnt.ItemID);
             if (null != _MailItemTemplate && MEnt.Count > 0)
@@ -353,17 +353,17 @@ public sealed class MailUIManager
                 strIconName = _MailItemTemplate.Icon;
             }
         }
-        else if (MEnt.Appendix == ( uint )EntityLibrary.AssignmentItemType.EAIT_GOLD)
+        else if (MEnt.Appendix == ( uint )EntityLibrary.EMailAppendixType.EMAT_MONEY)
         {
             strInfo = StringTranslator.GetText("MAIL_APPENDIX_MONEY", MEnt.Count.ToString());
             strIconName = EntityLibrary.TableManager.GetParameterData().MoneyIcon;
         }
-        else if (MEnt.Appendix == ( uint )EntityLibrary.AssignmentItemType.EAIT_ENERGY)
+        else if (MEnt.Appendix == ( uint )EntityLibrary.EMailAppendixType.EMAT_ENERGY)
         {
             strInfo = StringTranslator.GetText("MAIL_APPENDIX_ENERGY", MEnt.Count.ToString());
             strIconName = EntityLibrary.TableManager.GetParameterData().EneryIcon;
         }
-        else if (MEnt.Appendix == ( uint )EntityLibrary.AssignmentItemType.EAIT_GEM)
+        else if (MEnt.Appendix == ( uint )EntityLibrary.EMailAppendixType.EMAT_GEM)
         {
             if (m_ShowLog)
             {
@@ -428,7 +428,7 @@ public sealed class MailUIManager
 
         string strInfo = "";
         string strIconName = "";
-        if (SGift.Appendix == (uint)EntityLibrary.RewardType.ASSIGNMENT_ITEM)
+        if (SGift.Appendix == (uint)EntityLibrary.EMailAppendixType.EMAT_ITEM)
         {
             EntityLibrary.ItemTemplate ItemTemplate = EntityLibrary.TableManager.GetItemTemplate(SGift.Parameter1);
             if (ItemTemplate != null && SGift.Parameter2 > 0)
@@ -437,17 +437,17 @@ public sealed class MailUIManager
                 strIconName = ItemTemplate.Icon;
             }
         }
-        else if (SGift.Appendix == (uint)EntityLibrary.RewardType.COIN)
+        else if (SGift.Appendix == (uint)EntityLibrary.EMailAppendixType.EMAT_MONEY)
         {
             strInfo = StringTranslator.GetText("MAIL_APPENDIX_MONEY", SGift.Parameter1.ToString());
             strIconName = EntityLibrary.TableManager.GetParameterData().MoneyIcon;
         }
-        else if (SGift.Appendix == (uint)EntityLibrary.RewardType.ENERGY)
+        else if (SGift.Appendix == (uint)EntityLibrary.EMailAppendixType.EMAT_ENERGY)
         {
             strInfo = StringTranslator.GetText("MAIL_APPENDIX_ENERGY", SGift.Parameter1.ToString());
             strIconName = EntityLibrary.TableManager.GetParameterData().EneryIcon;
         }
-        else if (SGift.Appendix == (uint)EntityLibrary.RewardType.GEM)
+        else if (SGift.Appendix == (uint)EntityLibrary.EMailAppendixType.EMAT_GEM)
         {
             if (m_ShowLog)
             {
@@ -663,12 +663,12 @@ public sealed class MailUIManager
 
     bool _CheckAddItem( uint unAppendix, uint unItemID, uint unNumber )
     {
-        if( unAppendix != (uint)EntityLibrary.AssignmentItemType.EAIT_ITEM )
+        if( unAppendix != (uint)EntityLibrary.EMailAppendixType.EMAT_ITEM )
         {
             return true;
         }
 
-        ClientComponents.TownComponent Town = Game.GetInstance().GetGameClient().GetClientComponent<ClientComponents.TownComponent>((uint)Game.EClientComponentType.ECCT_TOWN);
+        ClientComponents.TownComponent Town = Game.GetInstance().GetGameClient().GetClientComponent<ClientComponents.TownComponent>((int)ClientComponents.EClientComponentID.ECCID_TOWN);
         if (Town == null)
         {
             return true;

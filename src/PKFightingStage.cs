@@ -39,9 +39,9 @@ public class PKFightingStage : IGameStage
 	/// </summary>
 	public void OnInit()
 	{
-		m_GameComponent = Game.GetInstance().GetGameClient().GetClientComponent<GameComponent>((int)GameClientComponent.ID.GAME);
-		m_TownComponent = Game.GetInstance().GetGameClient().GetClientComponent<TownComponent>((int)GameClientComponent.ID.TOWN);
-		m_MatchComponent = Game.GetInstance().GetGameClient().GetClientComponent<MatchComponent>((int)GameClientComponent.ID.MATCH);
+		m_GameComponent = Game.GetInstance().GetGameClient().GetClientComponent<GameComponent>((int)EClientComponentID.ECCID_GAME);
+		m_TownComponent = Game.GetInstance().GetGameClient().GetClientComponent<TownComponent>((int)EClientComponentID.ECCID_TOWN);
+		m_MatchComponent = Game.GetInstance().GetGameClient().GetClientComponent<MatchComponent>((int)EClientComponentID.ECCID_MATCH);
 
 		m_GameComponent.OnGameStart += OnGameStart;
 		m_GameComponent.OnGameOver += OnGameOver;
@@ -597,7 +597,7 @@ public class PKFightingStage : IGameStage
 		// after the duel.
 		if(null == m_RankPlayerEntity)
 		{
-			RankComponent Component = Game.GetInstance().GetGameClient().GetClientComponent<RankComponent>((int)GameClientComponent.ID.RANK);
+			RankComponent Component = Game.GetInstance().GetGameClient().GetClientComponent<RankComponent>((int)EClientComponentID.ECCID_RANK);
 			
 			if(null == Component)
 			{

@@ -1,7 +1,7 @@
 using UnityEngine;
 using EntityLibrary;
 using Peldevio;
-using Peldevio.Client;
+using static Peldevio.Client;
 using ClientComponents;
 
 /// <summary>
@@ -68,7 +68,7 @@ public class PVPChapterStage : IGameStage {
 	public void OnEnter()
 	{
 		Release();
-		m_MatchComponent = Game.GetInstance().GetGameClient().GetClientComponent< MatchComponent >( (int)EComponentType.MatchComponent );
+		m_MatchComponent = Game.GetInstance().GetGameClient().GetClientComponent< MatchComponent >( (int)EClientComponentID.ECCID_MATCH );
 		
 		PeldevioDebug.Log(LOG_SCOP, "OnEnter");
 		UnityEngine.Application.LoadLevel("PVPChapter");
@@ -116,7 +116,7 @@ public class PVPChapterStage : IGameStage {
 		// rank texts read from them.
 		if (m_TownPlayerEntity == null)
 		{
-			TownComponent tCom = Game.GetInstance().GetGameClient().GetClientComponent<TownComponent>( (int)EComponentType.TownComponent );
+			TownComponent tCom = Game.GetInstance().GetGameClient().GetClientComponent<TownComponent>( (int)EClientComponentID.ECCID_TOWN );
 			if (tCom == null)
 			{
 				PeldevioDebug.Error( LOG_SCOP, "TownComponent == null" );
@@ -140,7 +140,7 @@ public class PVPChapterStage : IGameStage {
 
 		if (m_RankPlayerEntity == null)
 		{
-			RankComponent RankCom = Game.GetInstance().GetGameClient().GetClientComponent<RankComponent>( (int)EComponentType.RankComponent );
+			RankComponent RankCom = Game.GetInstance().GetGameClient().GetClientComponent<RankComponent>( (int)EClientComponentID.ECCID_RANK );
 			if (RankCom == null)
 			{
 				PeldevioDebug.Error( LOG_SCOP, "RankComponent == null" );

@@ -296,8 +296,8 @@ public class RankUI : MonoBehaviour
 
         // Both components must be in place before any request or grid build, since those
         // dereference them without a null check.
-        m_RankComponent = Game.GetInstance().GetGameClient().GetClientComponent<ClientComponents.RankComponent>( (uint)EntityLibrary.ComponentType.CT_RANK );
-        m_TownComponent = Game.GetInstance().GetGameClient().GetClientComponent<ClientComponents.TownComponent>( (uint)EntityLibrary.ComponentType.CT_Town );
+        m_RankComponent = Game.GetInstance().GetGameClient().GetClientComponent<ClientComponents.RankComponent>( (int)ClientComponents.EClientComponentID.ECCID_RANK );
+        m_TownComponent = Game.GetInstance().GetGameClient().GetClientComponent<ClientComponents.TownComponent>( (int)ClientComponents.EClientComponentID.ECCID_TOWN );
 
         Register();
     }

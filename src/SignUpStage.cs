@@ -1,5 +1,5 @@
 using UnityEngine;
-using Peldevio.Client;
+using static Peldevio.Client;
 using System.Text.RegularExpressions;
 using System;
 using LitJson;

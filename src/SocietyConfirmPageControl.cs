@@ -69,7 +69,7 @@ public class SocietyConfirmPageControl : MonoBehaviour
                 return;
 
             System.UInt16 usCount = (Game.GetInstance().GetGameClient() == null) ? (System.UInt16)0 
-                : Game.GetInstance().GetGameClient().Society.WaitAgreedCount;
+                : (System.UInt16)Game.GetInstance().GetGameClient().Society.WaitAgreedCount;
 
             // A zero count hides the badge entirely instead of showing "0".
             if (0 == usCount)

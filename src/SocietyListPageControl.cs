@@ -73,7 +73,7 @@ public class SocietyListPageControl : MonoBehaviour
 
             // The badge counts new friends, not pending requests as on the confirm page.
             ushort usCount = (Game.GetInstance().GetGameClient() == null) ? (ushort)0 
-                : Game.GetInstance().GetGameClient().Society.NewFriendCount;
+                : (ushort)Game.GetInstance().GetGameClient().Society.NewFriendCount;
 
             if (m_ShowLog)
                 Debug.Log(LOG_SCOPE + " _usCount:" + usCount);

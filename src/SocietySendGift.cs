@@ -42,7 +42,7 @@ public class SocietySendGift : MonoBehaviour
 
         if (All == true)
         {
-            ClientComponents.SocietyComponent SComponent = Game.GetInstance().GetGameClient().GetClientComponent<ClientComponents.SocietyComponent>((int)Components.EComponentName.SociatyAction);
+            ClientComponents.SocietyComponent SComponent = Game.GetInstance().GetGameClient().GetClientComponent<ClientComponents.SocietyComponent>((int)ClientComponents.EClientComponentID.ECCID_SOCIETY);
             if (SComponent == null)
             {
                 return;
@@ -68,7 +68,7 @@ public class SocietySendGift : MonoBehaviour
 
             Debug.Log("Send Gift Society EID[" + IDObj.ID + "]");
 
-            ClientComponents.SocietyComponent SComponent = Game.GetInstance().GetGameClient().GetClientComponent<ClientComponents.SocietyComponent>((int)Components.EComponentName.SociatyAction);
+            ClientComponents.SocietyComponent SComponent = Game.GetInstance().GetGameClient().GetClientComponent<ClientComponents.SocietyComponent>((int)ClientComponents.EClientComponentID.ECCID_SOCIETY);
             if (SComponent == null)
             {
                 return;

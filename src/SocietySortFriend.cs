@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class SocietySortFriend : MonoBehaviour {
     public GameObject ControlObj = null;
-    public ClientComponents.SocietyComponent.ESortType SortType = ClientComponents.SocietyComponent.ESortType.BySource;
+    public ClientComponents.SocietyComponent.ESortType SortType = ClientComponents.SocietyComponent.ESortType.EST_DEFAULT;
 
     private void OnClick()
     {

@@ -33,7 +33,7 @@ public sealed class SocietyUIManager
     {
         m_SocietyComponent =
             Game.GetInstance().GetGameClient().GetClientComponent<ClientComponents.SocietyComponent>(
-                (int)ClientComponents.EComponentType.SocietyComponent);
+                (int)ClientComponents.EClientComponentID.ECCID_SOCIETY);
         if (m_SocietyComponent != null)
         {
             m_SocietyComponent.OnNotifySearchPlayer += OnReceiveSearchInfo;
@@ -173,7 +173,7 @@ public sealed class SocietyUIManager
     /// </summary>
     public static void ShowRemoveFriendMsgBox(ulong unID)
     {
-        SocietyComponent Comp = Game.GetInstance().GetGameClient().GetClientComponent<SocietyComponent>((int)EComponentType.SocietyComponent);
+        SocietyComponent Comp = Game.GetInstance().GetGameClient().GetClientComponent<SocietyComponent>((int)EClientComponentID.ECCID_SOCIETY);
         if (Comp == null)
         {
             return;

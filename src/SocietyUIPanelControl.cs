@@ -138,7 +138,7 @@ public class SocietyUIPanelControl : MonoBehaviour
             return;
         }
 
-        SocietyComponent thisComponent = Game.GetInstance().GetGameClient().GetClientComponent<SocietyComponent>((int)Components.EComponentName.SociatyAction);
+        SocietyComponent thisComponent = Game.GetInstance().GetGameClient().GetClientComponent<SocietyComponent>((int)EClientComponentID.ECCID_SOCIETY);
 
         // The same method group must be used when removing the handler, or the removal has no
         // effect.
@@ -157,7 +157,7 @@ public class SocietyUIPanelControl : MonoBehaviour
             return;
         }
 
-        SocietyComponent thisComponent = Game.GetInstance().GetGameClient().GetClientComponent<SocietyComponent>((int)Components.EComponentName.SociatyAction);
+        SocietyComponent thisComponent = Game.GetInstance().GetGameClient().GetClientComponent<SocietyComponent>((int)EClientComponentID.ECCID_SOCIETY);
 
         thisComponent.OnNotifySocietyEntityChange -= this.RefreshPanel;
     }
@@ -169,7 +169,7 @@ public class SocietyUIPanelControl : MonoBehaviour
             Debug.Log("SocietyUIPanelControl OnActiveListPanel");
         }
 
-		SocietyComponent Component = Game.GetInstance().GetGameClient().GetClientComponent<SocietyComponent>((int)Components.EComponentName.SociatyAction);
+		SocietyComponent Component = Game.GetInstance().GetGameClient().GetClientComponent<SocietyComponent>((int)EClientComponentID.ECCID_SOCIETY);
         if (null == Component)
         {
             PeldevioDebug.Warning(GetType().Name, "SocietyComponent is null");
@@ -275,7 +275,7 @@ public class SocietyUIPanelControl : MonoBehaviour
             Debug.Log("SocietyUIPanelControl OnActiveInvitePanel");
         }
 
-        SocietyComponent Component = Game.GetInstance().GetGameClient().GetClientComponent<SocietyComponent>((int)Components.EComponentName.SociatyAction);
+        SocietyComponent Component = Game.GetInstance().GetGameClient().GetClientComponent<SocietyComponent>((int)EClientComponentID.ECCID_SOCIETY);
 
         if (null == Component)
         {
@@ -346,7 +346,7 @@ public class SocietyUIPanelControl : MonoBehaviour
             Debug.Log("SocietyUIPanelControl OnActiveConfirmPanel");
         }
 
-        SocietyComponent Component = Game.GetInstance().GetGameClient().GetClientComponent<SocietyComponent>((int)Components.EComponentName.SociatyAction);
+        SocietyComponent Component = Game.GetInstance().GetGameClient().GetClientComponent<SocietyComponent>((int)EClientComponentID.ECCID_SOCIETY);
 
         if (null == Component)
         {

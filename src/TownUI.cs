@@ -322,7 +322,7 @@ public class TownUI
 		switch (eMenuType)
 		{
 		// Only the base settings page has a back target; it returns to the common main menu.
-		case (SystemSettingUI.EMenuType.EMT_BASE):
+		case (SystemSettingUI.EMenuType.EMT_MAIN):
 				CommonUIManager.GetInstance().GetMenuUI().ShowMenuUI(CommonMenuUI.EMenuType.EMT_MAIN);
 				break;
 		default:

@@ -209,7 +209,7 @@ namespace CharacterCreate
                     m_CharacterParameter.m_shHelmet = 1;
                 }
 
-                _ChangeBodyPartAndMaterial(EItemType.EIT_HELMET, m_CharacterParameter.m_shHelmet);
+                _ChangeBodyPartAndMaterial(EItemType.EIT_HEAD, m_CharacterParameter.m_shHelmet);
             }
             get
             {
@@ -294,9 +294,9 @@ namespace CharacterCreate
                 PeldevioDebug.Error(LOG_SCOPE, "TryGetValue == null, EItemType.EIT_WEAPON");
                 return;
             }
-            if (m_EItemTypeDictionary.TryGetValue(EItemType.EIT_HELMET, out Helmet) == false)
+            if (m_EItemTypeDictionary.TryGetValue(EItemType.EIT_HEAD, out Helmet) == false)
             {
-                PeldevioDebug.Error(LOG_SCOPE, "TryGetValue == null, EItemType.EIT_HELMET");
+                PeldevioDebug.Error(LOG_SCOPE, "TryGetValue == null, EItemType.EIT_HEAD");
                 return;
             }
 
@@ -486,12 +486,12 @@ namespace CharacterCreate
                         m_CharacterParameter.m_sHairName = _PartData.m_sName;
                     }
                     break;
-                case EItemType.EIT_FIGHTITEM:
+                case EItemType.EIT_FUNCTION:
                     {
                         PeldevioDebug.Error(LOG_SCOPE, "_ChangeBodyPartAndMaterial, MyItemType is not exist, MyItemType:" + MyItemType);
                     }
                     break;
-                case EItemType.EIT_HELMET:
+                case EItemType.EIT_HEAD:
                     {
                         m_AvatarManage.ChangeElement(_PartData.m_sTextureName);
                         m_CharacterParameter.m_sHelmetName = _PartData.m_sName;
@@ -618,14 +618,14 @@ namespace CharacterCreate
             if (!m_EItemTypeDictionary.ContainsKey(EItemType.EIT_FACE)) { PeldevioDebug.Error(LOG_SCOPE, "m_EItemTypeDictionary.ContainsKey(EItemType.EIT_FACE) == false"); return; }
             if (!m_EItemTypeDictionary.ContainsKey(EItemType.EIT_HAIR)) { PeldevioDebug.Error(LOG_SCOPE, "m_EItemTypeDictionary.ContainsKey(EItemType.EIT_HAIR) == false"); return; }
             if (!m_EItemTypeDictionary.ContainsKey(EItemType.EIT_WEAPON)) { PeldevioDebug.Error(LOG_SCOPE, "m_EItemTypeDictionary.ContainsKey(EItemType.EIT_WEAPON) == false"); return; }
-            if (!m_EItemTypeDictionary.ContainsKey(EItemType.EIT_HELMET)) { PeldevioDebug.Error(LOG_SCOPE, "m_EItemTypeDictionary.ContainsKey(EItemType.EIT_HELMET) == false"); return; }
+            if (!m_EItemTypeDictionary.ContainsKey(EItemType.EIT_HEAD)) { PeldevioDebug.Error(LOG_SCOPE, "m_EItemTypeDictionary.ContainsKey(EItemType.EIT_HEAD) == false"); return; }
 
             // Max equals the number of entries of each type, matching the highest 1-based key.
             m_CharacterParameter.m_shBodyMax = (UInt16)m_EItemTypeDictionary[EItemType.EIT_BODY].Count;
             m_CharacterParameter.m_shFaceMax = (UInt16)m_EItemTypeDictionary[EItemType.EIT_FACE].Count;
             m_CharacterParameter.m_shHairMax = (UInt16)m_EItemTypeDictionary[EItemType.EIT_HAIR].Count;
             m_CharacterParameter.m_shWeaponMax = (UInt16)m_EItemTypeDictionary[EItemType.EIT_WEAPON].Count;
-            m_CharacterParameter.m_shHelmetMax = (UInt16)m_EItemTypeDictionary[EItemType.EIT_HELMET].Count;
+            m_CharacterParameter.m_shHelmetMax = (UInt16)m_EItemTypeDictionary[EItemType.EIT_HEAD].Count;
             m_bInit = true;
             if (m_ShowLog) { PeldevioDebug.Log(LOG_SCOPE, "m_shBodyMax:" + m_CharacterParameter.m_shBodyMax + ", m_shFaceMax:" + m_CharacterParameter.m_shFaceMax + ", m_shHairMax:" + m_CharacterParameter.m_shHairMax + ", m_shWeaponMax:" + m_CharacterParameter.m_shWeaponMax + ", m_shHelmetMax:" + m_CharacterParameter.m_shHelmetMax); }
         }

@@ -271,6 +271,10 @@ namespace EntityLibrary
         ERT_SINGLE_PLAYER_SCORE = 0,
         ERT_PK_SCORE = 1,
         ERT_MAX = 2,
+        /// <summary>
+        /// No rank type chosen yet.
+        /// </summary>
+        ERT_NONE = 0xFF,
     }
 
     /// <summary>

@@ -8,7 +8,6 @@ using EntityLibrary;
 using ElementVisualComponents;
 using ClientComponents;
 using ClientEvents;
-using EntityLibrary.EntityEvent;
 using DataType = ElementVisualComponents.NetworkIo.DataType;
 using Write = ElementVisualComponents.NetworkIo.Write;
 
@@ -148,7 +147,7 @@ namespace LevelSelect
 			// exist, because they may not be ready when OnInit runs.
 			if( m_TownComponent == null )
 			{
-				m_TownComponent = Game.GetInstance().GetGameClient().GetClientComponent<TownComponent>( (uint)ClientComponentID.Town );
+				m_TownComponent = Game.GetInstance().GetGameClient().GetClientComponent<TownComponent>( (int)EClientComponentID.ECCID_TOWN );
 				if( m_TownComponent != null )
 				{
 					m_TownComponent.OnUpdateTownPlayerEntityEnergy += OnUpdateTownPlayerEntityEnergy;

@@ -50,8 +50,8 @@ namespace Rank
         		PeldevioDebug.Log(LOG_SCOPE, "OnInit");
         	}
         	
-			m_TownComponent = Game.GetInstance().GetGameClient().GetClientComponent<TownComponent>((int)SessionManager.TownSession);
-			m_RankComponent = Game.GetInstance().GetGameClient().GetClientComponent<RankComponent>((int)SessionManager.RankSession);
+			m_TownComponent = Game.GetInstance().GetGameClient().GetClientComponent<TownComponent>((int)EClientComponentID.ECCID_TOWN);
+			m_RankComponent = Game.GetInstance().GetGameClient().GetClientComponent<RankComponent>((int)EClientComponentID.ECCID_RANK);
 			Register();
         }
 

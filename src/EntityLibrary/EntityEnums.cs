@@ -60,3 +60,17 @@ namespace EntityLibrary
         ELRT_SUCCESS = 0,
     }
 }
+
+namespace EntityLibrary
+{
+    /// <summary>
+    /// errorCode of the sign-in service's answer to a failed web-account sign-up.
+    /// </summary>
+    public enum ESignUpServerErrorCode
+    {
+        SUSEC_SUCCESSFUL = 0,
+        SUSEC_INVALID_EMAIL = 1,
+        SUSEC_UNMATCH_PASSWORD = 2,
+        SUSEC_REPEAT_MAIL = 3,
+    }
+}

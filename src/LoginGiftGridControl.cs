@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class LoginGiftGridControl : MonoBehaviour
+{
+    public void RefreshGrid(int LoginDays)
+    {
+    }
+}

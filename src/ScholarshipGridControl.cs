@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ScholarshipGridControl : MonoBehaviour
+{
+    public void RefreshGrid()
+    {
+    }
+}

@@ -1,0 +1,317 @@
+// Stand-in for Unity's runtime services: Time, Application (as a standalone player), Debug (to the
+// console), PlayerPrefs (kept in a file), Resources and TextAsset (files under dataPath/Resources),
+// ScriptableObject, WWW (file:// reads, asset bundles read from a folder, http(s) sent for real),
+// AssetBundle, Input (keys pressed by the host), Screen, and the attributes the scripts carry.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net.Http;
+using System.Reflection;
+using System.Text;
+using System.Text.Json;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+	public static class Time
+	{
+		static readonly Stopwatch s_Clock = Stopwatch.StartNew();
+		static double s_Last;
+		public static float time { get; private set; }
+		public static float deltaTime { get; private set; }
+		public static float timeScale { get; set; } = 1f;
+		public static int frameCount { get; private set; }
+		public static float realtimeSinceStartup { get { return (float)s_Clock.Elapsed.TotalSeconds; } }
+		public static float timeSinceLevelLoad { get { return time; } }
+		internal static void Advance()
+		{
+			double Now = s_Clock.Elapsed.TotalSeconds;
+			deltaTime = (float)(Now - s_Last) * timeScale;
+			s_Last = Now;
+			time += deltaTime;
+			frameCount++;
+		}
+	}
+
+	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, OSXWebPlayer, OSXDashboardPlayer, WindowsWebPlayer, WindowsEditor, IPhonePlayer, Android = 11, LinuxPlayer = 13 }
+
+	public static class Application
+	{
+		public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
+		/// <summary>The player's data folder; the host sets it.</summary>
+		public static string dataPath { get; set; } = Path.Combine(Directory.GetCurrentDirectory(), "Data");
+		public static string persistentDataPath { get { return dataPath; } }
+		public static string loadedLevelName { get; internal set; } = "";
+		public static int loadedLevel { get; internal set; }
+		public static bool isLoadingLevel { get { return PlayerLoop.IsLoadingLevel; } }
+		public static bool isEditor { get { return false; } }
+		public static bool isPlaying { get { return true; } }
+		public static bool runInBackground { get; set; }
+		public static int targetFrameRate { get; set; }
+		/// <summary>Set by Quit; the host ends its loop.</summary>
+		public static bool HasQuit { get; private set; }
+		public static void Quit() { HasQuit = true; }
+		public static void LoadLevel(string Name) { PlayerLoop.LoadLevel(Name); }
+		public static AsyncOperation LoadLevelAsync(string Name) { PlayerLoop.LoadLevel(Name); return new LevelLoad(); }
+		public static void OpenURL(string Url) { Debug.Log("OpenURL " + Url); }
+		class LevelLoad : AsyncOperation { public override bool isDone { get { return !PlayerLoop.IsLoadingLevel; } } }
+	}
+
+	public static class Debug
+	{
+		public static void Log(object Message) { Console.Error.WriteLine(Message); }
+		public static void LogWarning(object Message) { Console.Error.WriteLine("Warning: " + Message); }
+		public static void LogError(object Message) { Console.Error.WriteLine("Error: " + Message); }
+		public static void LogException(Exception E) { Console.Error.WriteLine("Exception: " + E); }
+		public static void DebugBreak() { }
+	}
+
+	/// <summary>Kept in PlayerPrefs.txt in the data folder, one "key type value" line each.</summary>
+	public static class PlayerPrefs
+	{
+		static Dictionary<string, object> s_Values;
+		static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"); } }
+		static Dictionary<string, object> Values
+		{
+			get
+			{
+				if (s_Values != null) return s_Values;
+				s_Values = new Dictionary<string, object>();
+				if (File.Exists(FilePath))
+					foreach (string Line in File.ReadAllLines(FilePath))
+					{
+						string[] P = Line.Split(new[] { '\t' }, 3);
+						if (P.Length < 3) continue;
+						s_Values[P[0]] = P[1] == "int" ? int.Parse(P[2]) : P[1] == "float" ? (object)float.Parse(P[2], System.Globalization.CultureInfo.InvariantCulture) : P[2];
+					}
+				return s_Values;
+			}
+		}
+		public static int GetInt(string Key) { return GetInt(Key, 0); }
+		public static int GetInt(string Key, int Default) { object V; return Values.TryGetValue(Key, out V) && V is int ? (int)V : Default; }
+		public static float GetFloat(string Key) { object V; return Values.TryGetValue(Key, out V) && V is float ? (float)V : 0f; }
+		public static string GetString(string Key) { return GetString(Key, ""); }
+		public static string GetString(string Key, string Default) { object V; return Values.TryGetValue(Key, out V) && V is string ? (string)V : Default; }
+		public static void SetInt(string Key, int Value) { Values[Key] = Value; }
+		public static void SetFloat(string Key, float Value) { Values[Key] = Value; }
+		public static void SetString(string Key, string Value) { Values[Key] = Value ?? ""; }
+		public static bool HasKey(string Key) { return Values.ContainsKey(Key); }
+		public static void DeleteKey(string Key) { Values.Remove(Key); }
+		public static void DeleteAll() { Values.Clear(); }
+		public static void Save()
+		{
+			StringBuilder Text = new StringBuilder();
+			foreach (KeyValuePair<string, object> P in Values)
+			{
+				string Type = P.Value is int ? "int" : P.Value is float ? "float" : "string";
+				string Value = P.Value is float ? ((float)P.Value).ToString(System.Globalization.CultureInfo.InvariantCulture) : P.Value.ToString();
+				Text.Append(P.Key).Append('\t').Append(Type).Append('\t').Append(Value.Replace("\n", " ")).Append('\n');
+			}
+			Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
+			File.WriteAllText(FilePath, Text.ToString());
+		}
+		/// <summary>Forgets what was read, so the next read comes from the file again.</summary>
+		public static void Reload() { s_Values = null; }
+	}
+
+	public class TextAsset : Object
+	{
+		public TextAsset() { }
+		public TextAsset(string Name, byte[] Bytes) { name = Name; bytes = Bytes; }
+		public byte[] bytes { get; private set; } = new byte[0];
+		public string text { get { return Encoding.UTF8.GetString(bytes); } }
+	}
+
+	public class ScriptableObject : Object
+	{
+		public static T CreateInstance<T>() where T : ScriptableObject { return (T)Activator.CreateInstance(typeof(T), true); }
+	}
+
+	/// <summary>Assets read from files: text and bytes become TextAssets, "*.json" a serialized object of the named type, anything else a blank asset of the asked type.</summary>
+	static class AssetFiles
+	{
+		internal static Object Load(string FilePath, Type Wanted)
+		{
+			string Name = Path.GetFileNameWithoutExtension(FilePath);
+			string Ext = Path.GetExtension(FilePath).ToLowerInvariant();
+			Object Asset;
+			if (Ext == ".json") Asset = FromJson(File.ReadAllText(FilePath));
+			else if (Ext == ".prefab") Asset = new GameObject(Name, false);
+			else if (Wanted == null || Wanted == typeof(Object) || typeof(TextAsset).IsAssignableFrom(Wanted)) Asset = new TextAsset(Name, File.ReadAllBytes(FilePath));
+			else if (Wanted == typeof(GameObject)) Asset = new GameObject(Name, false);
+			else Asset = (Object)Activator.CreateInstance(Wanted, true);
+			Asset.name = Name;
+			return Wanted == null || Wanted.IsInstanceOfType(Asset) ? Asset : null;
+		}
+
+		/// <summary>{"type": "ClassName", "field": value...}: an instance of the class with those fields set.</summary>
+		static Object FromJson(string Json)
+		{
+			using (JsonDocument Doc = JsonDocument.Parse(Json))
+			{
+				string TypeName = Doc.RootElement.GetProperty("type").GetString();
+				Type T = null;
+				foreach (Assembly A in AppDomain.CurrentDomain.GetAssemblies()) T = T ?? A.GetType(TypeName);
+				Object Obj = (Object)Activator.CreateInstance(T, true);
+				foreach (JsonProperty P in Doc.RootElement.EnumerateObject())
+				{
+					FieldInfo F = T.GetField(P.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+					if (F != null) F.SetValue(Obj, JsonSerializer.Deserialize(P.Value.GetRawText(), F.FieldType, new JsonSerializerOptions { IncludeFields = true }));
+				}
+				return Obj;
+			}
+		}
+	}
+
+	public static class Resources
+	{
+		static string Find(string Path1)
+		{
+			string Dir = Path.Combine(Application.dataPath, "Resources", Path.GetDirectoryName(Path1) ?? "");
+			if (!Directory.Exists(Dir)) return null;
+			string Name = Path.GetFileName(Path1);
+			foreach (string F in Directory.GetFiles(Dir))
+				if (Path.GetFileNameWithoutExtension(F) == Name || Path.GetFileName(F) == Name) return F;
+			return null;
+		}
+		public static Object Load(string Path1) { return Load(Path1, typeof(Object)); }
+		public static Object Load(string Path1, Type T)
+		{
+			string F = Find(Path1);
+			return F == null ? null : AssetFiles.Load(F, T);
+		}
+		public static T Load<T>(string Path1) where T : Object { return (T)Load(Path1, typeof(T)); }
+	}
+
+	public class AssetBundleRequest : AsyncOperation
+	{
+		public Object asset { get; internal set; }
+	}
+
+	/// <summary>A bundle is a folder "Name.assetbundle": one file an asset; "mainAsset.json" is the main asset.</summary>
+	public class AssetBundle : Object
+	{
+		readonly string m_Folder;
+		Object m_MainAsset;
+		internal AssetBundle(string Folder) { m_Folder = Folder; name = Path.GetFileNameWithoutExtension(Folder); }
+
+		public Object mainAsset
+		{
+			get
+			{
+				string F = Path.Combine(m_Folder, "mainAsset.json");
+				if (m_MainAsset == null && File.Exists(F)) m_MainAsset = AssetFiles.Load(F, null);
+				return m_MainAsset;
+			}
+		}
+		public Object Load(string Name) { return Load(Name, typeof(Object)); }
+		public Object Load(string Name, Type T)
+		{
+			foreach (string F in Directory.GetFiles(m_Folder))
+				if (Path.GetFileNameWithoutExtension(F) == Name) return AssetFiles.Load(F, T);
+			return null;
+		}
+		public AssetBundleRequest LoadAsync(string Name, Type T) { return new AssetBundleRequest { asset = Load(Name, T) }; }
+		public Object[] LoadAll(Type T)
+		{
+			List<Object> All = new List<Object>();
+			foreach (string F in Directory.GetFiles(m_Folder))
+			{
+				if (Path.GetFileName(F) == "mainAsset.json") continue;
+				Object Asset = AssetFiles.Load(F, T);
+				if (Asset != null) All.Add(Asset);
+			}
+			return All.ToArray();
+		}
+		public Object[] LoadAll() { return LoadAll(typeof(Object)); }
+		public void Unload(bool UnloadAllLoadedObjects) { }
+	}
+
+	public class WWWForm
+	{
+		internal readonly List<KeyValuePair<string, string>> m_Fields = new List<KeyValuePair<string, string>>();
+		public void AddField(string Name, string Value) { m_Fields.Add(new KeyValuePair<string, string>(Name, Value)); }
+		public void AddField(string Name, int Value) { AddField(Name, Value.ToString()); }
+	}
+
+	/// <summary>A file:// read (a folder ending in .assetbundle is an asset bundle), or an http(s) request sent for real.</summary>
+	public class WWW : IDisposable
+	{
+		static readonly HttpClient s_Http = new HttpClient();
+		readonly Task m_Task;
+		AssetBundle m_Bundle;
+
+		public WWW(string Url) : this(Url, null) { }
+		public WWW(string Url, WWWForm Form)
+		{
+			url = Url;
+			bytes = new byte[0];
+			if (Url.StartsWith("file://"))
+			{
+				string Local = Url.Substring("file://".Length);
+				if (Directory.Exists(Local) && Local.EndsWith(".assetbundle")) m_Bundle = new AssetBundle(Local);
+				else if (File.Exists(Local)) bytes = File.ReadAllBytes(Local);
+				else error = "Couldn't open file " + Local;
+				return;
+			}
+			m_Task = Task.Run(async () =>
+			{
+				try
+				{
+					HttpResponseMessage Response = Form == null ? await s_Http.GetAsync(Url) : await s_Http.PostAsync(Url, new FormUrlEncodedContent(Form.m_Fields));
+					bytes = await Response.Content.ReadAsByteArrayAsync();
+					if (!Response.IsSuccessStatusCode) error = (int)Response.StatusCode + " " + Response.ReasonPhrase;
+				}
+				catch (Exception E) { error = E.Message; }
+			});
+		}
+		public static WWW LoadFromCacheOrDownload(string Url, int Version) { return new WWW(Url); }
+
+		public string url { get; private set; }
+		public bool isDone { get { return m_Task == null || m_Task.IsCompleted; } }
+		public float progress { get { return isDone ? 1f : 0f; } }
+		public string error { get; private set; }
+		public byte[] bytes { get; private set; }
+		public string text { get { return isDone ? Encoding.UTF8.GetString(bytes) : ""; } }
+		public AssetBundle assetBundle { get { return m_Bundle; } }
+		public void Dispose() { }
+	}
+
+	public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, A = 97, S = 115, Z = 122, F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12, Menu = 319 }
+
+	/// <summary>Keys and taps come from the host, each lasting one frame.</summary>
+	public static class Input
+	{
+		static readonly HashSet<KeyCode> s_Pressed = new HashSet<KeyCode>();
+		static int s_PressedFrame = -1;
+		/// <summary>The host presses a key: down and up during the next frame.</summary>
+		public static void Press(KeyCode Key) { s_Pressed.Add(Key); s_PressedFrame = Time.frameCount + 1; }
+		static bool Now { get { return Time.frameCount == s_PressedFrame; } }
+		public static bool GetKeyDown(KeyCode Key) { return Now && s_Pressed.Contains(Key); }
+		public static bool GetKeyUp(KeyCode Key) { return Now && s_Pressed.Contains(Key); }
+		public static bool GetKey(KeyCode Key) { return Now && s_Pressed.Contains(Key); }
+		public static bool anyKeyDown { get { return Now && s_Pressed.Count > 0; } }
+		public static bool GetMouseButtonUp(int Button) { return false; }
+		public static bool GetMouseButtonDown(int Button) { return false; }
+		public static bool GetMouseButton(int Button) { return false; }
+		public static Vector3 mousePosition { get { return Vector3.zero; } }
+		internal static void EndFrame() { if (Time.frameCount >= s_PressedFrame) s_Pressed.Clear(); }
+	}
+
+	public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+
+	public static class Screen
+	{
+		public static int width { get { return 960; } }
+		public static int height { get { return 640; } }
+		public static int sleepTimeout { get; set; }
+	}
+
+	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
+	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
+	[AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
+	[AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string Menu) { } }
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+	public class RequireComponent : Attribute { public RequireComponent(Type T) { } }
+}
