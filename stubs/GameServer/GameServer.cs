@@ -1,0 +1,137 @@
+// Stand-in for the game's server (login, lobby, gateway and the servers behind the client components),
+// which is not part of this repository: accounts, characters and player entities, kept in memory for one run.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using EntityLibrary;
+using Peldevio;
+
+namespace GameServer
+{
+	/// <summary>An account's character: its name, look and values.</summary>
+	public class Character
+	{
+		public ulong m_PlayerID;
+		public string m_Name;
+		public ushort m_Hair;
+		public ushort m_Face;
+		public ushort m_Head;
+		public ushort m_Body;
+		public ushort m_Weapon;
+		public byte m_Level;
+		public uint m_Exp;
+		public byte m_Energy;
+		public uint m_Money;
+		public uint m_Gem;
+	}
+
+	public class Program
+	{
+		/// <summary>
+		/// Every message of every connection is handled under this lock, so the accounts, the characters
+		/// and the shared event proxies of ClassLibrary&lt;EntityEvent&gt; see one thread at a time.
+		/// </summary>
+		public static readonly object s_Lock = new object();
+
+		/// <summary>Account to password; null for accounts made by a token login.</summary>
+		public static Dictionary<string, string> s_Accounts = new Dictionary<string, string>();
+		public static Dictionary<string, Character> s_Characters = new Dictionary<string, Character>();
+		static ulong s_NextPlayerID = 1000;
+
+		public static void Main(string[] Args)
+		{
+			if (Args.Length < 1)
+			{
+				Console.WriteLine("usage: GameServer <port> [table folder, default start/AssetBundles/TableDatabase.assetbundle]");
+				return;
+			}
+			PeldevioDebug.OnLog += (Level, Scope, Text) => Console.WriteLine("[" + Level + " " + Scope + "] " + Text);
+			Initialization.Init();
+
+			int Port = int.Parse(Args[0]);
+			string TableFolder = Args.Length > 1 ? Args[1] : Path.Combine(FindRepoRoot(), "start", "AssetBundles", "TableDatabase.assetbundle");
+			LoadTable(TableFolder, "Parameter", TableManager.LoadParameterTable);
+			LoadTable(TableFolder, "PlayerAttribute", TableManager.LoadPlayerAttributeTable);
+
+			TcpListener Listener = new TcpListener(IPAddress.Loopback, Port);
+			Listener.Start();
+			Console.WriteLine("listening on 127.0.0.1:" + Port);
+			for (int Number = 1; ; Number++)
+			{
+				Session Sess = new Session(Listener.AcceptSocket(), Number);
+				Thread Worker = new Thread(Sess.Run);
+				Worker.IsBackground = true;
+				Worker.Start();
+			}
+		}
+
+		/// <summary>The folder holding Game.sln, above the program's output folder.</summary>
+		static string FindRepoRoot()
+		{
+			DirectoryInfo Dir = new DirectoryInfo(AppContext.BaseDirectory);
+			while (Dir != null && !File.Exists(Path.Combine(Dir.FullName, "Game.sln")))
+				Dir = Dir.Parent;
+			return Dir != null ? Dir.FullName : Directory.GetCurrentDirectory();
+		}
+
+		/// <summary>Loads Folder/Name.bytes; without it the values below fall back to plain ones.</summary>
+		static void LoadTable(string Folder, string Name, Func<MemoryStream, bool> Load)
+		{
+			string FilePath = Path.Combine(Folder, Name + ".bytes");
+			if (!File.Exists(FilePath))
+			{
+				Console.WriteLine("table " + Name + ": " + FilePath + " is missing, plain values are used");
+				return;
+			}
+			bool Loaded = Load(new MemoryStream(File.ReadAllBytes(FilePath)));
+			Console.WriteLine("table " + Name + ": " + (Loaded ? "loaded from " + FilePath : FilePath + " failed to load"));
+		}
+
+		// Starting values: Parameter row 1 and the PlayerAttribute row of the level, else plain values.
+		public static ushort BaseHP()
+		{
+			Parameter Param = TableManager.GetParameterData();
+			return Param != null ? Param.PlayerBaseHp : (ushort)100;
+		}
+
+		public static ushort BaseAttack()
+		{
+			Parameter Param = TableManager.GetParameterData();
+			return Param != null ? Param.PlayerBaseAttack : (ushort)10;
+		}
+
+		public static ushort NoteCount()
+		{
+			Parameter Param = TableManager.GetParameterData();
+			return Param != null ? Param.DefaultNoteCount : (ushort)30;
+		}
+
+		public static byte MaxEnergy(byte Level)
+		{
+			PlayerAttribute Attr = TableManager.GetPlayerAttribute(Level);
+			return Attr != null ? (byte)Attr.MaxEnergy : (byte)20;
+		}
+
+		public static Character NewCharacter(string Name, ushort Hair, ushort Face, ushort Head, ushort Body, ushort Weapon)
+		{
+			Parameter Param = TableManager.GetParameterData();
+			Character Char = new Character();
+			Char.m_PlayerID = s_NextPlayerID++;
+			Char.m_Name = Name;
+			Char.m_Hair = Hair;
+			Char.m_Face = Face;
+			Char.m_Head = Head;
+			Char.m_Body = Body;
+			Char.m_Weapon = Weapon;
+			Char.m_Level = 1;
+			Char.m_Exp = Param != null ? Param.CharacterDefaultExp : 0u;
+			Char.m_Energy = MaxEnergy(1);
+			Char.m_Money = Param != null ? Param.CharacterDefaultMoney : 0u;
+			Char.m_Gem = 0;
+			return Char;
+		}
+	}
+}
