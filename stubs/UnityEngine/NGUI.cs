@@ -143,8 +143,8 @@ public class UIButton : MonoBehaviour
 	/// <summary>A disabled button has its collider turned off and takes no clicks.</summary>
 	public bool isEnabled
 	{
-		get { Collider C = GetComponent<Collider>(); return enabled && (C == null || C.enabled); }
-		set { Collider C = GetComponent<Collider>(); if (C != null) C.enabled = value; else enabled = value; }
+		get { Collider C = (Collider)gameObject.Get(typeof(Collider)); return enabled && (C == null || C.enabled); }
+		set { Collider C = (Collider)gameObject.Get(typeof(Collider)); if (C != null) C.enabled = value; else enabled = value; }
 	}
 	public void UpdateColor(bool ShouldBeEnabled, bool Immediate) { }
 	void OnClick() { if (isEnabled) EventDelegate.Execute(onClick); }
@@ -252,7 +252,14 @@ public class UIInput : MonoBehaviour
 		}
 	}
 	public string text { get { return value; } set { this.value = value; } }
-	void Start() { if (label == null) label = GetComponentInChildren<UILabel>(); }
+	/// <summary>An input of a placeholder screen has the label that its prefab would have held.</summary>
+	void Awake()
+	{
+		if (label != null || !gameObject.m_Placeholder) return;
+		GameObject Child = new GameObject("Label", false) { m_Placeholder = true };
+		Child.transform.SetParentSilently(transform);
+		label = Child.AddComponent<UILabel>();
+	}
 }
 
 /// <summary>Lays its children out in cells, sorted by name when asked, maxPerLine to a row.</summary>
@@ -329,7 +336,7 @@ public class SpringPanel : MonoBehaviour
 
 	public static SpringPanel Begin(GameObject Go, Vector3 Position, float Strength)
 	{
-		SpringPanel Spring = Go.GetComponent<SpringPanel>() ?? Go.AddComponent<SpringPanel>();
+		SpringPanel Spring = (SpringPanel)Go.Get(typeof(SpringPanel)) ?? Go.AddComponent<SpringPanel>();
 		Spring.target = Position;
 		Spring.strength = Strength;
 		Spring.enabled = true;
@@ -386,7 +393,7 @@ public abstract class UITweener : MonoBehaviour
 
 	protected static T Begin<T>(GameObject Go, float Duration) where T : UITweener
 	{
-		T Tween = Go.GetComponent<T>() ?? Go.AddComponent<T>();
+		T Tween = (T)Go.Get(typeof(T)) ?? Go.AddComponent<T>();
 		Tween.style = Style.Once;
 		Tween.duration = Duration;
 		Tween.delay = 0f;
@@ -404,8 +411,8 @@ public class TweenAlpha : UITweener
 	public float to = 1f;
 	public float alpha
 	{
-		get { UIWidget W = GetComponent<UIWidget>(); UIPanel P = GetComponent<UIPanel>(); return W != null ? W.alpha : P != null ? P.alpha : m_Alpha; }
-		set { m_Alpha = value; UIWidget W = GetComponent<UIWidget>(); UIPanel P = GetComponent<UIPanel>(); if (W != null) W.alpha = value; if (P != null) P.alpha = value; }
+		get { UIWidget W = (UIWidget)gameObject.Get(typeof(UIWidget)); UIPanel P = (UIPanel)gameObject.Get(typeof(UIPanel)); return W != null ? W.alpha : P != null ? P.alpha : m_Alpha; }
+		set { m_Alpha = value; UIWidget W = (UIWidget)gameObject.Get(typeof(UIWidget)); UIPanel P = (UIPanel)gameObject.Get(typeof(UIPanel)); if (W != null) W.alpha = value; if (P != null) P.alpha = value; }
 	}
 	float m_Alpha = 1f;
 	protected override void OnUpdate(float Factor) { alpha = Mathf.Lerp(from, to, Factor); }
@@ -426,8 +433,8 @@ public class TweenColor : UITweener
 	public Color to = Color.white;
 	public Color color
 	{
-		get { UIWidget W = GetComponent<UIWidget>(); return W != null ? W.color : m_Color; }
-		set { m_Color = value; UIWidget W = GetComponent<UIWidget>(); if (W != null) W.color = value; }
+		get { UIWidget W = (UIWidget)gameObject.Get(typeof(UIWidget)); return W != null ? W.color : m_Color; }
+		set { m_Color = value; UIWidget W = (UIWidget)gameObject.Get(typeof(UIWidget)); if (W != null) W.color = value; }
 	}
 	Color m_Color = Color.white;
 	protected override void OnUpdate(float Factor)
@@ -489,10 +496,24 @@ public class UICamera : MonoBehaviour
 	public static void Click(GameObject Go)
 	{
 		Touch(Go);
+		PlayerLoop.s_Touched = Go;
+		Select(Go);
 		Notify(Go, "OnPress", true);
 		Notify(Go, "OnPress", false);
-		if (selectedObject != Go) { Notify(selectedObject, "OnSelect", false); selectedObject = Go; Notify(Go, "OnSelect", true); }
 		Notify(Go, "OnClick", null);
-		currentTouch = null;
+		PlayerLoop.s_Touched = null;
+	}
+
+	/// <summary>The selection moves: the old object hears OnSelect(false) while it is still selected.</summary>
+	public static void Select(GameObject Go)
+	{
+		if (selectedObject == Go) return;
+		GameObject Old = selectedObject;
+		GameObject Touched = PlayerLoop.s_Touched;
+		PlayerLoop.s_Touched = Old;
+		Notify(Old, "OnSelect", false);
+		PlayerLoop.s_Touched = Touched;
+		selectedObject = Go;
+		Notify(Go, "OnSelect", true);
 	}
 }

@@ -77,6 +77,8 @@ namespace UnityEngine
 		internal readonly List<Component> m_Components = new List<Component>();
 		internal bool m_ActiveSelf = true;
 		internal bool m_DontDestroy;
+		/// <summary>Part of a scene or prefab whose asset is not here: what the code looks up in it comes into being.</summary>
+		internal bool m_Placeholder;
 		readonly Transform m_Transform;
 
 		public GameObject() : this("New Game Object") { }
@@ -130,11 +132,12 @@ namespace UnityEngine
 		}
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
-		public Component GetComponent(Type T)
+		internal Component Get(Type T)
 		{
 			foreach (Component C in m_Components) if (T.IsInstanceOfType(C) && !C.m_Destroyed) return C;
 			return null;
 		}
+		public Component GetComponent(Type T) { return Get(T) ?? PlayerLoop.PadComponent(this, T); }
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public Component GetComponent(string TypeName)
 		{
@@ -146,7 +149,7 @@ namespace UnityEngine
 		public Component GetComponentInChildren(Type T)
 		{
 			foreach (Component C in Collect(T, true, false)) return C;
-			return null;
+			return PlayerLoop.PadComponent(this, T);
 		}
 		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
 		public Component[] GetComponentsInChildren(Type T) { return Collect(T, true, false).ToArray(); }
@@ -157,7 +160,7 @@ namespace UnityEngine
 		{
 			for (Transform T1 = m_Transform; T1 != null; T1 = T1.parent)
 			{
-				object C = T1.gameObject.GetComponent(typeof(T));
+				object C = T1.gameObject.Get(typeof(T));
 				if (C != null) return (T)C;
 			}
 			return default(T);
@@ -211,22 +214,19 @@ namespace UnityEngine
 			for (Transform T = m_Transform; T != null; T = T.parent) T.gameObject.SendMessage(Method, Value, SendMessageOptions.DontRequireReceiver);
 		}
 
-		/// <summary>An active object by name, or by a path of names from a root ("Main/UI").</summary>
+		/// <summary>An active object by name, or by a path of names ("Panel/Button"; "/Main/UI" from a root).</summary>
 		public static GameObject Find(string Name)
 		{
-			if (Name.Contains("/"))
-			{
-				string[] Parts = Name.TrimStart('/').Split(new[] { '/' }, 2);
-				foreach (GameObject Root in PlayerLoop.Roots())
-				{
-					if (Root.name != Parts[0] || !Root.activeInHierarchy) continue;
-					Transform Found = Root.transform.Find(Parts[1]);
-					if (Found != null && Found.gameObject.activeInHierarchy) return Found.gameObject;
-				}
-				return null;
-			}
-			foreach (GameObject Go in PlayerLoop.AllObjects()) if (Go.name == Name && Go.activeInHierarchy) return Go;
-			return null;
+			string[] Parts = Name.TrimStart('/').Split('/');
+			foreach (GameObject Go in PlayerLoop.AllObjects())
+				if (Go.activeInHierarchy && PathMatches(Go.transform, Parts, Name.StartsWith("/"))) return Go;
+			return PlayerLoop.PadObject(Parts);
+		}
+		internal static bool PathMatches(Transform T, string[] Parts, bool FromRoot)
+		{
+			for (int i = Parts.Length - 1; i >= 0; i--, T = T.parent)
+				if (T == null || T.name != Parts[i]) return false;
+			return !FromRoot || T == null;
 		}
 		public static GameObject FindWithTag(string Tag) { return FindGameObjectWithTag(Tag); }
 		public static GameObject FindGameObjectWithTag(string Tag)
@@ -379,6 +379,7 @@ namespace UnityEngine
 				if (Part.Length == 0) continue;
 				Transform Next = null;
 				foreach (Transform Child in Current.m_Children) if (Child.name == Part) { Next = Child; break; }
+				if (Next == null) Next = PlayerLoop.PadChild(Current, Part);
 				if (Next == null) return null;
 				Current = Next;
 			}

@@ -14,10 +14,15 @@ namespace UnityEngine
 		static readonly List<GameObject> s_Roots = new List<GameObject>();
 		static readonly List<KeyValuePair<Object, float>> s_Destroys = new List<KeyValuePair<Object, float>>();
 		static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
+		static readonly List<GameObject> s_Placeholders = new List<GameObject>();
 		static string s_PendingLevel;
 
-		/// <summary>Builds the objects of a scene that Application.LoadLevel loads; set by the host.</summary>
-		public static Action<string> SceneBuilder;
+		/// <summary>The panel that an object of this name sits in, from the game's event keys; set by the host.</summary>
+		public static Func<string, string> PanelOf;
+		/// <summary>Whether an object of this name is a panel, from the game's event keys; set by the host.</summary>
+		public static Func<string, bool> IsPanel;
+		/// <summary>The object a touch is being delivered to: the code probes what it is, so nothing is added to it.</summary>
+		internal static GameObject s_Touched;
 
 		internal static void Register(GameObject Go) { if (!s_Roots.Contains(Go)) s_Roots.Add(Go); }
 		internal static void Unroot(GameObject Go) { s_Roots.Remove(Go); }
@@ -161,6 +166,74 @@ namespace UnityEngine
 			Obj.m_Destroyed = true;
 		}
 
+		/// <summary>The scene or prefab whose asset is not here that came last and is still on screen.</summary>
+		static GameObject LatestPlaceholder()
+		{
+			s_Placeholders.RemoveAll(Go => Go.m_Destroyed);
+			for (int i = s_Placeholders.Count - 1; i >= 0; i--)
+				if (s_Placeholders[i].activeInHierarchy) return s_Placeholders[i];
+			return null;
+		}
+		static Transform FindBelow(Transform T, string Name)
+		{
+			foreach (Transform Child in T.m_Children)
+			{
+				if (Child.name == Name) return Child;
+				Transform Found = FindBelow(Child, Name);
+				if (Found != null) return Found;
+			}
+			return null;
+		}
+
+		/// <summary>A child that the code looks up in a placeholder comes into being, blank.</summary>
+		internal static Transform PadChild(Transform Parent, string Name)
+		{
+			if (!Parent.gameObject.m_Placeholder) return null;
+			GameObject Go = new GameObject(Name, false);
+			Go.m_Placeholder = true;
+			Go.transform.SetParentSilently(Parent);
+			if (IsPanel != null && IsPanel(Name)) Go.AddComponent<UIPanel>();
+			return Go.transform;
+		}
+
+		/// <summary>An object that GameObject.Find finds nowhere comes into being in the latest placeholder,
+		/// in the panel the game's event keys place it in.</summary>
+		internal static GameObject PadObject(string[] Path)
+		{
+			GameObject Root = LatestPlaceholder();
+			if (Root == null) return null;
+			List<GameObject> Below = new List<GameObject>();
+			AddTree(Root.transform, Below);
+			foreach (GameObject Go in Below) if (GameObject.PathMatches(Go.transform, Path, false)) return null;
+			string Panel = Path.Length == 1 && PanelOf != null ? PanelOf(Path[0]) : null;
+			string First = Panel ?? Path[0];
+			Transform T = FindBelow(Root.transform, First) ?? PadChild(Root.transform, First);
+			for (int i = Panel != null ? 0 : 1; i < Path.Length; i++) T = T.Find(Path[i]);
+			return T.gameObject;
+		}
+
+		/// <summary>A component that the code asks of a placeholder object comes into being, blank; a script of
+		/// the game gets its object fields wired to blank children, as the asset would have wired them.</summary>
+		internal static Component PadComponent(GameObject Go, Type T)
+		{
+			if (!Go.m_Placeholder || Go == s_Touched || T.IsAbstract || !typeof(Component).IsAssignableFrom(T)) return null;
+			Component C = (Component)Activator.CreateInstance(T, true);
+			C.Attach(Go);
+			if (T.Assembly != typeof(Object).Assembly)
+				for (Type Cur = T; Cur != typeof(MonoBehaviour) && Cur != null; Cur = Cur.BaseType)
+					foreach (FieldInfo F in Cur.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					{
+						bool Serialized = F.IsPublic || F.IsDefined(typeof(SerializeField), false);
+						bool Wired = F.FieldType == typeof(GameObject) || (typeof(Component).IsAssignableFrom(F.FieldType) && !F.FieldType.IsAbstract);
+						if (!Serialized || !Wired || F.GetValue(C) as Object != null) continue;
+						Transform Child = Go.transform.Find(F.Name);
+						F.SetValue(C, F.FieldType == typeof(GameObject) ? (object)Child.gameObject : Child.gameObject.GetComponent(F.FieldType));
+					}
+			Go.m_Components.Add(C);
+			ComponentAdded(C);
+			return C;
+		}
+
 		internal static void LoadLevel(string Name) { s_PendingLevel = Name; }
 		public static bool IsLoadingLevel { get { return s_PendingLevel != null; } }
 
@@ -210,7 +283,9 @@ namespace UnityEngine
 				foreach (GameObject Root in s_Roots.ToArray()) if (!Root.m_DontDestroy) DestroyNow(Root);
 				Application.loadedLevelName = Level;
 				Application.loadedLevel++;
-				if (SceneBuilder != null) SceneBuilder(Level);
+				GameObject SceneRoot = new GameObject(Level);
+				SceneRoot.m_Placeholder = true;
+				s_Placeholders.Add(SceneRoot);
 				s_PendingLevel = null;
 				foreach (MonoBehaviour B in Behaviours()) Invoke(B, "OnLevelWasLoaded", Application.loadedLevel, false);
 			}
@@ -227,6 +302,7 @@ namespace UnityEngine
 			Copy.name = Source.name + "(Clone)";
 			Copy.transform.SetParentSilently(Parent);
 			if (Parent == null) Register(Copy);
+			if (Copy.m_Placeholder) s_Placeholders.Add(Copy);
 			if (Copy.activeInHierarchy) ActiveChanged(Copy, true);
 			return Map[Original];
 		}
@@ -236,6 +312,7 @@ namespace UnityEngine
 			Map[Source] = Copy;
 			Map[Source.transform] = Copy.transform;
 			Copy.m_ActiveSelf = Source.m_ActiveSelf;
+			Copy.m_Placeholder = Source.m_Placeholder;
 			Copy.tag = Source.tag;
 			Copy.layer = Source.layer;
 			Copy.transform.localPosition = Source.transform.localPosition;

@@ -137,7 +137,7 @@ namespace UnityEngine
 			string Ext = Path.GetExtension(FilePath).ToLowerInvariant();
 			Object Asset;
 			if (Ext == ".json") Asset = FromJson(File.ReadAllText(FilePath));
-			else if (Ext == ".prefab") Asset = new GameObject(Name, false);
+			else if (Ext == ".prefab") Asset = new GameObject(Name, false) { m_Placeholder = true };
 			else if (Wanted == null || Wanted == typeof(Object) || typeof(TextAsset).IsAssignableFrom(Wanted)) Asset = new TextAsset(Name, File.ReadAllBytes(FilePath));
 			else if (Wanted == typeof(GameObject)) Asset = new GameObject(Name, false);
 			else Asset = (Object)Activator.CreateInstance(Wanted, true);
@@ -153,14 +153,34 @@ namespace UnityEngine
 				string TypeName = Doc.RootElement.GetProperty("type").GetString();
 				Type T = null;
 				foreach (Assembly A in AppDomain.CurrentDomain.GetAssemblies()) T = T ?? A.GetType(TypeName);
-				Object Obj = (Object)Activator.CreateInstance(T, true);
-				foreach (JsonProperty P in Doc.RootElement.EnumerateObject())
-				{
-					FieldInfo F = T.GetField(P.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-					if (F != null) F.SetValue(Obj, JsonSerializer.Deserialize(P.Value.GetRawText(), F.FieldType, new JsonSerializerOptions { IncludeFields = true }));
-				}
-				return Obj;
+				return (Object)Read(Doc.RootElement, T);
 			}
+		}
+		/// <summary>A value of the type from JSON: objects field by field, arrays as lists or arrays.</summary>
+		static object Read(JsonElement E, Type T)
+		{
+			if (E.ValueKind == JsonValueKind.Null) return null;
+			if (T == typeof(string)) return E.GetString();
+			if (T.IsEnum) return Enum.ToObject(T, E.GetInt64());
+			if (T.IsPrimitive) return Convert.ChangeType(E.ValueKind == JsonValueKind.True || E.ValueKind == JsonValueKind.False ? (object)E.GetBoolean() : E.GetDouble(), T);
+			if (E.ValueKind == JsonValueKind.Array)
+			{
+				Type Item = T.IsArray ? T.GetElementType() : T.GetGenericArguments()[0];
+				System.Collections.IList List = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(Item));
+				foreach (JsonElement Each in E.EnumerateArray()) List.Add(Read(Each, Item));
+				if (!T.IsArray) return List;
+				Array Result = Array.CreateInstance(Item, List.Count);
+				List.CopyTo(Result, 0);
+				return Result;
+			}
+			object Obj = T.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+				? Activator.CreateInstance(T, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(T);
+			foreach (JsonProperty P in E.EnumerateObject())
+			{
+				FieldInfo F = T.GetField(P.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				if (F != null) F.SetValue(Obj, Read(P.Value, F.FieldType));
+			}
+			return Obj;
 		}
 	}
 
@@ -172,7 +192,7 @@ namespace UnityEngine
 			if (!Directory.Exists(Dir)) return null;
 			string Name = Path.GetFileName(Path1);
 			foreach (string F in Directory.GetFiles(Dir))
-				if (Path.GetFileNameWithoutExtension(F) == Name || Path.GetFileName(F) == Name) return F;
+				if (Path.GetFileNameWithoutExtension(F) == Name) return F;
 			return null;
 		}
 		public static Object Load(string Path1) { return Load(Path1, typeof(Object)); }

@@ -1,0 +1,224 @@
+// The start program: it does the Unity player's part for the game's scripts. It builds the first
+// scene, runs frames in real time until told to quit, and is driven by typed lines instead of a
+// screen and touches:
+//   click KEY        a touch on the object whose event key ("Panel.Object") is KEY
+//   type KEY TEXT    that input's text, as typed and confirmed
+//   show             the text of every active label and input on screen, with its key
+//   quit
+// Settings: --data DIR (the player's data folder, default start/Data), --login ELVMOGU|ELVCOOLGW|ELV_ALVIRO.
+using System;
+using System.Collections;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+
+public static class Program
+{
+	static readonly ConcurrentQueue<string> s_Lines = new ConcurrentQueue<string>();
+
+	public static int Main(string[] Args)
+	{
+		string DataPath = Path.Combine("start", "Data");
+		ELoginVersion Login = ELoginVersion.ELVMOGU;
+		for (int i = 0; i + 1 < Args.Length; i += 2)
+		{
+			if (Args[i] == "--data") DataPath = Args[i + 1];
+			else if (Args[i] == "--login") Login = (ELoginVersion)Enum.Parse(typeof(ELoginVersion), Args[i + 1]);
+		}
+		Application.dataPath = Path.GetFullPath(DataPath);
+		PlayerLoop.PanelOf = PanelOf;
+		PlayerLoop.IsPanel = Name => new List<string>(RegisteredKeys()).Exists(Key => Key.StartsWith(Name + "."));
+
+		BuildFirstScene(Login);
+
+		Thread Reader = new Thread(() =>
+		{
+			string Line;
+			while ((Line = Console.ReadLine()) != null) s_Lines.Enqueue(Line);
+			s_Lines.Enqueue("quit");
+		});
+		Reader.IsBackground = true;
+		Reader.Start();
+
+		while (!Application.HasQuit)
+		{
+			string Line;
+			while (s_Lines.TryDequeue(out Line)) Command(Line.Trim());
+			if (Application.HasQuit) break;
+			PlayerLoop.Frame();
+			Thread.Sleep(15);
+		}
+		foreach (GameObject Root in PlayerLoop.Roots()) UnityEngine.Object.DestroyImmediate(Root);
+		return 0;
+	}
+
+	/// <summary>The first scene: Main with the client scripts, its UI camera and config, the UI camera, the
+	/// network indicator and the tutorial's command object. Everything is built before any script wakes.</summary>
+	static void BuildFirstScene(ELoginVersion Login)
+	{
+		GameObject Main = new GameObject("Main");
+		GameObject UICameraObj = new GameObject("UICamera");
+		GameObject Network = new GameObject("NetworkGameObject");
+		GameObject Train = new GameObject("TrainCommandPrefab");
+		GameObject[] Roots = { Main, UICameraObj, Network, Train };
+		foreach (GameObject Root in Roots) Root.SetActive(false);
+
+		Client Cnt = Main.AddComponent<Client>();
+		Main.AddComponent<PreLoadFont>();
+		Main.AddComponent<FadeinoutMonoBehaviour>();
+		Main.AddComponent<ServerProtocolImpl>();
+		Main.AddComponent<ServerDataReceiveDeal>();
+		GameObject UI = new GameObject("UI");
+		UI.transform.parent = Main.transform;
+		UI.AddComponent<Camera>();
+		GameObject ConfigObj = new GameObject("MainConfigPrefab");
+		ConfigObj.transform.parent = Main.transform;
+		MainConfig Config = ConfigObj.AddComponent<MainConfig>();
+		Config.m_LoginVersion = Login;
+		Config.m_ConfigVersion = EConfigVersion.ECV_QUAMEZO_INSIDE;
+
+		UICameraObj.AddComponent<Camera>();
+		UICameraObj.AddComponent<UICamera>();
+
+		Cnt.NetworkUIAnchor = Network.AddComponent<UIAnchor>();
+		for (int i = 1; i <= 3; i++)
+		{
+			GameObject Toggle = new GameObject("Toggle" + i);
+			Toggle.transform.parent = Network.transform;
+			Toggle.AddComponent<UIToggle>().group = 1;
+		}
+		Train.AddComponent<TrainManager>();
+
+		foreach (GameObject Root in Roots) Root.SetActive(true);
+	}
+
+	static void Command(string Line)
+	{
+		string[] Words = Line.Split(new[] { ' ' }, 3);
+		try
+		{
+			switch (Words[0])
+			{
+				case "click": Click(Words[1]); break;
+				case "type": Type(Words[1], Words.Length > 2 ? Words[2] : ""); break;
+				case "show": Show(); break;
+				case "quit": Application.Quit(); break;
+				case "": break;
+				default: Console.WriteLine("unknown command: " + Words[0]); break;
+			}
+		}
+		catch (IndexOutOfRangeException) { Console.WriteLine("usage: click KEY | type KEY TEXT | show | quit"); }
+		Console.Out.Flush();
+	}
+
+	/// <summary>An object's event key, as the game's Client names it: its panel's name and its own.</summary>
+	static string KeyOf(GameObject Go)
+	{
+		UIPanel Panel = NGUITools.FindInParents<UIPanel>(Go);
+		return Panel != null ? Panel.gameObject.name + "." + Go.name : Go.name;
+	}
+
+	static GameObject FindByKey(string Key)
+	{
+		foreach (GameObject Go in PlayerLoop.AllObjects())
+			if (Go.activeInHierarchy && KeyOf(Go) == Key) return Go;
+		return null;
+	}
+
+	/// <summary>Every key the game has registered a handler under, from UIEventManager's triggers.</summary>
+	static IEnumerable<string> RegisteredKeys()
+	{
+		foreach (FieldInfo Trigger in typeof(UIEventManager).GetFields(BindingFlags.Public | BindingFlags.Static))
+		{
+			object Value = Trigger.GetValue(null);
+			FieldInfo Container = Value.GetType().GetField("m_EventContainer", BindingFlags.Instance | BindingFlags.NonPublic);
+			if (Container == null) continue;
+			foreach (object Key in ((IDictionary)Container.GetValue(Value)).Keys) yield return (string)Key;
+		}
+	}
+
+	/// <summary>The panel an object of this name sits in, when the game has a key for it.</summary>
+	static string PanelOf(string Name)
+	{
+		foreach (string Key in RegisteredKeys())
+		{
+			int Dot = Key.IndexOf('.');
+			if (Dot > 0 && Key.Substring(Dot + 1) == Name) return Key.Substring(0, Dot);
+		}
+		return null;
+	}
+
+	/// <summary>The object under KEY; a button of a placeholder screen that the game registered a handler
+	/// for, or an input typed into, comes into being as the screen would have held it.</summary>
+	static GameObject Touchable(string Key, bool Typed)
+	{
+		GameObject Go = FindByKey(Key);
+		int Dot = Key.IndexOf('.');
+		if (Go == null && Dot > 0 && (Typed || new List<string>(RegisteredKeys()).Contains(Key)))
+		{
+			GameObject Panel = GameObject.Find(Key.Substring(0, Dot));
+			Transform T = Panel != null ? Panel.transform.Find(Key.Substring(Dot + 1)) : null;
+			Go = T != null ? T.gameObject : null;
+		}
+		if (Go == null) { Console.WriteLine("no object " + Key); return null; }
+		Collider C = Has<Collider>(Go);
+		if (C != null && !C.enabled) { Console.WriteLine("not enabled: " + Key); return null; }
+		return Go;
+	}
+
+	/// <summary>A component the object has; asking this way adds nothing to a placeholder.</summary>
+	static T Has<T>(GameObject Go)
+	{
+		T[] All = Go.GetComponents<T>();
+		return All.Length > 0 ? All[0] : default(T);
+	}
+
+	static void Click(string Key)
+	{
+		GameObject Go = Touchable(Key, false);
+		if (Go != null) UICamera.Click(Go);
+	}
+
+	/// <summary>The input is selected, its text typed, then the selection leaves it, which confirms it.</summary>
+	static void Type(string Key, string Text)
+	{
+		GameObject Go = Touchable(Key, true);
+		if (Go == null) return;
+		UIInput Input = Go.GetComponent<UIInput>();
+		UICamera.Select(Go);
+		Input.value = Text;
+		UICamera.Select(null);
+	}
+
+	/// <summary>Hidden panels are moved far aside or faded out; they are not on screen.</summary>
+	static bool OnScreen(GameObject Go)
+	{
+		for (Transform T = Go.transform; T != null; T = T.parent)
+		{
+			if (Math.Abs(T.localPosition.x) >= 5000f) return false;
+			UIPanel Panel = Has<UIPanel>(T.gameObject);
+			if (Panel != null && Panel.alpha <= 0f) return false;
+		}
+		return true;
+	}
+
+	static void Show()
+	{
+		List<UILabel> InputLabels = new List<UILabel>();
+		foreach (GameObject Go in PlayerLoop.AllObjects())
+			foreach (UIInput Each in Go.GetComponents<UIInput>()) InputLabels.Add(Each.label);
+		foreach (GameObject Go in PlayerLoop.AllObjects())
+		{
+			if (!Go.activeInHierarchy || !OnScreen(Go)) continue;
+			UIInput Input = Has<UIInput>(Go);
+			if (Input != null && Input.enabled) { Console.WriteLine(KeyOf(Go) + ": " + Input.value); continue; }
+			UILabel Label = Has<UILabel>(Go);
+			if (Label != null && !InputLabels.Contains(Label) && Label.enabled && Label.alpha > 0f && Label.text.Length > 0)
+				Console.WriteLine(KeyOf(Go) + ": " + Label.text.Replace("\n", " / "));
+		}
+		Console.WriteLine("--");
+	}
+}
