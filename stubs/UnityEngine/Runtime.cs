@@ -128,7 +128,8 @@ namespace UnityEngine
 		public static T CreateInstance<T>() where T : ScriptableObject { return (T)Activator.CreateInstance(typeof(T), true); }
 	}
 
-	/// <summary>Assets read from files: text and bytes become TextAssets, "*.json" a serialized object of the named type, anything else a blank asset of the asked type.</summary>
+	/// <summary>Assets read from files: text and bytes become TextAssets, "*.json" a serialized object of the named type,
+	/// "*.prefab" a prefab (see Prefab), anything else a blank asset of the asked type.</summary>
 	static class AssetFiles
 	{
 		internal static Object Load(string FilePath, Type Wanted)
@@ -137,12 +138,35 @@ namespace UnityEngine
 			string Ext = Path.GetExtension(FilePath).ToLowerInvariant();
 			Object Asset;
 			if (Ext == ".json") Asset = FromJson(File.ReadAllText(FilePath));
-			else if (Ext == ".prefab") Asset = new GameObject(Name, false) { m_Placeholder = true };
+			else if (Ext == ".prefab") Asset = Prefab(Name, File.ReadAllLines(FilePath));
 			else if (Wanted == null || Wanted == typeof(Object) || typeof(TextAsset).IsAssignableFrom(Wanted)) Asset = new TextAsset(Name, File.ReadAllBytes(FilePath));
 			else if (Wanted == typeof(GameObject)) Asset = new GameObject(Name, false);
 			else Asset = (Object)Activator.CreateInstance(Wanted, true);
 			Asset.name = Name;
 			return Wanted == null || Wanted.IsInstanceOfType(Asset) ? Asset : null;
+		}
+
+		/// <summary>An empty file is a placeholder: what the code looks up in it comes into being. Otherwise each line
+		/// is an object below the root by its path of names (none: the root) and, after a colon, the engine components
+		/// it carries, e.g. ": SkinnedMeshRenderer Animation" or "Bip01/Bip01 Head".</summary>
+		static GameObject Prefab(string Name, string[] Lines)
+		{
+			GameObject Root = new GameObject(Name, false) { m_Placeholder = Lines.Length == 0 };
+			foreach (string Line in Lines)
+			{
+				string[] Parts = Line.Split(':');
+				Transform T = Root.transform;
+				foreach (string Child in Parts[0].Trim().Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+				{
+					Transform Next = T.Find(Child);
+					if (Next == null) { Next = new GameObject(Child, false).transform; Next.SetParentSilently(T); }
+					T = Next;
+				}
+				if (Parts.Length > 1)
+					foreach (string Each in Parts[1].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+						T.gameObject.AddComponent(typeof(Object).Assembly.GetType("UnityEngine." + Each, true));
+			}
+			return Root;
 		}
 
 		/// <summary>{"type": "ClassName", "field": value...}: an instance of the class with those fields set.</summary>
@@ -209,7 +233,7 @@ namespace UnityEngine
 		public Object asset { get; internal set; }
 	}
 
-	/// <summary>A bundle is a folder "Name.assetbundle": one file an asset; "mainAsset.json" is the main asset.</summary>
+	/// <summary>A bundle is a folder "Name.assetbundle": one file an asset; "mainAsset.json" (or ".prefab") is the main asset.</summary>
 	public class AssetBundle : Object
 	{
 		readonly string m_Folder;
@@ -220,8 +244,8 @@ namespace UnityEngine
 		{
 			get
 			{
-				string F = Path.Combine(m_Folder, "mainAsset.json");
-				if (m_MainAsset == null && File.Exists(F)) m_MainAsset = AssetFiles.Load(F, null);
+				string[] F = Directory.GetFiles(m_Folder, "mainAsset.*");
+				if (m_MainAsset == null && F.Length > 0) m_MainAsset = AssetFiles.Load(F[0], null);
 				return m_MainAsset;
 			}
 		}
@@ -238,7 +262,7 @@ namespace UnityEngine
 			List<Object> All = new List<Object>();
 			foreach (string F in Directory.GetFiles(m_Folder))
 			{
-				if (Path.GetFileName(F) == "mainAsset.json") continue;
+				if (Path.GetFileNameWithoutExtension(F) == "mainAsset") continue;
 				Object Asset = AssetFiles.Load(F, T);
 				if (Asset != null) All.Add(Asset);
 			}
