@@ -4,8 +4,11 @@
 //   click KEY        a touch on the object whose event key ("Panel.Object") is KEY
 //   type KEY TEXT    that input's text, as typed and confirmed
 //   show             the text of every active label and input on screen, with its key
+//   facebook USER    the login screen's Facebook button tapped, and the Facebook login answered as USER
 //   quit
-// Settings: --data DIR (the player's data folder, default start/Data), --login ELVMOGU|ELVCOOLGW|ELV_ALVIRO.
+// Settings: --data DIR (the player's data folder, default start/Data), --login ELVMOGU|ELVCOOLGW|ELV_ALVIRO,
+// --signin URL (the web sign-in service's address in place of the code's fixed one), --facebook true
+// (MainConfig's m_FacebookLogin). The AlviRo plugin stand-in is registered for the Java bridge.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -23,16 +26,21 @@ public static class Program
 	{
 		string DataPath = Path.Combine("start", "Data");
 		ELoginVersion Login = ELoginVersion.ELVMOGU;
+		bool FacebookLogin = false;
 		for (int i = 0; i + 1 < Args.Length; i += 2)
 		{
 			if (Args[i] == "--data") DataPath = Args[i + 1];
 			else if (Args[i] == "--login") Login = (ELoginVersion)Enum.Parse(typeof(ELoginVersion), Args[i + 1]);
+			else if (Args[i] == "--signin") WWW.Redirects[(string)typeof(ServerProtocolImpl).GetField("BASEURL", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)] = Args[i + 1];
+			else if (Args[i] == "--facebook") FacebookLogin = bool.Parse(Args[i + 1]);
 		}
 		Application.dataPath = Path.GetFullPath(DataPath);
 		PlayerLoop.PanelOf = PanelOf;
 		PlayerLoop.IsPanel = Name => new List<string>(RegisteredKeys()).Exists(Key => Key.StartsWith(Name + "."));
+		AndroidJavaObject.RegisterPlugin("com.unity3d.player.UnityPlayer", Java => new Plugins.UnityPlayer());
+		AndroidJavaObject.RegisterPlugin("com.quamezo.alviroplugin.AlviRoPlugin", Java => new Plugins.AlviRoPlugin());
 
-		BuildFirstScene(Login);
+		BuildFirstScene(Login, FacebookLogin);
 
 		Thread Reader = new Thread(() =>
 		{
@@ -57,7 +65,7 @@ public static class Program
 
 	/// <summary>The first scene: Main with the client scripts, its UI camera and config, the UI camera, the
 	/// network indicator and the tutorial's command object. Everything is built before any script wakes.</summary>
-	static void BuildFirstScene(ELoginVersion Login)
+	static void BuildFirstScene(ELoginVersion Login, bool FacebookLogin)
 	{
 		GameObject Main = new GameObject("Main");
 		GameObject UICameraObj = new GameObject("UICamera");
@@ -78,6 +86,7 @@ public static class Program
 		ConfigObj.transform.parent = Main.transform;
 		MainConfig Config = ConfigObj.AddComponent<MainConfig>();
 		Config.m_LoginVersion = Login;
+		Config.m_FacebookLogin = FacebookLogin;
 		Config.m_ConfigVersion = EConfigVersion.ECV_QUAMEZO_INSIDE;
 
 		UICameraObj.AddComponent<Camera>();
@@ -105,6 +114,7 @@ public static class Program
 				case "click": Click(Words[1]); break;
 				case "type": Type(Words[1], Words.Length > 2 ? Words[2] : ""); break;
 				case "show": Show(); break;
+				case "facebook": Facebook(Words[1]); break;
 				case "quit": Application.Quit(); break;
 				case "": break;
 				default: Console.WriteLine("unknown command: " + Words[0]); break;
@@ -191,6 +201,23 @@ public static class Program
 		UICamera.Select(Go);
 		Input.value = Text;
 		UICamera.Select(null);
+	}
+
+	/// <summary>The Facebook SDK is not here and FacebookInterface.Login is empty, so this stands in for both the
+	/// tap on the Facebook button (wired in the login prefab to OtherLoginGroup.OnClickFacebookBtn, which
+	/// does nothing unless MainConfig's m_FacebookLogin is on) and the SDK's login dialog answered as USER:
+	/// once the code has chosen the Facebook login, its result goes to LoginStage.FacebookLoginCallback, the
+	/// user as the token (the game server takes the token as the account).</summary>
+	static void Facebook(string User)
+	{
+		if (Game.GetInstance().GetGameStage() != LoginStage.GetStage() || OtherLoginGroup.GetInstance() == null)
+		{
+			Console.WriteLine("no Facebook button");
+			return;
+		}
+		OtherLoginGroup.GetInstance().OnClickFacebookBtn();
+		if (LoginStage.GetStage().ChooseFacebookLogin)
+			LoginStage.GetStage().FacebookLoginCallback(LoginStage.EFacebookLoginResult.EFLR_SUCCESS, string.Empty, User);
 	}
 
 	/// <summary>Hidden panels are moved far aside or faded out; they are not on screen.</summary>

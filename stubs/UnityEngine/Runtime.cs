@@ -1,6 +1,7 @@
 // Stand-in for Unity's runtime services: Time, Application (as a standalone player), Debug (to the
 // console), PlayerPrefs (kept in a file), Resources and TextAsset (files under dataPath/Resources),
-// ScriptableObject, WWW (file:// reads, asset bundles read from a folder, http(s) sent for real),
+// ScriptableObject, WWW (file:// reads, asset bundles read from a folder, http(s) sent for real, to
+// a local stand-in where the host redirects an address),
 // AssetBundle, Input (keys pressed by the host), Screen, and the attributes the scripts carry.
 using System;
 using System.Collections.Generic;
@@ -259,6 +260,9 @@ namespace UnityEngine
 	public class WWW : IDisposable
 	{
 		static readonly HttpClient s_Http = new HttpClient();
+		/// <summary>Address prefix to local prefix, filled by the host: a request to an address that starts with a
+		/// key is sent to the value followed by the rest of the address.</summary>
+		public static readonly Dictionary<string, string> Redirects = new Dictionary<string, string>();
 		readonly Task m_Task;
 		AssetBundle m_Bundle;
 
@@ -275,6 +279,8 @@ namespace UnityEngine
 				else error = "Couldn't open file " + Local;
 				return;
 			}
+			foreach (KeyValuePair<string, string> Redirect in Redirects)
+				if (Url.StartsWith(Redirect.Key)) { Url = Redirect.Value + Url.Substring(Redirect.Key.Length); break; }
 			m_Task = Task.Run(async () =>
 			{
 				try
