@@ -70,7 +70,7 @@ public static class Program
 		GameObject Main = new GameObject("Main");
 		GameObject UICameraObj = new GameObject("UICamera");
 		GameObject Network = new GameObject("NetworkGameObject");
-		GameObject Train = new GameObject("TrainCommandPrefab");
+		GameObject Train = new GameObject(Login == ELoginVersion.ELVMOGU ? "TrainCommandPrefab" : "TrainCommandPrefabTW");
 		GameObject[] Roots = { Main, UICameraObj, Network, Train };
 		foreach (GameObject Root in Roots) Root.SetActive(false);
 

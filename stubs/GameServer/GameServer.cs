@@ -57,6 +57,7 @@ namespace GameServer
 			LoadTable(TableFolder, "PlayerAttribute", TableManager.LoadPlayerAttributeTable);
 
 			TcpListener Listener = new TcpListener(IPAddress.Loopback, Port);
+			Listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
 			Listener.Start();
 			Console.WriteLine("listening on 127.0.0.1:" + Port);
 			for (int Number = 1; ; Number++)

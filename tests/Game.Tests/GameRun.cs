@@ -1,0 +1,191 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// A built program of the repository run as its user runs it: lines typed in, lines read out.
+    /// </summary>
+    public sealed class ProgramRun : IDisposable
+    {
+        readonly Process m_Process;
+        readonly BlockingCollection<string> m_Out = new BlockingCollection<string>();
+        public readonly List<string> Log = new List<string>();
+
+        public ProgramRun(string Project, params string[] Args)
+        {
+            string Dll = Path.Combine(GameRun.Root, Project, "bin", GameRun.Configuration, "net10.0", Path.GetFileName(Project) + ".dll");
+            if (Project == "start") Dll = Path.Combine(GameRun.Root, "start", "bin", GameRun.Configuration, "net10.0", "Start.dll");
+            ProcessStartInfo Info = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = GameRun.Root };
+            Info.ArgumentList.Add(Dll);
+            foreach (string A in Args) Info.ArgumentList.Add(A);
+            m_Process = Process.Start(Info);
+            m_Process.OutputDataReceived += (S, E) => { if (E.Data != null) { lock (Log) Log.Add(E.Data); m_Out.Add(E.Data); } };
+            m_Process.ErrorDataReceived += (S, E) => { if (E.Data != null) lock (Log) Log.Add(E.Data); };
+            m_Process.BeginOutputReadLine();
+            m_Process.BeginErrorReadLine();
+        }
+
+        public void Send(string Line) { m_Process.StandardInput.WriteLine(Line); m_Process.StandardInput.Flush(); }
+
+        /// <summary>The next line written, within the time.</summary>
+        public string Next(int Milliseconds = 20000)
+        {
+            string Line;
+            if (!m_Out.TryTake(out Line, Milliseconds)) throw new TimeoutException("no output; log:\n" + string.Join("\n", LogLines()));
+            return Line;
+        }
+
+        /// <summary>Waits until a written line contains the text, and returns it.</summary>
+        public string WaitLine(string Text, int Milliseconds = 20000)
+        {
+            Stopwatch Clock = Stopwatch.StartNew();
+            while (true)
+            {
+                string Line = Next(Math.Max(1, Milliseconds - (int)Clock.ElapsedMilliseconds));
+                if (Line.Contains(Text)) return Line;
+            }
+        }
+
+        public string[] LogLines() { lock (Log) return Log.ToArray(); }
+        public bool HasExited { get { return m_Process.WaitForExit(5000); } }
+
+        public void Dispose()
+        {
+            if (!m_Process.HasExited) m_Process.Kill();
+            m_Process.Dispose();
+        }
+    }
+
+    /// <summary>
+    /// The game server stand-in on a free loopback port, and the game's start program with its own
+    /// data folder (its config pointing at that port, its own PlayerPrefs).
+    /// </summary>
+    public sealed class GameRun : IDisposable
+    {
+        public static readonly string Root = FindRoot();
+        public static readonly string Configuration = new DirectoryInfo(Path.TrimEndingDirectorySeparator(AppContext.BaseDirectory)).Parent.Name;
+        public ProgramRun Server;
+        public readonly string DataPath;
+        public ProgramRun Game;
+        readonly int m_Port;
+
+        static string FindRoot()
+        {
+            string Dir = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(Dir, "Game.sln"))) Dir = Path.GetDirectoryName(Dir);
+            return Dir;
+        }
+
+        public static int FreePort()
+        {
+            TcpListener Listener = new TcpListener(IPAddress.Loopback, 0);
+            Listener.Start();
+            int Port = ((IPEndPoint)Listener.LocalEndpoint).Port;
+            Listener.Stop();
+            return Port;
+        }
+
+        public GameRun()
+        {
+            m_Port = FreePort();
+            StartServer();
+            string Folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+            DataPath = Path.Combine(Folder, "Data");
+            CopyFolder(Path.Combine(Root, "start", "Data", "Resources"), Path.Combine(DataPath, "Resources"));
+            foreach (string Config in Directory.GetFiles(Path.Combine(DataPath, "Resources"), "*.txt", SearchOption.AllDirectories))
+                File.WriteAllText(Config, File.ReadAllText(Config).Replace("Port=\"7000\"", "Port=\"" + m_Port + "\""));
+            Directory.CreateSymbolicLink(Path.Combine(Folder, "AssetBundles"), Path.Combine(Root, "start", "AssetBundles"));
+        }
+
+        /// <summary>The game server stand-in on this run's port (again, after StopServer).</summary>
+        public void StartServer()
+        {
+            Server = new ProgramRun("stubs/GameServer", m_Port.ToString());
+            Server.WaitLine("listening");
+        }
+
+        public void StopServer() { Server.Dispose(); }
+
+        /// <summary>Types a line, then waits until the game logs a line with the text in answer.</summary>
+        public void SendAndWaitLog(string Command, string Text, int Milliseconds = 20000)
+        {
+            int From = Game.LogLines().Length;
+            Game.Send(Command);
+            Stopwatch Clock = Stopwatch.StartNew();
+            while (!Array.Exists(Game.LogLines()[From..], Line => Line.Contains(Text)))
+            {
+                if (Clock.ElapsedMilliseconds > Milliseconds) throw new TimeoutException("not logged: " + Text);
+                Thread.Sleep(100);
+            }
+        }
+
+        static void CopyFolder(string From, string To)
+        {
+            Directory.CreateDirectory(To);
+            foreach (string F in Directory.GetFiles(From)) File.Copy(F, Path.Combine(To, Path.GetFileName(F)));
+            foreach (string D in Directory.GetDirectories(From)) CopyFolder(D, Path.Combine(To, Path.GetFileName(D)));
+        }
+
+        /// <summary>Starts the game and waits for the login screen.</summary>
+        public ProgramRun Start(params string[] Settings)
+        {
+            if (Game != null) Game.Dispose();
+            List<string> Args = new List<string> { "--data", DataPath };
+            Args.AddRange(Settings);
+            Game = new ProgramRun("start", Args.ToArray());
+            return Game;
+        }
+
+        /// <summary>Repeats `show` until a line has the key and (when given) the text; the screen's lines.</summary>
+        public List<string> WaitShow(string Key, string Text = "", int Milliseconds = 20000)
+        {
+            Stopwatch Clock = Stopwatch.StartNew();
+            while (true)
+            {
+                List<string> Screen = Show();
+                foreach (string Line in Screen)
+                    if (Line.StartsWith(Key + ":") && Line.Contains(Text)) return Screen;
+                if (Clock.ElapsedMilliseconds > Milliseconds)
+                    throw new TimeoutException(Key + " " + Text + " not on screen:\n" + string.Join("\n", Screen) + "\nlog:\n" + string.Join("\n", Game.LogLines()));
+                Thread.Sleep(300);
+            }
+        }
+
+        public List<string> Show()
+        {
+            Game.Send("show");
+            List<string> Screen = new List<string>();
+            for (string Line = Game.Next(); Line != "--"; Line = Game.Next()) Screen.Add(Line);
+            return Screen;
+        }
+
+        /// <summary>Signs up an account on the sign-up screen and creates a character: the game reaches the town.</summary>
+        public void SignUpAndCreate(string Email, string Password, string Name)
+        {
+            WaitShow("LoginUIPanel.AccountInput");
+            SendAndWaitLog("click LoginUIPanel.SignUpButton", "LoginStage : OnLeave");
+            Thread.Sleep(500);
+            Game.Send("type CreateIDUIPanel.EmailInput " + Email);
+            Game.Send("type CreateIDUIPanel.PasswordInput " + Password);
+            Game.Send("type CreateIDUIPanel.RetypePasswordInput " + Password);
+            Game.Send("click CreateIDUIPanel.ConfirmButton");
+            WaitShow("Attire.Value");
+            Game.Send("type Name.NameInput " + Name);
+            Game.Send("click MenuPanel.ConfirmButton");
+            WaitShow("PlayerNameLabel", Name);
+        }
+
+        public void Dispose()
+        {
+            if (Game != null) Game.Dispose();
+            Server.Dispose();
+        }
+    }
+}

@@ -1,0 +1,127 @@
+using System.Collections.Generic;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The login jobs, run from the start program against the game server stand-in, by typed lines.
+    /// </summary>
+    public class LoginTests
+    {
+        [Fact]
+        public void SignUpRefusesMismatchAndTakenAccountsAndCreatesAnAccount()
+        {
+            using (GameRun Run = new GameRun())
+            {
+                Run.Start();
+                Run.WaitShow("LoginUIPanel.AccountInput");
+                Run.SendAndWaitLog("click LoginUIPanel.SignUpButton", "LoginStage : OnLeave");
+                System.Threading.Thread.Sleep(500);
+                Run.Game.Send("type CreateIDUIPanel.EmailInput amy@test.com");
+                Run.Game.Send("type CreateIDUIPanel.PasswordInput secret1");
+                Run.Game.Send("type CreateIDUIPanel.RetypePasswordInput secret2");
+                Run.Game.Send("click CreateIDUIPanel.ConfirmButton");
+                Run.WaitShow("MsgBoxOKUIPanel.ContentLabel", "do not match");
+                Run.Game.Send("click MsgBoxOKUIPanel.OKButton");
+                Run.Game.Send("type CreateIDUIPanel.RetypePasswordInput secret1");
+                Run.Game.Send("click CreateIDUIPanel.ConfirmButton");
+                Run.WaitShow("Attire.Value");
+                Assert.Contains(Run.Server.LogLines(), Line => Line.Contains("create account amy@test.com") && Line.Contains("created"));
+
+                // Back to the login screen, and the same account again.
+                Run.Game.Send("click CharacterCreate2DUIPanel.BackButton");
+                Run.WaitShow("LoginUIPanel.AccountInput");
+                Run.SendAndWaitLog("click LoginUIPanel.SignUpButton", "LoginStage : OnLeave");
+                System.Threading.Thread.Sleep(500);
+                Run.Game.Send("type CreateIDUIPanel.EmailInput amy@test.com");
+                Run.Game.Send("type CreateIDUIPanel.PasswordInput secret1");
+                Run.Game.Send("type CreateIDUIPanel.RetypePasswordInput secret1");
+                Run.Game.Send("click CreateIDUIPanel.ConfirmButton");
+                Run.WaitShow("MsgBoxOKUIPanel.ContentLabel", "already exists");
+            }
+        }
+
+        [Fact]
+        public void CharacterCreationChecksTheNameChangesPartsAndReachesTheTown()
+        {
+            using (GameRun Run = new GameRun())
+            {
+                Run.Start();
+                Run.WaitShow("LoginUIPanel.AccountInput");
+                Run.SendAndWaitLog("click LoginUIPanel.SignUpButton", "LoginStage : OnLeave");
+                System.Threading.Thread.Sleep(500);
+                Run.Game.Send("type CreateIDUIPanel.EmailInput bea@test.com");
+                Run.Game.Send("type CreateIDUIPanel.PasswordInput secret1");
+                Run.Game.Send("type CreateIDUIPanel.RetypePasswordInput secret1");
+                Run.Game.Send("click CreateIDUIPanel.ConfirmButton");
+                List<string> Before = Run.WaitShow("Hair.Value");
+
+                Run.Game.Send("click Hair.RightButton");
+                List<string> After = Run.WaitShow("Hair.Value");
+                Assert.NotEqual(Before.Find(L => L.StartsWith("Hair.Value")), After.Find(L => L.StartsWith("Hair.Value")));
+
+                Run.Game.Send("click MenuPanel.ConfirmButton");
+                Run.WaitShow("MsgBoxOKUIPanel.ContentLabel", "enter a name");
+                Run.Game.Send("click MsgBoxOKUIPanel.OKButton");
+                Run.Game.Send("type Name.NameInput Beatrice");
+                Run.Game.Send("click MenuPanel.ConfirmButton");
+                Run.WaitShow("MsgBoxOKUIPanel.ContentLabel", "at most 6");
+                Run.Game.Send("click MsgBoxOKUIPanel.OKButton");
+                Run.Game.Send("type Name.NameInput Bea");
+                Run.Game.Send("click MenuPanel.ConfirmButton");
+                List<string> Town = Run.WaitShow("PlayerNameLabel", "Bea");
+                Assert.Contains("LVLabel: 001", Town);
+            }
+        }
+
+        [Fact]
+        public void LoginRefusesAWrongPasswordAndRememberMeLogsInByItself()
+        {
+            using (GameRun Run = new GameRun())
+            {
+                Run.Start();
+                Run.SignUpAndCreate("cat@test.com", "secret1", "Cat");
+                Run.Game.Send("quit");
+                Assert.True(Run.Game.HasExited);
+
+                Run.Start();
+                Run.WaitShow("LoginUIPanel.AccountInput");
+                Run.Game.Send("type LoginUIPanel.AccountInput cat@test.com");
+                Run.Game.Send("type LoginUIPanel.PasswordInput wrong99");
+                Run.Game.Send("click LoginUIPanel.EnterButton");
+                Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "This account does not exist. Connect again?");
+                Run.Game.Send("click MsgBoxYNUIPanel.YesButton");
+                Run.Game.Send("type LoginUIPanel.PasswordInput secret1");
+                Run.Game.Send("click LoginUIPanel.CheckboxButton");
+                Run.Game.Send("click LoginUIPanel.EnterButton");
+                Run.WaitShow("PlayerNameLabel", "Cat");
+                Run.Game.Send("quit");
+                Assert.True(Run.Game.HasExited);
+
+                // Remembered: the next start logs in with no typing.
+                Run.Start();
+                Run.WaitShow("PlayerNameLabel", "Cat");
+            }
+        }
+
+        [Fact]
+        public void ALostConnectionAsksToReconnectAndNoQuits()
+        {
+            using (GameRun Run = new GameRun())
+            {
+                Run.Start();
+                Run.SignUpAndCreate("dan@test.com", "secret1", "Dan");
+                Run.StopServer();
+                Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "Could not connect to the server");
+                Run.StartServer();
+                Run.Game.Send("click MsgBoxYNUIPanel.YesButton");
+                Run.Server.WaitLine("connected from");
+
+                Run.StopServer();
+                Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "Could not connect to the server");
+                Run.Game.Send("click MsgBoxYNUIPanel.NoButton");
+                Assert.True(Run.Game.HasExited);
+            }
+        }
+    }
+}
