@@ -55,6 +55,13 @@ namespace GameServer
 			string TableFolder = Args.Length > 1 ? Args[1] : Path.Combine(FindRepoRoot(), "start", "AssetBundles", "TableDatabase.assetbundle");
 			LoadTable(TableFolder, "Parameter", TableManager.LoadParameterTable);
 			LoadTable(TableFolder, "PlayerAttribute", TableManager.LoadPlayerAttributeTable);
+			LoadTable(TableFolder, "ItemTemplate", TableManager.LoadItemTemplateTable);
+			LoadTable(TableFolder, "EquipmentDetail", TableManager.LoadEquipmentDetailTable);
+			LoadTable(TableFolder, "Currency", TableManager.LoadCurrencyTable);
+			LoadTable(TableFolder, "EnergyPrice", TableManager.LoadEnergyPriceTable);
+			LoadTable(TableFolder, "Scholarship", TableManager.LoadScholarshipTable);
+			LoadTable(TableFolder, "AchievementTemplate", TableManager.LoadAchievementTemplateTable);
+			LoadTable(TableFolder, "SocietyGift", TableManager.LoadSocietyGiftTable);
 
 			TcpListener Listener = new TcpListener(IPAddress.Loopback, Port);
 			Listener.Start();

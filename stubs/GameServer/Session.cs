@@ -29,6 +29,11 @@ namespace GameServer
 		/// </summary>
 		public static Dictionary<int, EventAnswerHandler> s_EventAnswers = new Dictionary<int, EventAnswerHandler>();
 
+		static Session()
+		{
+			TownAnswers.Register();
+		}
+
 		Socket m_Socket;
 		int m_Number;
 		string m_Account;
@@ -43,7 +48,7 @@ namespace GameServer
 
 		public string Account { get { return m_Account; } }
 
-		void Log(string Text)
+		public void Log(string Text)
 		{
 			Console.WriteLine("#" + m_Number + " " + Text);
 		}
@@ -71,6 +76,10 @@ namespace GameServer
 			catch (Exception e)
 			{
 				Log("dropped after an error: " + e);
+			}
+			lock (Program.s_Lock)
+			{
+				TownAnswers.OnLogOut(this);
 			}
 			m_Socket.Close();
 		}
@@ -250,9 +259,10 @@ namespace GameServer
 				"Name", Char.m_Name, "Level", Char.m_Level, "AccountName", m_Account);
 			CreateEntity(EGatewayChannelID.EGCID_RANK, RankPlayerEntity.GetStaticClassID(), ID, "GameID", GAME_ID);
 			CreateEntity(EGatewayChannelID.EGCID_MATCH, MatchPlayerEntity.GetStaticClassID(), ID);
+			TownAnswers.OnLogIn(this, Char);
 		}
 
-		Dictionary<ulong, Entity> GetChannel(ushort Channel)
+		public Dictionary<ulong, Entity> GetChannel(ushort Channel)
 		{
 			Dictionary<ulong, Entity> Entities;
 			if (!m_Entities.TryGetValue(Channel, out Entities))
@@ -298,7 +308,7 @@ namespace GameServer
 			return Ent;
 		}
 
-		static void EncodeValue(StreamEncoder E, EDefaultProperty Type, object Value)
+		public static void EncodeValue(StreamEncoder E, EDefaultProperty Type, object Value)
 		{
 			switch (Type)
 			{
@@ -380,7 +390,7 @@ namespace GameServer
 		}
 
 		/// <summary>Type name and public fields and properties, e.g. TownRequestBuyItemEvent { ItemID=3, Number=1 }.</summary>
-		static string Describe(object Obj)
+		public static string Describe(object Obj)
 		{
 			List<string> Members = new List<string>();
 			foreach (FieldInfo Field in Obj.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))

@@ -1,0 +1,954 @@
+// Stand-in for the game's server (its town side: bag and store, payments, achievements, scholarship,
+// notes, mail, friends and rankings), which is not part of this repository: the answers to the town's
+// requests, on the player's entities, from the same tables as the client, kept in memory for one run.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ClientComponents;
+using EntityLibrary;
+using Peldevio;
+
+namespace GameServer
+{
+	public static class TownAnswers
+	{
+		const byte ENTITY_UPDATE = 1;
+		const byte ENTITY_DESTROY = 2;
+		const byte ENTITY_EVENT = 3;
+		const EGatewayChannelID TOWN = EGatewayChannelID.EGCID_TOWN;
+		const EGatewayChannelID MAIL = EGatewayChannelID.EGCID_MAIL;
+		const EGatewayChannelID SOCIETY = EGatewayChannelID.EGCID_SOCIETY;
+		const EGatewayChannelID RANK = EGatewayChannelID.EGCID_RANK;
+
+		/// <summary>The worn look of each item type below EIT_FUNCTION, by EItemType.</summary>
+		static readonly string[] s_Looks = { "Weapon", "Head", "Body", "Face", "Hair" };
+
+		/// <summary>The town player's values that only the town keeps; a new visit starts from the last one's.</summary>
+		static readonly string[] s_Kept = { "NoteCount", "MaxNoteCount", "ArenaEnergy", "Scholarship", "Score", "PKScore", "UserFlag",
+			"FunctionItem1", "FunctionItem2", "FunctionItem3", "FunctionItemAmount1", "FunctionItemAmount2", "FunctionItemAmount3" };
+
+		/// <summary>A character's town, kept for the run; what reaches a player who is away waits here for the next visit.</summary>
+		class Player
+		{
+			public Character m_Char;
+			/// <summary>Null while the player is away.</summary>
+			public Session m_Session;
+			/// <summary>The last visit's town player entity; its bags hold the items, and it holds the achievement record.</summary>
+			public TownPlayerEntity m_Town;
+			public ulong m_LogoutTime;
+			public List<ushort> m_Notes = new List<ushort>();
+			/// <summary>The completed achievements' bits, by page.</summary>
+			public Dictionary<byte, AchievementEntity> m_Achievements = new Dictionary<byte, AchievementEntity>();
+			/// <summary>By the other player's id.</summary>
+			public Dictionary<ulong, SocietyEntity> m_Society = new Dictionary<ulong, SocietyEntity>();
+			/// <summary>MailEntity and MailGiftEntity.</summary>
+			public List<Entity> m_Mails = new List<Entity>();
+		}
+
+		static Dictionary<ulong, Player> s_Players = new Dictionary<ulong, Player>();
+		static ulong s_NextID = 1000000;
+
+		public static void Register()
+		{
+			Answer(TownRequestBuyItemEvent.GetStaticClassID(), OnBuyItem);
+			Answer(TownRequestSellItemEvent.GetStaticClassID(), OnSellItem);
+			Answer(TownRequestUseItemEvent.GetStaticClassID(), OnUseItem);
+			Answer(TownRequestRemoveItemEvent.GetStaticClassID(), OnRemoveItem);
+			Answer(TownRequestPaymentEvent.GetStaticClassID(), OnPayment);
+			Answer(TownRequestCompleteAchievementEvent.GetStaticClassID(), OnCompleteAchievement);
+			Answer(TownRequestUpgradeScholarshipEvent.GetStaticClassID(), OnUpgradeScholarship);
+			Answer(TownRequestNoteListEvent.GetStaticClassID(), OnNoteList);
+			Answer(TownRequestAddNoteEvent.GetStaticClassID(), OnAddNote);
+			Answer(TownRequestRemoveNoteEvent.GetStaticClassID(), OnRemoveNote);
+			Answer(TownRequestExpandNoteEvent.GetStaticClassID(), OnExpandNote);
+			Answer(GmRequestAddItemEvent.GetStaticClassID(), OnGmAddItem);
+			Answer(GmRequestGainEnergyEvent.GetStaticClassID(), OnGmGainEnergy);
+			Answer(GmRequestGainMoneyEvent.GetStaticClassID(), OnGmGainMoney);
+			Answer(GmRequestLevelUpEvent.GetStaticClassID(), OnGmLevelUp);
+			Answer(GmRequestRankingEvent.GetStaticClassID(), OnGmRanking);
+			Answer(MailRequestOperationEvent.GetStaticClassID(), OnMailOperation);
+			Answer(MailRequestGetGiftEvent.GetStaticClassID(), OnGetGift);
+			Answer(MailRequestSendMailEvent.GetStaticClassID(), OnSendMail);
+			Answer(MailRequestUseCouponEvent.GetStaticClassID(), OnUseCoupon);
+			Answer(SocietyRequestInviteEvent.GetStaticClassID(), OnInvite);
+			Answer(SocietyRequestAgreeEvent.GetStaticClassID(), OnAgree);
+			Answer(SocietyRequestRemoveEvent.GetStaticClassID(), OnRemoveFriend);
+			Answer(SocietyRequestGiftEvent.GetStaticClassID(), OnGift);
+			Answer(SocietyRequestRandomFriendEvent.GetStaticClassID(), OnRandomFriend);
+			Answer(SocietyRequestSearchEvent.GetStaticClassID(), OnSearch);
+			Answer(SocietyRequestBindSNSEvent.GetStaticClassID(), OnBindSNS);
+			Answer(RankRequestRankingListEvent.GetStaticClassID(), OnRankingList);
+		}
+
+		static void Answer(int ClassID, Action<Player, EntityEvent> Handler)
+		{
+			Session.s_EventAnswers[ClassID] = (Sess, Ent, Evt) => Handler(s_Players[Program.s_Characters[Sess.Account].m_PlayerID], Evt);
+		}
+
+		// ===== Visits =====
+
+		/// <summary>After the player entities: the town values kept from the last visit, the bags, the achievements, friends and mail.</summary>
+		public static void OnLogIn(Session Sess, Character Char)
+		{
+			Player P;
+			if (!s_Players.TryGetValue(Char.m_PlayerID, out P))
+			{
+				P = new Player();
+				P.m_Char = Char;
+				s_Players.Add(Char.m_PlayerID, P);
+			}
+			TownPlayerEntity Old = P.m_Town;
+			P.m_Session = Sess;
+			P.m_Town = (TownPlayerEntity)Own(P, TOWN);
+			List<object> Values = new List<object>();
+			foreach (string Name in Old != null ? s_Kept : new string[0])
+				if (!Get(Old, Name).Equals(Get(P.m_Town, Name)))
+					Values.AddRange(new object[] { Name, Get(Old, Name) });
+			SetPlayer(P, Values.Concat(Stats(P.m_Town)).ToArray());
+
+			AchievementRecordEntity Record;
+			if (Old == null)
+			{
+				// A new character: its worn looks and Parameter's starting items in the bag.
+				foreach (ushort Look in new[] { Char.m_Weapon, Char.m_Head, Char.m_Body, Char.m_Face, Char.m_Hair })
+					if (TableManager.GetItemTemplate(Look) != null)
+						NewItem(P, Look, 1, true);
+				Parameter Param = TableManager.GetParameterData();
+				if (Param.CharacterDefaultItemID1 != 0)
+					AddItems(P, Param.CharacterDefaultItemID1, Param.CharacterDefaultItemNumber1);
+				if (Param.CharacterDefaultItemID2 != 0)
+					AddItems(P, Param.CharacterDefaultItemID2, Param.CharacterDefaultItemNumber2);
+				Record = (AchievementRecordEntity)Make(AchievementRecordEntity.GetStaticClassID(), "PlayerID", Char.m_PlayerID);
+			}
+			else
+			{
+				foreach (List<ItemEntity> Bag in Old.m_ItemEntityes.Values)
+					foreach (ItemEntity Item in Bag)
+						P.m_Town.AddItem(Show(P, TOWN, Item));
+				Record = Old.m_AchievementRecordEntity;
+			}
+			// A login on a new day counts one more login day.
+			if (Record.LastLoginDate / 86400 != Now() / 86400)
+				Set(Record, "LoginDays", Record.LoginDays + 1, "LastLoginDate", Now());
+			P.m_Town.m_AchievementRecordEntity = Show(P, TOWN, Record);
+			foreach (byte Page in P.m_Achievements.Keys.ToList())
+				P.m_Achievements[Page] = Show(P, TOWN, P.m_Achievements[Page]);
+			Notify(P, TOWN, new TownNotifyStartTrackingAchievementEvent());
+
+			foreach (ulong Target in P.m_Society.Keys.ToList())
+			{
+				Set(P.m_Society[Target], About(s_Players[Target]));
+				P.m_Society[Target] = Show(P, SOCIETY, P.m_Society[Target]);
+			}
+			Counts(P);
+			TellFriends(P);
+			for (int i = 0; i < P.m_Mails.Count; ++i)
+				P.m_Mails[i] = Show(P, MAIL, P.m_Mails[i]);
+		}
+
+		public static void OnLogOut(Session Sess)
+		{
+			Player P = s_Players.Values.FirstOrDefault(Each => Each.m_Session == Sess);
+			if (P == null)
+				return;
+			P.m_Session = null;
+			P.m_LogoutTime = Now();
+			TellFriends(P);
+		}
+
+		// ===== Bag and store =====
+
+		static void OnBuyItem(Player P, EntityEvent Evt)
+		{
+			TownRequestBuyItemEvent Buy = Evt.CastTo<TownRequestBuyItemEvent>();
+			ItemTemplate Template = TableManager.GetItemTemplate(Buy.ItemID);
+			// The store sells the rows with a tab page, to players of their scholarship.
+			if (Template == null || Template.TabPageID == 0 || Template.Scholarship > P.m_Town.Scholarship)
+				ItemResult(P, EItemResult.EIR_FAIL);
+			else if ((ulong)Template.Price * Buy.Number > P.m_Town.Money)
+				ItemResult(P, EItemResult.EIR_MONEY_NOT_ENOUGH);
+			else if (!AddItems(P, Buy.ItemID, Buy.Number))
+				ItemResult(P, EItemResult.EIR_FAIL);
+			else
+			{
+				SetPlayer(P, "Money", P.m_Town.Money - Template.Price * Buy.Number);
+				ItemResult(P, EItemResult.EIR_BUY);
+			}
+		}
+
+		static void OnSellItem(Player P, EntityEvent Evt)
+		{
+			TownRequestSellItemEvent Sell = Evt.CastTo<TownRequestSellItemEvent>();
+			ItemEntity Item = P.m_Town.GetItemEntity(Sell.EntityID);
+			if (Item == null)
+			{
+				ItemResult(P, EItemResult.EIR_NOT_IN_YOR_POCKET);
+				return;
+			}
+			ulong Money = P.m_Town.Money + (ulong)TableManager.GetItemTemplate(Item.ItemID).SellingPrice * Sell.Number;
+			if (Item.Equip || Item.Number < Sell.Number)
+				ItemResult(P, EItemResult.EIR_FAIL);
+			else if (Money > uint.MaxValue)
+				ItemResult(P, EItemResult.EIR_MONEY_OVERFLOW);
+			else
+			{
+				TakeItems(P, Item, Sell.Number);
+				SetPlayer(P, "Money", Money);
+				ItemResult(P, EItemResult.EIR_SELL);
+			}
+		}
+
+		static void OnRemoveItem(Player P, EntityEvent Evt)
+		{
+			TownRequestRemoveItemEvent Remove = Evt.CastTo<TownRequestRemoveItemEvent>();
+			ItemEntity Item = P.m_Town.GetItemEntity(Remove.EntityID);
+			if (Item == null)
+				ItemResult(P, EItemResult.EIR_NOT_IN_YOR_POCKET);
+			else if (Item.Equip || Item.Number < Remove.Number)
+				ItemResult(P, EItemResult.EIR_FAIL);
+			else
+			{
+				TakeItems(P, Item, Remove.Number);
+				ItemResult(P, EItemResult.EIR_REMOVE);
+			}
+		}
+
+		/// <summary>
+		/// A look is worn in its slot, in place of the one worn before, and the stats follow the looks. A function item
+		/// goes in function slot Location + 1 with as many as it may carry; the items in the three slots are marked.
+		/// </summary>
+		static void OnUseItem(Player P, EntityEvent Evt)
+		{
+			TownRequestUseItemEvent Use = Evt.CastTo<TownRequestUseItemEvent>();
+			ItemEntity Item = P.m_Town.GetItemEntity(Use.EntityID);
+			if (Item == null)
+			{
+				ItemResult(P, EItemResult.EIR_NOT_IN_YOR_POCKET);
+				return;
+			}
+			ItemTemplate Template = TableManager.GetItemTemplate(Item.ItemID);
+			EItemType Type = (EItemType)Template.Type;
+			if (Type != EItemType.EIT_FUNCTION)
+			{
+				foreach (ItemEntity Worn in P.m_Town.m_ItemEntityes[Type].Where(Each => Each.Equip).ToList())
+					Update(P, TOWN, Worn, "Equip", false);
+				Update(P, TOWN, Item, "Equip", true);
+				SetPlayer(P, s_Looks[(int)Type], Item.ItemID);
+				SetPlayer(P, Stats(P.m_Town));
+			}
+			else if (Use.Location < 3)
+			{
+				string Slot = (Use.Location + 1).ToString();
+				SetPlayer(P, "FunctionItem" + Slot, Item.ItemID, "FunctionItemAmount" + Slot, Math.Min(Item.Number, Template.CarryingAmount));
+				ushort[] Carried = { P.m_Town.FunctionItem1, P.m_Town.FunctionItem2, P.m_Town.FunctionItem3 };
+				foreach (ItemEntity Each in P.m_Town.m_ItemEntityes[Type].Where(Each => Each.Equip != Carried.Contains(Each.ItemID)).ToList())
+					Update(P, TOWN, Each, "Equip", !Each.Equip);
+			}
+			else
+			{
+				ItemResult(P, EItemResult.EIR_FAIL);
+				return;
+			}
+			ItemResult(P, EItemResult.EIR_USE);
+		}
+
+		static void OnGmAddItem(Player P, EntityEvent Evt)
+		{
+			GmRequestAddItemEvent Add = Evt.CastTo<GmRequestAddItemEvent>();
+			ItemResult(P, AddItems(P, Add.ItemID, Add.Number) ? EItemResult.EIR_ADD : EItemResult.EIR_FAIL);
+		}
+
+		static void ItemResult(Player P, EItemResult Result)
+		{
+			TownNotifyItemResultEvent Evt = new TownNotifyItemResultEvent();
+			Evt.Result = (byte)Result;
+			Notify(P, TOWN, Evt, Result.ToString());
+		}
+
+		/// <summary>Number more of the item, filling its stacks first, then in new ones; false, adding none, if its bag lacks room.</summary>
+		static bool AddItems(Player P, ushort ItemID, ushort Number)
+		{
+			if (!P.m_Town.CheckAddItem(ItemID, Number))
+				return false;
+			ItemTemplate Template = TableManager.GetItemTemplate(ItemID);
+			foreach (ItemEntity Item in P.m_Town.m_ItemEntityes[(EItemType)Template.Type].Where(Each => Each.ItemID == ItemID).ToList())
+			{
+				ushort Put = (ushort)Math.Min(Number, Template.Stack - Item.Number);
+				if (Put > 0)
+					Update(P, TOWN, Item, "Number", Item.Number + Put);
+				Number -= Put;
+			}
+			for (ushort Put; Number > 0; Number -= Put)
+			{
+				Put = (ushort)Math.Min(Number, Template.Stack);
+				NewItem(P, ItemID, Put, false);
+			}
+			return true;
+		}
+
+		static void NewItem(Player P, ushort ItemID, ushort Number, bool Equip)
+		{
+			P.m_Town.AddItem(Show(P, TOWN, (ItemEntity)Make(ItemEntity.GetStaticClassID(),
+				"PlayerEntityID", P.m_Char.m_PlayerID, "ItemID", ItemID, "Number", Number, "Equip", Equip)));
+		}
+
+		static void TakeItems(Player P, ItemEntity Item, ushort Number)
+		{
+			if (Item.Number > Number)
+			{
+				Update(P, TOWN, Item, "Number", Item.Number - Number);
+				return;
+			}
+			P.m_Town.RemoveItem(Item);
+			Destroy(P, TOWN, Item);
+		}
+
+		/// <summary>MaxHP (and HP), Attack and CriticalRate: Parameter's base and the worn looks' EquipmentDetail rows.</summary>
+		static object[] Stats(TownPlayerEntity Town)
+		{
+			uint HP = Program.BaseHP(), Attack = Program.BaseAttack(), Critical = 0;
+			foreach (ushort Look in new[] { Town.Weapon, Town.Head, Town.Body, Town.Face, Town.Hair })
+			{
+				EquipmentDetail Detail = TableManager.GetEquipmentDetail(Look);
+				if (Detail != null)
+				{
+					HP += Detail.HP;
+					Attack += Detail.Attack;
+					Critical += Detail.CriticalRate;
+				}
+			}
+			return new object[] { "MaxHP", HP, "HP", HP, "Attack", Attack, "CriticalRate", Critical };
+		}
+
+		// ===== Payment, GM =====
+
+		static void OnPayment(Player P, EntityEvent Evt)
+		{
+			TownNotifyPaymentResultEvent Result = new TownNotifyPaymentResultEvent();
+			Result.Status = (byte)Pay(P, Evt.CastTo<TownRequestPaymentEvent>());
+			Notify(P, TOWN, Result, ((EPaymentResult)Result.Status).ToString());
+		}
+
+		/// <summary>
+		/// Gems buy coins (a Currency row), energy (an EnergyPrice row, up to MaxEnergy) or one arena energy
+		/// (Parameter.ArenaEnergyGems). Billing in real money is not rebuilt: other methods stay unpaid.
+		/// </summary>
+		static EPaymentResult Pay(Player P, TownRequestPaymentEvent Order)
+		{
+			TownPlayerEntity Town = P.m_Town;
+			if (Order.PayMethod != (byte)EPaymentMethod.EPM_GEM)
+				return EPaymentResult.EPR_FAILED_PAY_METHOD;
+			switch ((TownRequestPaymentEvent.EOrderType)Order.OrderType)
+			{
+				case TownRequestPaymentEvent.EOrderType.EOT_MONEY:
+					Currency Coins = TableManager.GetCurrency(Order.Value);
+					if (Coins == null || (ulong)Town.Money + Coins.Money > uint.MaxValue)
+						return EPaymentResult.EPR_FAILED_INVALID_VALUE;
+					if (Town.Gem < Coins.Price)
+						return EPaymentResult.EPR_FAILED_GEM_NOT_ENOUGH;
+					SetPlayer(P, "Gem", Town.Gem - Coins.Price, "Money", Town.Money + Coins.Money);
+					return EPaymentResult.EPR_SUCCESS;
+				case TownRequestPaymentEvent.EOrderType.EOT_ENERGY:
+					EnergyPrice Energy = TableManager.GetEnergyPrice(Order.Value);
+					if (Energy == null || Town.Energy >= Town.MaxEnergy)
+						return EPaymentResult.EPR_FAILED_INVALID_VALUE;
+					if (Town.Gem < Energy.Price)
+						return EPaymentResult.EPR_FAILED_GEM_NOT_ENOUGH;
+					SetPlayer(P, "Gem", Town.Gem - Energy.Price, "Energy", Energy.FullEnergy ? Town.MaxEnergy : Math.Min(Town.MaxEnergy, Town.Energy + Energy.Energy));
+					return EPaymentResult.EPR_SUCCESS;
+				case TownRequestPaymentEvent.EOrderType.EOT_ARENA_ENERGY:
+					ushort Gems = TableManager.GetParameterData().ArenaEnergyGems;
+					if (Town.Gem < Gems)
+						return EPaymentResult.EPR_FAILED_GEM_NOT_ENOUGH;
+					SetPlayer(P, "Gem", Town.Gem - Gems, "ArenaEnergy", Math.Min(255, Town.ArenaEnergy + 1));
+					return EPaymentResult.EPR_SUCCESS;
+				case TownRequestPaymentEvent.EOrderType.EOT_HP:
+				case TownRequestPaymentEvent.EOrderType.EOT_ANSWER:
+					// Bought in a fight's game room; the town has none.
+					return EPaymentResult.EPR_FAILED_INVALID_GAME_ROOM;
+				default:
+					return EPaymentResult.EPR_FAILED_ORDER_TYPE;
+			}
+		}
+
+		static void OnGmGainEnergy(Player P, EntityEvent Evt)
+		{
+			GmRequestGainEnergyEvent Gain = Evt.CastTo<GmRequestGainEnergyEvent>();
+			bool Arena = Gain.EnergyType == (byte)EEnergyType.EET_ARENA_ENERGY;
+			SetPlayer(P, Arena ? "ArenaEnergy" : "Energy", Math.Min(255, (Arena ? P.m_Town.ArenaEnergy : P.m_Town.Energy) + Gain.Energy));
+		}
+
+		static void OnGmGainMoney(Player P, EntityEvent Evt)
+		{
+			SetPlayer(P, "Money", Math.Min(uint.MaxValue, (ulong)P.m_Town.Money + Evt.CastTo<GmRequestGainMoneyEvent>().Money));
+		}
+
+		static void OnGmLevelUp(Player P, EntityEvent Evt)
+		{
+			GameNotifyLevelUpEvent LevelUp = new GameNotifyLevelUpEvent();
+			LevelUp.Level = Evt.CastTo<GmRequestLevelUpEvent>().Level;
+			SetPlayer(P, "Level", LevelUp.Level, "MaxEnergy", Program.MaxEnergy(LevelUp.Level));
+			Notify(P, TOWN, LevelUp);
+		}
+
+		// ===== Achievements, scholarship, notes =====
+
+		/// <summary>As BitSetContainer.HasBitSet reads the pages: achievement ID is bit ID - 1.</summary>
+		static bool Completed(Player P, uint ID)
+		{
+			AchievementEntity Page;
+			return P.m_Achievements.TryGetValue((byte)((ID - 1) / 256), out Page) && Page.HasData((ushort)(ID - 1));
+		}
+
+		/// <summary>The achievement's bit, one more in the record's AchievementCount, and its reward (as a mail attachment).</summary>
+		static void OnCompleteAchievement(Player P, EntityEvent Evt)
+		{
+			ushort ID = Evt.CastTo<TownRequestCompleteAchievementEvent>().AchievementID;
+			AchievementTemplate Template = TableManager.GetAchievementTemplate(ID);
+			if (Template == null || Completed(P, ID))
+			{
+				P.m_Session.Log("refused: achievement " + ID + " is unknown or already complete");
+				return;
+			}
+			byte PageNumber = (byte)((ID - 1) / 256);
+			string Bits = "BitValue" + ((ID - 1) % 256 / 64 + 1);
+			ulong Bit = 1UL << ((ID - 1) % 64);
+			AchievementEntity Page;
+			if (P.m_Achievements.TryGetValue(PageNumber, out Page))
+				Update(P, TOWN, Page, Bits, (ulong)Get(Page, Bits) | Bit);
+			else
+				P.m_Achievements[PageNumber] = Show(P, TOWN, (AchievementEntity)Make(AchievementEntity.GetStaticClassID(),
+					"PlayerID", P.m_Char.m_PlayerID, "Page", PageNumber, Bits, Bit));
+			AchievementRecordEntity Record = P.m_Town.m_AchievementRecordEntity;
+			Update(P, TOWN, Record, "AchievementCount", Record.AchievementCount + 1);
+			if (!Grant(P, Template.RewardType, Template.RewardParameter1, Template.RewardType == (uint)EMailAppendixType.EMAT_ITEM ? Template.RewardParameter2 : Template.RewardParameter1))
+				P.m_Session.Log("refused: achievement " + ID + "'s reward, the bag is full");
+			TownNotifyCompleteAchievementEvent Complete = new TownNotifyCompleteAchievementEvent();
+			Complete.AchievementID = ID;
+			Notify(P, TOWN, Complete);
+		}
+
+		/// <summary>Every scholarship up to the one asked for must have its row, the player's level and its achievement.</summary>
+		static void OnUpgradeScholarship(Player P, EntityEvent Evt)
+		{
+			ushort Wanted = Evt.CastTo<TownRequestUpgradeScholarshipEvent>().ScholarshipID;
+			bool Reached = Wanted > P.m_Town.Scholarship;
+			for (uint ID = P.m_Town.Scholarship + 1u; ID <= Wanted; ++ID)
+			{
+				Scholarship Row = TableManager.GetScholarship(ID);
+				Reached &= Row != null && Row.Level <= P.m_Town.Level && (Row.AchievementID == 0 || Completed(P, Row.AchievementID));
+			}
+			if (Reached)
+				SetPlayer(P, "Scholarship", Wanted);
+			else
+				P.m_Session.Log("refused: scholarship " + Wanted + " is not reached");
+		}
+
+		/// <summary>The noted question numbers; their questions' texts are the fights' question bank's, which the town has not.</summary>
+		static void OnNoteList(Player P, EntityEvent Evt)
+		{
+			TownNotifyNoteListEvent Notes = new TownNotifyNoteListEvent();
+			foreach (ushort Number in P.m_Notes)
+			{
+				SNoteData Note = new SNoteData();
+				Note.QuestionNumber = (byte)Number;
+				Note.Question = string.Empty;
+				Notes.m_NoteList.Add(Note);
+			}
+			Notify(P, TOWN, Notes);
+		}
+
+		static void OnAddNote(Player P, EntityEvent Evt)
+		{
+			ushort Number = Evt.CastTo<TownRequestAddNoteEvent>().QuestionNumber;
+			if (P.m_Notes.Contains(Number))
+				NoteResult(P, ENoteResult.ENR_FAIL_ALREADY_HAVE);
+			else if (P.m_Notes.Count >= P.m_Town.MaxNoteCount)
+				NoteResult(P, ENoteResult.ENR_FAIL_FULL);
+			else
+			{
+				P.m_Notes.Add(Number);
+				SetPlayer(P, "NoteCount", P.m_Notes.Count);
+				NoteResult(P, ENoteResult.ENR_SUCCESS_ADD);
+			}
+		}
+
+		static void OnRemoveNote(Player P, EntityEvent Evt)
+		{
+			if (!P.m_Notes.Remove(Evt.CastTo<TownRequestRemoveNoteEvent>().QuestionNumber))
+			{
+				NoteResult(P, ENoteResult.ENR_FAIL_NOT_EXIST);
+				return;
+			}
+			SetPlayer(P, "NoteCount", P.m_Notes.Count);
+			NoteResult(P, ENoteResult.ENR_SUCCESS_REMOVE);
+		}
+
+		/// <summary>ExpandNoteCount more notes, up to Parameter's MaxNoteCount.</summary>
+		static void OnExpandNote(Player P, EntityEvent Evt)
+		{
+			Parameter Param = TableManager.GetParameterData();
+			int Count = P.m_Town.MaxNoteCount + Param.ExpandNoteCount;
+			if (Count > Param.MaxNoteCount)
+			{
+				NoteResult(P, ENoteResult.ENR_FAIL_MAXIMUM_COUNTS);
+				return;
+			}
+			SetPlayer(P, "MaxNoteCount", Count);
+			NoteResult(P, ENoteResult.ENR_SUCCESS_EXPAND);
+		}
+
+		static void NoteResult(Player P, ENoteResult Result)
+		{
+			TownNotifyNoteResultEvent Evt = new TownNotifyNoteResultEvent();
+			Evt.Result = (byte)Result;
+			Notify(P, TOWN, Evt, Result.ToString());
+		}
+
+		// ===== Mail =====
+
+		/// <summary>Delete, expire or take the attachment: the mail goes; it stays if its item finds no room in the bag.</summary>
+		static void OnMailOperation(Player P, EntityEvent Evt)
+		{
+			MailRequestOperationEvent Operation = Evt.CastTo<MailRequestOperationEvent>();
+			MailRequestOperationEvent.EMailOperationType Kind = (MailRequestOperationEvent.EMailOperationType)Operation.Operation;
+			MailEntity Mail = P.m_Mails.Find(Each => Each.ID.GetID() == Operation.MailEntityID) as MailEntity;
+			if (Mail == null || Kind == MailRequestOperationEvent.EMailOperationType.EMOT_NONE)
+				P.m_Session.Log("refused: no mail " + Operation.MailEntityID + " or no operation");
+			else if (Kind == MailRequestOperationEvent.EMailOperationType.EMOT_GET_ITEM && !Grant(P, Mail.Appendix, Mail.ItemID, Mail.Count))
+				P.m_Session.Log("refused: mail " + Mail.ID.GetID() + "'s item, the bag is full");
+			else
+				DropMail(P, Mail);
+		}
+
+		/// <summary>Each gift's SocietyGift row arrives, and the gift goes.</summary>
+		static void OnGetGift(Player P, EntityEvent Evt)
+		{
+			foreach (ulong ID in Evt.CastTo<MailRequestGetGiftEvent>().m_GiftList)
+			{
+				MailGiftEntity Gift = P.m_Mails.Find(Each => Each.ID.GetID() == ID) as MailGiftEntity;
+				SocietyGift Row = Gift != null ? TableManager.GetSocietyGift(Gift.GiftID) : null;
+				if (Row == null || !Grant(P, Row.Appendix, Row.Parameter1, Row.Appendix == (uint)EMailAppendixType.EMAT_ITEM ? Row.Parameter2 : Row.Parameter1))
+					P.m_Session.Log("refused: gift " + ID + " is unknown or its item finds no room");
+				else
+					DropMail(P, Gift);
+			}
+		}
+
+		/// <summary>A mail to the sender, as written (the debug console's sendmail), while the mailbox has room.</summary>
+		static void OnSendMail(Player P, EntityEvent Evt)
+		{
+			MailRequestSendMailEvent Send = Evt.CastTo<MailRequestSendMailEvent>();
+			if (P.m_Mails.OfType<MailEntity>().Count() >= TableManager.GetParameterData().MailBoxSize)
+			{
+				P.m_Session.Log("refused: the mailbox is full");
+				return;
+			}
+			P.m_Mails.Add(Show(P, MAIL, Make(MailEntity.GetStaticClassID(), "PlayerID", P.m_Char.m_PlayerID, "Message", Send.Message,
+				"Content", Send.Content, "Appendix", Send.Appendix, "ItemID", Send.ItemID, "Count", Send.Count, "SendTime", Now(), "Unread", true)));
+		}
+
+		static void OnUseCoupon(Player P, EntityEvent Evt)
+		{
+			P.m_Session.Log("refused: coupon \"" + Evt.CastTo<MailRequestUseCouponEvent>().Serial + "\" is unknown, no coupons are issued");
+		}
+
+		static void DropMail(Player P, Entity Mail)
+		{
+			P.m_Mails.Remove(Mail);
+			Destroy(P, MAIL, Mail);
+		}
+
+		/// <summary>A mail attachment arrives (EMailAppendixType): Count of the item into the bag, or Count energy, coins or gems.</summary>
+		static bool Grant(Player P, uint Appendix, uint ItemID, uint Count)
+		{
+			TownPlayerEntity Town = P.m_Town;
+			switch ((EMailAppendixType)Appendix)
+			{
+				case EMailAppendixType.EMAT_ITEM:
+					return AddItems(P, (ushort)ItemID, (ushort)Count);
+				case EMailAppendixType.EMAT_ENERGY:
+					SetPlayer(P, "Energy", Math.Min(255, Town.Energy + Count));
+					break;
+				case EMailAppendixType.EMAT_MONEY:
+					SetPlayer(P, "Money", Math.Min(uint.MaxValue, (ulong)Town.Money + Count));
+					break;
+				case EMailAppendixType.EMAT_GEM:
+					SetPlayer(P, "Gem", Math.Min(uint.MaxValue, (ulong)Town.Gem + Count));
+					break;
+			}
+			return true;
+		}
+
+		// ===== Friends =====
+
+		/// <summary>Another known player: a SocietyEntity for each, the inviter's sent, the invitee's waiting for an answer.</summary>
+		static void OnInvite(Player P, EntityEvent Evt)
+		{
+			ulong ID = Evt.CastTo<SocietyRequestInviteEvent>().InviteeID;
+			ushort Max = TableManager.GetParameterData().MaxFriendCount;
+			Player Invitee;
+			if (!s_Players.TryGetValue(ID, out Invitee) || Invitee == P)
+				SocietyError(P, ESocietyErrorType.ESET_PLAYER_NOT_FOUND);
+			else if (P.m_Society.ContainsKey(ID))
+				SocietyError(P, ESocietyErrorType.ESET_UNKNOWN_ERROR);
+			else if (P.m_Society.Count >= Max)
+				SocietyError(P, ESocietyErrorType.ESET_FRIEND_FULL);
+			else if (Invitee.m_Society.Count >= Max)
+				SocietyError(P, ESocietyErrorType.ESET_INVITEE_FRIEND_FULL);
+			else
+			{
+				Relate(P, Invitee, ESocietyEntityState.ESES_SEND_INVITE);
+				Relate(Invitee, P, ESocietyEntityState.ESES_WAIT_AGREE);
+			}
+		}
+
+		static void OnAgree(Player P, EntityEvent Evt)
+		{
+			SocietyRequestAgreeEvent Agree = Evt.CastTo<SocietyRequestAgreeEvent>();
+			SocietyEntity Invite;
+			if (!P.m_Society.TryGetValue(Agree.HostID, out Invite) || Invite.State != (byte)ESocietyEntityState.ESES_WAIT_AGREE)
+			{
+				P.m_Session.Log("refused: no invitation from " + Agree.HostID);
+				return;
+			}
+			Player Host = s_Players[Agree.HostID];
+			if (!Agree.Agree)
+			{
+				Unrelate(P, Host);
+				Unrelate(Host, P);
+				return;
+			}
+			Update(P, SOCIETY, Invite, "State", (byte)ESocietyEntityState.ESES_APPROVE);
+			Update(Host, SOCIETY, Host.m_Society[P.m_Char.m_PlayerID], "State", (byte)ESocietyEntityState.ESES_APPROVE);
+			Counts(P);
+			Counts(Host);
+		}
+
+		static void OnRemoveFriend(Player P, EntityEvent Evt)
+		{
+			ulong ID = Evt.CastTo<SocietyRequestRemoveEvent>().TargetID;
+			if (!P.m_Society.ContainsKey(ID))
+			{
+				P.m_Session.Log("refused: " + ID + " is no friend");
+				return;
+			}
+			Unrelate(P, s_Players[ID]);
+			Unrelate(s_Players[ID], P);
+		}
+
+		/// <summary>
+		/// The SocietyGift row, within the sender's scholarship, becomes a MailGiftEntity for the friend (FriendID 0: every
+		/// friend) whose GiftTime has come, while the friend's gift box has room; GiftTime moves FriendGiftResetTime hours on.
+		/// </summary>
+		static void OnGift(Player P, EntityEvent Evt)
+		{
+			SocietyRequestGiftEvent Gift = Evt.CastTo<SocietyRequestGiftEvent>();
+			SocietyGift Row = TableManager.GetSocietyGift(Gift.GiftID);
+			Parameter Param = TableManager.GetParameterData();
+			ulong Time = Now();
+			List<SocietyEntity> Friends = P.m_Society.Values.Where(Each => Each.State == (byte)ESocietyEntityState.ESES_APPROVE
+				&& Each.GiftTime <= Time && (Gift.FriendID == 0 || Each.TargetID == Gift.FriendID)).ToList();
+			if (Row == null || !Row.Enable || Row.SchoolLevel > P.m_Town.Scholarship)
+			{
+				P.m_Session.Log("refused: gift " + Gift.GiftID + " is not given at this scholarship");
+				return;
+			}
+			if (Friends.Count == 0)
+				P.m_Session.Log("refused: no friend may have a gift now");
+			foreach (SocietyEntity Friend in Friends)
+			{
+				Player Receiver = s_Players[Friend.TargetID];
+				if (Receiver.m_Mails.OfType<MailGiftEntity>().Count() >= Param.GiftBoxSize)
+				{
+					P.m_Session.Log("refused: " + Receiver.m_Char.m_Name + "'s gift box is full");
+					continue;
+				}
+				Receiver.m_Mails.Add(Show(Receiver, MAIL, Make(MailGiftEntity.GetStaticClassID(), "PlayerID", Friend.TargetID,
+					"GiftID", Gift.GiftID, "SenderName", P.m_Char.m_Name, "SendTime", Time, "Unread", true)));
+				Update(P, SOCIETY, Friend, "GiftTime", Time + Param.FriendGiftResetTime * 3600UL);
+			}
+		}
+
+		/// <summary>Up to MaxRandomFriend other known players who are not yet friends, in random order.</summary>
+		static void OnRandomFriend(Player P, EntityEvent Evt)
+		{
+			Random Order = new Random();
+			SocietyNotifyRandomFriendEvent Strangers = new SocietyNotifyRandomFriendEvent();
+			foreach (Player Other in s_Players.Values.Where(Each => Each != P && !P.m_Society.ContainsKey(Each.m_Char.m_PlayerID))
+				.OrderBy(Each => Order.Next()).Take(TableManager.GetParameterData().MaxRandomFriend))
+				Strangers.m_SocietyList.Add(SocietyData(Other));
+			Notify(P, SOCIETY, Strangers, "", E => WriteSocietyList(E, Strangers.m_SocietyList));
+		}
+
+		static void OnSearch(Player P, EntityEvent Evt)
+		{
+			Player Found;
+			SocietyNotifySearchEvent Search = new SocietyNotifySearchEvent();
+			if (s_Players.TryGetValue(Evt.CastTo<SocietyRequestSearchEvent>().SearchID, out Found))
+				Search.m_SocietyList.Add(SocietyData(Found));
+			Notify(P, SOCIETY, Search, "", E => WriteSocietyList(E, Search.m_SocietyList));
+		}
+
+		/// <summary>Binding needs the SNS's own service, which is not rebuilt: the answer is a failure (1).</summary>
+		static void OnBindSNS(Player P, EntityEvent Evt)
+		{
+			SocietyNotifyBindSNSResultEvent Result = new SocietyNotifyBindSNSResultEvent();
+			Result.Result = 1;
+			Notify(P, SOCIETY, Result, "failed");
+		}
+
+		static void SocietyError(Player P, ESocietyErrorType Error)
+		{
+			SocietyNotifyErrorEvent Evt = new SocietyNotifyErrorEvent();
+			Evt.ErrorType = (byte)Error;
+			Notify(P, SOCIETY, Evt, Error.ToString());
+		}
+
+		static void Relate(Player Owner, Player Target, ESocietyEntityState State)
+		{
+			Entity Relation = Make(SocietyEntity.GetStaticClassID(), "OwnerID", Owner.m_Char.m_PlayerID, "TargetID", Target.m_Char.m_PlayerID, "State", (byte)State);
+			Set(Relation, About(Target));
+			Owner.m_Society[Target.m_Char.m_PlayerID] = (SocietyEntity)Show(Owner, SOCIETY, Relation);
+			Counts(Owner);
+		}
+
+		static void Unrelate(Player Owner, Player Target)
+		{
+			Destroy(Owner, SOCIETY, Owner.m_Society[Target.m_Char.m_PlayerID]);
+			Owner.m_Society.Remove(Target.m_Char.m_PlayerID);
+			Counts(Owner);
+		}
+
+		/// <summary>What a SocietyEntity tells of its target.</summary>
+		static object[] About(Player Target)
+		{
+			return new object[] { "TargetName", Target.m_Char.m_Name, "PlayerLevel", Target.m_Town.Level, "Scholarship", Target.m_Town.Scholarship,
+				"Online", Target.m_Session != null, "LogoutTime", Target.m_LogoutTime };
+		}
+
+		/// <summary>The player's friends' entities of the player, as the player comes or goes.</summary>
+		static void TellFriends(Player P)
+		{
+			foreach (ulong ID in P.m_Society.Keys)
+				Update(s_Players[ID], SOCIETY, s_Players[ID].m_Society[P.m_Char.m_PlayerID], About(P));
+		}
+
+		/// <summary>The society player's FriendCount and WaitCount, while the player is here.</summary>
+		static void Counts(Player P)
+		{
+			if (P.m_Session == null)
+				return;
+			Update(P, SOCIETY, Own(P, SOCIETY), "FriendCount", P.m_Society.Values.Count(Each => Each.State == (byte)ESocietyEntityState.ESES_APPROVE),
+				"WaitCount", P.m_Society.Values.Count(Each => Each.State == (byte)ESocietyEntityState.ESES_WAIT_AGREE));
+		}
+
+		static SSocietyData SocietyData(Player Other)
+		{
+			SSocietyData Data = new SSocietyData();
+			Data.m_unTargetID = Other.m_Char.m_PlayerID;
+			Data.m_strName = Other.m_Char.m_Name;
+			Data.m_usLevel = Other.m_Town.Level;
+			Data.m_usScholarship = Other.m_Town.Scholarship;
+			Data.m_bOnline = Other.m_Session != null;
+			Data.m_logoutTime = Other.m_LogoutTime;
+			return Data;
+		}
+
+		/// <summary>As the client's Deserialize reads the list, which takes the scholarship as one byte (Serialize writes two).</summary>
+		static void WriteSocietyList(StreamEncoder E, List<SSocietyData> Society)
+		{
+			E.EncodeUShort((ushort)Society.Count);
+			foreach (SSocietyData Data in Society)
+			{
+				E.EncodeUInt64(Data.m_unTargetID);
+				E.EncodeString(Data.m_strName);
+				E.EncodeUShort(Data.m_usLevel);
+				E.EncodeByte((byte)Data.m_usScholarship);
+				E.EncodeBool(Data.m_bOnline);
+				E.EncodeUInt64(Data.m_logoutTime);
+			}
+		}
+
+		// ===== Rankings =====
+
+		/// <summary>The known players, best first by score (rank type 0) or PK score (1).</summary>
+		static List<Player> Ranking(byte RankType)
+		{
+			return s_Players.Values.OrderByDescending(Each => RankType == 0 ? Each.m_Town.Score : Each.m_Town.PKScore)
+				.ThenBy(Each => Each.m_Char.m_PlayerID).ToList();
+		}
+
+		/// <summary>The top ten and the player's own row; the player's rank goes on the rank player entity.</summary>
+		static void OnRankingList(Player P, EntityEvent Evt)
+		{
+			RankNotifyRankingListEvent Top = new RankNotifyRankingListEvent();
+			Top.RankType = Evt.CastTo<RankRequestRankingListEvent>().RankType;
+			List<Player> Ranked = Ranking(Top.RankType);
+			for (int i = 0; i < Ranked.Count; ++i)
+			{
+				if (i >= 10 && Ranked[i] != P)
+					continue;
+				SRankInfo Row = new SRankInfo();
+				Row.PlayerID = Ranked[i].m_Char.m_PlayerID;
+				Row.Name = Ranked[i].m_Char.m_Name;
+				Row.Scholarship = Ranked[i].m_Town.Scholarship;
+				Row.Value1 = Top.RankType == 0 ? Ranked[i].m_Town.Score : Ranked[i].m_Town.PKScore;
+				Row.Value2 = Ranked[i].m_Town.Level;
+				Row.Rank = (uint)i + 1;
+				Top.m_RankList.Add(Row);
+			}
+			Notify(P, RANK, Top);
+			OwnRank(P, Top.RankType);
+		}
+
+		static void OnGmRanking(Player P, EntityEvent Evt)
+		{
+			OwnRank(P, Evt.CastTo<GmRequestRankingEvent>().RankType);
+		}
+
+		static void OwnRank(Player P, byte RankType)
+		{
+			RankPlayerEntity Rank = (RankPlayerEntity)Own(P, RANK);
+			uint Place = (uint)Ranking(RankType).IndexOf(P) + 1;
+			if (Place != (RankType == 0 ? Rank.ScoreRank : Rank.PKScoreRank))
+				Update(P, RANK, Rank, RankType == 0 ? "ScoreRank" : "PKScoreRank", Place);
+		}
+
+		// ===== Entities =====
+
+		/// <summary>Seconds since 1970 on the local clock, as the client counts GiftTime and SendTime.</summary>
+		static ulong Now()
+		{
+			return (ulong)(DateTime.Now - new DateTime(1970, 1, 1)).TotalSeconds;
+		}
+
+		static Entity Own(Player P, EGatewayChannelID Channel)
+		{
+			return P.m_Session.GetChannel((ushort)Channel)[P.m_Char.m_PlayerID];
+		}
+
+		static object Get(Entity Ent, string Name)
+		{
+			PropertyList Properties = Ent.GetPropertyList();
+			return Properties.GetPropertyDetail(Properties.GetPropertyIndex(Name)).Info.GetValue(Ent, null);
+		}
+
+		/// <summary>Values are name, value pairs, as Session.CreateEntity takes them.</summary>
+		static void Set(Entity Ent, params object[] Values)
+		{
+			PropertyList Properties = Ent.GetPropertyList();
+			for (int i = 0; i < Values.Length; i += 2)
+			{
+				PropertyDetail Detail = Properties.GetPropertyDetail(Properties.GetPropertyIndex((string)Values[i]));
+				Detail.Info.SetValue(Ent, Convert.ChangeType(Values[i + 1], Detail.Info.PropertyType), null);
+			}
+		}
+
+		/// <summary>A new entity with a new id, on no client yet.</summary>
+		static Entity Make(int ClassID, params object[] Values)
+		{
+			Entity Ent = ClassLibrary<Entity>.Create(ClassID);
+			Ent.ID = new EntityID(s_NextID++);
+			Set(Ent, Values);
+			return Ent;
+		}
+
+		/// <summary>The entity made, with all its values, on the client of a player who is here; that copy is the one kept from then on.</summary>
+		static T Show<T>(Player P, EGatewayChannelID Channel, T Ent) where T : Entity
+		{
+			if (P.m_Session == null)
+				return Ent;
+			List<object> Values = new List<object>();
+			PropertyList Properties = Ent.GetPropertyList();
+			for (int i = 0; i < Properties.GetPropertyCount(); ++i)
+				Values.AddRange(new object[] { Properties.GetPropertyDetail(i).Name, Properties.GetPropertyDetail(i).Info.GetValue(Ent, null) });
+			return (T)P.m_Session.CreateEntity(Channel, Ent.GetClassID(), Ent.ID.GetID(), Values.ToArray());
+		}
+
+		/// <summary>Sets values of the town player, its battle values on the game player too, and keeps the character's own.</summary>
+		static void SetPlayer(Player P, params object[] Values)
+		{
+			Update(P, TOWN, P.m_Town, Values);
+			Entity Game = Own(P, EGatewayChannelID.EGCID_GAME);
+			List<object> Battle = new List<object>();
+			for (int i = 0; i < Values.Length; i += 2)
+				if (Game.GetPropertyList().GetPropertyIndex((string)Values[i]) >= 0)
+					Battle.AddRange(new object[] { Values[i], Values[i + 1] });
+			if (Battle.Count > 0)
+				Update(P, EGatewayChannelID.EGCID_GAME, Game, Battle.ToArray());
+			Character Char = P.m_Char;
+			TownPlayerEntity Town = P.m_Town;
+			Char.m_Level = Town.Level;
+			Char.m_Exp = Town.Exp;
+			Char.m_Energy = Town.Energy;
+			Char.m_Money = Town.Money;
+			Char.m_Gem = Town.Gem;
+			Char.m_Weapon = Town.Weapon;
+			Char.m_Head = Town.Head;
+			Char.m_Body = Town.Body;
+			Char.m_Face = Town.Face;
+			Char.m_Hair = Town.Hair;
+		}
+
+		/// <summary>
+		/// Sets the values and, for a player who is here, on the client: [132][u16 channel][133][1][u64 id][u8 0][u8 n]
+		/// then n {u8 property index, value}.
+		/// </summary>
+		static void Update(Player P, EGatewayChannelID Channel, Entity Ent, params object[] Values)
+		{
+			Set(Ent, Values);
+			if (P.m_Session == null || Values.Length == 0)
+				return;
+			PropertyList Properties = Ent.GetPropertyList();
+			List<string> Written = new List<string>();
+			P.m_Session.Send(E =>
+			{
+				Header(E, Channel, ENTITY_UPDATE, Ent.ID.GetID());
+				E.EncodeByte(0);
+				E.EncodeByte((byte)(Values.Length / 2));
+				for (int i = 0; i < Values.Length; i += 2)
+				{
+					int Index = Properties.GetPropertyIndex((string)Values[i]);
+					PropertyDetail Detail = Properties.GetPropertyDetail(Index);
+					E.EncodeByte((byte)Index);
+					Session.EncodeValue(E, Detail.TypeID, Detail.Info.GetValue(Ent, null));
+					Written.Add(Detail.Name + "=" + Detail.GetValueAsString(Ent));
+				}
+			});
+			P.m_Session.Log("updated " + Ent.GetType().Name + " " + Ent.ID.GetID() + " on " + Channel + ": " + string.Join(", ", Written));
+		}
+
+		/// <summary>[132][u16 channel][133][2][u64 id], for a player who is here.</summary>
+		static void Destroy(Player P, EGatewayChannelID Channel, Entity Ent)
+		{
+			if (P.m_Session == null)
+				return;
+			P.m_Session.GetChannel((ushort)Channel).Remove(Ent.ID.GetID());
+			P.m_Session.Send(E => Header(E, Channel, ENTITY_DESTROY, Ent.ID.GetID()));
+			P.m_Session.Log("destroyed " + Ent.GetType().Name + " " + Ent.ID.GetID() + " on " + Channel);
+		}
+
+		/// <summary>The answer event to the player's entity on the channel: [132][u16 channel][133][3][u64 id][u16 class] then the event.</summary>
+		static void Notify(Player P, EGatewayChannelID Channel, EntityEvent Evt, string Note = "", Action<StreamEncoder> Write = null)
+		{
+			ulong ID = P.m_Char.m_PlayerID;
+			P.m_Session.Send(E =>
+			{
+				Header(E, Channel, ENTITY_EVENT, ID);
+				E.EncodeUShort((ushort)Evt.GetClassID());
+				(Write ?? Evt.Serialize)(E);
+			});
+			P.m_Session.Log("answer " + Session.Describe(Evt) + (Note.Length > 0 ? " (" + Note + ")" : "") + " to entity " + ID + " on " + Channel);
+		}
+
+		static void Header(StreamEncoder E, EGatewayChannelID Channel, byte Kind, ulong ID)
+		{
+			E.EncodeByte((byte)EProtocolType.EPT_GATEWAY);
+			E.EncodeUShort((ushort)Channel);
+			E.EncodeByte((byte)EProtocolType.EPT_ENTITY);
+			E.EncodeByte(Kind);
+			E.EncodeUInt64(ID);
+		}
+	}
+}
