@@ -26,6 +26,9 @@ namespace GameServer
 		public byte m_Energy;
 		public uint m_Money;
 		public uint m_Gem;
+		/// <summary>The function items in the fight slots 1 to 3, and how many of each.</summary>
+		public ushort[] m_FunctionItem = new ushort[3];
+		public byte[] m_FunctionItemAmount = new byte[3];
 	}
 
 	public class Program
@@ -55,6 +58,9 @@ namespace GameServer
 			string TableFolder = Args.Length > 1 ? Args[1] : Path.Combine(FindRepoRoot(), "start", "AssetBundles", "TableDatabase.assetbundle");
 			LoadTable(TableFolder, "Parameter", TableManager.LoadParameterTable);
 			LoadTable(TableFolder, "PlayerAttribute", TableManager.LoadPlayerAttributeTable);
+			LoadTable(TableFolder, "Level", TableManager.LoadLevelTable);
+			LoadTable(TableFolder, "Npc", TableManager.LoadNpcTable);
+			LoadTable(TableFolder, "ItemTemplate", TableManager.LoadItemTemplateTable);
 
 			TcpListener Listener = new TcpListener(IPAddress.Loopback, Port);
 			Listener.Start();
@@ -131,6 +137,14 @@ namespace GameServer
 			Char.m_Energy = MaxEnergy(1);
 			Char.m_Money = Param != null ? Param.CharacterDefaultMoney : 0u;
 			Char.m_Gem = 0;
+			// Parameter's default items go into the first two fight slots.
+			if (Param != null)
+			{
+				Char.m_FunctionItem[0] = Param.CharacterDefaultItemID1;
+				Char.m_FunctionItemAmount[0] = (byte)Param.CharacterDefaultItemNumber1;
+				Char.m_FunctionItem[1] = Param.CharacterDefaultItemID2;
+				Char.m_FunctionItemAmount[1] = (byte)Param.CharacterDefaultItemNumber2;
+			}
 			return Char;
 		}
 	}

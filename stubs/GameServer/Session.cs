@@ -28,6 +28,7 @@ namespace GameServer
 		/// event was sent on (null if unknown); Evt is the shared proxy, only valid during the call.
 		/// </summary>
 		public static Dictionary<int, EventAnswerHandler> s_EventAnswers = new Dictionary<int, EventAnswerHandler>();
+		static readonly bool s_FightAnswers = FightAnswers.Register();
 
 		Socket m_Socket;
 		int m_Number;
@@ -236,7 +237,9 @@ namespace GameServer
 			object[] Battle = {
 				"PlayerName", Char.m_Name, "Level", Char.m_Level, "MaxHP", HP, "HP", HP, "Attack", Program.BaseAttack(),
 				"CriticalRate", 0, "Exp", Char.m_Exp, "Weapon", Char.m_Weapon, "Head", Char.m_Head, "Body", Char.m_Body,
-				"Face", Char.m_Face, "Hair", Char.m_Hair };
+				"Face", Char.m_Face, "Hair", Char.m_Hair, "FunctionItem1", Char.m_FunctionItem[0], "FunctionItem2", Char.m_FunctionItem[1],
+				"FunctionItem3", Char.m_FunctionItem[2], "FunctionItemAmount1", Char.m_FunctionItemAmount[0],
+				"FunctionItemAmount2", Char.m_FunctionItemAmount[1], "FunctionItemAmount3", Char.m_FunctionItemAmount[2] };
 			object[] Town = {
 				"GameID", GAME_ID, "MaxNoteCount", Program.NoteCount(), "Energy", Char.m_Energy,
 				"MaxEnergy", Program.MaxEnergy(Char.m_Level), "Money", Char.m_Money, "Gem", Char.m_Gem, "AccountName", m_Account };
@@ -250,6 +253,14 @@ namespace GameServer
 				"Name", Char.m_Name, "Level", Char.m_Level, "AccountName", m_Account);
 			CreateEntity(EGatewayChannelID.EGCID_RANK, RankPlayerEntity.GetStaticClassID(), ID, "GameID", GAME_ID);
 			CreateEntity(EGatewayChannelID.EGCID_MATCH, MatchPlayerEntity.GetStaticClassID(), ID);
+		}
+
+		/// <summary>This client's entity of that id on the channel; null if none.</summary>
+		public Entity GetEntity(EGatewayChannelID Channel, ulong ID)
+		{
+			Entity Ent;
+			GetChannel((ushort)Channel).TryGetValue(ID, out Ent);
+			return Ent;
 		}
 
 		Dictionary<ulong, Entity> GetChannel(ushort Channel)
@@ -380,7 +391,7 @@ namespace GameServer
 		}
 
 		/// <summary>Type name and public fields and properties, e.g. TownRequestBuyItemEvent { ItemID=3, Number=1 }.</summary>
-		static string Describe(object Obj)
+		public static string Describe(object Obj)
 		{
 			List<string> Members = new List<string>();
 			foreach (FieldInfo Field in Obj.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
