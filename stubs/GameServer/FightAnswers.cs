@@ -372,11 +372,9 @@ namespace GameServer
 		/// <summary>The NPC of this round from the Npc table; its BattleEntity holds its HP and attack here.</summary>
 		static void Spawn(Session Sess, Fight F)
 		{
-			uint[] Mobs = { F.m_Level.MobID1, F.m_Level.MobID2, F.m_Level.MobID3, F.m_Level.MobID4, F.m_Level.MobID5,
-				F.m_Level.MobID6, F.m_Level.MobID7, F.m_Level.MobID8, F.m_Level.MobID9, F.m_Level.MobID10 };
 			bool[] Bosses = { F.m_Level.IsBoss1, F.m_Level.IsBoss2, F.m_Level.IsBoss3, F.m_Level.IsBoss4, F.m_Level.IsBoss5,
 				F.m_Level.IsBoss6, F.m_Level.IsBoss7, F.m_Level.IsBoss8, F.m_Level.IsBoss9, F.m_Level.IsBoss10 };
-			Npc Row = TableManager.GetNpc(Mobs[F.m_Round]);
+			Npc Row = TableManager.GetNpc(Mobs(F.m_Level)[F.m_Round]);
 			F.m_Npc = new BattleEntity();
 			F.m_Npc.PlayerName = Row.Name;
 			F.m_Npc.MaxHP = (ushort)Row.HP;
@@ -388,12 +386,15 @@ namespace GameServer
 			Notify(Sess, F.m_Channel, Spawned);
 		}
 
+		static uint[] Mobs(Level Row)
+		{
+			return new[] { Row.MobID1, Row.MobID2, Row.MobID3, Row.MobID4, Row.MobID5, Row.MobID6, Row.MobID7, Row.MobID8, Row.MobID9, Row.MobID10 };
+		}
+
 		/// <summary>True if the level has an NPC after this round's.</summary>
 		static bool HasNextNpc(Fight F)
 		{
-			uint[] Mobs = { F.m_Level.MobID1, F.m_Level.MobID2, F.m_Level.MobID3, F.m_Level.MobID4, F.m_Level.MobID5,
-				F.m_Level.MobID6, F.m_Level.MobID7, F.m_Level.MobID8, F.m_Level.MobID9, F.m_Level.MobID10 };
-			return F.m_Round + 1 < Mobs.Length && TableManager.GetNpc(Mobs[F.m_Round + 1]) != null;
+			return F.m_Round + 1 < 10 && TableManager.GetNpc(Mobs(F.m_Level)[F.m_Round + 1]) != null;
 		}
 
 		//======================================================
@@ -695,6 +696,8 @@ namespace GameServer
 				Rival.Name = Other.m_Name;
 				Rival.CharacterInfo = Other.m_Hair + "," + Other.m_Face + "," + Other.m_Head + "," + Other.m_Body + "," + Other.m_Weapon;
 				Rival.Scholarship = 1;
+				// Their PK score is kept in their own session's entity; the one every player starts with.
+				Rival.Score = new TownPlayerEntity().PKScore;
 				Rival.MaxHP = Program.BaseHP();
 				F.m_Rivals.Add(Rival);
 			}
