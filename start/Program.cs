@@ -4,6 +4,7 @@
 //   click KEY        a touch on the object whose event key ("Panel.Object") is KEY
 //   type KEY TEXT    that input's text, as typed and confirmed
 //   show             the text of every active label and input on screen, with its key
+//   key NAME         a key pressed (Space passes the opening logos, Escape is the back key)
 //   facebook USER    the login screen's Facebook button tapped, and the Facebook login answered as USER
 //   quit
 // Settings: --data DIR (the player's data folder, default start/Data), --login ELVMOGU|ELVCOOLGW|ELV_ALVIRO,
@@ -63,7 +64,7 @@ public static class Program
 		return 0;
 	}
 
-	/// <summary>The first scene: Main with the client scripts, its UI camera and config, the UI camera, the
+	/// <summary>The first scene: Main with the client scripts, its UI camera, the opening logos and the config, the UI camera, the
 	/// network indicator and the tutorial's command object. Everything is built before any script wakes.</summary>
 	static void BuildFirstScene(ELoginVersion Login, bool FacebookLogin)
 	{
@@ -82,6 +83,15 @@ public static class Program
 		GameObject UI = new GameObject("UI");
 		UI.transform.parent = Main.transform;
 		UI.AddComponent<Camera>();
+		GameObject Opening = new GameObject("Opening");
+		Opening.transform.parent = Main.transform;
+		Opening.AddComponent<OpeningTextureControler>();
+		for (int i = 1; i <= 2; i++)
+		{
+			GameObject Logo = new GameObject("Logo" + i);
+			Logo.transform.parent = Opening.transform;
+			Logo.AddComponent<UITexture>();
+		}
 		GameObject ConfigObj = new GameObject("MainConfigPrefab");
 		ConfigObj.transform.parent = Main.transform;
 		MainConfig Config = ConfigObj.AddComponent<MainConfig>();
@@ -114,6 +124,7 @@ public static class Program
 				case "click": Click(Words[1]); break;
 				case "type": Type(Words[1], Words.Length > 2 ? Words[2] : ""); break;
 				case "show": Show(); break;
+				case "key": Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), Words[1])); break;
 				case "facebook": Facebook(Words[1]); break;
 				case "quit": Application.Quit(); break;
 				case "": break;

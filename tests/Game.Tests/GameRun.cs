@@ -58,9 +58,12 @@ namespace Game.Tests
 
         public void Dispose()
         {
+            if (m_Disposed) return;
+            m_Disposed = true;
             if (!m_Process.HasExited) m_Process.Kill();
             m_Process.Dispose();
         }
+        bool m_Disposed;
     }
 
     /// <summary>
@@ -133,13 +136,20 @@ namespace Game.Tests
             foreach (string D in Directory.GetDirectories(From)) CopyFolder(D, Path.Combine(To, Path.GetFileName(D)));
         }
 
-        /// <summary>Starts the game and waits for the login screen.</summary>
+        /// <summary>Starts the game and taps through the opening's logos until a screen shows.</summary>
         public ProgramRun Start(params string[] Settings)
         {
             if (Game != null) Game.Dispose();
             List<string> Args = new List<string> { "--data", DataPath };
             Args.AddRange(Settings);
             Game = new ProgramRun("start", Args.ToArray());
+            Stopwatch Clock = Stopwatch.StartNew();
+            while (Show().Count == 0)
+            {
+                if (Clock.ElapsedMilliseconds > 30000) throw new TimeoutException("no screen after the opening");
+                Game.Send("key Space");
+                Thread.Sleep(300);
+            }
             return Game;
         }
 

@@ -90,7 +90,7 @@ namespace Game.Tests
                 Run.Game.Send("type LoginUIPanel.PasswordInput wrong99");
                 Run.Game.Send("click LoginUIPanel.EnterButton");
                 Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "This account does not exist. Connect again?");
-                Run.Game.Send("click MsgBoxYNUIPanel.YesButton");
+                Run.SendAndWaitLog("click MsgBoxYNUIPanel.YesButton", "Verify Version");
                 Run.Game.Send("type LoginUIPanel.PasswordInput secret1");
                 Run.Game.Send("click LoginUIPanel.CheckboxButton");
                 Run.Game.Send("click LoginUIPanel.EnterButton");
@@ -113,12 +113,14 @@ namespace Game.Tests
                 Run.SignUpAndCreate("dan@test.com", "secret1", "Dan");
                 Run.StopServer();
                 Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "Could not connect to the server");
+                Run.WaitShow("LoginUIPanel.AccountInput");
                 Run.StartServer();
                 Run.Game.Send("click MsgBoxYNUIPanel.YesButton");
                 Run.Server.WaitLine("connected from");
 
                 Run.StopServer();
                 Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "Could not connect to the server");
+                Run.WaitShow("LoginUIPanel.AccountInput");
                 Run.Game.Send("click MsgBoxYNUIPanel.NoButton");
                 Assert.True(Run.Game.HasExited);
             }
