@@ -5,6 +5,8 @@
 //   type KEY TEXT    that input's text, as typed and confirmed
 //   show             the text of every active label and input on screen, with its key
 //   key NAME         a key pressed (Space passes the opening logos, Escape is the back key)
+//   drag KEY DX,DY   a finger moved across the object
+//   hold KEY         a long press on the object
 //   facebook USER    the login screen's Facebook button tapped, and the Facebook login answered as USER
 //   quit
 // Settings: --data DIR (the player's data folder, default start/Data), --login ELVMOGU|ELVCOOLGW|ELV_ALVIRO,
@@ -22,6 +24,9 @@ using UnityEngine;
 public static class Program
 {
 	static readonly ConcurrentQueue<string> s_Lines = new ConcurrentQueue<string>();
+	/// <summary>A finger held down: the object and when it is lifted.</summary>
+	static GameObject s_Held;
+	static float s_ReleaseAt;
 
 	public static int Main(string[] Args)
 	{
@@ -57,6 +62,7 @@ public static class Program
 			string Line;
 			while (s_Lines.TryDequeue(out Line)) Command(Line.Trim());
 			if (Application.HasQuit) break;
+			if (s_Held != null && Time.realtimeSinceStartup >= s_ReleaseAt) { UICamera.Release(s_Held, true); s_Held = null; }
 			PlayerLoop.Frame();
 			Thread.Sleep(15);
 		}
@@ -125,13 +131,15 @@ public static class Program
 				case "type": Type(Words[1], Words.Length > 2 ? Words[2] : ""); break;
 				case "show": Show(); break;
 				case "key": Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), Words[1])); break;
+				case "drag": Drag(Words[1], Words[2]); break;
+				case "hold": Hold(Words[1]); break;
 				case "facebook": Facebook(Words[1]); break;
 				case "quit": Application.Quit(); break;
 				case "": break;
 				default: Console.WriteLine("unknown command: " + Words[0]); break;
 			}
 		}
-		catch (IndexOutOfRangeException) { Console.WriteLine("usage: click KEY | type KEY TEXT | show | quit"); }
+		catch (IndexOutOfRangeException) { Console.WriteLine("usage: click KEY | type KEY TEXT | show | key NAME | drag KEY DX,DY | hold KEY | quit"); }
 		Console.Out.Flush();
 	}
 
@@ -201,6 +209,24 @@ public static class Program
 	{
 		GameObject Go = Touchable(Key, false);
 		if (Go != null) UICamera.Click(Go);
+	}
+
+	/// <summary>A finger moved across the object by "DX,DY" screen units.</summary>
+	static void Drag(string Key, string Delta)
+	{
+		GameObject Go = Touchable(Key, false);
+		string[] XY = Delta.Split(',');
+		if (Go != null) UICamera.Drag(Go, new Vector2(float.Parse(XY[0]), float.Parse(XY[1])));
+	}
+
+	/// <summary>A long press: the finger stays down for a second, then lifts.</summary>
+	static void Hold(string Key)
+	{
+		GameObject Go = Touchable(Key, false);
+		if (Go == null) return;
+		UICamera.Press(Go);
+		s_Held = Go;
+		s_ReleaseAt = Time.realtimeSinceStartup + 1f;
 	}
 
 	/// <summary>The input is selected, its text typed, then the selection leaves it, which confirms it.</summary>

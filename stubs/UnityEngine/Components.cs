@@ -69,7 +69,7 @@ namespace UnityEngine
 	{
 		public static Camera main { get { return FindObjectOfType<Camera>(); } }
 		public float orthographicSize = 1f;
-		public Ray ScreenPointToRay(Vector3 Position) { return new Ray(new Vector3(Position.x, Position.y, 0f), Vector3.forward); }
+		public Ray ScreenPointToRay(Vector3 Position) { return new Ray(new Vector3(Position.x, Position.y, -10f), Vector3.forward); }
 	}
 
 	public class Texture : Object { }

@@ -493,15 +493,47 @@ public class UICamera : MonoBehaviour
 	}
 
 	/// <summary>A tap on the object: pressed, released, selected and clicked, in NGUI's order.</summary>
-	public static void Click(GameObject Go)
+	public static void Click(GameObject Go) { Press(Go); Release(Go, true); }
+
+	/// <summary>A finger down on the object: it is selected and pressed.</summary>
+	public static void Press(GameObject Go)
 	{
 		Touch(Go);
 		PlayerLoop.s_Touched = Go;
 		Select(Go);
 		Notify(Go, "OnPress", true);
-		Notify(Go, "OnPress", false);
-		Notify(Go, "OnClick", null);
 		PlayerLoop.s_Touched = null;
+	}
+
+	/// <summary>The finger up again; a touch that did not move is a click.</summary>
+	public static void Release(GameObject Go, bool Clicked)
+	{
+		if (currentTouch == null) Touch(Go);
+		PlayerLoop.s_Touched = Go;
+		Notify(Go, "OnPress", false);
+		if (Clicked) Notify(Go, "OnClick", null);
+		PlayerLoop.s_Touched = null;
+		currentTouch = null;
+	}
+
+	/// <summary>A finger put on the object and moved by the delta, in a few steps, then lifted.</summary>
+	public static void Drag(GameObject Go, Vector2 Delta)
+	{
+		if (currentCamera == null) currentCamera = UnityEngine.Object.FindObjectOfType<Camera>();
+		lastHit = new RaycastHit();
+		Press(Go);
+		Touch(Go);
+		PlayerLoop.s_Touched = Go;
+		Vector2 Step = Delta * 0.2f;
+		for (int i = 0; i < 5; i++)
+		{
+			currentTouch.delta = Step;
+			currentTouch.totalDelta += Step;
+			currentTouch.pos += Step;
+			Notify(Go, "OnDrag", Step);
+		}
+		PlayerLoop.s_Touched = null;
+		Release(Go, false);
 	}
 
 	/// <summary>The selection moves: the old object hears OnSelect(false) while it is still selected.</summary>
