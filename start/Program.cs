@@ -10,7 +10,7 @@
 //   facebook USER    the login screen's Facebook button tapped, and the Facebook login answered as USER
 //   quit
 // Settings: --data DIR (the player's data folder, default start/Data), --login ELVMOGU|ELVCOOLGW|ELV_ALVIRO,
-// --signin URL (the web sign-in service's address in place of the code's fixed one), --facebook true
+// --signin URL (the web sign-in service's address in place of the code's fixed one, default http://127.0.0.1:7200/), --facebook true
 // (MainConfig's m_FacebookLogin). The AlviRo plugin stand-in is registered for the Java bridge.
 using System;
 using System.Collections;
@@ -33,14 +33,16 @@ public static class Program
 		string DataPath = Path.Combine("start", "Data");
 		ELoginVersion Login = ELoginVersion.ELVMOGU;
 		bool FacebookLogin = false;
+		string SignIn = "http://127.0.0.1:7200/";
 		for (int i = 0; i + 1 < Args.Length; i += 2)
 		{
 			if (Args[i] == "--data") DataPath = Args[i + 1];
 			else if (Args[i] == "--login") Login = (ELoginVersion)Enum.Parse(typeof(ELoginVersion), Args[i + 1]);
-			else if (Args[i] == "--signin") WWW.Redirects[(string)typeof(ServerProtocolImpl).GetField("BASEURL", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)] = Args[i + 1];
+			else if (Args[i] == "--signin") SignIn = Args[i + 1];
 			else if (Args[i] == "--facebook") FacebookLogin = bool.Parse(Args[i + 1]);
 		}
 		Application.dataPath = Path.GetFullPath(DataPath);
+		WWW.Redirects[(string)typeof(ServerProtocolImpl).GetField("BASEURL", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)] = SignIn;
 		PlayerLoop.PanelOf = PanelOf;
 		PlayerLoop.IsPanel = Name => new List<string>(RegisteredKeys()).Exists(Key => Key.StartsWith(Name + "."));
 		AndroidJavaObject.RegisterPlugin("com.unity3d.player.UnityPlayer", Java => new Plugins.UnityPlayer());

@@ -176,16 +176,22 @@ namespace Game.Tests
             return Screen;
         }
 
-        /// <summary>Signs up an account on the sign-up screen and creates a character: the game reaches the town.</summary>
-        public void SignUpAndCreate(string Email, string Password, string Name)
+        /// <summary>From the login screen, the sign-up screen filled in and confirmed.</summary>
+        public void SignUp(string Email, string Password, string Retyped)
         {
             WaitShow("LoginUIPanel.AccountInput");
             SendAndWaitLog("click LoginUIPanel.SignUpButton", "LoginStage : OnLeave");
             Thread.Sleep(500);
             Game.Send("type CreateIDUIPanel.EmailInput " + Email);
             Game.Send("type CreateIDUIPanel.PasswordInput " + Password);
-            Game.Send("type CreateIDUIPanel.RetypePasswordInput " + Password);
+            Game.Send("type CreateIDUIPanel.RetypePasswordInput " + Retyped);
             Game.Send("click CreateIDUIPanel.ConfirmButton");
+        }
+
+        /// <summary>Signs up an account on the sign-up screen and creates a character: the game reaches the town.</summary>
+        public void SignUpAndCreate(string Email, string Password, string Name)
+        {
+            SignUp(Email, Password, Password);
             WaitShow("Attire.Value");
             Game.Send("type Name.NameInput " + Name);
             Game.Send("click MenuPanel.ConfirmButton");

@@ -14,13 +14,7 @@ namespace Game.Tests
             using (GameRun Run = new GameRun())
             {
                 Run.Start();
-                Run.WaitShow("LoginUIPanel.AccountInput");
-                Run.SendAndWaitLog("click LoginUIPanel.SignUpButton", "LoginStage : OnLeave");
-                System.Threading.Thread.Sleep(500);
-                Run.Game.Send("type CreateIDUIPanel.EmailInput amy@test.com");
-                Run.Game.Send("type CreateIDUIPanel.PasswordInput secret1");
-                Run.Game.Send("type CreateIDUIPanel.RetypePasswordInput secret2");
-                Run.Game.Send("click CreateIDUIPanel.ConfirmButton");
+                Run.SignUp("amy@test.com", "secret1", "secret2");
                 Run.WaitShow("MsgBoxOKUIPanel.ContentLabel", "do not match");
                 Run.Game.Send("click MsgBoxOKUIPanel.OKButton");
                 Run.Game.Send("type CreateIDUIPanel.RetypePasswordInput secret1");
@@ -30,13 +24,7 @@ namespace Game.Tests
 
                 // Back to the login screen, and the same account again.
                 Run.Game.Send("click CharacterCreate2DUIPanel.BackButton");
-                Run.WaitShow("LoginUIPanel.AccountInput");
-                Run.SendAndWaitLog("click LoginUIPanel.SignUpButton", "LoginStage : OnLeave");
-                System.Threading.Thread.Sleep(500);
-                Run.Game.Send("type CreateIDUIPanel.EmailInput amy@test.com");
-                Run.Game.Send("type CreateIDUIPanel.PasswordInput secret1");
-                Run.Game.Send("type CreateIDUIPanel.RetypePasswordInput secret1");
-                Run.Game.Send("click CreateIDUIPanel.ConfirmButton");
+                Run.SignUp("amy@test.com", "secret1", "secret1");
                 Run.WaitShow("MsgBoxOKUIPanel.ContentLabel", "already exists");
             }
         }
@@ -47,13 +35,7 @@ namespace Game.Tests
             using (GameRun Run = new GameRun())
             {
                 Run.Start();
-                Run.WaitShow("LoginUIPanel.AccountInput");
-                Run.SendAndWaitLog("click LoginUIPanel.SignUpButton", "LoginStage : OnLeave");
-                System.Threading.Thread.Sleep(500);
-                Run.Game.Send("type CreateIDUIPanel.EmailInput bea@test.com");
-                Run.Game.Send("type CreateIDUIPanel.PasswordInput secret1");
-                Run.Game.Send("type CreateIDUIPanel.RetypePasswordInput secret1");
-                Run.Game.Send("click CreateIDUIPanel.ConfirmButton");
+                Run.SignUp("bea@test.com", "secret1", "secret1");
                 List<string> Before = Run.WaitShow("Hair.Value");
 
                 Run.Game.Send("click Hair.RightButton");
