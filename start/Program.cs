@@ -8,10 +8,14 @@
 //   drag KEY DX,DY   a finger moved across the object
 //   hold KEY         a long press on the object
 //   facebook USER    the login screen's Facebook button tapped, and the Facebook login answered as USER
+//   console LINE     a line typed into the debug console (once a debug button has enabled it)
+//   gui TEXT         the immediate-mode GUI button of that text tapped (the test scenes' buttons)
 //   quit
 // Settings: --data DIR (the player's data folder, default start/Data), --login ELVMOGU|ELVCOOLGW|ELV_ALVIRO,
 // --signin URL (the web sign-in service's address in place of the code's fixed one), --facebook true
-// (MainConfig's m_FacebookLogin). The AlviRo plugin stand-in is registered for the Java bridge.
+// (MainConfig's m_FacebookLogin), --debug true (MainConfig's debug flags: the show-log button, the quick-input
+// account button, the version name), --scene TestAudio|TestFX[:NAME] (that test scene instead of the first one,
+// its script playing the sound or effect NAME). The AlviRo plugin stand-in is registered for the Java bridge.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -33,12 +37,16 @@ public static class Program
 		string DataPath = Path.Combine("start", "Data");
 		ELoginVersion Login = ELoginVersion.ELVMOGU;
 		bool FacebookLogin = false;
+		bool DebugFlags = false;
+		string Scene = null;
 		for (int i = 0; i + 1 < Args.Length; i += 2)
 		{
 			if (Args[i] == "--data") DataPath = Args[i + 1];
 			else if (Args[i] == "--login") Login = (ELoginVersion)Enum.Parse(typeof(ELoginVersion), Args[i + 1]);
 			else if (Args[i] == "--signin") WWW.Redirects[(string)typeof(ServerProtocolImpl).GetField("BASEURL", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)] = Args[i + 1];
 			else if (Args[i] == "--facebook") FacebookLogin = bool.Parse(Args[i + 1]);
+			else if (Args[i] == "--debug") DebugFlags = bool.Parse(Args[i + 1]);
+			else if (Args[i] == "--scene") Scene = Args[i + 1];
 		}
 		Application.dataPath = Path.GetFullPath(DataPath);
 		PlayerLoop.PanelOf = PanelOf;
@@ -46,7 +54,10 @@ public static class Program
 		AndroidJavaObject.RegisterPlugin("com.unity3d.player.UnityPlayer", Java => new Plugins.UnityPlayer());
 		AndroidJavaObject.RegisterPlugin("com.quamezo.alviroplugin.AlviRoPlugin", Java => new Plugins.AlviRoPlugin());
 
-		BuildFirstScene(Login, FacebookLogin);
+		DebugConsole.s_Command = Words => Game.GetInstance().GetGameClient().TriggerCommand(Words);
+
+		if (Scene != null) BuildTestScene(Scene);
+		else BuildFirstScene(Login, FacebookLogin, DebugFlags);
 
 		Thread Reader = new Thread(() =>
 		{
@@ -72,7 +83,7 @@ public static class Program
 
 	/// <summary>The first scene: Main with the client scripts, its UI camera, the opening logos and the config, the UI camera, the
 	/// network indicator and the tutorial's command object. Everything is built before any script wakes.</summary>
-	static void BuildFirstScene(ELoginVersion Login, bool FacebookLogin)
+	static void BuildFirstScene(ELoginVersion Login, bool FacebookLogin, bool DebugFlags)
 	{
 		GameObject Main = new GameObject("Main");
 		GameObject UICameraObj = new GameObject("UICamera");
@@ -104,6 +115,11 @@ public static class Program
 		Config.m_LoginVersion = Login;
 		Config.m_FacebookLogin = FacebookLogin;
 		Config.m_ConfigVersion = EConfigVersion.ECV_QUAMEZO_INSIDE;
+		if (DebugFlags)
+		{
+			Config.m_DebugShowLogBtn = Config.m_DebugQuickInputAccount = Config.m_DebugShowVersionName = true;
+			Config.m_DebugVersionName = EntityLibrary.Version.GetVersion();
+		}
 
 		UICameraObj.AddComponent<Camera>();
 		UICameraObj.AddComponent<UICamera>();
@@ -120,6 +136,30 @@ public static class Program
 		foreach (GameObject Root in Roots) Root.SetActive(true);
 	}
 
+	/// <summary>A test scene, "TestAudio" or "TestFX", optionally ":NAME": the script's object, and the source object
+	/// its Source field names; NAME, or else the sound the script names itself (TestAudio) or the project's message
+	/// effect (TestFX, which names none), is the one it plays.</summary>
+	static void BuildTestScene(string Setting)
+	{
+		string[] Parts = Setting.Split(':');
+		GameObject Test = new GameObject(Parts[0]);
+		Test.SetActive(false);
+		GameObject Source = new GameObject("Source");
+		if (Parts[0] == "TestAudio")
+		{
+			TestAudio Script = Test.AddComponent<TestAudio>();
+			Script.Source = Source;
+			if (Parts.Length > 1) Script.AudioName = Parts[1];
+		}
+		else if (Parts[0] == "TestFX")
+		{
+			TestFX Script = Test.AddComponent<TestFX>();
+			Script.Source = Source;
+			Script.FXName = Parts.Length > 1 ? Parts[1] : "UI_MESSAGEFXPrefab";
+		}
+		Test.SetActive(true);
+	}
+
 	static void Command(string Line)
 	{
 		string[] Words = Line.Split(new[] { ' ' }, 3);
@@ -134,12 +174,14 @@ public static class Program
 				case "drag": Drag(Words[1], Words[2]); break;
 				case "hold": Hold(Words[1]); break;
 				case "facebook": Facebook(Words[1]); break;
+				case "console": if (!DebugConsole.GetInstance().Enter(Line.Substring(Words[0].Length).Trim())) Console.WriteLine("the debug console is not enabled"); break;
+				case "gui": Gui(Line.Substring(Words[0].Length).Trim()); break;
 				case "quit": Application.Quit(); break;
 				case "": break;
 				default: Console.WriteLine("unknown command: " + Words[0]); break;
 			}
 		}
-		catch (IndexOutOfRangeException) { Console.WriteLine("usage: click KEY | type KEY TEXT | show | key NAME | drag KEY DX,DY | hold KEY | quit"); }
+		catch (IndexOutOfRangeException) { Console.WriteLine("usage: click KEY | type KEY TEXT | show | key NAME | drag KEY DX,DY | hold KEY | facebook USER | console LINE | gui TEXT | quit"); }
 		Console.Out.Flush();
 	}
 
@@ -257,6 +299,14 @@ public static class Program
 			LoginStage.GetStage().FacebookLoginCallback(LoginStage.EFacebookLoginResult.EFLR_SUCCESS, string.Empty, User);
 	}
 
+	/// <summary>A tap on the immediate-mode GUI button of that text, drawn by the latest frame; a frame runs to take it.</summary>
+	static void Gui(string Text)
+	{
+		if (Array.IndexOf(GUI.Buttons(), Text) < 0) { Console.WriteLine("no button " + Text); return; }
+		GUI.Press(Text);
+		PlayerLoop.Frame();
+	}
+
 	/// <summary>Hidden panels are moved far aside or faded out; they are not on screen.</summary>
 	static bool OnScreen(GameObject Go)
 	{
@@ -277,12 +327,18 @@ public static class Program
 		foreach (GameObject Go in PlayerLoop.AllObjects())
 		{
 			if (!Go.activeInHierarchy || !OnScreen(Go)) continue;
+			AudioSource Sound = Has<AudioSource>(Go);
+			if (Sound != null && Sound.isPlaying) Console.WriteLine("Sound: " + Go.name + (Sound.mute ? " (muted)" : ""));
+			ParticleSystem Effect = Has<ParticleSystem>(Go);
+			Renderer Look = Has<Renderer>(Go);
+			if (Effect != null && Effect.IsAlive() && (Look == null || Look.enabled)) Console.WriteLine("Effect: " + Go.name);
 			UIInput Input = Has<UIInput>(Go);
 			if (Input != null && Input.enabled) { Console.WriteLine(KeyOf(Go) + ": " + Input.value); continue; }
 			UILabel Label = Has<UILabel>(Go);
 			if (Label != null && !InputLabels.Contains(Label) && Label.enabled && Label.alpha > 0f && Label.text.Length > 0)
 				Console.WriteLine(KeyOf(Go) + ": " + Label.text.Replace("\n", " / "));
 		}
+		foreach (string Button in GUI.Buttons()) Console.WriteLine("GUI: " + Button);
 		Console.WriteLine("--");
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for the game's server (its town side: bag and store, payments, achievements, scholarship,
-// notes, mail, friends and rankings), which is not part of this repository: the answers to the town's
+// notes, mail, friends, rankings and chat rooms), which is not part of this repository: the answers to the town's
 // requests, on the player's entities, from the same tables as the client, kept in memory for one run.
 using System;
 using System.Collections.Generic;
@@ -19,6 +19,7 @@ namespace GameServer
 		const EGatewayChannelID MAIL = EGatewayChannelID.EGCID_MAIL;
 		const EGatewayChannelID SOCIETY = EGatewayChannelID.EGCID_SOCIETY;
 		const EGatewayChannelID RANK = EGatewayChannelID.EGCID_RANK;
+		const EGatewayChannelID CHAT = EGatewayChannelID.EGCID_CHAT;
 
 		/// <summary>The worn look of each item type below EIT_FUNCTION, by EItemType.</summary>
 		static readonly string[] s_Looks = { "Weapon", "Head", "Body", "Face", "Hair" };
@@ -46,6 +47,8 @@ namespace GameServer
 		}
 
 		static Dictionary<ulong, Player> s_Players = new Dictionary<ulong, Player>();
+		/// <summary>The chat rooms' members, by room id.</summary>
+		static Dictionary<uint, List<Player>> s_Rooms = new Dictionary<uint, List<Player>>();
 		static ulong s_NextID = 1000000;
 
 		public static void Register()
@@ -78,6 +81,10 @@ namespace GameServer
 			Answer(SocietyRequestSearchEvent.GetStaticClassID(), OnSearch);
 			Answer(SocietyRequestBindSNSEvent.GetStaticClassID(), OnBindSNS);
 			Answer(RankRequestRankingListEvent.GetStaticClassID(), OnRankingList);
+			Answer(ChatCreateRoomEvent.GetStaticClassID(), OnCreateRoom);
+			Answer(ChatJoinRoomEvent.GetStaticClassID(), OnJoinRoom);
+			Answer(ChatLeaveRoomEvent.GetStaticClassID(), (P, Evt) => LeaveRoom(P, Own(P, CHAT)));
+			Answer(ChatRoomChatEvent.GetStaticClassID(), OnRoomChat);
 		}
 
 		static void Answer(int ClassID, Action<Player, EntityEvent> Handler)
@@ -151,7 +158,9 @@ namespace GameServer
 			Player P = s_Players.Values.FirstOrDefault(Each => Each.m_Session == Sess);
 			if (P == null)
 				return;
+			Entity Chat = Own(P, CHAT);
 			P.m_Session = null;
+			LeaveRoom(P, Chat);
 			P.m_LogoutTime = Now();
 			TellFriends(P);
 		}
@@ -815,6 +824,75 @@ namespace GameServer
 				Update(P, RANK, Rank, RankType == 0 ? "ScoreRank" : "PKScoreRank", Place);
 		}
 
+		// ===== Chat rooms =====
+
+		/// <summary>A new room, its maker in it.</summary>
+		static void OnCreateRoom(Player P, EntityEvent Evt)
+		{
+			uint Room = Evt.CastTo<ChatCreateRoomEvent>().RoomID;
+			if (s_Rooms.ContainsKey(Room))
+			{
+				P.m_Session.Log("refused: chat room " + Room + " exists");
+				return;
+			}
+			LeaveRoom(P, Own(P, CHAT));
+			s_Rooms[Room] = new List<Player> { P };
+			P.m_Session.Log("chat room " + Room + " made");
+		}
+
+		/// <summary>Into a room: the newcomer's chat entity on each member's client, and theirs on its own.</summary>
+		static void OnJoinRoom(Player P, EntityEvent Evt)
+		{
+			uint Room = Evt.CastTo<ChatJoinRoomEvent>().RoomID;
+			List<Player> Members;
+			if (!s_Rooms.TryGetValue(Room, out Members) || Members.Contains(P))
+			{
+				P.m_Session.Log("refused: no chat room " + Room + " to join");
+				return;
+			}
+			LeaveRoom(P, Own(P, CHAT));
+			foreach (Player M in Members)
+			{
+				Show(M, CHAT, Own(P, CHAT));
+				Show(P, CHAT, Own(M, CHAT));
+			}
+			Members.Add(P);
+		}
+
+		/// <summary>Out of its room, if in one: the player's chat entity (Mine) leaves the others' clients, and theirs its own
+		/// while it is here.</summary>
+		static void LeaveRoom(Player P, Entity Mine)
+		{
+			foreach (KeyValuePair<uint, List<Player>> Room in s_Rooms.ToList())
+			{
+				if (!Room.Value.Remove(P))
+					continue;
+				foreach (Player M in Room.Value)
+				{
+					Destroy(M, CHAT, Mine);
+					Destroy(P, CHAT, Own(M, CHAT));
+				}
+				if (Room.Value.Count == 0)
+					s_Rooms.Remove(Room.Key);
+				Console.WriteLine(P.m_Char.m_Name + " left chat room " + Room.Key);
+			}
+		}
+
+		/// <summary>The line, on the speaker's chat entity, to everyone in the speaker's room.</summary>
+		static void OnRoomChat(Player P, EntityEvent Evt)
+		{
+			List<Player> Members = s_Rooms.Values.FirstOrDefault(Each => Each.Contains(P));
+			if (Members == null)
+			{
+				P.m_Session.Log("refused: not in a chat room");
+				return;
+			}
+			ChatRoomChatEvent Line = new ChatRoomChatEvent();
+			Line.Text = Evt.CastTo<ChatRoomChatEvent>().Text;
+			foreach (Player M in Members)
+				Notify(M, CHAT, Line, "", null, P.m_Char.m_PlayerID);
+		}
+
 		// ===== Entities =====
 
 		/// <summary>Seconds since 1970 on the local clock, as the client counts GiftTime and SendTime.</summary>
@@ -929,10 +1007,12 @@ namespace GameServer
 			P.m_Session.Log("destroyed " + Ent.GetType().Name + " " + Ent.ID.GetID() + " on " + Channel);
 		}
 
-		/// <summary>The answer event to the player's entity on the channel: [132][u16 channel][133][3][u64 id][u16 class] then the event.</summary>
-		static void Notify(Player P, EGatewayChannelID Channel, EntityEvent Evt, string Note = "", Action<StreamEncoder> Write = null)
+		/// <summary>The answer event to the player's entity on the channel (or, given its ID, another entity on the player's
+		/// client): [132][u16 channel][133][3][u64 id][u16 class] then the event.</summary>
+		static void Notify(Player P, EGatewayChannelID Channel, EntityEvent Evt, string Note = "", Action<StreamEncoder> Write = null, ulong ID = 0)
 		{
-			ulong ID = P.m_Char.m_PlayerID;
+			if (ID == 0)
+				ID = P.m_Char.m_PlayerID;
 			P.m_Session.Send(E =>
 			{
 				Header(E, Channel, ENTITY_EVENT, ID);

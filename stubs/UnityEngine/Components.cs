@@ -155,27 +155,45 @@ namespace UnityEngine
 		public bool isPlaying { get { return m_End >= 0f && (loop || Time.time < m_End); } }
 	}
 
+	/// <summary>Plays from when it is made (playOnAwake) or played, for its duration.</summary>
 	public class ParticleSystem : Component
 	{
-		float m_End = -1f;
+		float m_Start = Time.time;
+		bool m_Played, m_Stopped;
 		public float duration = 1f;
 		public bool loop;
-		public void Play() { m_End = Time.time + duration; }
-		public void Stop() { m_End = -1f; }
-		public bool IsAlive() { return m_End < 0f ? false : loop || Time.time < m_End; }
+		public bool playOnAwake = true;
+		public void Play() { m_Start = Time.time; m_Played = true; m_Stopped = false; }
+		public void Stop() { m_Stopped = true; }
+		public bool IsAlive() { return (m_Played || playOnAwake) && !m_Stopped && (loop || Time.time < m_Start + duration); }
 		public bool IsAlive(bool WithChildren) { return IsAlive(); }
 		public bool isPlaying { get { return IsAlive(); } }
 	}
 
 	public class GUIStyle { public TextAnchor alignment; }
 
-	/// <summary>Immediate-mode GUI: there is no screen, so nothing is drawn and no button is pressed.</summary>
+	/// <summary>Immediate-mode GUI: there is no screen, so nothing is drawn; the buttons of the latest frame are kept,
+	/// and one the host presses answers true once, when it is drawn next.</summary>
 	public static class GUI
 	{
+		static readonly List<string> s_Buttons = new List<string>();
+		static int s_Frame;
+		static string s_Pressed;
 		public static void Label(Rect Position, string Text) { }
 		public static void Label(Rect Position, string Text, GUIStyle Style) { }
 		public static void Box(Rect Position, string Text) { }
-		public static bool Button(Rect Position, string Text) { return false; }
-		public static bool Button(Rect Position, string Text, GUIStyle Style) { return false; }
+		public static bool Button(Rect Position, string Text)
+		{
+			if (s_Frame != Time.frameCount) { s_Buttons.Clear(); s_Frame = Time.frameCount; }
+			s_Buttons.Add(Text);
+			if (Text != s_Pressed) return false;
+			s_Pressed = null;
+			return true;
+		}
+		public static bool Button(Rect Position, string Text, GUIStyle Style) { return Button(Position, Text); }
+		/// <summary>The texts of the buttons the latest frame drew.</summary>
+		public static string[] Buttons() { return s_Frame == Time.frameCount ? s_Buttons.ToArray() : new string[0]; }
+		/// <summary>The host's tap on the button of that text.</summary>
+		public static void Press(string Text) { s_Pressed = Text; }
 	}
 }

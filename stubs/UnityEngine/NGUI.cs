@@ -150,6 +150,14 @@ public class UIButton : MonoBehaviour
 	void OnClick() { if (isEnabled) EventDelegate.Execute(onClick); }
 }
 
+/// <summary>Sends the message named functionName to the target object when its own object is clicked.</summary>
+public class UIButtonMessage : MonoBehaviour
+{
+	public GameObject target;
+	public string functionName;
+	void OnClick() { if (enabled && target != null) target.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver); }
+}
+
 /// <summary>A check box, or one of a group of radio buttons (same group number, or same radioButtonRoot).</summary>
 public class UIToggle : MonoBehaviour
 {

@@ -148,26 +148,65 @@ namespace UnityEngine
 		}
 
 		/// <summary>An empty file is a placeholder: what the code looks up in it comes into being. Otherwise each line
-		/// is an object below the root by its path of names (none: the root) and, after a colon, the engine components
-		/// it carries, e.g. ": SkinnedMeshRenderer Animation" or "Bip01/Bip01 Head".</summary>
+		/// is an object below the root by its path of names (none: the root) and, after a colon, the components it
+		/// carries, engine or game scripts, e.g. ": SkinnedMeshRenderer Animation" or "Bip01/Bip01 Head". A word
+		/// "field=value" sets a field of the component before it: an object's path below the root (the object, or
+		/// its component of the field's type) or a plain value; "inactive" leaves the object inactive. A first line
+		/// "..." says the file lists only part of the prefab: the rest is a placeholder, as an empty file is.</summary>
 		static GameObject Prefab(string Name, string[] Lines)
 		{
-			GameObject Root = new GameObject(Name, false) { m_Placeholder = Lines.Length == 0 };
+			bool Open = Lines.Length == 0 || Lines[0].Trim() == "...";
+			GameObject Root = new GameObject(Name, false) { m_Placeholder = Open };
+			List<KeyValuePair<Component, string>> Fields = new List<KeyValuePair<Component, string>>();
 			foreach (string Line in Lines)
 			{
+				if (Line.Trim() == "...") continue;
 				string[] Parts = Line.Split(':');
 				Transform T = Root.transform;
 				foreach (string Child in Parts[0].Trim().Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
 				{
 					Transform Next = T.Find(Child);
-					if (Next == null) { Next = new GameObject(Child, false).transform; Next.SetParentSilently(T); }
+					if (Next == null) { Next = new GameObject(Child, false) { m_Placeholder = Open }.transform; Next.SetParentSilently(T); }
 					T = Next;
 				}
-				if (Parts.Length > 1)
-					foreach (string Each in Parts[1].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
-						T.gameObject.AddComponent(typeof(Object).Assembly.GetType("UnityEngine." + Each, true));
+				if (Parts.Length < 2) continue;
+				Component Last = null;
+				foreach (string Each in Parts[1].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+				{
+					if (Each == "inactive") T.gameObject.m_ActiveSelf = false;
+					else if (Each.Contains("=")) Fields.Add(new KeyValuePair<Component, string>(Last, Each));
+					else
+					{
+						// As in an asset: the component is there, but no script of it wakes.
+						Last = (Component)Activator.CreateInstance(FindType(Each), true);
+						Last.Attach(T.gameObject);
+						T.gameObject.m_Components.Add(Last);
+					}
+				}
+			}
+			foreach (KeyValuePair<Component, string> Field in Fields)
+			{
+				string[] Pair = Field.Value.Split('=');
+				FieldInfo F = Field.Key.GetType().GetField(Pair[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				object Value = Pair[1];
+				if (F.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(F.FieldType))
+				{
+					GameObject Go = Root.transform.Find(Pair[1]).gameObject;
+					Value = F.FieldType == typeof(GameObject) ? Go : (object)Go.GetComponent(F.FieldType);
+				}
+				else if (F.FieldType != typeof(string)) Value = Convert.ChangeType(Pair[1], F.FieldType, System.Globalization.CultureInfo.InvariantCulture);
+				F.SetValue(Field.Key, Value);
 			}
 			return Root;
+		}
+
+		/// <summary>An engine type by its name, or else a game script's.</summary>
+		static Type FindType(string Name)
+		{
+			Type T = typeof(Object).Assembly.GetType("UnityEngine." + Name) ?? typeof(Object).Assembly.GetType(Name);
+			foreach (Assembly A in AppDomain.CurrentDomain.GetAssemblies()) T = T ?? A.GetType(Name);
+			if (T == null) throw new TypeLoadException("no component " + Name);
+			return T;
 		}
 
 		/// <summary>{"type": "ClassName", "field": value...}: an instance of the class with those fields set.</summary>
@@ -234,7 +273,8 @@ namespace UnityEngine
 		public Object asset { get; internal set; }
 	}
 
-	/// <summary>A bundle is a folder "Name.assetbundle": one file an asset; "mainAsset.json" (or ".prefab") is the main asset.</summary>
+	/// <summary>A bundle is a folder "Name.assetbundle": one file an asset; "mainAsset.json" (or ".prefab") is the main asset,
+	/// which bears the bundle's name.</summary>
 	public class AssetBundle : Object
 	{
 		readonly string m_Folder;
@@ -246,7 +286,7 @@ namespace UnityEngine
 			get
 			{
 				string[] F = Directory.GetFiles(m_Folder, "mainAsset.*");
-				if (m_MainAsset == null && F.Length > 0) m_MainAsset = AssetFiles.Load(F[0], null);
+				if (m_MainAsset == null && F.Length > 0) { m_MainAsset = AssetFiles.Load(F[0], null); m_MainAsset.name = name; }
 				return m_MainAsset;
 			}
 		}
