@@ -3,7 +3,7 @@
 // screen and touches:
 //   click KEY        a touch on the object whose event key ("Panel.Object") is KEY
 //   type KEY TEXT    that input's text, as typed and confirmed
-//   show             the text of every active label and input on screen, with its key
+//   show             the text of every active label and input, and the image of every sprite, on screen, with its key
 //   key NAME         a key pressed (Space passes the opening logos, Escape is the back key)
 //   drag KEY DX,DY   a finger moved across the object
 //   hold KEY         a long press on the object
@@ -11,7 +11,7 @@
 //   quit
 // Settings: --data DIR (the player's data folder, default start/Data), --login ELVMOGU|ELVCOOLGW|ELV_ALVIRO,
 // --signin URL (the web sign-in service's address in place of the code's fixed one), --facebook true
-// (MainConfig's m_FacebookLogin). The AlviRo plugin stand-in is registered for the Java bridge.
+// (MainConfig's m_FacebookLogin). The AlviRo and payment plugin stand-ins are registered for the Java bridge.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -45,6 +45,8 @@ public static class Program
 		PlayerLoop.IsPanel = Name => new List<string>(RegisteredKeys()).Exists(Key => Key.StartsWith(Name + "."));
 		AndroidJavaObject.RegisterPlugin("com.unity3d.player.UnityPlayer", Java => new Plugins.UnityPlayer());
 		AndroidJavaObject.RegisterPlugin("com.quamezo.alviroplugin.AlviRoPlugin", Java => new Plugins.AlviRoPlugin());
+		AndroidJavaObject.RegisterPlugin("com.galsavik.unityplugin.AlipayPlugin", Java => new Plugins.AlipayPlugin());
+		AndroidJavaObject.RegisterPlugin("com.galsavik.unityplugin.UnionPayPlugin", Java => new Plugins.UnionPayPlugin());
 
 		BuildFirstScene(Login, FacebookLogin);
 
@@ -262,7 +264,7 @@ public static class Program
 	{
 		for (Transform T = Go.transform; T != null; T = T.parent)
 		{
-			if (Math.Abs(T.localPosition.x) >= 5000f) return false;
+			if (Math.Abs(T.localPosition.x) >= 5000f || Math.Abs(T.localPosition.y) >= 5000f) return false;
 			UIPanel Panel = Has<UIPanel>(T.gameObject);
 			if (Panel != null && Panel.alpha <= 0f) return false;
 		}
@@ -282,6 +284,9 @@ public static class Program
 			UILabel Label = Has<UILabel>(Go);
 			if (Label != null && !InputLabels.Contains(Label) && Label.enabled && Label.alpha > 0f && Label.text.Length > 0)
 				Console.WriteLine(KeyOf(Go) + ": " + Label.text.Replace("\n", " / "));
+			UISprite Sprite = Has<UISprite>(Go);
+			if (Sprite != null && Sprite.enabled && Sprite.alpha > 0f && Sprite.spriteName.Length > 0)
+				Console.WriteLine(KeyOf(Go) + ": [" + Sprite.spriteName + "]");
 		}
 		Console.WriteLine("--");
 	}

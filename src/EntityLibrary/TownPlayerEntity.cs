@@ -422,12 +422,11 @@ namespace EntityLibrary
 			if( itemTemp != null && (int)itemTemp.Type < 6 )
 			{
 				EItemType type = (EItemType)( itemTemp.Type );
-				// The count is checked before the add, so the bag becomes full when the 31st item
-				// goes in. For example, 30 items present plus one added gives 31 items and the
-				// flag set.
+				// The count is checked after the add, so the bag becomes full when the 30th item
+				// goes in, the most CheckAddItem lets a bag hold.
+				m_ItemEntityes[type].Add( pItemEntity );
 				if( m_ItemEntityes[type].Count >= 30 )
 					m_BagsFull[type] = true;
-				m_ItemEntityes[type].Add( pItemEntity );
 			}
 			else
 				PeldevioDebug.Warning( "TownPlayerEntity", "AddItem: Fail." );

@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using ClientComponents;
 using EntityLibrary;
 using Peldevio;
@@ -47,6 +48,8 @@ namespace GameServer
 
 		static Dictionary<ulong, Player> s_Players = new Dictionary<ulong, Player>();
 		static ulong s_NextID = 1000000;
+		static int s_NextOrder = 1;
+		static Timer s_EnergyTimer;
 
 		public static void Register()
 		{
@@ -78,6 +81,7 @@ namespace GameServer
 			Answer(SocietyRequestSearchEvent.GetStaticClassID(), OnSearch);
 			Answer(SocietyRequestBindSNSEvent.GetStaticClassID(), OnBindSNS);
 			Answer(RankRequestRankingListEvent.GetStaticClassID(), OnRankingList);
+			s_EnergyTimer = new Timer(State => { lock (Program.s_Lock) RegenerateEnergy(); }, null, 1000, 1000);
 		}
 
 		static void Answer(int ClassID, Action<Player, EntityEvent> Handler)
@@ -233,8 +237,9 @@ namespace GameServer
 				foreach (ItemEntity Worn in P.m_Town.m_ItemEntityes[Type].Where(Each => Each.Equip).ToList())
 					Update(P, TOWN, Worn, "Equip", false);
 				Update(P, TOWN, Item, "Equip", true);
-				SetPlayer(P, s_Looks[(int)Type], Item.ItemID);
-				SetPlayer(P, Stats(P.m_Town));
+				// The look and the stats that follow it, in one update, so the client reads both at once.
+				Set(P.m_Town, s_Looks[(int)Type], Item.ItemID);
+				SetPlayer(P, new object[] { s_Looks[(int)Type], Item.ItemID }.Concat(Stats(P.m_Town)).ToArray());
 			}
 			else if (Use.Location < 3)
 			{
@@ -324,14 +329,29 @@ namespace GameServer
 
 		static void OnPayment(Player P, EntityEvent Evt)
 		{
+			TownRequestPaymentEvent Order = Evt.CastTo<TownRequestPaymentEvent>();
 			TownNotifyPaymentResultEvent Result = new TownNotifyPaymentResultEvent();
-			Result.Status = (byte)Pay(P, Evt.CastTo<TownRequestPaymentEvent>());
+			if (Order.PayMethod == (byte)EPaymentMethod.EPM_ALIPAY || Order.PayMethod == (byte)EPaymentMethod.EPM_UNIONPAY)
+				Result.Sign = Bill(P, Order);
+			else
+				Result.Status = (byte)Pay(P, Order);
 			Notify(P, TOWN, Result, ((EPaymentResult)Result.Status).ToString());
 		}
 
 		/// <summary>
+		/// An order in real money (Value: the price): its sign goes back for the client's payment plugin. Billing is not
+		/// rebuilt, so no payment ever reaches this server: the order stays unpaid and grants no gems.
+		/// </summary>
+		static string Bill(Player P, TownRequestPaymentEvent Order)
+		{
+			string Sign = "order=" + s_NextOrder++ + "&method=" + (EPaymentMethod)Order.PayMethod + "&price=" + Order.Value;
+			P.m_Session.Log("payment " + Sign + ": unpaid, no gems granted");
+			return Sign;
+		}
+
+		/// <summary>
 		/// Gems buy coins (a Currency row), energy (an EnergyPrice row, up to MaxEnergy) or one arena energy
-		/// (Parameter.ArenaEnergyGems). Billing in real money is not rebuilt: other methods stay unpaid.
+		/// (Parameter.ArenaEnergyGems).
 		/// </summary>
 		static EPaymentResult Pay(Player P, TownRequestPaymentEvent Order)
 		{
@@ -376,6 +396,37 @@ namespace GameServer
 			GmRequestGainEnergyEvent Gain = Evt.CastTo<GmRequestGainEnergyEvent>();
 			bool Arena = Gain.EnergyType == (byte)EEnergyType.EET_ARENA_ENERGY;
 			SetPlayer(P, Arena ? "ArenaEnergy" : "Energy", Math.Min(255, (Arena ? P.m_Town.ArenaEnergy : P.m_Town.Energy) + Gain.Energy));
+		}
+
+		/// <summary>
+		/// Below MaxEnergy one energy comes back every Parameter.EnergyRegenerationTime seconds; NextEnergyGenerationTime
+		/// (seconds since 1970) tells the client when the next one comes, and is 0 at full energy.
+		/// </summary>
+		static void RegenerateEnergy()
+		{
+			Parameter Param = TableManager.GetParameterData();
+			ulong Period = Param != null ? Param.EnergyRegenerationTime : 300u;
+			foreach (Player P in s_Players.Values.Where(Each => Each.m_Session != null && Each.m_Town != null))
+			{
+				TownPlayerEntity Town = P.m_Town;
+				try
+				{
+					if (Town.Energy >= Town.MaxEnergy)
+					{
+						if (Town.NextEnergyGenerationTime != 0)
+							SetPlayer(P, "NextEnergyGenerationTime", 0);
+					}
+					else if (Town.NextEnergyGenerationTime == 0)
+						SetPlayer(P, "NextEnergyGenerationTime", Now() + Period);
+					else if (Now() >= Town.NextEnergyGenerationTime)
+						SetPlayer(P, "Energy", Town.Energy + 1, "NextEnergyGenerationTime", Town.Energy + 1 < Town.MaxEnergy ? Town.NextEnergyGenerationTime + Period : 0);
+				}
+				catch (System.Net.Sockets.SocketException E)
+				{
+					// The player's connection has just gone; the session's own thread logs the player out.
+					Console.WriteLine("energy of " + P.m_Char.m_Name + " not sent: " + E.Message);
+				}
+			}
 		}
 
 		static void OnGmGainMoney(Player P, EntityEvent Evt)

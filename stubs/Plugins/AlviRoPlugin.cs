@@ -2,6 +2,7 @@
 // created with the player's activity) and its sign-in service, which are not part of this repository.
 // Login signs this device's player in at once, as the AlviRo member id handed out at the first login,
 // with a fresh token each time; the game polls IsLogin, GetToken and GetMID (QuamezoPlugin, LoginStage).
+// Pay is answered as Billing answers every payment.
 using System;
 
 namespace Plugins
@@ -25,6 +26,7 @@ namespace Plugins
 		public bool IsCancel() { return false; }
 		public string GetToken() { return m_Token; }
 		public string GetMID() { return IsLogin() ? m_MemberID : string.Empty; }
+		public void Pay(float Money, string ProductInfo, string Licence) { Billing.Pay("AlviRo", Money + " for " + ProductInfo); }
 	}
 
 	/// <summary>Stand-in for Unity's Java class com.unity3d.player.UnityPlayer: the activity the player runs in,

@@ -1,7 +1,7 @@
 // Stand-in for NGUI, the UI kit the game's screens are built with (global namespace, as the code
 // uses it): widgets hold what the code sets and reads, toggles keep their group and fire onChange,
 // UIGrid orders its children, UICamera carries a touch to its object, tweens and springs reach their
-// end value. Nothing is drawn.
+// end value, the click components a prefab wires (play tweens, turn objects on, send a message) act. Nothing is drawn.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -50,11 +50,12 @@ public static class NGUITools
 		}
 		return Go;
 	}
+	/// <summary>As NGUI does: an object turned on whose children are all off has them turned on too; otherwise they keep their states.</summary>
 	public static void SetActive(GameObject Go, bool State)
 	{
 		if (Go == null) return;
 		Go.SetActive(State);
-		if (State) SetActiveChildren(Go, true);
+		if (State && !Go.transform.m_Children.Exists(Child => Child.gameObject.activeSelf)) SetActiveChildren(Go, true);
 	}
 	public static void SetActiveChildren(GameObject Go, bool State)
 	{
@@ -443,16 +444,47 @@ public class TweenColor : UITweener
 	}
 }
 
-/// <summary>Plays the tweens of its target (and the target's children when asked).</summary>
+/// <summary>Moves its object from one local position to another.</summary>
+public class TweenPosition : UITweener
+{
+	public Vector3 from;
+	public Vector3 to;
+	protected override void OnUpdate(float Factor) { transform.localPosition = Vector3.Lerp(from, to, Factor); }
+}
+
+namespace AnimationOrTween
+{
+	public enum EnableCondition { DoNothing, EnableThenPlay, IgnoreDisabledState }
+}
+
+/// <summary>Turns its target on (or off) when clicked.</summary>
+public class UIButtonActivate : MonoBehaviour
+{
+	public GameObject target;
+	public bool state = true;
+	void OnClick() { if (target != null) NGUITools.SetActive(target, state); }
+}
+
+/// <summary>Sends its target (itself when none) a message by name when clicked.</summary>
+public class UIButtonMessage : MonoBehaviour
+{
+	public GameObject target;
+	public string functionName;
+	void OnClick() { (target != null ? target : gameObject).SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver); }
+}
+
+/// <summary>Plays the tweens of its target (and the target's children when asked); a disabled target is enabled first when asked.</summary>
 public class UIPlayTween : MonoBehaviour
 {
 	public GameObject tweenTarget;
 	public int tweenGroup;
 	public bool includeChildren;
+	public AnimationOrTween.EnableCondition ifDisabledOnPlay = AnimationOrTween.EnableCondition.DoNothing;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 	public void Play(bool Forward)
 	{
 		GameObject Target = tweenTarget != null ? tweenTarget : gameObject;
+		if (ifDisabledOnPlay == AnimationOrTween.EnableCondition.EnableThenPlay && !Target.activeInHierarchy) NGUITools.SetActive(Target, true);
 		UITweener[] Tweens = includeChildren ? Target.GetComponentsInChildren<UITweener>(true) : Target.GetComponents<UITweener>();
 		foreach (UITweener Tween in Tweens)
 			if (Tween.tweenGroup == tweenGroup) Tween.Play(Forward);

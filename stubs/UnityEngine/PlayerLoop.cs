@@ -291,10 +291,12 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>A copy of an object's tree: its components, with their serialized fields, references inside the tree remapped.</summary>
+		/// <summary>A copy of an object's tree: its components, with their serialized fields, references inside the tree remapped.
+		/// A copy of a placeholder asset is the latest placeholder; a copy of a part of the scene (a template) is not.</summary>
 		internal static Object Clone(Object Original, Transform Parent)
 		{
 			GameObject Source = Original as GameObject ?? ((Component)Original).gameObject;
+			bool FromScene = s_Roots.Contains(Source.transform.root.gameObject);
 			Dictionary<Object, Object> Map = new Dictionary<Object, Object>();
 			GameObject Copy = CloneTree(Source, Map);
 			foreach (KeyValuePair<Object, Object> Pair in Map)
@@ -302,7 +304,7 @@ namespace UnityEngine
 			Copy.name = Source.name + "(Clone)";
 			Copy.transform.SetParentSilently(Parent);
 			if (Parent == null) Register(Copy);
-			if (Copy.m_Placeholder) s_Placeholders.Add(Copy);
+			if (Copy.m_Placeholder && !FromScene) s_Placeholders.Add(Copy);
 			if (Copy.activeInHierarchy) ActiveChanged(Copy, true);
 			return Map[Original];
 		}

@@ -148,26 +148,77 @@ namespace UnityEngine
 		}
 
 		/// <summary>An empty file is a placeholder: what the code looks up in it comes into being. Otherwise each line
-		/// is an object below the root by its path of names (none: the root) and, after a colon, the engine components
-		/// it carries, e.g. ": SkinnedMeshRenderer Animation" or "Bip01/Bip01 Head".</summary>
+		/// is an object below the root by its path of names (none: the root) and, after a colon, the components it
+		/// carries, engine or game scripts, e.g. ": SkinnedMeshRenderer Animation" or "Bip01/Bip01 Head", and values
+		/// as member=value, set on the last component so far of the object that has the member (a Transform's
+		/// localPosition=x,y,z too): a number, true/false, an enum's name, a vector x,y,z, a word, or the path below
+		/// the root of an object or of its component. A first line "..." keeps the prefab a placeholder for what it
+		/// does not list. No script of the asset itself wakes.</summary>
 		static GameObject Prefab(string Name, string[] Lines)
 		{
-			GameObject Root = new GameObject(Name, false) { m_Placeholder = Lines.Length == 0 };
-			foreach (string Line in Lines)
+			bool Partial = Lines.Length > 0 && Lines[0].Trim() == "...";
+			GameObject Root = new GameObject(Name, false) { m_Placeholder = Lines.Length == 0 || Partial, m_ActiveSelf = false };
+			List<Action> Values = new List<Action>();
+			foreach (string Line in Partial ? Lines[1..] : Lines)
 			{
-				string[] Parts = Line.Split(':');
-				Transform T = Root.transform;
-				foreach (string Child in Parts[0].Trim().Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+				string[] Parts = Line.Split(new[] { ':' }, 2);
+				GameObject Go = Below(Root, Parts[0], true);
+				Go.m_Placeholder = Partial;
+				foreach (string Each in Parts.Length > 1 ? Parts[1].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries) : new string[0])
 				{
-					Transform Next = T.Find(Child);
-					if (Next == null) { Next = new GameObject(Child, false).transform; Next.SetParentSilently(T); }
-					T = Next;
+					string[] Pair = Each.Split(new[] { '=' }, 2);
+					if (Pair.Length == 1) { Go.AddComponent(GameType(Each)); continue; }
+					Component Target = Go.m_Components.FindLast(C => Member(C.GetType(), Pair[0]) != null);
+					MemberInfo M = Member(Target.GetType(), Pair[0]);
+					Values.Add(() =>
+					{
+						Type T = M is FieldInfo ? ((FieldInfo)M).FieldType : ((PropertyInfo)M).PropertyType;
+						object V = Parse(T, Pair[1], Root);
+						if (M is FieldInfo) ((FieldInfo)M).SetValue(Target, V); else ((PropertyInfo)M).SetValue(Target, V);
+					});
 				}
-				if (Parts.Length > 1)
-					foreach (string Each in Parts[1].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
-						T.gameObject.AddComponent(typeof(Object).Assembly.GetType("UnityEngine." + Each, true));
 			}
+			foreach (Action Set in Values) Set();
+			Root.m_ActiveSelf = true;
 			return Root;
+		}
+		static GameObject Below(GameObject Root, string Path, bool Make)
+		{
+			Transform T = Root.transform;
+			foreach (string Child in Path.Trim().Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+			{
+				Transform Next = T.m_Children.Find(Each => Each.name == Child);
+				if (Next == null && !Make) throw new ArgumentException("no object " + Path + " in prefab " + Root.name);
+				if (Next == null) { Next = new GameObject(Child, false).transform; Next.SetParentSilently(T); }
+				T = Next;
+			}
+			return T.gameObject;
+		}
+		/// <summary>An engine or NGUI component of this stand-in first, else a game script.</summary>
+		static Type GameType(string Name)
+		{
+			Type T = typeof(Object).Assembly.GetType("UnityEngine." + Name) ?? typeof(Object).Assembly.GetType(Name);
+			foreach (Assembly A in AppDomain.CurrentDomain.GetAssemblies()) T = T ?? A.GetType(Name);
+			return T ?? throw new ArgumentException("no component type " + Name);
+		}
+		static MemberInfo Member(Type T, string Name)
+		{
+			for (; T != null; T = T.BaseType)
+			{
+				MemberInfo M = (MemberInfo)T.GetField(Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+					?? T.GetProperty(Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly);
+				if (M != null) return M;
+			}
+			return null;
+		}
+		static object Parse(Type T, string Text, GameObject Root)
+		{
+			if (T == typeof(GameObject)) return Below(Root, Text, false);
+			if (typeof(Component).IsAssignableFrom(T)) return Below(Root, Text, false).Get(T);
+			if (T.IsEnum) return Enum.Parse(T, Text);
+			if (T != typeof(Vector3)) return Convert.ChangeType(Text, T, System.Globalization.CultureInfo.InvariantCulture);
+			float[] V = Array.ConvertAll(Text.Split(','), Each => float.Parse(Each, System.Globalization.CultureInfo.InvariantCulture));
+			return new Vector3(V[0], V[1], V.Length > 2 ? V[2] : 0f);
 		}
 
 		/// <summary>{"type": "ClassName", "field": value...}: an instance of the class with those fields set.</summary>

@@ -1,0 +1,314 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.RegularExpressions;
+using ClientComponents;
+using EntityLibrary;
+using Peldevio;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The town's carousel, bag, store, tips, shops and player bar, run from the start program against the game
+    /// server stand-in, by typed lines.
+    /// </summary>
+    public class TownShopTests
+    {
+        static TownShopTests()
+        {
+            PeldevioDebug.OnLog += (Level, Scope, Text) => { };
+            Initialization.Init();
+            string Tables = Path.Combine(GameRun.Root, "start", "AssetBundles", "TableDatabase.assetbundle");
+            TableManager.LoadParameterTable(new MemoryStream(File.ReadAllBytes(Path.Combine(Tables, "Parameter.bytes"))));
+            TableManager.LoadItemTemplateTable(new MemoryStream(File.ReadAllBytes(Path.Combine(Tables, "ItemTemplate.bytes"))));
+        }
+
+        /// <summary>
+        /// Another session on the run's server, played in the test through the game's client library, as the debug
+        /// console would: what a test needs done first (GM requests, a test mail, a friend request).
+        /// </summary>
+        sealed class OtherSession : IDisposable
+        {
+            public readonly GameClient Cnt = ClientFactory.CreateGameClient();
+
+            public OtherSession(GameRun Run, string Account, string Name)
+            {
+                string Config = File.ReadAllText(Path.Combine(Run.DataPath, "Resources", "Quamezo_Quamezo03_InsideConfig.xml.txt"));
+                Cnt.Init();
+                Cnt.OnStateChange += (C, State) =>
+                {
+                    if (State == Peldevio.Client.EClientState.ECS_CREATE_CHARACTER) C.CreateCharacter(Name, 5001, 4001, 2001, 3001, 1001);
+                    if (State == Peldevio.Client.EClientState.ECS_AUTHENTICATION_SUCCESS) C.SelectCharacter();
+                };
+                bool Created = false;
+                Cnt.OnCreateAccount += Result => Created = true;
+                Cnt.Connect("127.0.0.1", int.Parse(Regex.Match(Config, "Port=\"(\\d+)\"").Groups[1].Value));
+                Pump(() => Cnt.CurrentState == Peldevio.Client.EClientState.ECS_CONNECTED);
+                Cnt.VerifyVersion();
+                Cnt.CreateAccount(Account, "secret1");
+                Pump(() => Created);
+                Cnt.Login(Account, "secret1");
+                Pump(() => Cnt.Town.GetPlayerEntity() != null && Cnt.Society.GetPlayerEntity() != null);
+            }
+
+            public ulong ID { get { return Cnt.Town.GetPlayerEntity().ID.GetID(); } }
+
+            public void Pump(Func<bool> Done)
+            {
+                FakeGateway.Pump(Cnt, Done);
+                Assert.True(Done(), "the session did not get there");
+            }
+
+            public void Dispose() { Cnt.Close(); }
+        }
+
+        static void LogIn(GameRun Run, string Account)
+        {
+            Run.Start();
+            Run.WaitShow("LoginUIPanel.AccountInput");
+            Run.Game.Send("type LoginUIPanel.AccountInput " + Account);
+            Run.Game.Send("type LoginUIPanel.PasswordInput secret1");
+            Run.Game.Send("click LoginUIPanel.EnterButton");
+            Run.WaitShow("PlayerNameLabel");
+        }
+
+        /// <summary>Drags the carousel one town on, to the right.</summary>
+        static List<string> NextTown(GameRun Run, string Title)
+        {
+            Run.Game.Send("drag FarUIPanel.TownSlicedSprite1 -100,0");
+            return Run.WaitShow("TownNameSlicedSprite", "[" + Title + "]");
+        }
+
+        /// <summary>Repeats `show` until the screen holds the line itself (a number may begin another one).</summary>
+        static List<string> WaitLine(GameRun Run, string Line)
+        {
+            int Dot = Line.IndexOf(':');
+            for (int i = 0; i < 60; i++)
+            {
+                List<string> Screen = Run.WaitShow(Line.Substring(0, Dot));
+                if (Screen.Contains(Line)) return Screen;
+                System.Threading.Thread.Sleep(300);
+            }
+            throw new TimeoutException(Line + " not on screen");
+        }
+
+        /// <summary>To the store or the bag (town three); the window's key shows once it has slid in.</summary>
+        static void Open(GameRun Run, string Button, string Key)
+        {
+            Run.Game.Send("click MainMenuBRPanel." + Button);
+            Run.WaitShow(Key);
+        }
+
+        static List<string> Buttons(List<string> Screen) { return Screen.FindAll(Line => Line.StartsWith("MainMenuBRPanel.")); }
+
+        [Fact]
+        public void CarouselCentresTheSixTownsAndTownFiveCountsRequestsAndMail()
+        {
+            using (GameRun Run = new GameRun())
+            {
+                ulong AnnID;
+                using (OtherSession Ann = new OtherSession(Run, "ann@test.com", "Ann"))
+                {
+                    AnnID = Ann.ID;
+                    Ann.Cnt.TriggerCommand(new[] { "mail", "sendmail", "6001", "1" });
+                    Ann.Pump(() => Ann.Cnt.Mail.GetUnreadMailCount() == 1);
+                }
+                using (OtherSession Bea = new OtherSession(Run, "bea@test.com", "Bea"))
+                {
+                    Bea.Cnt.Society.InviteFriend(AnnID);
+                    Bea.Pump(() => Bea.Cnt.Society.GetSocietyEntity(AnnID) != null);
+                }
+
+                LogIn(Run, "ann@test.com");
+                List<string> Screen = Run.WaitShow("TownNameSlicedSprite", "[AdventureTown]");
+                Assert.Equal(new[] { "MainMenuBRPanel.NameSprite: [Subject]", "MainMenuBRPanel.NameSprite: [CurrentEvent]", "MainMenuBRPanel.NameSprite: [Funny]" }, Buttons(Screen));
+                Assert.Equal(new[] { "MainMenuBRPanel.NameSprite: [TeamWork]", "MainMenuBRPanel.NameSprite: [Pk]" }, Buttons(NextTown(Run, "PKTown")));
+                Assert.Equal(new[] { "MainMenuBRPanel.NameSprite: [Bag]", "MainMenuBRPanel.NameSprite: [Store]" }, Buttons(NextTown(Run, "HeroTown")));
+                Assert.Equal(new[] { "MainMenuBRPanel.NameSprite: [Scholarship]", "MainMenuBRPanel.NameSprite: [Achievement]", "MainMenuBRPanel.NameSprite: [Rank]" }, Buttons(NextTown(Run, "HonorTown")));
+                // Town five: a friend request waits, and one mail is unread.
+                Assert.Equal(new[] { "MainMenuBRPanel.NameSprite: [Friend]", "MainMenuBRPanel.Count: 1", "MainMenuBRPanel.NameSprite: [Mail]", "MainMenuBRPanel.Count: 1" }, Buttons(NextTown(Run, "CommunityTown")));
+                Assert.Equal(new[] { "MainMenuBRPanel.NameSprite: [Options]" }, Buttons(NextTown(Run, "SystemTown")));
+            }
+        }
+
+        [Fact]
+        public void StoreBuysTriesOnAndSellsTheBagEquipsAndLongPressesShowTips()
+        {
+            using (GameRun Run = new GameRun())
+            {
+                Run.Start();
+                Run.SignUpAndCreate("cy@test.com", "secret1", "Cy");
+                NextTown(Run, "PKTown");
+                NextTown(Run, "HeroTown");
+
+                // Store: the weapons, an Iron Sword tried on, then bought.
+                Open(Run, "Button2", "BuyWindowsPanel.BuyMoneyLabel");
+                Run.Game.Send("click BuyWindowsPanel.WeaponTab");
+                Run.WaitShow("BuyUIPanel.Name", "Iron Sword");
+                Run.SendAndWaitLog("click BuyUIPanel.TestButton2", "AssetBundle Name [HM01_AT0103]");
+                Run.WaitShow("DressingRoomPanel.Frame");
+                Run.Game.Send("click BackPanel.BackButton");
+                Run.Game.Send("click BuyUIPanel.BuyButton2");
+                WaitLine(Run, "BuyWindowsPanel.BuyMoneyLabel: 700");
+                Assert.Contains(Run.Server.LogLines(), Line => Line.Contains("TownRequestBuyItemEvent { ItemID=1003, Number=1 }"));
+
+                // A long press on its icon compares it with the worn sword; back closes the tip.
+                Run.Game.Send("hold BuyUIPanel.BuyIcon2");
+                List<string> Tip = Run.WaitShow("ComparePanel.TitleLabel", "Wooden Sword");
+                Assert.Contains("CurrentPanel.TitleLabel: Iron Sword", Tip);
+                Run.Game.Send("click TipEquip2UIPanel.BackBtnBoard");
+
+                // Sell: one Answer Clock (50 coins).
+                Run.Game.Send("click BuyWindowsPanel.BuySellButton");
+                WaitLine(Run, "SellWindowsPanel.SellMoneyLabel: 700");
+                Run.Game.Send("click SellWindowsPanel.FunctionTab");
+                Run.WaitShow("SellUIPanel.Name", "Answer Clock");
+                Run.Game.Send("hold SellUIPanel.SellIcon0");
+                Run.WaitShow("CurrentPanel.TitleLabel", "Answer Clock");
+                Run.Game.Send("click TipItemUIPanel.BackBtnBoard");
+                Run.Game.Send("click SellUIPanel.SellButton0");
+                WaitLine(Run, "SellWindowsPanel.SellMoneyLabel: 750");
+
+                // Bag: the weapon slot, then the Iron Sword; the stats and the worn sword change.
+                Run.Game.Send("click SellWindowsPanel.SellBagBackButton");
+                Open(Run, "Button1", "BagWindowsPanel.AttackLabel");
+                WaitLine(Run, "BagWindowsPanel.AttackLabel: 15");
+                Run.Game.Send("click BagWindowsPanel.WeaponSlot");
+                Run.WaitShow("BagUIPanel.Icon", "[HM01_AT0103T01]");
+                Run.Game.Send("click BagUIPanel.1");
+                List<string> Bag = WaitLine(Run, "BagWindowsPanel.AttackLabel: 22");
+                Assert.Contains("BagWindowsPanel.WeaponIcon: [HM01_AT0103T01]", Bag);
+                Assert.Contains("BagWindowsPanel.CritLabel: 2", Bag);
+                Run.Game.Send("hold BagUIPanel.1");
+                Run.WaitShow("CurrentPanel.TitleLabel", "Iron Sword");
+                Run.Game.Send("click TipEquipUIPanel.BackBtnBoard");
+                Assert.DoesNotContain(Run.WaitShow("BagWindowsPanel.AttackLabel"), Line => Line.StartsWith("CurrentPanel."));
+            }
+        }
+
+        [Fact]
+        public void StoreRefusesALowScholarshipTooLittleMoneyAndAFullBag()
+        {
+            using (GameRun Run = new GameRun())
+            {
+                Run.Start();
+                Run.SignUpAndCreate("dee@test.com", "secret1", "Dee");
+                NextTown(Run, "PKTown");
+                NextTown(Run, "HeroTown");
+                Open(Run, "Button2", "BuyWindowsPanel.BuyMoneyLabel");
+
+                Run.Game.Send("click BuyWindowsPanel.BodyTab");
+                Run.WaitShow("BuyUIPanel.Name", "Chain Mail");
+                Run.Game.Send("click BuyUIPanel.BuyButton2");
+                Run.WaitShow("MsgBoxOKUIPanel.ContentLabel", "scholarship is too low");
+                Run.Game.Send("click MsgBoxOKUIPanel.OKButton");
+
+                // Three Iron Swords leave 100 coins: the fourth offers the coin shop.
+                Run.Game.Send("click BuyWindowsPanel.WeaponTab");
+                Run.WaitShow("BuyUIPanel.Name", "Iron Sword");
+                for (int i = 0; i < 3; i++) Run.Game.Send("click BuyUIPanel.BuyButton2");
+                WaitLine(Run, "BuyWindowsPanel.BuyMoneyLabel: 100");
+                Run.Game.Send("click BuyUIPanel.BuyButton2");
+                Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "not have enough coins");
+                Run.Game.Send("click MsgBoxYNUIPanel.YesButton");
+                Run.WaitShow("RewardCoinPanel.Label", "1,000");
+                Run.Game.Send("click BuyCoinUIBtnPanel.CancelButton");
+
+                // Back in the store, the weapon bag holds 4; 26 free Bronze Swords fill it to 30, and the next is refused.
+                Run.WaitShow("BuyWindowsPanel.BuyMoneyLabel");
+                for (int i = 0; i < 26; i++) Run.Game.Send("click BuyUIPanel.BuyButton1");
+                WaitLine(Run, "BuyUIPanel.Owned: 26");
+                Run.Game.Send("click BuyUIPanel.BuyButton1");
+                Run.WaitShow("MsgBoxOKUIPanel.ContentLabel", "no room in the bag");
+                Assert.Equal(29, Array.FindAll(Run.Server.LogLines(), Line => Line.Contains("event TownRequestBuyItemEvent")).Length);
+            }
+        }
+
+        [Fact]
+        public void EnergyAndCoinsBoughtWithGemsShowOnThePlayerBar()
+        {
+            using (GameRun Run = new GameRun())
+            {
+                // GM requests first: level 2 (32 energy at most, 30 now) and 1000 more coins, for the Saver's 5 gems.
+                using (OtherSession Eve = new OtherSession(Run, "eve@test.com", "Eve"))
+                {
+                    Eve.Cnt.TriggerCommand(new[] { "town", "setlevel", "2" });
+                    Eve.Cnt.TriggerCommand(new[] { "town", "money", "1000" });
+                    TownPlayerEntity Town = Eve.Cnt.Town.GetPlayerEntity().CastTo<TownPlayerEntity>();
+                    Eve.Pump(() => Town.Level == 2 && Town.Money == 2000);
+                }
+                LogIn(Run, "eve@test.com");
+                Run.WaitShow("MsgBoxYNIconUIPanel.ContentLabel", "Saver");
+                Run.Game.Send("click MsgBoxYNIconUIPanel.NoButton");
+                List<string> Bar = WaitLine(Run, "GemLabel: 5");
+                Assert.Contains("PlayerNameLabel: Eve", Bar);
+                Assert.Contains("LVLabel: 002", Bar);
+                Assert.Contains("EnergyLabel: 30", Bar);
+                Assert.Contains("EnergyMaxLabel: 32", Bar);
+                Assert.Matches("^TimeLabel: 0[45]:[0-5][0-9]$", Bar.Find(Line => Line.StartsWith("TimeLabel:")));
+
+                // Energy: 5 for 2 gems, over the 32 it may hold, so the shop asks first.
+                Run.Game.Send("click PlayerInfoPanel.EnergyButton");
+                Run.WaitShow("RealPricePanel.Label");
+                Run.Game.Send("click BuyActionUIBtnPanel.OKButton");
+                Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "more energy than you can hold");
+                Run.Game.Send("click MsgBoxYNUIPanel.YesButton");
+                Bar = WaitLine(Run, "EnergyLabel: 32");
+                Assert.Contains("GemLabel: 3", Bar);
+                Assert.DoesNotContain(Bar, Line => Line.StartsWith("TimeLabel:"));
+                Assert.Contains(Run.Server.LogLines(), Line => Line.Contains("TownRequestPaymentEvent { PayMethod=1, OrderType=2, Value=1 }"));
+                Run.Game.Send("click PlayerInfoPanel.EnergyButton");
+                Run.WaitShow("MsgBoxOKUIPanel.ContentLabel", "energy is already full");
+                Run.Game.Send("click MsgBoxOKUIPanel.OKButton");
+
+                // Coins: 1000 for 3 gems, from the bag; the next pack finds too few gems.
+                NextTown(Run, "PKTown");
+                NextTown(Run, "HeroTown");
+                Open(Run, "Button1", "BagWindowsPanel.MoneyLabel");
+                Run.Game.Send("click BagWindowsPanel.MoneyButton");
+                Run.WaitShow("RewardCoinPanel.Label");
+                Run.Game.Send("click BuyCoinUIBtnPanel.OKButton");
+                WaitLine(Run, "GemLabel: 0");
+                Assert.Contains(Run.Server.LogLines(), Line => Line.Contains("TownRequestPaymentEvent { PayMethod=1, OrderType=1, Value=1 }"));
+                Run.Game.Send("click BuyCoinUIBtnPanel.OKButton");
+                Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "not have enough gems");
+                Run.Game.Send("click MsgBoxYNUIPanel.NoButton");
+                Run.Game.Send("click BuyCoinUIBtnPanel.CancelButton");
+                WaitLine(Run, "BagWindowsPanel.MoneyLabel: 3000");
+            }
+        }
+
+        [Fact]
+        public void GemsBoughtWithRealMoneyStayUnpaidAndGrantNothing()
+        {
+            using (GameRun Run = new GameRun())
+            {
+                int Port = GameRun.FreePort();
+                using (ProgramRun SignIn = new ProgramRun("stubs/SignIn", Port.ToString()))
+                {
+                    SignIn.WaitLine("listening");
+                    Run.Start("--login", "ELVCOOLGW", "--signin", "http://127.0.0.1:" + Port + "/");
+                    Run.SignUpAndCreate("fay@test.com", "secret1", "Fay");
+                    NextTown(Run, "PKTown");
+                    NextTown(Run, "HeroTown");
+                    Open(Run, "Button1", "BagWindowsPanel.MoneyLabel");
+
+                    // No gems for coins: the gem shop is offered; its first pack, paid by Alipay.
+                    Run.Game.Send("click BagWindowsPanel.MoneyButton");
+                    Run.WaitShow("RewardCoinPanel.Label");
+                    Run.Game.Send("click BuyCoinUIBtnPanel.OKButton");
+                    Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "not have enough gems");
+                    Run.Game.Send("click MsgBoxYNUIPanel.YesButton");
+                    Run.WaitShow("RewardDiamondPanel.Label", "10 gems");
+                    Run.Game.Send("click BuyDiamondUIBtnPanel.OKButton");
+                    Run.WaitShow("SelectPayUIPanel.PayIcon", "[AliPay]");
+                    Run.SendAndWaitLog("click SelectPayUIPanel.SelectBtn", "Alipay payment order=1&method=EPM_ALIPAY&price=99: unpaid, no gems");
+                    Assert.Contains(Run.Server.LogLines(), Line => Line.Contains("payment order=1&method=EPM_ALIPAY&price=99: unpaid, no gems granted"));
+                    Assert.DoesNotContain(Run.Server.LogLines(), Line => Line.Contains("Gem="));
+                    WaitLine(Run, "GemLabel: 0");
+                }
+            }
+        }
+    }
+}
