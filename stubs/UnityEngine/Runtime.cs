@@ -149,64 +149,77 @@ namespace UnityEngine
 
 		/// <summary>An empty file is a placeholder: what the code looks up in it comes into being. Otherwise each line
 		/// is an object below the root by its path of names (none: the root) and, after a colon, the components it
-		/// carries, engine or game scripts, e.g. ": SkinnedMeshRenderer Animation" or "Bip01/Bip01 Head". A word
-		/// "field=value" sets a field of the component before it: an object's path below the root (the object, or
-		/// its component of the field's type) or a plain value; "inactive" leaves the object inactive. A first line
-		/// "..." says the file lists only part of the prefab: the rest is a placeholder, as an empty file is.</summary>
+		/// carries, engine or game scripts, e.g. ": SkinnedMeshRenderer Animation" or "Bip01/Bip01 Head", and values
+		/// as member=value, set on the last component so far of the object that has the member (a Transform's
+		/// localPosition=x,y,z too): a number, true/false, an enum's name, a vector x,y,z, a word, or the path below
+		/// the root of an object or of its component; "inactive" leaves the object inactive. A first line "..." keeps the prefab a placeholder for what it
+		/// does not list. No script of the asset itself wakes.</summary>
 		static GameObject Prefab(string Name, string[] Lines)
 		{
-			bool Open = Lines.Length == 0 || Lines[0].Trim() == "...";
-			GameObject Root = new GameObject(Name, false) { m_Placeholder = Open };
-			List<KeyValuePair<Component, string>> Fields = new List<KeyValuePair<Component, string>>();
-			foreach (string Line in Lines)
+			bool Partial = Lines.Length > 0 && Lines[0].Trim() == "...";
+			GameObject Root = new GameObject(Name, false) { m_Placeholder = Lines.Length == 0 || Partial, m_ActiveSelf = false };
+			List<Action> Values = new List<Action>();
+			foreach (string Line in Partial ? Lines[1..] : Lines)
 			{
-				if (Line.Trim() == "...") continue;
-				string[] Parts = Line.Split(':');
-				Transform T = Root.transform;
-				foreach (string Child in Parts[0].Trim().Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+				string[] Parts = Line.Split(new[] { ':' }, 2);
+				GameObject Go = Below(Root, Parts[0], true);
+				Go.m_Placeholder = Partial;
+				foreach (string Each in Parts.Length > 1 ? Parts[1].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries) : new string[0])
 				{
-					Transform Next = T.Find(Child);
-					if (Next == null) { Next = new GameObject(Child, false) { m_Placeholder = Open }.transform; Next.SetParentSilently(T); }
-					T = Next;
-				}
-				if (Parts.Length < 2) continue;
-				Component Last = null;
-				foreach (string Each in Parts[1].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
-				{
-					if (Each == "inactive") T.gameObject.m_ActiveSelf = false;
-					else if (Each.Contains("=")) Fields.Add(new KeyValuePair<Component, string>(Last, Each));
-					else
+					string[] Pair = Each.Split(new[] { '=' }, 2);
+					if (Each == "inactive") { Go.m_ActiveSelf = false; continue; }
+					if (Pair.Length == 1) { Go.AddComponent(GameType(Each)); continue; }
+					Component Target = Go.m_Components.FindLast(C => Member(C.GetType(), Pair[0]) != null);
+					MemberInfo M = Member(Target.GetType(), Pair[0]);
+					Values.Add(() =>
 					{
-						// As in an asset: the component is there, but no script of it wakes.
-						Last = (Component)Activator.CreateInstance(FindType(Each), true);
-						Last.Attach(T.gameObject);
-						T.gameObject.m_Components.Add(Last);
-					}
+						Type T = M is FieldInfo ? ((FieldInfo)M).FieldType : ((PropertyInfo)M).PropertyType;
+						object V = Parse(T, Pair[1], Root);
+						if (M is FieldInfo) ((FieldInfo)M).SetValue(Target, V); else ((PropertyInfo)M).SetValue(Target, V);
+					});
 				}
 			}
-			foreach (KeyValuePair<Component, string> Field in Fields)
-			{
-				string[] Pair = Field.Value.Split('=');
-				FieldInfo F = Field.Key.GetType().GetField(Pair[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-				object Value = Pair[1];
-				if (F.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(F.FieldType))
-				{
-					GameObject Go = Root.transform.Find(Pair[1]).gameObject;
-					Value = F.FieldType == typeof(GameObject) ? Go : (object)Go.GetComponent(F.FieldType);
-				}
-				else if (F.FieldType != typeof(string)) Value = Convert.ChangeType(Pair[1], F.FieldType, System.Globalization.CultureInfo.InvariantCulture);
-				F.SetValue(Field.Key, Value);
-			}
+			foreach (Action Set in Values) Set();
+			Root.m_ActiveSelf = true;
 			return Root;
 		}
-
-		/// <summary>An engine type by its name, or else a game script's.</summary>
-		static Type FindType(string Name)
+		static GameObject Below(GameObject Root, string Path, bool Make)
+		{
+			Transform T = Root.transform;
+			foreach (string Child in Path.Trim().Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+			{
+				Transform Next = T.m_Children.Find(Each => Each.name == Child);
+				if (Next == null && !Make) throw new ArgumentException("no object " + Path + " in prefab " + Root.name);
+				if (Next == null) { Next = new GameObject(Child, false).transform; Next.SetParentSilently(T); }
+				T = Next;
+			}
+			return T.gameObject;
+		}
+		/// <summary>An engine or NGUI component of this stand-in first, else a game script.</summary>
+		static Type GameType(string Name)
 		{
 			Type T = typeof(Object).Assembly.GetType("UnityEngine." + Name) ?? typeof(Object).Assembly.GetType(Name);
 			foreach (Assembly A in AppDomain.CurrentDomain.GetAssemblies()) T = T ?? A.GetType(Name);
-			if (T == null) throw new TypeLoadException("no component " + Name);
-			return T;
+			return T ?? throw new ArgumentException("no component type " + Name);
+		}
+		static MemberInfo Member(Type T, string Name)
+		{
+			for (; T != null; T = T.BaseType)
+			{
+				MemberInfo M = (MemberInfo)T.GetField(Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+					?? T.GetProperty(Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly);
+				if (M != null) return M;
+			}
+			return null;
+		}
+		static object Parse(Type T, string Text, GameObject Root)
+		{
+			if (T == typeof(GameObject)) return Below(Root, Text, false);
+			if (typeof(Component).IsAssignableFrom(T)) return Below(Root, Text, false).Get(T);
+			if (T.IsEnum) return Enum.Parse(T, Text);
+			if (T != typeof(Vector3)) return Convert.ChangeType(Text, T, System.Globalization.CultureInfo.InvariantCulture);
+			float[] V = Array.ConvertAll(Text.Split(','), Each => float.Parse(Each, System.Globalization.CultureInfo.InvariantCulture));
+			return new Vector3(V[0], V[1], V.Length > 2 ? V[2] : 0f);
 		}
 
 		/// <summary>{"type": "ClassName", "field": value...}: an instance of the class with those fields set.</summary>
