@@ -2107,7 +2107,7 @@ public class FightingStage : IGameStage
 		// counts as a loss with no death animation.
 		if (m_CurrentQuestNumber == m_MaxQuestNumber && m_CurrentNpcDate.CurrentHP != 0 && m_TownPlayerEntity.HP != 0)
 		{
-			PlayGameEndUIFX("UI_LOSEFXPrefab", "UI_LOSESoundPrefabSoundPrefab");
+			PlayGameEndUIFX("UI_LOSEFXPrefab", "UI_LOSESoundPrefab");
 		}
 		else if (m_CurrentNpcDate.CurrentHP != 0 && m_TownPlayerEntity.HP == 0)
 		{
@@ -2367,7 +2367,7 @@ public class FightingStage : IGameStage
 				}
 				else
 				{
-					PlayGameEndUIFX("UI_LOSEFXPrefab", "UI_LOSESoundPrefabSoundPrefab");
+					PlayGameEndUIFX("UI_LOSEFXPrefab", "UI_LOSESoundPrefab");
 				}
 			}
 			if (m_CurrentNpcDate.CurrentHP == 0)

@@ -3,7 +3,7 @@
 // screen and touches:
 //   click KEY        a touch on the object whose event key ("Panel.Object") is KEY
 //   type KEY TEXT    that input's text, as typed and confirmed
-//   show             the text of every active label and input on screen, with its key
+//   show             the text of every active label and input on screen and the value of every slider, with its key
 //   key NAME         a key pressed (Space passes the opening logos, Escape is the back key)
 //   drag KEY DX,DY   a finger moved across the object
 //   hold KEY         a long press on the object
@@ -59,11 +59,12 @@ public static class Program
 
 		while (!Application.HasQuit)
 		{
-			string Line;
-			while (s_Lines.TryDequeue(out Line)) Command(Line.Trim());
-			if (Application.HasQuit) break;
 			if (s_Held != null && Time.realtimeSinceStartup >= s_ReleaseAt) { UICamera.Release(s_Held, true); s_Held = null; }
-			PlayerLoop.Frame();
+			PlayerLoop.Frame(() =>
+			{
+				string Line;
+				while (!Application.HasQuit && s_Lines.TryDequeue(out Line)) Command(Line.Trim());
+			});
 			Thread.Sleep(15);
 		}
 		foreach (GameObject Root in PlayerLoop.Roots()) UnityEngine.Object.DestroyImmediate(Root);
@@ -279,6 +280,8 @@ public static class Program
 			if (!Go.activeInHierarchy || !OnScreen(Go)) continue;
 			UIInput Input = Has<UIInput>(Go);
 			if (Input != null && Input.enabled) { Console.WriteLine(KeyOf(Go) + ": " + Input.value); continue; }
+			UISlider Slider = Has<UISlider>(Go);
+			if (Slider != null && Slider.enabled) Console.WriteLine(KeyOf(Go) + ": " + Slider.value.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
 			UILabel Label = Has<UILabel>(Go);
 			if (Label != null && !InputLabels.Contains(Label) && Label.enabled && Label.alpha > 0f && Label.text.Length > 0)
 				Console.WriteLine(KeyOf(Go) + ": " + Label.text.Replace("\n", " / "));

@@ -237,7 +237,7 @@ namespace GameServer
 
 		/// <summary>
 		/// Sets the entity's values here and sends them: [132][u16 channel][133][1][u64 id][u8 0][u8 n] then n {u8 index,
-		/// value}. Values are name, value pairs of byte, ushort or uint properties.
+		/// value}. Values are name, value pairs of byte, ushort, uint or ulong properties.
 		/// </summary>
 		static void Update(Session Sess, EGatewayChannelID Channel, Entity Ent, params object[] Values)
 		{
@@ -263,6 +263,8 @@ namespace GameServer
 						E.EncodeByte((byte)Value);
 					else if (Value is ushort)
 						E.EncodeUShort((ushort)Value);
+					else if (Value is ulong)
+						E.EncodeUInt64((ulong)Value);
 					else
 						E.EncodeUInt((uint)Value);
 					Written.Add(Values[i] + "=" + Value);
@@ -327,6 +329,11 @@ namespace GameServer
 			{
 				CharOf(Sess).m_Energy = (byte)(Player.Energy - Row.Energy);
 				Update(Sess, EGatewayChannelID.EGCID_TOWN, Player, "Energy", CharOf(Sess).m_Energy);
+				// The refill countdown, unless one runs: the next point is due EnergyRegenerationTime seconds on (Unix
+				// seconds on the server's clock). The refill itself is not rebuilt here.
+				ulong Now = (ulong)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+				if (Player.NextEnergyGenerationTime <= Now)
+					Update(Sess, EGatewayChannelID.EGCID_TOWN, Player, "NextEnergyGenerationTime", Now + TableManager.GetParameterData().EnergyRegenerationTime);
 			}
 			F.m_Level = Result.Success ? Row : null;
 			Notify(Sess, EGatewayChannelID.EGCID_TOWN, Result);

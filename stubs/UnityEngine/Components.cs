@@ -150,19 +150,25 @@ namespace UnityEngine
 		public bool mute;
 		public float volume = 1f;
 		public bool playOnAwake = true;
-		public void Play() { m_End = Time.time + (clip != null ? clip.length : 1f); }
+		public void Play() { m_End = Time.time + (clip != null ? clip.length : 1f); Debug.Log("sound " + name + " plays"); }
 		public void Stop() { m_End = -1f; }
 		public bool isPlaying { get { return m_End >= 0f && (loop || Time.time < m_End); } }
 	}
 
+	/// <summary>Plays for its duration; one that plays on awake starts when it is first asked about.</summary>
 	public class ParticleSystem : Component
 	{
-		float m_End = -1f;
+		float m_End = float.NaN;
 		public float duration = 1f;
 		public bool loop;
-		public void Play() { m_End = Time.time + duration; }
+		public bool playOnAwake = true;
+		public void Play() { m_End = Time.time + duration; Debug.Log("effect " + name + " plays"); }
 		public void Stop() { m_End = -1f; }
-		public bool IsAlive() { return m_End < 0f ? false : loop || Time.time < m_End; }
+		public bool IsAlive()
+		{
+			if (float.IsNaN(m_End)) { if (playOnAwake) Play(); else m_End = -1f; }
+			return m_End >= 0f && (loop || Time.time < m_End);
+		}
 		public bool IsAlive(bool WithChildren) { return IsAlive(); }
 		public bool isPlaying { get { return IsAlive(); } }
 	}

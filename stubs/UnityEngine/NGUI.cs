@@ -150,6 +150,14 @@ public class UIButton : MonoBehaviour
 	void OnClick() { if (isEnabled) EventDelegate.Execute(onClick); }
 }
 
+/// <summary>On a click, sends functionName to the target object (its own object when none is set).</summary>
+public class UIButtonMessage : MonoBehaviour
+{
+	public GameObject target;
+	public string functionName;
+	void OnClick() { if (enabled) (target != null ? target : gameObject).SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver); }
+}
+
 /// <summary>A check box, or one of a group of radio buttons (same group number, or same radioButtonRoot).</summary>
 public class UIToggle : MonoBehaviour
 {
@@ -163,10 +171,11 @@ public class UIToggle : MonoBehaviour
 	[SerializeField] bool m_Value;
 	bool m_Started;
 
+	/// <summary>A toggle of a group cannot be turned off by hand (unless optionCanBeNone): only by another taking over.</summary>
 	public bool value
 	{
 		get { return m_Started ? m_Value : startsActive; }
-		set { if (m_Started) Set(value); else startsActive = value; }
+		set { if (!m_Started) startsActive = value; else if (!Grouped || value || optionCanBeNone) Set(value); }
 	}
 	public bool isChecked { get { return value; } set { this.value = value; } }
 
@@ -186,18 +195,19 @@ public class UIToggle : MonoBehaviour
 		if (group != 0) return Other.group == group;
 		return radioButtonRoot != null && Other.radioButtonRoot == radioButtonRoot;
 	}
+	bool Grouped { get { return group != 0 || radioButtonRoot != null; } }
+	/// <summary>Turning one on turns the rest of its group off; onChange fires for changes made outside another
+	/// toggle's onChange.</summary>
 	void Set(bool State)
 	{
-		bool Grouped = group != 0 || radioButtonRoot != null;
-		if (!State && Grouped && !optionCanBeNone && m_Value) return;
 		if (m_Value == State) return;
 		if (State && Grouped)
 			foreach (UIToggle Other in s_All.ToArray()) if (InGroupWith(Other) && Other.m_Value) Other.Set(false);
 		m_Value = State;
-		UIToggle Previous = current;
+		if (current != null) return;
 		current = this;
-		EventDelegate.Execute(onChange);
-		current = Previous;
+		try { EventDelegate.Execute(onChange); }
+		finally { current = null; }
 	}
 }
 
@@ -306,10 +316,17 @@ public class UIDraggablePanel : MonoBehaviour
 	public UIPanel panel { get { return GetComponent<UIPanel>(); } }
 	public void ResetPosition() { }
 	public void SetDragAmount(float X, float Y, bool UpdateScrollbars) { }
-	/// <summary>The panel moves by the drag's distance in its dragging directions.</summary>
+	/// <summary>The panel moves by the drag's distance in its dragging directions; its clip area stays in place.</summary>
 	public void MoveRelative(Vector3 Relative)
 	{
-		transform.localPosition += Vector3.Scale(Relative, scale);
+		Relative = Vector3.Scale(Relative, scale);
+		transform.localPosition += Relative;
+		Shift(gameObject, Relative);
+	}
+	internal static void Shift(GameObject Go, Vector3 Relative)
+	{
+		UIPanel P = (UIPanel)Go.Get(typeof(UIPanel));
+		if (P != null) P.clipRange = new Vector4(P.clipRange.x - Relative.x, P.clipRange.y - Relative.y, P.clipRange.z, P.clipRange.w);
 	}
 	/// <summary>The end of a drag, as the touch is released.</summary>
 	public void Press(bool Pressed) { if (!Pressed && onDragFinished != null) onDragFinished(); }
@@ -317,16 +334,18 @@ public class UIDraggablePanel : MonoBehaviour
 
 public class UIDragPanelContents : MonoBehaviour
 {
+	/// <summary>Unset, the panel above it (as Start finds it).</summary>
 	public UIDraggablePanel draggablePanel;
-	void OnDrag(Vector2 Delta) { if (draggablePanel != null) draggablePanel.MoveRelative(Delta); }
-	void OnPress(bool Pressed) { if (draggablePanel != null) draggablePanel.Press(Pressed); }
+	UIDraggablePanel Panel { get { return draggablePanel != null ? draggablePanel : draggablePanel = NGUITools.FindInParents<UIDraggablePanel>(gameObject); } }
+	void OnDrag(Vector2 Delta) { if (Panel != null) Panel.MoveRelative(Delta); }
+	void OnPress(bool Pressed) { if (Panel != null) Panel.Press(Pressed); }
 }
 
 public class UIAnchor : MonoBehaviour { public Camera uiCamera; }
 public class UIStretch : MonoBehaviour { public Camera uiCamera; }
 public class UIButtonOffset : MonoBehaviour { }
 
-/// <summary>Moves a panel to a target position, then calls onFinished.</summary>
+/// <summary>Moves a panel to a target position (its clip area staying in place), then calls onFinished.</summary>
 public class SpringPanel : MonoBehaviour
 {
 	public delegate void OnFinished();
@@ -344,6 +363,7 @@ public class SpringPanel : MonoBehaviour
 	}
 	void Update()
 	{
+		UIDraggablePanel.Shift(gameObject, target - transform.localPosition);
 		transform.localPosition = target;
 		enabled = false;
 		if (onFinished != null) onFinished();

@@ -250,12 +250,14 @@ namespace UnityEngine
 		}
 		static bool Alive(MonoBehaviour B) { return !B.m_Destroyed && B.m_Enabled && B.gameObject.activeInHierarchy; }
 
-		/// <summary>One frame of the player: the callbacks of every active script, then destroys and level loads.</summary>
-		public static void Frame()
+		/// <summary>One frame of the player: the callbacks of every active script, then destroys and level loads. The
+		/// host's input is handled after the Starts, as Unity's input reaches only started scripts.</summary>
+		public static void Frame(Action HandleInput = null)
 		{
 			Time.Advance();
 			foreach (MonoBehaviour B in Behaviours())
 				if (!B.m_Started && Alive(B)) { B.m_Started = true; Invoke(B, "Start", null, false); }
+			if (HandleInput != null) HandleInput();
 			foreach (MonoBehaviour B in Behaviours()) if (Alive(B) && B.m_Started) Invoke(B, "Update", null, false);
 			foreach (MonoBehaviour B in Behaviours())
 			{

@@ -148,25 +148,46 @@ namespace UnityEngine
 		}
 
 		/// <summary>An empty file is a placeholder: what the code looks up in it comes into being. Otherwise each line
-		/// is an object below the root by its path of names (none: the root) and, after a colon, the engine components
-		/// it carries, e.g. ": SkinnedMeshRenderer Animation" or "Bip01/Bip01 Head".</summary>
+		/// is an object below the root by its path of names (none: the root) and, after a colon, the components (of the
+		/// engine, NGUI or the game) it carries, each followed by its serialized values as field=value (a number, a word,
+		/// or for an object or component field the path of that object below the root), e.g. ": SkinnedMeshRenderer
+		/// Animation", "Bip01/Bip01 Head" or "Grid/Item1: UIToggle group=3 UILabel". A path ending in "..." (the root's:
+		/// "...") makes that object a placeholder as well: what the code looks up below it beyond the listed objects comes
+		/// into being. As with a prefab asset, no script of it wakes; its copies do.</summary>
 		static GameObject Prefab(string Name, string[] Lines)
 		{
-			GameObject Root = new GameObject(Name, false) { m_Placeholder = Lines.Length == 0 };
+			GameObject Root = new GameObject(Name, false) { m_Placeholder = Lines.Length == 0, m_ActiveSelf = false };
+			List<KeyValuePair<Component, string>> Values = new List<KeyValuePair<Component, string>>();
 			foreach (string Line in Lines)
 			{
-				string[] Parts = Line.Split(':');
+				string[] Parts = Line.Split(new[] { ':' }, 2);
 				Transform T = Root.transform;
 				foreach (string Child in Parts[0].Trim().Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
 				{
-					Transform Next = T.Find(Child);
+					if (Child == "...") { T.gameObject.m_Placeholder = true; continue; }
+					Transform Next = null;
+					foreach (Transform Each in T) if (Each.name == Child) Next = Each;
 					if (Next == null) { Next = new GameObject(Child, false).transform; Next.SetParentSilently(T); }
 					T = Next;
 				}
+				Component Last = null;
 				if (Parts.Length > 1)
 					foreach (string Each in Parts[1].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
-						T.gameObject.AddComponent(typeof(Object).Assembly.GetType("UnityEngine." + Each, true));
+						if (Each.Contains("=")) Values.Add(new KeyValuePair<Component, string>(Last, Each));
+						else Last = T.gameObject.AddComponent(Named("UnityEngine." + Each) ?? Named(Each));
 			}
+			foreach (KeyValuePair<Component, string> Value in Values)
+			{
+				string[] Pair = Value.Value.Split(new[] { '=' }, 2);
+				FieldInfo F = null;
+				for (Type T = Value.Key.GetType(); F == null && T != null; T = T.BaseType)
+					F = T.GetField(Pair[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+				Type FT = F.FieldType;
+				F.SetValue(Value.Key, FT == typeof(GameObject) ? Root.transform.Find(Pair[1]).gameObject
+					: typeof(Component).IsAssignableFrom(FT) ? Root.transform.Find(Pair[1]).gameObject.GetComponent(FT)
+					: FT.IsEnum ? Enum.Parse(FT, Pair[1]) : Convert.ChangeType(Pair[1], FT, System.Globalization.CultureInfo.InvariantCulture));
+			}
+			Root.m_ActiveSelf = true;
 			return Root;
 		}
 
@@ -175,11 +196,15 @@ namespace UnityEngine
 		{
 			using (JsonDocument Doc = JsonDocument.Parse(Json))
 			{
-				string TypeName = Doc.RootElement.GetProperty("type").GetString();
-				Type T = null;
-				foreach (Assembly A in AppDomain.CurrentDomain.GetAssemblies()) T = T ?? A.GetType(TypeName);
-				return (Object)Read(Doc.RootElement, T);
+				return (Object)Read(Doc.RootElement, Named(Doc.RootElement.GetProperty("type").GetString()));
 			}
+		}
+		/// <summary>A type of the engine, of NGUI or of the game, by its full name.</summary>
+		static Type Named(string TypeName)
+		{
+			Type T = null;
+			foreach (Assembly A in AppDomain.CurrentDomain.GetAssemblies()) T = T ?? A.GetType(TypeName);
+			return T;
 		}
 		/// <summary>A value of the type from JSON: objects field by field, arrays as lists or arrays.</summary>
 		static object Read(JsonElement E, Type T)
@@ -234,7 +259,8 @@ namespace UnityEngine
 		public Object asset { get; internal set; }
 	}
 
-	/// <summary>A bundle is a folder "Name.assetbundle": one file an asset; "mainAsset.json" (or ".prefab") is the main asset.</summary>
+	/// <summary>A bundle is a folder "Name.assetbundle": one file an asset; "mainAsset.json" (or ".prefab") is the main asset,
+	/// named as the bundle.</summary>
 	public class AssetBundle : Object
 	{
 		readonly string m_Folder;
@@ -246,7 +272,7 @@ namespace UnityEngine
 			get
 			{
 				string[] F = Directory.GetFiles(m_Folder, "mainAsset.*");
-				if (m_MainAsset == null && F.Length > 0) m_MainAsset = AssetFiles.Load(F[0], null);
+				if (m_MainAsset == null && F.Length > 0) { m_MainAsset = AssetFiles.Load(F[0], null); m_MainAsset.name = name; }
 				return m_MainAsset;
 			}
 		}

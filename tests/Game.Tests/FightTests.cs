@@ -1,0 +1,513 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using EntityLibrary;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The chapter, level selection, level fight, item, revive, leave and effect jobs, run from the start program
+    /// against the game server stand-in by typed lines; then the rules they rest on: level unlocking, the answer
+    /// timer, and the match and sort answers as the client encodes them and the server checks them.
+    /// </summary>
+    public class FightTests
+    {
+        /// <summary>The questions of questions.tsv by their text: the server asks them in file order.</summary>
+        static readonly Dictionary<string, Question> s_Questions = File.ReadAllLines(Path.Combine(GameRun.Root, "stubs", "GameServer", "questions.tsv"))
+            .Skip(1).Where(Line => Line != string.Empty).Select(Line => Line.Split('\t')).Select(Row => new Question
+            {
+                Number = uint.Parse(Row[0]), MapID = uint.Parse(Row[1]), QuestType = uint.Parse(Row[2]), QuestionText = Row[3],
+                Selection1 = Row[4], Selection2 = Row[5], Selection3 = Row[6], Selection4 = Row[7], Answer = uint.Parse(Row[8]),
+                Question1 = Row[9], Question2 = Row[10], Question3 = Row[11], Question4 = Row[12]
+            }).ToDictionary(Q => Q.QuestionText);
+
+        static string Value(List<string> Screen, string Key)
+        {
+            return Screen.First(Line => Line.StartsWith(Key + ": ")).Substring(Key.Length + 2);
+        }
+
+        static List<string> Values(List<string> Screen, string Key)
+        {
+            return Screen.Where(Line => Line.StartsWith(Key + ": ")).Select(Line => Line.Substring(Key.Length + 2)).ToList();
+        }
+
+        /// <summary>The AlviRo login (the level list of the China version's AlviRo and web logins) up to the town.</summary>
+        static void AlviRoTown(GameRun Run, string Name)
+        {
+            Run.Start("--login", "ELV_ALVIRO");
+            Run.WaitShow("Attire.Value");
+            Run.Game.Send("type Name.NameInput " + Name);
+            Run.Game.Send("click MenuPanel.ConfirmButton");
+            Run.WaitShow("PlayerNameLabel", Name);
+        }
+
+        /// <summary>From the town: town 1's chapter button, the carousel turned to the chapter, its level list.</summary>
+        static void OpenChapter(GameRun Run, int Chapter)
+        {
+            Run.SendAndWaitLog("click MainMenuBRPanel.Button1", "chapter=Function01");
+            if (Chapter > 1)
+                Run.SendAndWaitLog("drag ChapterDragUIPanel.Function01 " + (1 - Chapter) * 200 + ",0", "chapter=Function" + Chapter.ToString("00"));
+            Run.Game.Send("click ChapterDragUIPanel.Function" + Chapter.ToString("00"));
+        }
+
+        /// <summary>A level of the list (its slot on the page) at a difficulty; the screen once the first question shows.</summary>
+        static List<string> StartLevel(GameRun Run, int Slot, int Difficulty, string FirstQuestion)
+        {
+            Run.WaitShow("SelectLevelUIPanel.LevelNameLabel");
+            Run.SendAndWaitLog("click SelectLevelUIPanel." + Slot, "GetSubjectLVItemData");
+            Run.Game.Send("click SelectDifficulty.LevelButton" + Difficulty);
+            return Run.WaitShow("QuestionsLabel", FirstQuestion, 30000);
+        }
+
+        /// <summary>Answers the question on screen, rightly or (a swapped pair, the other option) wrongly, as a player taps.</summary>
+        static void Answer(GameRun Run, List<string> Screen, bool Right)
+        {
+            Question Q = s_Questions[Value(Screen, "QuestionsLabel")];
+            string[] Options = { Q.Selection1, Q.Selection2, Q.Selection3, Q.Selection4 };
+            string Digits = Q.Answer.ToString();
+            if (!Right && Q.QuestType >= 2)
+                Digits = Digits.Substring(1, 1) + Digits.Substring(0, 1) + Digits.Substring(2);
+            if (Q.QuestType == 0)
+                Run.Game.Send("click FightingUIPanel." + ((Q.Answer == 1) == Right ? "Yes" : "No"));
+            else if (Q.QuestType == 1)
+            {
+                string Wanted = Right ? Options[Q.Answer - 1] : Options[Q.Answer % 4];
+                int Button = Enumerable.Range(1, 4).First(i => Value(Screen, "AnsLabel" + i) == Wanted);
+                Run.Game.Send("click FightingUIPanel.Answer" + Button);
+            }
+            else
+            {
+                string Side = Q.QuestType == 2 ? "Right" : "Sort";
+                List<string> Shown = Enumerable.Range(1, 4).Select(i => Value(Screen, "FightingUIPanel." + Side + i + "Label")).ToList();
+                for (int n = 0; n < 4; n++)
+                {
+                    if (Q.QuestType == 2)
+                        Run.Game.Send("click FightingUIPanel.Left" + (n + 1));
+                    Run.Game.Send("click FightingUIPanel." + Side + (Shown.IndexOf(Options[Digits[n] - '1']) + 1));
+                }
+            }
+        }
+
+        static bool ServerLogged(GameRun Run, string Text)
+        {
+            return Run.Server.LogLines().Any(Line => Line.Contains(Text));
+        }
+
+        /// <summary>Waits until the game has logged a line with the text, since it started.</summary>
+        static void WaitLog(GameRun Run, string Text)
+        {
+            System.Diagnostics.Stopwatch Clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!Run.Game.LogLines().Any(Line => Line.Contains(Text)))
+            {
+                if (Clock.ElapsedMilliseconds > 20000) throw new TimeoutException("not logged: " + Text);
+                System.Threading.Thread.Sleep(100);
+            }
+        }
+
+        //======================================================
+        // The jobs
+        //======================================================
+
+        [Fact]
+        public void TheChapterCarouselTurnsToASubjectWhoseMapsListWithEnergyAndLevel()
+        {
+            using (GameRun Run = new GameRun())
+            {
+                Run.Start();
+                Run.SignUpAndCreate("ann@test.com", "secret1", "Ann");
+                Run.SendAndWaitLog("click MainMenuBRPanel.Button1", "chapter=Function01");
+                List<string> Chapter = Run.WaitShow("EnergyLabel", "30");
+                Assert.Contains("LVLabel: 001", Chapter);
+                Assert.DoesNotContain(Chapter, Line => Line.StartsWith("TimeLabel"));
+
+                // Ten chapters, 200 apart: a drag of nine cells centres mathematics, the tenth.
+                Run.SendAndWaitLog("drag ChapterDragUIPanel.Function01 -1800,0", "chapter=Function10");
+                Run.Game.Send("click ChapterDragUIPanel.Function10");
+                Assert.Equal(new List<string> { "Mathematics" }, Values(Run.WaitShow("SeletLevelVirticalClipViewPanel.NameLabel"), "SeletLevelVirticalClipViewPanel.NameLabel"));
+            }
+        }
+
+        [Fact]
+        public void TheLevelListPagesFifteenRefusesALockedLevelAndTheRequestChainReachesTheFight()
+        {
+            using (GameRun Run = new GameRun())
+            {
+                AlviRoTown(Run, "Bo");
+                OpenChapter(Run, 1);
+                List<string> Page = Run.WaitShow("SelectLevelUIPanel.LevelNameLabel", "15");
+                Assert.Equal(Enumerable.Range(1, 15).Select(i => i.ToString()), Values(Page, "SelectLevelUIPanel.LevelNameLabel"));
+                Run.Game.Send("click SelectLevelUIPanel.PageDownButton");
+                Assert.Equal(new List<string> { "16", "17" }, Values(Run.WaitShow("SelectLevelUIPanel.LevelNameLabel", "16"), "SelectLevelUIPanel.LevelNameLabel"));
+                Run.Game.Send("click SelectLevelUIPanel.PageUpButton");
+                Run.WaitShow("SelectLevelUIPanel.LevelNameLabel", "15");
+
+                // Only the first level not cleared is open.
+                Run.Game.Send("click SelectLevelUIPanel.1");
+                Run.WaitShow("MsgBoxOKUIPanel.ContentLabel", "Clear level 1 first.");
+                Run.Game.Send("click MsgBoxOKUIPanel.OKButton");
+
+                StartLevel(Run, 0, 2, "A haiku has three lines.");
+                foreach (string Step in new[] { "SelectGameModeResultEvent", "SelectMapResuleEvent", "SelectLevelResultEvent", "SelectDifficultyResultEvent" })
+                    Assert.True(ServerLogged(Run, Step + " { Success=True }"), Step);
+                Assert.True(ServerLogged(Run, "GameNotifyGameStartEvent { MapID=101, Level=1 }"));
+            }
+        }
+
+        [Fact]
+        public void TheEventFunnyActivityAndVerificationListsHoldTheLevelsTheirRulesLetIn()
+        {
+            using (GameRun Run = new GameRun())
+            {
+                Run.Start();
+                Run.SignUpAndCreate("cy@test.com", "secret1", "Cy");
+                const string Names = "SeletLevelVirticalClipViewPanel.NameLabel";
+
+                // Current events list their maps, then a map's levels.
+                Run.Game.Send("click MainMenuBRPanel.Button2");
+                Assert.Equal(new List<string> { "News" }, Values(Run.WaitShow(Names, "News"), Names));
+                Run.Game.Send("click SeletLevelVirticalClipViewPanel.Item_0");
+                Run.WaitShow(Names, "This Week");
+                Run.Game.Send("click BackButtonPanel.BackButton");
+                Run.WaitShow(Names, "News");
+                Run.SendAndWaitLog("click BackButtonPanel.BackButton", "ChangeStage:TownStage");
+                Run.WaitShow("m_GemLabel");
+
+                // Funny: an always-open level and a daily one; the one for level 5 stays out.
+                Run.Game.Send("click MainMenuBRPanel.Button3");
+                Assert.Equal(new List<string> { "Riddle Hall", "Riddle Cellar" }, Values(Run.WaitShow(Names, "Riddle"), Names));
+                Run.SendAndWaitLog("click BackButtonPanel.BackButton", "ChangeStage:TownStage");
+                Run.WaitShow("m_GemLabel");
+
+                Run.Game.Send("click MainMenuRPanel.ActivityButton");
+                Assert.Equal(new List<string> { "Spelling Bee" }, Values(Run.WaitShow(Names, "Spelling Bee"), Names));
+                Run.SendAndWaitLog("click BackButtonPanel.BackButton", "ChangeStage:TownStage");
+                Run.WaitShow("m_GemLabel");
+
+                Run.Game.Send("click MainMenuRPanel.VerificationButton");
+                Assert.Equal(new List<string> { "Mock Exam" }, Values(Run.WaitShow(Names, "Mock Exam"), Names));
+            }
+        }
+
+        [Fact]
+        public void AFightTakesEveryKindOfAnswerDealsDamageBothWaysAndEndsOnTheScorePanel()
+        {
+            using (GameRun Run = new GameRun())
+            {
+                AlviRoTown(Run, "Di");
+                OpenChapter(Run, 1);
+                List<string> Screen = StartLevel(Run, 0, 1, "A haiku has three lines.");
+                Assert.Contains("CurrentQuestionLabel: 1", Screen);
+                Assert.Contains(Screen, Line => Line.StartsWith("QuestionsTimeSlider: "));
+
+                // A wrong answer hurts the player (the Ink Sprite hits 20), right ones the NPCs (the player hits 15).
+                Answer(Run, Screen, false);
+                Screen = Run.WaitShow("QuestionsLabel", "Who wrote Hamlet?");
+                Assert.Equal("110", Value(Screen, "PlayerHPLabel"));
+                Answer(Run, Screen, true);
+                Screen = Run.WaitShow("QuestionsLabel", "Match each writer to a book.");
+                Assert.Equal("15", Value(Screen, "NpcHPLabel"));
+                Answer(Run, Screen, true);
+                // The Ink Sprite falls; the boss comes on.
+                Screen = Run.WaitShow("QuestionsLabel", "Put the parts of a story in order.", 30000);
+                Assert.Equal("Word Golem", Value(Screen, "NpcNameLabel"));
+                Answer(Run, Screen, true);
+                Screen = Run.WaitShow("QuestionsLabel", "A noun is a word for an action.");
+                Answer(Run, Screen, true);
+
+                // Five asked, four right; then the evaluation, and OK goes back to the level list.
+                Screen = Run.WaitShow("EndLabel2", "4", 30000);
+                Assert.Equal("5", Value(Screen, "EndLabel1"));
+                Assert.True(ServerLogged(Run, "answered 3412 to question 3 (answer 3412): right"));
+                Assert.True(ServerLogged(Run, "answered 2431 to question 4 (answer 2431): right"));
+                WaitLog(Run, "effect UI_TB");
+                Run.Game.Send("click FightingUIPanel.OKButton");
+                Run.WaitShow("SelectLevelUIPanel.LevelNameLabel", "1");
+            }
+        }
+
+        [Fact]
+        public void AnAnswerClockRestartsTheAnswerTimer()
+        {
+            using (GameRun Run = new GameRun())
+            {
+                AlviRoTown(Run, "Ed");
+                OpenChapter(Run, 1);
+                // The hard difficulty gives 10 seconds to answer.
+                List<string> Screen = StartLevel(Run, 0, 3, "A haiku has three lines.");
+                Assert.Equal("3", Value(Screen, "FightingUIPanel.FunctionButton1"));
+                System.Threading.Thread.Sleep(7000);
+                float Before = float.Parse(Value(Run.Show(), "QuestionsTimeSlider"), System.Globalization.CultureInfo.InvariantCulture);
+
+                Run.Game.Send("click FightingUIPanel.FunctionButton1");
+                Screen = Run.WaitShow("FightingUIPanel.FunctionButton1", "2");
+                Assert.True(float.Parse(Value(Screen, "QuestionsTimeSlider"), System.Globalization.CultureInfo.InvariantCulture) < Before / 2);
+                Assert.True(ServerLogged(Run, "GameNotifyTriggerFunctionEvent { Function=4 }"));
+
+                // 14 seconds after the question, within 10 of the restart: still in time.
+                System.Threading.Thread.Sleep(7000);
+                Answer(Run, Screen, true);
+                Run.WaitShow("QuestionsLabel", "Who wrote Hamlet?");
+                Assert.True(ServerLogged(Run, "answered 1 to question 1 (answer 1): right"));
+                Assert.False(ServerLogged(Run, "time is up"));
+            }
+        }
+
+        [Fact]
+        public void RevivingCostsCoinsAndAPlayerShortOfCoinsIsSentToTheShop()
+        {
+            using (GameRun Run = new GameRun())
+            {
+                AlviRoTown(Run, "Flo");
+                // Culture's Quiz Titan hits 70: two wrong answers fell the player.
+                OpenChapter(Run, 5);
+                List<string> Screen = StartLevel(Run, 0, 1, "The sun is a star.");
+                Answer(Run, Screen, false);
+                Answer(Run, Run.WaitShow("QuestionsLabel", "Which planet is closest to the sun?"), false);
+                Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "Revive for 600 coins?");
+                Run.Game.Send("click MsgBoxYNUIPanel.YesButton");
+                Screen = Run.WaitShow("QuestionsLabel", "Match each animal to its home.", 30000);
+                Assert.Equal("130", Value(Screen, "PlayerHPLabel"));
+                Assert.True(ServerLogged(Run, "TownPlayerEntity Money=400, HP=130"));
+
+                // 400 coins left: the next fall offers the coin shop instead.
+                Answer(Run, Screen, false);
+                Answer(Run, Run.WaitShow("QuestionsLabel", "Put the seasons in order, from spring."), false);
+                Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "Revive for 600 coins?");
+                Run.Game.Send("click MsgBoxYNUIPanel.YesButton");
+                Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "You do not have enough coins");
+                Run.Game.Send("click MsgBoxYNUIPanel.YesButton");
+                Run.WaitShow("RewardCoinPanel.Label", "1,000");
+                Assert.Equal(1, Run.Server.LogLines().Count(Line => Line.Contains("ConfirmReviveEvent")));
+            }
+        }
+
+        [Fact]
+        public void LeavingAFightReturnsToTheListAndTheChapterWithTheRefillCountdown()
+        {
+            using (GameRun Run = new GameRun())
+            {
+                AlviRoTown(Run, "Gus");
+                OpenChapter(Run, 1);
+                StartLevel(Run, 0, 3, "A haiku has three lines.");
+
+                // No keeps the fight; yes leaves the room.
+                Run.Game.Send("click FightingUIPanel.Exit");
+                Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "Leave this fight?");
+                Run.Game.Send("click MsgBoxYNUIPanel.NoButton");
+                Assert.False(ServerLogged(Run, "LeaveRoomEvent"));
+                Run.WaitShow("QuestionsLabel", "A haiku");
+                Run.Game.Send("click FightingUIPanel.Exit");
+                Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "Leave this fight?");
+                Run.Game.Send("click MsgBoxYNUIPanel.YesButton");
+
+                List<string> List = Run.WaitShow("SelectLevelUIPanel.LevelNameLabel", "1");
+                Assert.True(ServerLogged(Run, "GameNotifyLeaveRoomResultEvent { Result=0 }"));
+                Assert.Contains("EnergyLabel: 25", List);
+                Assert.Matches("^TimeLabel: 0[45]:[0-5][0-9]$", List.First(Line => Line.StartsWith("TimeLabel")));
+                Run.SendAndWaitLog("click SelectLevelUIPanel.CancelButton", "chapter=Function01");
+                Run.WaitShow("TimeLabel");
+                Assert.True(ServerLogged(Run, "NextEnergyGenerationTime="));
+
+                // The question left open is not timed out later.
+                System.Threading.Thread.Sleep(11000);
+                Assert.False(ServerLogged(Run, "time is up"));
+            }
+        }
+
+        [Fact]
+        public void EffectsAndSoundsPlayOnClicksAndTheFightsChainOfEffectsGoesOn()
+        {
+            using (GameRun Run = new GameRun())
+            {
+                AlviRoTown(Run, "Hal");
+                OpenChapter(Run, 1);
+                Run.WaitShow("SelectLevelUIPanel.LevelNameLabel", "15");
+                Run.SendAndWaitLog("click SelectLevelUIPanel.PageDownButton", "sound a01SoundPrefab(Clone) plays");
+                Run.SendAndWaitLog("click SelectLevelUIPanel.PageUpButton", "sound a01SoundPrefab(Clone) plays");
+                Run.SendAndWaitLog("click SelectLevelUIPanel.0", "effect UI_CLICKFXPrefab(Clone) plays");
+
+                // The map's music plays; a right answer's effect and sound end, and the attack and next question follow.
+                Run.SendAndWaitLog("click SelectDifficulty.LevelButton1", "sound d01SoundPrefab(Clone) plays");
+                List<string> Screen = Run.WaitShow("QuestionsLabel", "A haiku has three lines.");
+                Answer(Run, Screen, true);
+                Run.WaitShow("QuestionsLabel", "Who wrote Hamlet?");
+                string[] Log = Run.Game.LogLines();
+                Assert.Contains("sound UI_QRIGHTSoundPrefab(Clone) plays", Log);
+                Assert.Contains("effect UI_QRIGHTFXPrefab(Clone) plays", Log);
+                Assert.DoesNotContain(Log, Line => Line.Contains("not find"));
+            }
+        }
+
+        //======================================================
+        // The rules and error paths
+        //======================================================
+
+        static FightTests()
+        {
+            string Tables = Path.Combine(GameRun.Root, "start", "AssetBundles", "TableDatabase.assetbundle");
+            TableManager.LoadLevelTable(new MemoryStream(File.ReadAllBytes(Path.Combine(Tables, "Level.bytes"))));
+            TableManager.LoadParameterTable(new MemoryStream(File.ReadAllBytes(Path.Combine(Tables, "Parameter.bytes"))));
+        }
+
+        [Fact]
+        public void ALevelForALaterPlayerLevelIsLockedOnTheServerAndItsRefusalShowsWithTheEnergyOne()
+        {
+            // Words II and Dynasties I open at level 3; levels of the other period modes are open.
+            Level Condition = TableManager.GetLevel(401 * 65536 + 1);
+            Assert.False(FightAnswers.IsUnlocked(Condition, 2));
+            Assert.True(FightAnswers.IsUnlocked(Condition, 3));
+            Assert.True(FightAnswers.IsUnlocked(TableManager.GetLevel(101 * 65536 + 1), 1));
+            Assert.True(FightAnswers.IsUnlocked(TableManager.GetLevel(1101 * 65536 + 2), 1));
+
+            using (GameRun Run = new GameRun())
+            {
+                AlviRoTown(Run, "Ivy");
+                // Science's first level needs 40 energy, more than the 30 a player holds.
+                OpenChapter(Run, 4);
+                Run.WaitShow("SelectLevelUIPanel.LevelEnergyLabel", "40");
+                Run.Game.Send("click SelectLevelUIPanel.0");
+                Run.WaitShow("MsgBoxOKUIPanel.ContentLabel", "Not enough energy");
+                Run.Game.Send("click MsgBoxOKUIPanel.OKButton");
+                Run.SendAndWaitLog("click SelectLevelUIPanel.CancelButton", "chapter=Function01");
+
+                // History's first level shows open in the list, but the server refuses it at level 1.
+                Run.SendAndWaitLog("drag ChapterDragUIPanel.Function01 -400,0", "chapter=Function03");
+                Run.Game.Send("click ChapterDragUIPanel.Function03");
+                Run.WaitShow("SelectLevelUIPanel.LevelNameLabel");
+                Run.SendAndWaitLog("click SelectLevelUIPanel.0", "GetSubjectLVItemData");
+                Run.Game.Send("click SelectDifficulty.LevelButton1");
+                Run.WaitShow("MsgBoxOKUIPanel.ContentLabel", "This level could not be selected.");
+                Assert.True(ServerLogged(Run, "level 401/1 is locked"));
+                Assert.False(ServerLogged(Run, "GameStartEvent"));
+            }
+        }
+
+        [Fact]
+        public void TheAnswerTimerGivesEachDifficultyItsSecondsUpToTheLastOne()
+        {
+            Parameter Param = TableManager.GetParameterData();
+            Assert.Equal(Param.QuestionAnswerTime1, FightAnswers.AnswerTime(1));
+            Assert.Equal(Param.QuestionAnswerTime2, FightAnswers.AnswerTime(2));
+            Assert.Equal(Param.QuestionAnswerTime3, FightAnswers.AnswerTime(3));
+            DateTime Asked = new DateTime(2024, 5, 1, 12, 0, 0);
+            Assert.True(FightAnswers.InTime(Asked, Asked.AddSeconds(10), 10));
+            Assert.False(FightAnswers.InTime(Asked, Asked.AddSeconds(10.01), 10));
+        }
+
+        /// <summary>Toggles under a parent, each with its label, as the fight screen holds them; a last one without a
+        /// label stands for "none" in a group.</summary>
+        static List<UIToggle> Toggles(GameObject Parent, string Name, int Group)
+        {
+            List<UIToggle> All = new List<UIToggle>();
+            for (int i = 1; i <= (Group != 0 ? 5 : 4); i++)
+            {
+                GameObject Toggle = new GameObject(i <= 4 ? Name + i : Name + "None");
+                Toggle.transform.parent = Parent.transform;
+                All.Add(Toggle.AddComponent<UIToggle>());
+                All[i - 1].group = Group;
+                if (i <= 4)
+                {
+                    GameObject Label = new GameObject(Name + i + "Label");
+                    Label.transform.parent = Toggle.transform;
+                    Label.AddComponent<UILabel>();
+                }
+            }
+            return All;
+        }
+
+        static int Shown(List<UIToggle> Toggles, string Text)
+        {
+            return Toggles.FindIndex(T => T.GetComponentInChildren<UILabel>() != null && T.GetComponentInChildren<UILabel>().text == Text);
+        }
+
+        [Fact]
+        public void MatchAndSortAnswersAreEncodedAsTheServerChecksThemWhateverTheShuffle()
+        {
+            GameObject Root = new GameObject("Answers");
+            try
+            {
+                QuestionsMatch Match = new GameObject("Match").AddComponent<QuestionsMatch>();
+                Match.transform.parent = Root.transform;
+                Dictionary<string, List<UIToggle>> Sides = new Dictionary<string, List<UIToggle>>();
+                foreach (string Side in new[] { "Left", "Right", "Lines1", "Lines2", "Lines3", "Lines4" })
+                {
+                    GameObject Holder = new GameObject(Side);
+                    Holder.transform.parent = Match.transform;
+                    Sides[Side] = Toggles(Holder, Side.StartsWith("Lines") ? "Line" : Side, 900 + Sides.Count);
+                }
+                Match.m_LeftGameObject = Match.transform.Find("Left").gameObject;
+                Match.m_RightGameObject = Match.transform.Find("Right").gameObject;
+                Match.m_Lines1GameObject = Match.transform.Find("Lines1").gameObject;
+                Match.m_Lines2GameObject = Match.transform.Find("Lines2").gameObject;
+                Match.m_Lines3GameObject = Match.transform.Find("Lines3").gameObject;
+                Match.m_Lines4GameObject = Match.transform.Find("Lines4").gameObject;
+                QuestionsSort Sort = new GameObject("Sort").AddComponent<QuestionsSort>();
+                Sort.transform.parent = Root.transform;
+                List<UIToggle> SortToggles = Toggles(Sort.gameObject, "Sort", 0);
+                PlayerLoop.Frame();
+
+                List<ushort> Sent = new List<ushort>();
+                Match.onOnMatchFinish = Answer => Sent.Add(Answer);
+                Sort.OnFinish += Answer => Sent.Add(Answer);
+                Question MatchQ = s_Questions["Match each writer to a book."];
+                Question SortQ = s_Questions["Put the parts of a story in order."];
+                string[] MatchOptions = { MatchQ.Selection1, MatchQ.Selection2, MatchQ.Selection3, MatchQ.Selection4 };
+                string[] SortOptions = { SortQ.Selection1, SortQ.Selection2, SortQ.Selection3, SortQ.Selection4 };
+                for (int Round = 0; Round < 4; Round++)
+                {
+                    bool Right = Round % 2 == 0;
+                    // The answers in the order the server sends them; the screen shuffles them.
+                    Match.SetName(new ArrayList { MatchQ.Question1, MatchQ.Question2, MatchQ.Question3, MatchQ.Question4,
+                        MatchOptions[0], MatchOptions[1], MatchOptions[2], MatchOptions[3] }, true);
+                    Match.CleanAllCheckBox();
+                    string Digits = Right ? MatchQ.Answer.ToString() : "4312";
+                    for (int n = 0; n < 4; n++)
+                    {
+                        UICamera.Click(Sides["Left"][n].gameObject);
+                        UICamera.Click(Sides["Right"][Shown(Sides["Right"], MatchOptions[Digits[n] - '1'])].gameObject);
+                    }
+                    Sort.SetName(new ArrayList(SortOptions), true);
+                    Digits = Right ? SortQ.Answer.ToString() : "2413";
+                    foreach (char Digit in Digits)
+                        UICamera.Click(SortToggles[Shown(SortToggles, SortOptions[Digit - '1'])].gameObject);
+
+                    Assert.Equal(2 * Round + 2, Sent.Count);
+                    Assert.Equal(Right, FightAnswers.IsRight(MatchQ, Sent[2 * Round]));
+                    Assert.Equal(Right, FightAnswers.IsRight(SortQ, Sent[2 * Round + 1]));
+                }
+                Assert.Equal((ushort)MatchQ.Answer, Sent[0]);
+                Assert.Equal((ushort)4312, Sent[2]);
+                // Each option once: a repeated place never counts.
+                Assert.False(FightAnswers.IsRight(SortQ, 2231));
+            }
+            finally
+            {
+                UnityEngine.Object.DestroyImmediate(Root);
+            }
+        }
+
+        [Fact]
+        public void DecliningTheReviveLosesTheFightOnTheScorePanel()
+        {
+            using (GameRun Run = new GameRun())
+            {
+                AlviRoTown(Run, "Jo");
+                OpenChapter(Run, 5);
+                List<string> Screen = StartLevel(Run, 0, 1, "The sun is a star.");
+                Answer(Run, Screen, false);
+                Answer(Run, Run.WaitShow("QuestionsLabel", "Which planet is closest to the sun?"), false);
+                Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "Revive for 600 coins?");
+                Run.Game.Send("click MsgBoxYNUIPanel.NoButton");
+                Screen = Run.WaitShow("EndLabel1", "2", 30000);
+                Assert.Equal("0", Value(Screen, "EndLabel2"));
+                Assert.True(ServerLogged(Run, "ConfirmReviveEvent { Accept=False }"));
+                WaitLog(Run, "effect UI_LOSEFXPrefab(Clone) plays");
+            }
+        }
+    }
+}
