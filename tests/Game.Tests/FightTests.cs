@@ -492,6 +492,48 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void WithSoundOffSoundsAreRefusedOrStoppedAndWithMusicOffMusicIsMuted()
+        {
+            Audio.AudioManager Manager = Audio.AudioManager.GetInstance();
+            GameObject Source = new GameObject("SoundSource");
+            GameObject Prefab = new GameObject("SoundPrefab");
+            Prefab.AddComponent<AudioSource>();
+            try
+            {
+                Audio.AudioEnvironmentSensor Sound = new Audio.AudioEnvironmentSensor { SourceGameObject = Source, SoundPrefab = Prefab };
+                Audio.AudioEnvironmentSensor Music = new Audio.AudioEnvironmentSensor { SourceGameObject = Source, SoundPrefab = Prefab, AudioType = Audio.EAudioType.EAT_SCENE_MUSIC };
+                int MusicID = 0;
+                Assert.True(Manager.PlayAudio(Music, "d01SoundPrefab", ref MusicID));
+                Assert.True(Manager.PlayAudio(Sound, "a01SoundPrefab"));
+                Assert.Equal(2, Manager.JobContainsSize());
+
+                // Sound off: the playing sound stops, a new one is refused; the music plays on.
+                Manager.Enable(Audio.EAudioType.EAT_SOUND, false);
+                Manager.Update();
+                Assert.Equal(1, Manager.JobContainsSize());
+                Assert.False(Manager.PlayAudio(Sound, "a01SoundPrefab"));
+                Assert.True(Manager.PlayAudio(Music, "d02SoundPrefab"));
+
+                // Music off mutes it; on again, it sounds.
+                AudioSource Playing = Source.GetComponentsInChildren<AudioSource>().First(A => A.GetInstanceID() == MusicID);
+                Manager.Enable(Audio.EAudioType.EAT_SCENE_MUSIC, false);
+                Manager.Update();
+                Assert.True(Playing.mute);
+                Manager.Enable(Audio.EAudioType.EAT_SCENE_MUSIC, true);
+                Manager.Update();
+                Assert.False(Playing.mute);
+            }
+            finally
+            {
+                Manager.Enable(Audio.EAudioType.EAT_SOUND, true);
+                Manager.Enable(Audio.EAudioType.EAT_SCENE_MUSIC, true);
+                Manager.Release();
+                UnityEngine.Object.DestroyImmediate(Source);
+                UnityEngine.Object.DestroyImmediate(Prefab);
+            }
+        }
+
+        [Fact]
         public void DecliningTheReviveLosesTheFightOnTheScorePanel()
         {
             using (GameRun Run = new GameRun())
