@@ -152,8 +152,9 @@ namespace UnityEngine
 		/// carries, engine or game scripts, e.g. ": SkinnedMeshRenderer Animation" or "Bip01/Bip01 Head", and values
 		/// as member=value, set on the last component so far of the object that has the member (a Transform's
 		/// localPosition=x,y,z too): a number, true/false, an enum's name, a vector x,y,z, a word, or the path below
-		/// the root of an object or of its component; "inactive" leaves the object inactive. A first line "..." keeps the prefab a placeholder for what it
-		/// does not list. No script of the asset itself wakes.</summary>
+		/// the root of an object or of its component; "inactive" leaves the object inactive. A first line "..." keeps the
+		/// prefab a placeholder for what it does not list; a path ending in "..." keeps that object one. No script of the
+		/// asset itself wakes.</summary>
 		static GameObject Prefab(string Name, string[] Lines)
 		{
 			bool Partial = Lines.Length > 0 && Lines[0].Trim() == "...";
@@ -162,8 +163,9 @@ namespace UnityEngine
 			foreach (string Line in Partial ? Lines[1..] : Lines)
 			{
 				string[] Parts = Line.Split(new[] { ':' }, 2);
-				GameObject Go = Below(Root, Parts[0], true);
-				Go.m_Placeholder = Partial;
+				bool Open = Parts[0].TrimEnd().EndsWith("...");
+				GameObject Go = Below(Root, Open ? Parts[0].TrimEnd().Substring(0, Parts[0].TrimEnd().Length - 3) : Parts[0], true);
+				Go.m_Placeholder = Partial || Open;
 				foreach (string Each in Parts.Length > 1 ? Parts[1].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries) : new string[0])
 				{
 					string[] Pair = Each.Split(new[] { '=' }, 2);
@@ -227,11 +229,15 @@ namespace UnityEngine
 		{
 			using (JsonDocument Doc = JsonDocument.Parse(Json))
 			{
-				string TypeName = Doc.RootElement.GetProperty("type").GetString();
-				Type T = null;
-				foreach (Assembly A in AppDomain.CurrentDomain.GetAssemblies()) T = T ?? A.GetType(TypeName);
-				return (Object)Read(Doc.RootElement, T);
+				return (Object)Read(Doc.RootElement, Named(Doc.RootElement.GetProperty("type").GetString()));
 			}
+		}
+		/// <summary>A type of the engine, of NGUI or of the game, by its full name.</summary>
+		static Type Named(string TypeName)
+		{
+			Type T = null;
+			foreach (Assembly A in AppDomain.CurrentDomain.GetAssemblies()) T = T ?? A.GetType(TypeName);
+			return T;
 		}
 		/// <summary>A value of the type from JSON: objects field by field, arrays as lists or arrays.</summary>
 		static object Read(JsonElement E, Type T)
