@@ -195,7 +195,7 @@ namespace UnityEngine
 		}
 		public static bool Button(Rect Position, string Text, GUIStyle Style) { return Button(Position, Text); }
 		/// <summary>The texts of the buttons the latest frame drew.</summary>
-		public static string[] Buttons() { return s_Frame == Time.frameCount ? s_Buttons.ToArray() : new string[0]; }
+		public static string[] Buttons() { return s_Frame >= Time.frameCount - 1 ? s_Buttons.ToArray() : new string[0]; }
 		/// <summary>The host's tap on the button of that text.</summary>
 		public static void Press(string Text) { s_Pressed = Text; }
 	}

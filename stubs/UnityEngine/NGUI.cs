@@ -197,18 +197,18 @@ public class UIToggle : MonoBehaviour
 		return radioButtonRoot != null && Other.radioButtonRoot == radioButtonRoot;
 	}
 	bool Grouped { get { return group != 0 || radioButtonRoot != null; } }
-	/// <summary>Turning one on turns the rest of its group off; onChange fires for changes made outside another
-	/// toggle's onChange.</summary>
+	/// <summary>Turning one on turns the rest of its group off; onChange fires on every change, current being the
+	/// toggle that changed.</summary>
 	void Set(bool State)
 	{
 		if (m_Value == State) return;
 		if (State && Grouped)
 			foreach (UIToggle Other in s_All.ToArray()) if (InGroupWith(Other) && Other.m_Value) Other.Set(false);
 		m_Value = State;
-		if (current != null) return;
+		UIToggle Previous = current;
 		current = this;
 		try { EventDelegate.Execute(onChange); }
-		finally { current = null; }
+		finally { current = Previous; }
 	}
 }
 

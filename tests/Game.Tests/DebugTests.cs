@@ -94,7 +94,7 @@ namespace Game.Tests
                 Run.Game.Send("console town item add 1001 2");
                 Run.Game.Send("console town setlevel 3");
                 Run.WaitShow("LVLabel", "003");
-                Run.WaitShow("MoneyLabel", "1100");
+                WaitServer(Run, "Money=1100");
                 WaitServer(Run, "event GmRequestAddItemEvent { ItemID=1001, Number=2 }");
                 WaitServer(Run, "answer TownNotifyItemResultEvent { Result=3 } (EIR_ADD)");
                 WaitServer(Run, "updated TownPlayerEntity 1000 on EGCID_TOWN: Energy=35");

@@ -175,18 +175,18 @@ namespace Game.Tests
                 Run.Game.Send("click BackButtonPanel.BackButton");
                 Run.WaitShow(Names, "News");
                 Run.SendAndWaitLog("click BackButtonPanel.BackButton", "ChangeStage:TownStage");
-                Run.WaitShow("m_GemLabel");
+                Run.WaitShow("GemLabel");
 
                 // Funny: an always-open level and a daily one; the one for level 5 stays out.
                 Run.Game.Send("click MainMenuBRPanel.Button3");
                 Assert.Equal(new List<string> { "Riddle Hall", "Riddle Cellar" }, Values(Run.WaitShow(Names, "Riddle"), Names));
                 Run.SendAndWaitLog("click BackButtonPanel.BackButton", "ChangeStage:TownStage");
-                Run.WaitShow("m_GemLabel");
+                Run.WaitShow("GemLabel");
 
                 Run.Game.Send("click MainMenuRPanel.ActivityButton");
                 Assert.Equal(new List<string> { "Spelling Bee" }, Values(Run.WaitShow(Names, "Spelling Bee"), Names));
                 Run.SendAndWaitLog("click BackButtonPanel.BackButton", "ChangeStage:TownStage");
-                Run.WaitShow("m_GemLabel");
+                Run.WaitShow("GemLabel");
 
                 Run.Game.Send("click MainMenuRPanel.VerificationButton");
                 Assert.Equal(new List<string> { "Mock Exam" }, Values(Run.WaitShow(Names, "Mock Exam"), Names));
