@@ -572,6 +572,7 @@ public class RankUI : MonoBehaviour
 
         // 設定自己的 Rank 資訊
         EntityLibrary.SRankInfo _SRankInfo = new EntityLibrary.SRankInfo();
+        _SRankInfo.PlayerID = _TownPlayerEntity.ID.GetID();
         _SRankInfo.Name = _TownPlayerEntity.PlayerName;
         _SRankInfo.Scholarship = _TownPlayerEntity.Scholarship;
         _SRankInfo.Value2 = (ulong)_TownPlayerEntity.Level;	

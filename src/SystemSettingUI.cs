@@ -465,6 +465,8 @@ public class SystemSettingUI : MonoBehaviour
     }
     private void _ApplySetting(EOptionTypeMain eType, bool bEnable)
     {
+        if (eType == EOptionTypeMain.EOTM_MUSIC) Audio.AudioManager.GetInstance().MusicEnable(bEnable);
+        if (eType == EOptionTypeMain.EOTM_SOUND) Audio.AudioManager.GetInstance().SoundEnable(bEnable);
     }
     /// <summary>
     /// Indexed by EOptionTypeMain, so the array needs one entry per option in enum order. An option

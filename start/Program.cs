@@ -1,7 +1,7 @@
 // The start program: it does the Unity player's part for the game's scripts. It builds the first
 // scene, runs frames in real time until told to quit, and is driven by typed lines instead of a
 // screen and touches:
-//   click KEY        a touch on the object whose event key ("Panel.Object") is KEY
+//   click KEY [N]    a touch on the object whose event key ("Panel.Object") is KEY (the Nth such object)
 //   type KEY TEXT    that input's text, as typed and confirmed
 //   show             the text of every active label and input on screen, with its key
 //   key NAME         a key pressed (Space passes the opening logos, Escape is the back key)
@@ -11,7 +11,9 @@
 //   quit
 // Settings: --data DIR (the player's data folder, default start/Data), --login ELVMOGU|ELVCOOLGW|ELV_ALVIRO,
 // --signin URL (the web sign-in service's address in place of the code's fixed one), --facebook true
-// (MainConfig's m_FacebookLogin). The AlviRo plugin stand-in is registered for the Java bridge.
+// (MainConfig's m_FacebookLogin), --country ECV_CHINA|ECV_TAIWAN (MainConfig's m_CountryVersion), --platform
+// Android (the player's platform, default WindowsPlayer; an Android player reads its asset bundles from the
+// assets folder of its data folder, as from the APK). The AlviRo plugin stand-in is registered for the Java bridge.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -33,12 +35,15 @@ public static class Program
 		string DataPath = Path.Combine("start", "Data");
 		ELoginVersion Login = ELoginVersion.ELVMOGU;
 		bool FacebookLogin = false;
+		Client.ECountryVersion Country = Client.ECountryVersion.ECV_CHINA;
 		for (int i = 0; i + 1 < Args.Length; i += 2)
 		{
 			if (Args[i] == "--data") DataPath = Args[i + 1];
 			else if (Args[i] == "--login") Login = (ELoginVersion)Enum.Parse(typeof(ELoginVersion), Args[i + 1]);
 			else if (Args[i] == "--signin") WWW.Redirects[(string)typeof(ServerProtocolImpl).GetField("BASEURL", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)] = Args[i + 1];
 			else if (Args[i] == "--facebook") FacebookLogin = bool.Parse(Args[i + 1]);
+			else if (Args[i] == "--country") Country = (Client.ECountryVersion)Enum.Parse(typeof(Client.ECountryVersion), Args[i + 1]);
+			else if (Args[i] == "--platform") Application.platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), Args[i + 1]);
 		}
 		Application.dataPath = Path.GetFullPath(DataPath);
 		PlayerLoop.PanelOf = PanelOf;
@@ -46,7 +51,7 @@ public static class Program
 		AndroidJavaObject.RegisterPlugin("com.unity3d.player.UnityPlayer", Java => new Plugins.UnityPlayer());
 		AndroidJavaObject.RegisterPlugin("com.quamezo.alviroplugin.AlviRoPlugin", Java => new Plugins.AlviRoPlugin());
 
-		BuildFirstScene(Login, FacebookLogin);
+		BuildFirstScene(Login, FacebookLogin, Country);
 
 		Thread Reader = new Thread(() =>
 		{
@@ -72,12 +77,12 @@ public static class Program
 
 	/// <summary>The first scene: Main with the client scripts, its UI camera, the opening logos and the config, the UI camera, the
 	/// network indicator and the tutorial's command object. Everything is built before any script wakes.</summary>
-	static void BuildFirstScene(ELoginVersion Login, bool FacebookLogin)
+	static void BuildFirstScene(ELoginVersion Login, bool FacebookLogin, Client.ECountryVersion Country)
 	{
 		GameObject Main = new GameObject("Main");
 		GameObject UICameraObj = new GameObject("UICamera");
 		GameObject Network = new GameObject("NetworkGameObject");
-		GameObject Train = new GameObject(Login == ELoginVersion.ELVMOGU ? "TrainCommandPrefab" : "TrainCommandPrefabTW");
+		GameObject Train = new GameObject(Login == ELoginVersion.ELVMOGU && Country == Client.ECountryVersion.ECV_CHINA ? "TrainCommandPrefab" : "TrainCommandPrefabTW");
 		GameObject[] Roots = { Main, UICameraObj, Network, Train };
 		foreach (GameObject Root in Roots) Root.SetActive(false);
 
@@ -103,6 +108,7 @@ public static class Program
 		MainConfig Config = ConfigObj.AddComponent<MainConfig>();
 		Config.m_LoginVersion = Login;
 		Config.m_FacebookLogin = FacebookLogin;
+		Config.m_CountryVersion = Country;
 		Config.m_ConfigVersion = EConfigVersion.ECV_QUAMEZO_INSIDE;
 
 		UICameraObj.AddComponent<Camera>();
@@ -127,7 +133,7 @@ public static class Program
 		{
 			switch (Words[0])
 			{
-				case "click": Click(Words[1]); break;
+				case "click": Click(Words[1], Words.Length > 2 ? int.Parse(Words[2]) : 1); break;
 				case "type": Type(Words[1], Words.Length > 2 ? Words[2] : ""); break;
 				case "show": Show(); break;
 				case "key": Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), Words[1])); break;
@@ -139,7 +145,7 @@ public static class Program
 				default: Console.WriteLine("unknown command: " + Words[0]); break;
 			}
 		}
-		catch (IndexOutOfRangeException) { Console.WriteLine("usage: click KEY | type KEY TEXT | show | key NAME | drag KEY DX,DY | hold KEY | quit"); }
+		catch (IndexOutOfRangeException) { Console.WriteLine("usage: click KEY [N] | type KEY TEXT | show | key NAME | drag KEY DX,DY | hold KEY | quit"); }
 		Console.Out.Flush();
 	}
 
@@ -150,10 +156,11 @@ public static class Program
 		return Panel != null ? Panel.gameObject.name + "." + Go.name : Go.name;
 	}
 
-	static GameObject FindByKey(string Key)
+	/// <summary>The Nth (from 1) active object with the key, in the order of the scene.</summary>
+	static GameObject FindByKey(string Key, int Nth = 1)
 	{
 		foreach (GameObject Go in PlayerLoop.AllObjects())
-			if (Go.activeInHierarchy && KeyOf(Go) == Key) return Go;
+			if (Go.activeInHierarchy && KeyOf(Go) == Key && --Nth == 0) return Go;
 		return null;
 	}
 
@@ -182,11 +189,11 @@ public static class Program
 
 	/// <summary>The object under KEY; a button of a placeholder screen that the game registered a handler
 	/// for, or an input typed into, comes into being as the screen would have held it.</summary>
-	static GameObject Touchable(string Key, bool Typed)
+	static GameObject Touchable(string Key, bool Typed, int Nth = 1)
 	{
-		GameObject Go = FindByKey(Key);
+		GameObject Go = FindByKey(Key, Nth);
 		int Dot = Key.IndexOf('.');
-		if (Go == null && Dot > 0 && (Typed || new List<string>(RegisteredKeys()).Contains(Key)))
+		if (Go == null && Nth == 1 && Dot > 0 && (Typed || new List<string>(RegisteredKeys()).Contains(Key)))
 		{
 			GameObject Panel = GameObject.Find(Key.Substring(0, Dot));
 			Transform T = Panel != null ? Panel.transform.Find(Key.Substring(Dot + 1)) : null;
@@ -205,9 +212,9 @@ public static class Program
 		return All.Length > 0 ? All[0] : default(T);
 	}
 
-	static void Click(string Key)
+	static void Click(string Key, int Nth)
 	{
-		GameObject Go = Touchable(Key, false);
+		GameObject Go = Touchable(Key, false, Nth);
 		if (Go != null) UICamera.Click(Go);
 	}
 

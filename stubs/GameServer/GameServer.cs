@@ -1,5 +1,6 @@
 // Stand-in for the game's server (login, lobby, gateway and the servers behind the client components),
 // which is not part of this repository: accounts, characters and player entities, kept in memory for one run.
+// Its console takes "day": the server's clock moves a day on (a next day's login, with its login day and gift).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -65,6 +66,7 @@ namespace GameServer
 			LoadTable(TableFolder, "Scholarship", TableManager.LoadScholarshipTable);
 			LoadTable(TableFolder, "AchievementTemplate", TableManager.LoadAchievementTemplateTable);
 			LoadTable(TableFolder, "SocietyGift", TableManager.LoadSocietyGiftTable);
+			LoadTable(TableFolder, "LoginGift", TableManager.LoadLoginGiftTable);
 			LoadTable(TableFolder, "Level", TableManager.LoadLevelTable);
 			LoadTable(TableFolder, "Npc", TableManager.LoadNpcTable);
 
@@ -72,6 +74,16 @@ namespace GameServer
 			Listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
 			Listener.Start();
 			Console.WriteLine("listening on 127.0.0.1:" + Port);
+			// The console: a line "day" moves the server's clock a day on, so the next login is on a new day.
+			Thread Operator = new Thread(() =>
+			{
+				string Line;
+				while ((Line = Console.ReadLine()) != null)
+					if (Line.Trim() == "day")
+						lock (s_Lock) TownAnswers.NextDay();
+			});
+			Operator.IsBackground = true;
+			Operator.Start();
 			for (int Number = 1; ; Number++)
 			{
 				Session Sess = new Session(Listener.AcceptSocket(), Number);

@@ -127,10 +127,7 @@ namespace GameServer
 						P.m_Town.AddItem(Show(P, TOWN, Item));
 				Record = Old.m_AchievementRecordEntity;
 			}
-			// A login on a new day counts one more login day.
-			if (Record.LastLoginDate / 86400 != Now() / 86400)
-				Set(Record, "LoginDays", Record.LoginDays + 1, "LastLoginDate", Now());
-			P.m_Town.m_AchievementRecordEntity = Show(P, TOWN, Record);
+			P.m_Town.m_AchievementRecordEntity = Record = Show(P, TOWN, Record);
 			foreach (byte Page in P.m_Achievements.Keys.ToList())
 				P.m_Achievements[Page] = Show(P, TOWN, P.m_Achievements[Page]);
 			Notify(P, TOWN, new TownNotifyStartTrackingAchievementEvent());
@@ -144,6 +141,30 @@ namespace GameServer
 			TellFriends(P);
 			for (int i = 0; i < P.m_Mails.Count; ++i)
 				P.m_Mails[i] = Show(P, MAIL, P.m_Mails[i]);
+			// A login on a new day counts one more login day, and brings that day's gift.
+			if (Record.LastLoginDate / 86400 != Now() / 86400)
+			{
+				Update(P, TOWN, Record, "LoginDays", Record.LoginDays + 1, "LastLoginDate", Now());
+				SendLoginGift(P, Record.LoginDays);
+			}
+		}
+
+		/// <summary>
+		/// The login gift of the day, by the LoginGift row of that day in the table's cycle (as the client counts it), comes
+		/// as a system mail while the mailbox has room: its AppendixType is the mail's, Parameter1 the item (Parameter2 of
+		/// it) or the amount.
+		/// </summary>
+		static void SendLoginGift(Player P, ushort LoginDays)
+		{
+			Dictionary<TableKey, LoginGift> Gifts = TableManager.GetLoginGiftTable().m_Container;
+			uint Cycle = Gifts.Count == 0 ? 1 : Gifts.Values.Max(Each => Each.ID);
+			LoginGift Gift = TableManager.GetLoginGift((LoginDays - 1u) % Cycle + 1u);
+			if (Gift == null || P.m_Mails.OfType<MailEntity>().Count() >= TableManager.GetParameterData().MailBoxSize)
+				return;
+			bool Item = Gift.AppendixType == (uint)EMailAppendixType.EMAT_ITEM;
+			P.m_Mails.Add(Show(P, MAIL, Make(MailEntity.GetStaticClassID(), "PlayerID", P.m_Char.m_PlayerID, "Message", Gift.Message,
+				"Content", Gift.Name, "Appendix", Gift.AppendixType, "ItemID", Item ? Gift.Parameter1 : 0u, "Count", Item ? Gift.Parameter2 : Gift.Parameter1,
+				"SendTime", Now(), "Unread", true)));
 		}
 
 		public static void OnLogOut(Session Sess)
@@ -779,7 +800,7 @@ namespace GameServer
 				.ThenBy(Each => Each.m_Char.m_PlayerID).ToList();
 		}
 
-		/// <summary>The top ten and the player's own row; the player's rank goes on the rank player entity.</summary>
+		/// <summary>The top ten and the player's own row; the player's rank goes on the rank player entity first.</summary>
 		static void OnRankingList(Player P, EntityEvent Evt)
 		{
 			RankNotifyRankingListEvent Top = new RankNotifyRankingListEvent();
@@ -798,8 +819,8 @@ namespace GameServer
 				Row.Rank = (uint)i + 1;
 				Top.m_RankList.Add(Row);
 			}
-			Notify(P, RANK, Top);
 			OwnRank(P, Top.RankType);
+			Notify(P, RANK, Top);
 		}
 
 		static void OnGmRanking(Player P, EntityEvent Evt)
@@ -817,10 +838,19 @@ namespace GameServer
 
 		// ===== Entities =====
 
-		/// <summary>Seconds since 1970 on the local clock, as the client counts GiftTime and SendTime.</summary>
+		/// <summary>Days the server's clock has been moved on from the console ("day").</summary>
+		static ulong s_DaysOn;
+
+		public static void NextDay()
+		{
+			s_DaysOn++;
+			Console.WriteLine("the clock is " + s_DaysOn + " day(s) on");
+		}
+
+		/// <summary>Seconds since 1970 on the local clock (moved on by the console's days), as the client counts GiftTime and SendTime.</summary>
 		static ulong Now()
 		{
-			return (ulong)(DateTime.Now - new DateTime(1970, 1, 1)).TotalSeconds;
+			return (ulong)(DateTime.Now - new DateTime(1970, 1, 1)).TotalSeconds + s_DaysOn * 86400;
 		}
 
 		static Entity Own(Player P, EGatewayChannelID Channel)

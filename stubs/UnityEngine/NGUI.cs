@@ -50,10 +50,12 @@ public static class NGUITools
 		}
 		return Go;
 	}
+	/// <summary>As NGUI does on Unity 4: an object made active brings its children along only when none of them is active.</summary>
 	public static void SetActive(GameObject Go, bool State)
 	{
 		if (Go == null) return;
 		Go.SetActive(State);
+		foreach (Transform Child in Go.transform) if (Child.gameObject.activeSelf) return;
 		if (State) SetActiveChildren(Go, true);
 	}
 	public static void SetActiveChildren(GameObject Go, bool State)
@@ -160,13 +162,16 @@ public class UIToggle : MonoBehaviour
 	public bool startsActive;
 	public bool optionCanBeNone;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
+	/// <summary>NGUI's older notice, still kept: the receiver hears functionName(state) as the value changes.</summary>
+	public GameObject eventReceiver;
+	public string functionName = "OnActivate";
 	[SerializeField] bool m_Value;
 	bool m_Started;
 
 	public bool value
 	{
 		get { return m_Started ? m_Value : startsActive; }
-		set { if (m_Started) Set(value); else startsActive = value; }
+		set { if (!m_Started) startsActive = value; else if (value || !Grouped || optionCanBeNone) Set(value); }
 	}
 	public bool isChecked { get { return value; } set { this.value = value; } }
 
@@ -179,6 +184,8 @@ public class UIToggle : MonoBehaviour
 		if (startsActive) { m_Value = false; Set(true); }
 	}
 	void OnClick() { if (enabled) value = !value; }
+	/// <summary>One of a group is turned off only by another being turned on (or when the group may have none on).</summary>
+	bool Grouped { get { return group != 0 || radioButtonRoot != null; } }
 
 	bool InGroupWith(UIToggle Other)
 	{
@@ -188,8 +195,6 @@ public class UIToggle : MonoBehaviour
 	}
 	void Set(bool State)
 	{
-		bool Grouped = group != 0 || radioButtonRoot != null;
-		if (!State && Grouped && !optionCanBeNone && m_Value) return;
 		if (m_Value == State) return;
 		if (State && Grouped)
 			foreach (UIToggle Other in s_All.ToArray()) if (InGroupWith(Other) && Other.m_Value) Other.Set(false);
@@ -197,6 +202,7 @@ public class UIToggle : MonoBehaviour
 		UIToggle Previous = current;
 		current = this;
 		EventDelegate.Execute(onChange);
+		if (eventReceiver != null && !string.IsNullOrEmpty(functionName)) eventReceiver.SendMessage(functionName, State, SendMessageOptions.DontRequireReceiver);
 		current = Previous;
 	}
 }

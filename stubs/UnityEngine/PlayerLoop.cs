@@ -21,6 +21,8 @@ namespace UnityEngine
 		public static Func<string, string> PanelOf;
 		/// <summary>Whether an object of this name is a panel, from the game's event keys; set by the host.</summary>
 		public static Func<string, bool> IsPanel;
+		/// <summary>The names of the objects that listed prefabs hold: such an object is found where its prefab is opened, not made up elsewhere.</summary>
+		internal static readonly HashSet<string> s_Listed = new HashSet<string>();
 		/// <summary>The object a touch is being delivered to: the code probes what it is, so nothing is added to it.</summary>
 		internal static GameObject s_Touched;
 
@@ -197,7 +199,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>An object that GameObject.Find finds nowhere comes into being in the latest placeholder,
-		/// in the panel the game's event keys place it in.</summary>
+		/// in the panel the game's event keys place it in; not one that a listed prefab holds and the keys place nowhere.</summary>
 		internal static GameObject PadObject(string[] Path)
 		{
 			GameObject Root = LatestPlaceholder();
@@ -206,6 +208,7 @@ namespace UnityEngine
 			AddTree(Root.transform, Below);
 			foreach (GameObject Go in Below) if (GameObject.PathMatches(Go.transform, Path, false)) return null;
 			string Panel = Path.Length == 1 && PanelOf != null ? PanelOf(Path[0]) : null;
+			if (Path.Length == 1 && Panel == null && s_Listed.Contains(Path[0]) && (IsPanel == null || !IsPanel(Path[0]))) return null;
 			string First = Panel ?? Path[0];
 			Transform T = FindBelow(Root.transform, First) ?? PadChild(Root.transform, First);
 			for (int i = Panel != null ? 0 : 1; i < Path.Length; i++) T = T.Find(Path[i]);
@@ -302,7 +305,8 @@ namespace UnityEngine
 			Copy.name = Source.name + "(Clone)";
 			Copy.transform.SetParentSilently(Parent);
 			if (Parent == null) Register(Copy);
-			if (Copy.m_Placeholder) s_Placeholders.Add(Copy);
+			// A copy of a placeholder asset is one more placeholder screen; a copy of a part of one (a row template) is not.
+			if (Copy.m_Placeholder && Source.transform.parent == null) s_Placeholders.Add(Copy);
 			if (Copy.activeInHierarchy) ActiveChanged(Copy, true);
 			return Map[Original];
 		}

@@ -1,4 +1,4 @@
-// Stand-in for Unity's runtime services: Time, Application (as a standalone player), Debug (to the
+// Stand-in for Unity's runtime services: Time, Application (a standalone player unless the host sets its platform), Debug (to the
 // console), PlayerPrefs (kept in a file), Resources and TextAsset (files under dataPath/Resources),
 // ScriptableObject, WWW (file:// reads, asset bundles read from a folder, http(s) sent for real, to
 // a local stand-in where the host redirects an address),
@@ -39,7 +39,8 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
+		/// <summary>A standalone player unless the host says otherwise.</summary>
+		public static RuntimePlatform platform { get; set; } = RuntimePlatform.WindowsPlayer;
 		/// <summary>The player's data folder; the host sets it.</summary>
 		public static string dataPath { get; set; } = Path.Combine(Directory.GetCurrentDirectory(), "Data");
 		public static string persistentDataPath { get { return dataPath; } }
@@ -148,26 +149,64 @@ namespace UnityEngine
 		}
 
 		/// <summary>An empty file is a placeholder: what the code looks up in it comes into being. Otherwise each line
-		/// is an object below the root by its path of names (none: the root) and, after a colon, the engine components
-		/// it carries, e.g. ": SkinnedMeshRenderer Animation" or "Bip01/Bip01 Head".</summary>
+		/// is an object below the root by its path of names (none: the root) and, after a colon, the components
+		/// it carries (engine, NGUI or game scripts), e.g. ": SkinnedMeshRenderer Animation" or "Bip01/Bip01 Head";
+		/// "Name=Value" sets a field or property of the component before it (of the transform or the object when none):
+		/// a number, a name, "X,Y,Z", or for an object field the path of an object below the root, e.g. "Town2:
+		/// localPosition=512,0,0 MyUIDragPanelContents" or "Template: active=False". A line "..." keeps the rest a placeholder: the listed build is then only what the
+		/// code reaches through lists, and what it looks up by name besides comes into being.</summary>
 		static GameObject Prefab(string Name, string[] Lines)
 		{
-			GameObject Root = new GameObject(Name, false) { m_Placeholder = Lines.Length == 0 };
-			foreach (string Line in Lines)
+			GameObject Root = new GameObject(Name, false) { m_ActiveSelf = false };
+			List<GameObject> Built = new List<GameObject> { Root };
+			Transform[] At = new Transform[Lines.Length];
+			for (int i = 0; i < Lines.Length; i++)
 			{
-				string[] Parts = Line.Split(':');
-				Transform T = Root.transform;
-				foreach (string Child in Parts[0].Trim().Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+				if (Lines[i] == "...") continue;
+				At[i] = Root.transform;
+				foreach (string Child in Lines[i].Split(':')[0].Trim().Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
 				{
-					Transform Next = T.Find(Child);
-					if (Next == null) { Next = new GameObject(Child, false).transform; Next.SetParentSilently(T); }
-					T = Next;
+					Transform Next = At[i].Find(Child);
+					if (Next == null) { Next = new GameObject(Child, false).transform; Next.SetParentSilently(At[i]); Built.Add(Next.gameObject); PlayerLoop.s_Listed.Add(Child); }
+					At[i] = Next;
 				}
+			}
+			for (int i = 0; i < Lines.Length; i++)
+			{
+				string[] Parts = Lines[i].Split(':');
+				object Last = At[i];
 				if (Parts.Length > 1)
 					foreach (string Each in Parts[1].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
-						T.gameObject.AddComponent(typeof(Object).Assembly.GetType("UnityEngine." + Each, true));
+					{
+						string[] Pair = Each.Split('=');
+						if (Pair.Length == 2) SetMember(Last, Root.transform, Pair[0], Pair[1]);
+						else Last = At[i].gameObject.AddComponent(typeof(Object).Assembly.GetType("UnityEngine." + Each) ?? FindType(Each));
+					}
 			}
+			bool Placeholder = Lines.Length == 0 || Array.IndexOf(Lines, "...") >= 0;
+			foreach (GameObject Go in Built) Go.m_Placeholder = Placeholder;
+			Root.m_ActiveSelf = true;
 			return Root;
+		}
+		static Type FindType(string Name)
+		{
+			foreach (Assembly A in AppDomain.CurrentDomain.GetAssemblies())
+				if (A.GetType(Name) != null) return A.GetType(Name);
+			throw new TypeLoadException(Name);
+		}
+		static void SetMember(object Target, Transform Root, string Name, string Text)
+		{
+			if (Target is Transform && Target.GetType().GetProperty(Name) == null) Target = ((Transform)Target).gameObject;
+			FieldInfo F = Target.GetType().GetField(Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			PropertyInfo P = F == null ? Target.GetType().GetProperty(Name) : null;
+			Type T = F != null ? F.FieldType : P.PropertyType;
+			Func<int, float> XYZ = i => float.Parse(Text.Split(',')[i], System.Globalization.CultureInfo.InvariantCulture);
+			object Value = T == typeof(Vector3) ? new Vector3(XYZ(0), XYZ(1), XYZ(2))
+				: T == typeof(GameObject) ? Root.Find(Text).gameObject
+				: typeof(Component).IsAssignableFrom(T) ? Root.Find(Text).GetComponent(T)
+				: T.IsEnum ? Enum.Parse(T, Text)
+				: Convert.ChangeType(Text, T, System.Globalization.CultureInfo.InvariantCulture);
+			if (F != null) F.SetValue(Target, Value); else P.SetValue(Target, Value);
 		}
 
 		/// <summary>{"type": "ClassName", "field": value...}: an instance of the class with those fields set.</summary>
@@ -280,7 +319,7 @@ namespace UnityEngine
 		public void AddField(string Name, int Value) { AddField(Name, Value.ToString()); }
 	}
 
-	/// <summary>A file:// read (a folder ending in .assetbundle is an asset bundle), or an http(s) request sent for real.</summary>
+	/// <summary>A file:// or jar:file:// read (a folder ending in .assetbundle is an asset bundle), or an http(s) request sent for real.</summary>
 	public class WWW : IDisposable
 	{
 		static readonly HttpClient s_Http = new HttpClient();
@@ -295,6 +334,8 @@ namespace UnityEngine
 		{
 			url = Url;
 			bytes = new byte[0];
+			// An Android player's "jar:file://APK!/assets/..." is read from the unpacked APK, its data folder.
+			if (Url.StartsWith("jar:file://")) Url = Url.Substring(4).Replace("!/", "/");
 			if (Url.StartsWith("file://"))
 			{
 				string Local = Url.Substring("file://".Length);

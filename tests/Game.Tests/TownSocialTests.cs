@@ -1,0 +1,469 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using System.Threading;
+using ClientComponents;
+using EntityLibrary;
+using Peldevio;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// A second player on the same server, through the core's own code: a game client built from ClientComponents,
+    /// with the tables its components read.
+    /// </summary>
+    sealed class Player : IDisposable
+    {
+        public readonly GameClient Cnt = ClientFactory.CreateGameClient();
+
+        static Player()
+        {
+            PeldevioDebug.OnLog += (Level, Scope, Text) => { };
+            Initialization.Init();
+            string Folder = Path.Combine(GameRun.Root, "start", "AssetBundles", "TableDatabase.assetbundle");
+            foreach (MethodInfo Load in typeof(TableManager).GetMethods(BindingFlags.Public | BindingFlags.Static))
+            {
+                Match Name = Regex.Match(Load.Name, "^Load(.+)Table$");
+                if (Name.Success && File.Exists(Path.Combine(Folder, Name.Groups[1].Value + ".bytes")))
+                    Load.Invoke(null, new object[] { new MemoryStream(File.ReadAllBytes(Path.Combine(Folder, Name.Groups[1].Value + ".bytes"))) });
+            }
+        }
+
+        /// <summary>Logs in to the run's server as the account (made, with its character, if new).</summary>
+        public Player(GameRun Run, string Account, string Name)
+        {
+            int Port = int.Parse(Regex.Match(File.ReadAllText(Directory.GetFiles(Path.Combine(Run.DataPath, "Resources"), "*Config.xml.txt")[0]), "Port=\"(\\d+)\"").Groups[1].Value);
+            Cnt.Init();
+            Cnt.Connect("127.0.0.1", Port);
+            Pump(() => Cnt.CurrentState == Peldevio.Client.EClientState.ECS_CONNECTED);
+            int Created = -1;
+            Cnt.OnCreateAccount += Result => Created = Result;
+            Cnt.CreateAccount(Account, "secret1");
+            Pump(() => Created >= 0);
+            Cnt.Login(Account, "secret1");
+            Pump(() => Cnt.CurrentState == Peldevio.Client.EClientState.ECS_AUTHENTICATION_SUCCESS);
+            Cnt.SelectCharacter();
+            Pump(() => Cnt.CurrentState == Peldevio.Client.EClientState.ECS_CREATE_CHARACTER || Cnt.CurrentState == Peldevio.Client.EClientState.ECS_LOGIN);
+            if (Cnt.CurrentState == Peldevio.Client.EClientState.ECS_CREATE_CHARACTER)
+                Cnt.CreateCharacter(Name, 5001, 4001, 2001, 3001, 1001);
+            Pump(() => Cnt.Town.GetPlayerEntity() != null && Cnt.Society.GetPlayerEntity() != null && Cnt.Mail.GetPlayerEntity() != null);
+        }
+
+        public ulong ID { get { return Cnt.Town.GetPlayerEntity().ID.GetID(); } }
+
+        /// <summary>The player's id as the invite page shows it: four sections of five digits.</summary>
+        public string[] Sections { get { return Cnt.Society.GetSectionID(ID).ConvertAll(Each => Each.ToString("D5")).ToArray(); } }
+
+        /// <summary>Runs the client until the condition holds.</summary>
+        public void Pump(Func<bool> Done)
+        {
+            Stopwatch Clock = Stopwatch.StartNew();
+            while (!Done())
+            {
+                if (Clock.ElapsedMilliseconds > 15000) throw new TimeoutException("the player's client did not get there");
+                Cnt.Update();
+                Thread.Sleep(10);
+            }
+        }
+
+        /// <summary>Runs the client a little, so what it sent is answered.</summary>
+        public void Settle()
+        {
+            for (int i = 0; i < 50; i++) { Cnt.Update(); Thread.Sleep(10); }
+        }
+
+        public void Dispose() { Settle(); Cnt.Close(); }
+    }
+
+    /// <summary>
+    /// The town's mail, friends, rank, achievements, scholarship, login gift, system menu and quit, run from the start
+    /// program against the game server stand-in, by typed lines; other players are clients of the core (Player).
+    /// </summary>
+    public class TownSocialTests
+    {
+        /// <summary>Logs in with the login screen's account and password; the town shows.</summary>
+        static void LogIn(GameRun Run, string Account, string Name, params string[] Settings)
+        {
+            Run.Start(Settings);
+            Run.WaitShow("LoginUIPanel.AccountInput");
+            Run.Game.Send("type LoginUIPanel.AccountInput " + Account);
+            Run.Game.Send("type LoginUIPanel.PasswordInput secret1");
+            Run.Game.Send("click LoginUIPanel.EnterButton");
+            Run.WaitShow("PlayerNameLabel", Name);
+        }
+
+        /// <summary>Drags the town carousel from the first town to the town, one town a drag.</summary>
+        static void GoToTown(GameRun Run, int Town)
+        {
+            for (int From = 1; From < Town; From++)
+            {
+                Run.Game.Send("drag FarUIPanel.TownSlicedSprite" + From + " -50,0");
+                Thread.Sleep(700);
+            }
+        }
+
+        static List<string> Lines(List<string> Screen, string Key)
+        {
+            return Screen.FindAll(Line => Line.StartsWith(Key + ": "));
+        }
+
+        /// <summary>The server's clock moves a day on, from its console.</summary>
+        static void NextDay(GameRun Run)
+        {
+            Run.Server.Send("day");
+            Run.Server.WaitLine("day(s) on");
+        }
+
+        static void WaitServerLog(GameRun Run, string Text)
+        {
+            Stopwatch Clock = Stopwatch.StartNew();
+            while (!Array.Exists(Run.Server.LogLines(), Line => Line.Contains(Text)))
+            {
+                if (Clock.ElapsedMilliseconds > 15000) throw new TimeoutException("not in the server's log: " + Text + "\n" + string.Join("\n", Run.Server.LogLines()));
+                Thread.Sleep(100);
+            }
+        }
+
+        [Fact]
+        public void MailListsSystemMailAndGiftsAndClaimsTheirAttachments()
+        {
+            using (GameRun Run = new GameRun())
+            {
+                using (Player Bob = new Player(Run, "bob@test.com", "Bob"))
+                using (Player Ann = new Player(Run, "ann@test.com", "Ann"))
+                {
+                    Bob.Cnt.Society.InviteFriend(Ann.ID);
+                    Ann.Pump(() => Ann.Cnt.Society.WaitAgreedCount == 1);
+                    Ann.Cnt.Society.RespondFriend(Bob.ID, true);
+                    Bob.Pump(() => Bob.Cnt.Society.FriendCount == 1);
+                    Bob.Cnt.Society.SendGift(Ann.ID, 1);
+                }
+                WaitServerLog(Run, "created MailGiftEntity");
+
+                LogIn(Run, "ann@test.com", "Ann");
+                GoToTown(Run, 5);
+                Run.Game.Send("click MainMenuBRPanel.Button2");
+                List<string> Screen = Run.WaitShow("PanelClipView.MessageLabel", "Day 1: 100 coins.");
+                Assert.Contains("PanelClipView.InfoLabel: 100 coins", Screen);
+                Assert.Contains("PanelWindow.CountLabel: 1/50", Screen);
+
+                Run.Game.Send("click PanelClipView.MailItem");
+                Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "Take the attachment?");
+                Run.Game.Send("click MsgBoxYNUIPanel.YesButton");
+                Run.WaitShow("PanelWindow.CountLabel", "0/50");
+                WaitServerLog(Run, "destroyed MailEntity");
+
+                Run.Game.Send("click TabPanel.SocietyButton");
+                Screen = Run.WaitShow("PanelClipView.MessageLabel", "Bob sent you a gift.");
+                Assert.Contains("PanelClipView.InfoLabel: 100 coins", Screen);
+                Run.Game.Send("click PanelClipView.MailItem");
+                Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "Take the attachment?");
+                Run.Game.Send("click MsgBoxYNUIPanel.YesButton");
+                Run.WaitShow("PanelWindow.CountLabel", "0/50");
+                WaitServerLog(Run, "destroyed MailGiftEntity");
+            }
+        }
+
+        [Fact]
+        public void FriendsAreInvitedListedSortedGivenGiftsRemovedAndRequestsRejected()
+        {
+            using (GameRun Run = new GameRun())
+            {
+                Player Bob = new Player(Run, "bob@test.com", "Bob");
+                Player Cat = new Player(Run, "cat@test.com", "Cat");
+                string[] BobID = Bob.Sections, CatID = Cat.Sections;
+                ulong AnnID, DanID;
+                using (Player Ann = new Player(Run, "ann@test.com", "Ann"))
+                    AnnID = Ann.ID;
+                using (Player Dan = new Player(Run, "dan@test.com", "Dan"))
+                {
+                    DanID = Dan.ID;
+                    Dan.Cnt.Society.InviteFriend(AnnID);
+                }
+                Cat.Dispose();
+
+                LogIn(Run, "ann@test.com", "Ann");
+                GoToTown(Run, 5);
+                Run.Game.Send("click MainMenuBRPanel.Button1");
+                Run.WaitShow("CountLabel", "0/50");
+
+                // The confirm page lists the request waiting for Ann; she rejects it.
+                Run.Game.Send("click ConfirmTab");
+                Run.WaitShow("ConfirmPanel.InfoLabel1", "Dan");
+                Run.Game.Send("click ConfirmPanel.RejectButton");
+                WaitServerLog(Run, "SocietyRequestAgreeEvent { HostID=" + DanID + ", Agree=False }");
+                Assert.DoesNotContain(Run.WaitShow("CountLabel", "0/50"), Line => Line.StartsWith("ConfirmPanel.InfoLabel1"));
+
+                // Search by ID and invite, then the invitees answer.
+                Run.Game.Send("click InviteTab");
+                Run.WaitShow("ID4", AnnID.ToString("D5"));
+                foreach (string[] ID in new[] { BobID, CatID })
+                {
+                    for (int i = 0; i < 4; i++) Run.Game.Send("type Input" + (i + 1) + " " + ID[i]);
+                    Run.Game.Send("click SearchButton");
+                    Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "to be your friend?");
+                    Run.Game.Send("click MsgBoxYNUIPanel.YesButton");
+                        WaitServerLog(Run, "SocietyRequestInviteEvent { InviteeID=" + (ID == BobID ? Bob.ID : Cat.ID) + " }");
+                }
+                Bob.Pump(() => Bob.Cnt.Society.WaitAgreedCount == 1);
+                Bob.Cnt.Society.RespondFriend(AnnID, true);
+                using (Cat = new Player(Run, "cat@test.com", "Cat"))
+                    Cat.Cnt.Society.RespondFriend(AnnID, true);
+                // The first friend completes "Have a friend"; its box is closed.
+                Run.WaitShow("MsgBoxYNIconUIPanel.ContentLabel", "Friendly");
+                Run.Game.Send("click MsgBoxYNIconUIPanel.NoButton");
+
+                // The list, sorted by who is online: Cat (away) before Bob, then the other way round.
+                Run.Game.Send("click ListTab");
+                Run.WaitShow("CountLabel", "2/50");
+                Run.Game.Send("click SortOnlineButton");
+                Thread.Sleep(300);
+                Assert.Equal(new[] { "ListPanel.InfoLabel1: Cat", "ListPanel.InfoLabel1: Bob" }, Lines(Run.Show(), "ListPanel.InfoLabel1"));
+                Run.Game.Send("click SortOnlineButton");
+                Thread.Sleep(300);
+                Assert.Equal(new[] { "ListPanel.InfoLabel1: Bob", "ListPanel.InfoLabel1: Cat" }, Lines(Run.Show(), "ListPanel.InfoLabel1"));
+
+                // A gift to Bob, then to all (Cat only: Bob has had his today).
+                Run.Game.Send("click GiftTab");
+                Run.WaitShow("FriendPanel.InfoLabel1", "Bob");
+                Run.Game.Send("click ItemPanel.1");
+                Run.Game.Send("click FriendPanel.SendButton");
+                WaitServerLog(Run, "SocietyRequestGiftEvent { FriendID=" + Bob.ID + ", GiftID=1 }");
+                Run.Game.Send("click SendAllButton");
+                WaitServerLog(Run, "SocietyRequestGiftEvent { FriendID=0, GiftID=1 }");
+                // Each friend's next gift waits (GiftTime): both had theirs.
+                WaitServerLog(Run, "created MailGiftEntity");
+                Assert.Equal(2, Array.FindAll(Run.Server.LogLines(), Line => Line.Contains("updated SocietyEntity") && Line.Contains("GiftTime=")).Length);
+
+                // Bob is removed.
+                Run.Game.Send("click ListTab");
+                Run.WaitShow("ListPanel.InfoLabel1", "Bob");
+                Run.Game.Send("click ListPanel.RemoveButton");
+                Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "Remove Bob from your friends?");
+                Run.Game.Send("click MsgBoxYNUIPanel.YesButton");
+                Assert.Equal(new[] { "ListPanel.InfoLabel1: Cat" }, Lines(Run.WaitShow("CountLabel", "1/50"), "ListPanel.InfoLabel1"));
+                Bob.Dispose();
+            }
+        }
+
+        [Fact]
+        public void FriendRequestIsAcceptedThroughTheSocietyComponent()
+        {
+            using (GameRun Run = new GameRun())
+            using (Player Bob = new Player(Run, "bob@test.com", "Bob"))
+            using (Player Ann = new Player(Run, "ann@test.com", "Ann"))
+            {
+                Bob.Cnt.Society.InviteFriend(Ann.ID);
+                Ann.Pump(() => Ann.Cnt.Society.WaitAgreedCount == 1);
+                Ann.Cnt.Society.RespondFriend(Bob.ID, true);
+                Ann.Pump(() => Ann.Cnt.Society.FriendCount == 1);
+                Bob.Pump(() => Bob.Cnt.Society.FriendCount == 1);
+                Assert.Equal("Bob", Ann.Cnt.Society.GetSocietyEntity(Bob.ID).TargetName);
+            }
+        }
+
+        [Fact]
+        public void RankShowsTheTopTenWithThePlayersOwnRowAndThePKRank()
+        {
+            using (GameRun Run = new GameRun())
+            {
+                using (new Player(Run, "bob@test.com", "Bob"))
+                using (new Player(Run, "cat@test.com", "Cat")) { }
+                Run.Start();
+                Run.SignUpAndCreate("ann@test.com", "secret1", "Ann");
+                GoToTown(Run, 4);
+                Run.Game.Send("click MainMenuBRPanel.Button3");
+                List<string> Screen = Run.WaitShow("RankWindowPanel.NameInfoLabel", "Ann");
+                Assert.Equal(new[] { "RankWindowPanel.OrderLabel: 1", "RankWindowPanel.OrderLabel: 2", "RankWindowPanel.OrderLabel: 3", "RankWindowPanel.OrderLabel: 3" },
+                    Lines(Screen, "RankWindowPanel.OrderLabel"));
+                // Equal scores: the player comes first among them; the last row is the player's own rank.
+                Assert.Equal(new[] { "RankWindowPanel.NameInfoLabel: Ann", "RankWindowPanel.NameInfoLabel: Bob", "RankWindowPanel.NameInfoLabel: Cat", "RankWindowPanel.NameInfoLabel: Ann" },
+                    Lines(Screen, "RankWindowPanel.NameInfoLabel"));
+                Assert.Contains(Screen, Line => Line.StartsWith("RankWindowPanel.RemainingTimerLabel: Resets in "));
+
+                // The PVP chapter's rank button: back in town, the PK score list.
+                Run.Game.Send("click ReturnPanel.ReturnButton");
+                Run.Game.Send("drag FarUIPanel.TownSlicedSprite4 50,0");
+                Thread.Sleep(700);
+                Run.Game.Send("drag FarUIPanel.TownSlicedSprite3 50,0");
+                Thread.Sleep(700);
+                Run.SendAndWaitLog("click MainMenuBRPanel.Button2", "TownStage : OnLeave");
+                Run.Game.Send("click UIDraggablePanel.1VS1Button2");
+                WaitServerLog(Run, "RankRequestRankingListEvent { RankType=1 }");
+                Run.WaitShow("RankWindowPanel.NameInfoLabel", "Ann");
+            }
+        }
+
+        [Fact]
+        public void AchievementsListFilterAndPageAndACompletedOneShowsItsBox()
+        {
+            using (GameRun Run = new GameRun())
+            {
+                // Ann's third login day completes "Log in on three days": the tracker asks, the server reports it.
+                new Player(Run, "ann@test.com", "Ann").Dispose();
+                NextDay(Run);
+                new Player(Run, "ann@test.com", "Ann").Dispose();
+                NextDay(Run);
+                LogIn(Run, "ann@test.com", "Ann");
+                Run.WaitShow("MsgBoxYNIconUIPanel.ContentLabel", "Regular");
+                Assert.Contains(Run.Show(), Line => Line == "MsgBoxYNIconUIPanel.TitleLabel: Achievement complete");
+                WaitServerLog(Run, "TownRequestCompleteAchievementEvent { AchievementID=4 }");
+                Run.Game.Send("click MsgBoxYNIconUIPanel.NoButton");
+
+                GoToTown(Run, 4);
+                Run.Game.Send("click MainMenuBRPanel.Button2");
+                List<string> Screen = Run.WaitShow("AchievementPanel.Content", "Have 2000 coins.");
+                Assert.Equal(new[] { "AchievementPanel.Name: ???", "AchievementPanel.Name: ???", "AchievementPanel.Name: ???" }, Lines(Screen, "AchievementPanel.Name"));
+                Run.Game.Send("click NextButton");
+                Assert.Equal(new[] { "AchievementPanel.Name: Regular" }, Lines(Run.WaitShow("AchievementPanel.Content", "Log in on three days."), "AchievementPanel.Name"));
+                Run.Game.Send("click PreviousButton");
+                Run.WaitShow("AchievementPanel.Content", "Have 2000 coins.");
+                Run.Game.Send("click CompletedButton");
+                Thread.Sleep(300);
+                Assert.Equal(new[] { "AchievementPanel.Content: Log in on three days." }, Lines(Run.Show(), "AchievementPanel.Content"));
+            }
+        }
+
+        [Fact]
+        public void ScholarshipScreenShowsTheScholarshipsReached()
+        {
+            using (GameRun Run = new GameRun())
+            {
+                Run.Start();
+                Run.SignUpAndCreate("ann@test.com", "secret1", "Ann");
+                GoToTown(Run, 4);
+                Run.Game.Send("click MainMenuBRPanel.Button1");
+                List<string> Screen = Run.WaitShow("ScholarshipPanel.Name", "Pupil");
+                Assert.Equal(new[] { "ScholarshipPanel.Name: Pupil", "ScholarshipPanel.Name: ???", "ScholarshipPanel.Name: ???", "ScholarshipPanel.Name: ???", "ScholarshipPanel.Name: ???" },
+                    Lines(Screen, "ScholarshipPanel.Name"));
+                Assert.Contains("ScholarshipPanel.Content: Reach level 2.", Screen);
+            }
+        }
+
+        [Fact]
+        public void LoginGiftShowsTheDaysAndTheSpecialGiftOnANewLoginDay()
+        {
+            using (GameRun Run = new GameRun())
+            {
+                using (Player Ann = new Player(Run, "ann@test.com", "Ann"))
+                {
+                    // Ann has been through the tutorial (the finished bit of UserFlag, Flags.EUserFlagType.EFT_FINISH_TRAIN).
+                    TownPlayerEntity Town = Ann.Cnt.Town.GetPlayerEntity().CastTo<TownPlayerEntity>();
+                    Town.UserFlag |= 1;
+                    Town.MakeClean();
+                }
+                NextDay(Run);
+                LogIn(Run, "ann@test.com", "Ann");
+                List<string> Screen = Run.WaitShow("SpecialGift.Msg", "Day 2");
+                Assert.Equal(new[] { "GiftPanel.Name: Coins", "GiftPanel.Name: Energy", "GiftPanel.Name: Potions", "GiftPanel.Name: Coins",
+                    "GiftPanel.Name: Energy", "GiftPanel.Name: Coins", "GiftPanel.Name: Gems" }, Lines(Screen, "GiftPanel.Name"));
+                Assert.Contains("SpecialGift.Name: Small Potion", Screen);
+                Assert.Contains("SpecialGift.Msg: 1 more days for the special gift", Screen);
+            }
+        }
+
+        [Fact]
+        public void SystemMenuShowsHelpPrivacyAndCreditsDisablesBindAndContactAndLogsOut()
+        {
+            using (GameRun Run = new GameRun())
+            {
+                Run.Start("--country", "ECV_TAIWAN");
+                Run.SignUpAndCreate("ann@test.com", "secret1", "Ann");
+                GoToTown(Run, 6);
+                Run.Game.Send("click MainMenuBRPanel.Button1");
+                Assert.Equal(new[] { "ClipViewPanel.Label: Bind account", "ClipViewPanel.Label: Log out", "ClipViewPanel.Label: Other" },
+                    Lines(Run.WaitShow("ClipViewPanel.Label", "Other"), "ClipViewPanel.Label"));
+                Run.Game.Send("click ClipViewPanel.CloneItem 1");
+                Run.WaitShow("MsgBoxOKUIPanel.ContentLabel", "This function is not open yet.");
+                Run.Game.Send("click MsgBoxOKUIPanel.OKButton");
+                Run.WaitShow("ClipViewPanel.Label", "Bind account");
+                Run.Game.Send("click ClipViewPanel.CloneItem 3");
+                Run.WaitShow("ClipViewPanel.Label", "Credits");
+
+                Run.Game.Send("click ClipViewPanel.CloneItem 2");
+                Run.WaitShow("MsgBoxOKUIPanel.ContentLabel", "This function is not open yet.");
+                Run.Game.Send("click MsgBoxOKUIPanel.OKButton");
+                Run.WaitShow("ClipViewPanel.Label", "Privacy");
+                Run.Game.Send("click ClipViewPanel.CloneItem 3");
+                Run.WaitShow("MsgBoxOKBigUIPanel.UILabel", "We keep your account name");
+                Run.Game.Send("click MsgBoxOKBigUIPanel.OKButton");
+                Run.WaitShow("ClipViewPanel.Label", "Credits");
+                Run.Game.Send("click ClipViewPanel.CloneItem 4");
+                Assert.Contains("MsgBoxOKBigUIPanel.UILabel: Game design: the Quamezo team / Art: the Quamezo art team / Thank you for playing!", Run.WaitShow("MsgBoxOKBigUIPanel.TitleLabel", "Credits"));
+                Run.Game.Send("click MsgBoxOKBigUIPanel.OKButton");
+
+                // Help: the eight sub-menus of the Guide table, one's entries, one entry's text.
+                Run.WaitShow("ClipViewPanel.Label", "Help");
+                Run.Game.Send("click ClipViewPanel.CloneItem 1");
+                Assert.Equal(8, Lines(Run.WaitShow("ClipViewPanel.Label", "Rank"), "ClipViewPanel.Label").Count);
+                Run.Game.Send("click ClipViewPanel.CloneItem 6");
+                Assert.Equal(new[] { "ClipViewPanel.Label: Friends", "ClipViewPanel.Label: Gifts" }, Lines(Run.WaitShow("ClipViewPanel.Label", "Gifts"), "ClipViewPanel.Label"));
+                Run.Game.Send("click ClipViewPanel.CloneItem 2");
+                Run.WaitShow("MsgBoxOKBigUIPanel.UILabel", "Send a gift to a friend once a day.");
+                Run.Game.Send("click MsgBoxOKBigUIPanel.OKButton");
+                Run.WaitShow("ClipViewPanel.Label", "Gifts");
+
+                // Back up to the main menu; log out: the login screen, connected again.
+                Run.Game.Send("click CommonMenuUIPanel.CancelButton");
+                Run.WaitShow("ClipViewPanel.Label", "Rank");
+                Run.Game.Send("click CommonMenuUIPanel.CancelButton");
+                Run.WaitShow("ClipViewPanel.Label", "Credits");
+                Run.Game.Send("click CommonMenuUIPanel.CancelButton");
+                Run.WaitShow("ClipViewPanel.Label", "Log out");
+                Run.Game.Send("click ClipViewPanel.CloneItem 2");
+                Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "Log out of the game?");
+                int Connections = Array.FindAll(Run.Server.LogLines(), Line => Line.Contains("connected from")).Length;
+                Run.Game.Send("click MsgBoxYNUIPanel.YesButton");
+                Run.WaitShow("LoginUIPanel.AccountInput");
+                WaitServerLog(Run, "#" + (Connections + 1) + " connected from");
+            }
+        }
+
+        [Fact]
+        public void TheBackKeyAsksAndYesShutsTheGameDown()
+        {
+            using (GameRun Run = new GameRun())
+            {
+                // An Android player reads its bundles from its APK's assets, here its data folder's.
+                Directory.CreateSymbolicLink(Path.Combine(Run.DataPath, "assets"), Path.Combine(GameRun.Root, "start", "AssetBundles"));
+                Run.Start("--platform", "Android");
+                Run.SignUpAndCreate("ann@test.com", "secret1", "Ann");
+                Run.Game.Send("key Escape");
+                Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "Quit the game?");
+                Run.Game.Send("click MsgBoxYNUIPanel.YesButton");
+                Assert.True(Run.Game.HasExited);
+            }
+        }
+
+        [Fact]
+        public void ClaimingAnItemIntoAFullBagShowsTheBagFullBox()
+        {
+            using (GameRun Run = new GameRun())
+            {
+                using (Player Ann = new Player(Run, "ann@test.com", "Ann"))
+                {
+                    // 28 more stacks of potions fill the function bag (30); then a mail with two potions (the console's sendmail).
+                    Ann.Cnt.Town.GMAddItem(6011, 280);
+                    Ann.Pump(() => Ann.Cnt.Town.GetPlayerEntity().CastTo<TownPlayerEntity>().m_ItemEntityes[EItemType.EIT_FUNCTION].Count == 30);
+                    Ann.Cnt.TriggerCommand(new[] { "mail", "sendmail", "6011", "2" });
+                }
+                WaitServerLog(Run, "created MailEntity");
+
+                LogIn(Run, "ann@test.com", "Ann");
+                GoToTown(Run, 5);
+                Run.Game.Send("click MainMenuBRPanel.Button2");
+                Run.WaitShow("PanelClipView.InfoLabel", "Small Potion x2");
+                Run.Game.Send("click PanelClipView.MailItem 2");
+                Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "Take the attachment?");
+                Run.Game.Send("click MsgBoxYNUIPanel.YesButton");
+                Run.WaitShow("MsgBoxOKUIPanel.TitleLabel", "CONFIRM");
+                Assert.Contains("PanelWindow.CountLabel: 2/50", Run.Show());
+                Assert.DoesNotContain(Run.Server.LogLines(), Line => Line.Contains("MailRequestOperationEvent"));
+            }
+        }
+    }
+}
