@@ -58,6 +58,41 @@ namespace Game.Tests
         /// <summary>The player's id as the invite page shows it: four sections of five digits.</summary>
         public string[] Sections { get { return Cnt.Society.GetSectionID(ID).ConvertAll(Each => Each.ToString("D5")).ToArray(); } }
 
+        /// <summary>
+        /// A level fight of the TownComponent (Literature, Words I, easy), each question answered right from the server's
+        /// question bank, to its end (the score, the reward, then game over).
+        /// </summary>
+        public void FightLevel()
+        {
+            Dictionary<ushort, ushort> Answers = new Dictionary<ushort, ushort>();
+            foreach (string Line in File.ReadAllLines(Path.Combine(GameRun.Root, "stubs", "GameServer", "questions.tsv"))[1..])
+                Answers[ushort.Parse(Line.Split('\t')[0])] = ushort.Parse(Line.Split('\t')[8]);
+            ushort Asked = 0;
+            bool Started = false, Over = false;
+            TownComponent.OnEventHandler OnQuestion = Evt => Asked = Evt.CastTo<GameNotifyQuestionEvent>().Number;
+            TownComponent.OnGameHandler OnStart = () => Started = true, OnOver = () => Over = true;
+            Cnt.Town.OnQuestionEvent += OnQuestion;
+            Cnt.Town.OnGameStart += OnStart;
+            Cnt.Town.OnGameOver += OnOver;
+            Cnt.Town.SelectGameMode(0);
+            Cnt.Town.SelectMap(101);
+            Cnt.Town.SelectLevel(1);
+            Cnt.Town.SelectDifficulty(1);
+            Pump(() => Started);
+            while (!Over)
+            {
+                Asked = 0;
+                Cnt.Town.RequestQuestion();
+                Pump(() => Asked != 0 || Over);
+                if (Asked != 0)
+                    Cnt.Town.SendAnswer(Answers[Asked]);
+                Settle();
+            }
+            Cnt.Town.OnQuestionEvent -= OnQuestion;
+            Cnt.Town.OnGameStart -= OnStart;
+            Cnt.Town.OnGameOver -= OnOver;
+        }
+
         /// <summary>Runs the client until the condition holds.</summary>
         public void Pump(Func<bool> Done)
         {
@@ -109,6 +144,18 @@ namespace Game.Tests
         static List<string> Lines(List<string> Screen, string Key)
         {
             return Screen.FindAll(Line => Line.StartsWith(Key + ": "));
+        }
+
+        /// <summary>Repeats `show` until the key's lines are the texts, in that order.</summary>
+        static void WaitLines(GameRun Run, string Key, params string[] Texts)
+        {
+            Stopwatch Clock = Stopwatch.StartNew();
+            List<string> Found;
+            while (string.Join("\n", Found = Lines(Run.Show(), Key)) != string.Join("\n", Array.ConvertAll(Texts, Text => Key + ": " + Text)))
+            {
+                if (Clock.ElapsedMilliseconds > 20000) throw new TimeoutException(Key + ": " + string.Join(", ", Found));
+                Thread.Sleep(200);
+            }
         }
 
         /// <summary>The server's clock moves a day on, from its console.</summary>
@@ -221,11 +268,9 @@ namespace Game.Tests
                 Run.Game.Send("click ListTab");
                 Run.WaitShow("CountLabel", "2/50");
                 Run.Game.Send("click SortOnlineButton");
-                Thread.Sleep(300);
-                Assert.Equal(new[] { "ListPanel.InfoLabel1: Cat", "ListPanel.InfoLabel1: Bob" }, Lines(Run.Show(), "ListPanel.InfoLabel1"));
+                WaitLines(Run, "ListPanel.InfoLabel1", "Cat", "Bob");
                 Run.Game.Send("click SortOnlineButton");
-                Thread.Sleep(300);
-                Assert.Equal(new[] { "ListPanel.InfoLabel1: Bob", "ListPanel.InfoLabel1: Cat" }, Lines(Run.Show(), "ListPanel.InfoLabel1"));
+                WaitLines(Run, "ListPanel.InfoLabel1", "Bob", "Cat");
 
                 // A gift to Bob, then to all (Cat only: Bob has had his today).
                 Run.Game.Send("click GiftTab");
@@ -323,24 +368,29 @@ namespace Game.Tests
                 Run.Game.Send("click PreviousButton");
                 Run.WaitShow("AchievementPanel.Content", "Have 2000 coins.");
                 Run.Game.Send("click CompletedButton");
-                Thread.Sleep(300);
-                Assert.Equal(new[] { "AchievementPanel.Content: Log in on three days." }, Lines(Run.Show(), "AchievementPanel.Content"));
+                WaitLines(Run, "AchievementPanel.Content", "Log in on three days.");
             }
         }
 
         [Fact]
-        public void ScholarshipScreenShowsTheScholarshipsReached()
+        public void FightRewardsLevelUpTheScholarshipWhichItsScreenShows()
         {
             using (GameRun Run = new GameRun())
             {
-                Run.Start();
-                Run.SignUpAndCreate("ann@test.com", "secret1", "Ann");
+                // Won fights raise Ann to level 2; the town component then asks for the scholarship that level reaches.
+                using (Player Ann = new Player(Run, "ann@test.com", "Ann"))
+                    for (int Fights = 0; Fights < 3 && Ann.Cnt.Town.GetPlayerEntity().CastTo<TownPlayerEntity>().Level < 2; Fights++)
+                        Ann.FightLevel();
+                WaitServerLog(Run, "TownRequestUpgradeScholarshipEvent { ScholarshipID=2 }");
+                WaitServerLog(Run, "Scholarship=2");
+
+                LogIn(Run, "ann@test.com", "Ann");
                 GoToTown(Run, 4);
                 Run.Game.Send("click MainMenuBRPanel.Button1");
-                List<string> Screen = Run.WaitShow("ScholarshipPanel.Name", "Pupil");
-                Assert.Equal(new[] { "ScholarshipPanel.Name: Pupil", "ScholarshipPanel.Name: ???", "ScholarshipPanel.Name: ???", "ScholarshipPanel.Name: ???", "ScholarshipPanel.Name: ???" },
+                List<string> Screen = Run.WaitShow("ScholarshipPanel.Name", "Student");
+                Assert.Equal(new[] { "ScholarshipPanel.Name: Pupil", "ScholarshipPanel.Name: Student", "ScholarshipPanel.Name: ???", "ScholarshipPanel.Name: ???", "ScholarshipPanel.Name: ???" },
                     Lines(Screen, "ScholarshipPanel.Name"));
-                Assert.Contains("ScholarshipPanel.Content: Reach level 2.", Screen);
+                Assert.Contains("ScholarshipPanel.Content: Reach level 3 and save 2000 coins.", Screen);
             }
         }
 
