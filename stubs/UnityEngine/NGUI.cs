@@ -169,6 +169,9 @@ public class UIToggle : MonoBehaviour
 	public bool startsActive;
 	public bool optionCanBeNone;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
+	/// <summary>NGUI's older notice, still kept: the receiver hears functionName(state) as the value changes.</summary>
+	public GameObject eventReceiver;
+	public string functionName = "OnActivate";
 	[SerializeField] bool m_Value;
 	bool m_Started;
 
@@ -189,6 +192,8 @@ public class UIToggle : MonoBehaviour
 		if (startsActive) { m_Value = false; Set(true); }
 	}
 	void OnClick() { if (enabled) value = !value; }
+	/// <summary>One of a group is turned off only by another being turned on (or when the group may have none on).</summary>
+	bool Grouped { get { return group != 0 || radioButtonRoot != null; } }
 
 	bool InGroupWith(UIToggle Other)
 	{
@@ -196,7 +201,6 @@ public class UIToggle : MonoBehaviour
 		if (group != 0) return Other.group == group;
 		return radioButtonRoot != null && Other.radioButtonRoot == radioButtonRoot;
 	}
-	bool Grouped { get { return group != 0 || radioButtonRoot != null; } }
 	/// <summary>Turning one on turns the rest of its group off; onChange fires on every change, current being the
 	/// toggle that changed.</summary>
 	void Set(bool State)
@@ -207,7 +211,11 @@ public class UIToggle : MonoBehaviour
 		m_Value = State;
 		UIToggle Previous = current;
 		current = this;
-		try { EventDelegate.Execute(onChange); }
+		try
+		{
+			EventDelegate.Execute(onChange);
+			if (eventReceiver != null && !string.IsNullOrEmpty(functionName)) eventReceiver.SendMessage(functionName, State, SendMessageOptions.DontRequireReceiver);
+		}
 		finally { current = Previous; }
 	}
 }

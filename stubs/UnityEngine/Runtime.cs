@@ -1,4 +1,4 @@
-// Stand-in for Unity's runtime services: Time, Application (as a standalone player), Debug (to the
+// Stand-in for Unity's runtime services: Time, Application (a standalone player unless the host sets its platform), Debug (to the
 // console), PlayerPrefs (kept in a file), Resources and TextAsset (files under dataPath/Resources),
 // ScriptableObject, WWW (file:// reads, asset bundles read from a folder, http(s) sent for real, to
 // a local stand-in where the host redirects an address),
@@ -39,7 +39,8 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
+		/// <summary>A standalone player unless the host says otherwise.</summary>
+		public static RuntimePlatform platform { get; set; } = RuntimePlatform.WindowsPlayer;
 		/// <summary>The player's data folder; the host sets it.</summary>
 		public static string dataPath { get; set; } = Path.Combine(Directory.GetCurrentDirectory(), "Data");
 		public static string persistentDataPath { get { return dataPath; } }
@@ -152,16 +153,17 @@ namespace UnityEngine
 		/// carries, engine or game scripts, e.g. ": SkinnedMeshRenderer Animation" or "Bip01/Bip01 Head", and values
 		/// as member=value, set on the last component so far of the object that has the member (a Transform's
 		/// localPosition=x,y,z too): a number, true/false, an enum's name, a vector x,y,z, a word, or the path below
-		/// the root of an object or of its component; "inactive" leaves the object inactive. A first line "..." keeps the
-		/// prefab a placeholder for what it does not list; a path ending in "..." keeps that object one. No script of the
+		/// the root of an object or of its component; "inactive" (or active=False) leaves the object inactive. A line "..." keeps
+		/// the prefab a placeholder for what it does not list; a path ending in "..." keeps that object one. No script of the
 		/// asset itself wakes.</summary>
 		static GameObject Prefab(string Name, string[] Lines)
 		{
-			bool Partial = Lines.Length > 0 && Lines[0].Trim() == "...";
+			bool Partial = Array.Exists(Lines, Line => Line.Trim() == "...");
 			GameObject Root = new GameObject(Name, false) { m_Placeholder = Lines.Length == 0 || Partial, m_ActiveSelf = false };
 			List<Action> Values = new List<Action>();
-			foreach (string Line in Partial ? Lines[1..] : Lines)
+			foreach (string Line in Lines)
 			{
+				if (Line.Trim() == "...") continue;
 				string[] Parts = Line.Split(new[] { ':' }, 2);
 				bool Open = Parts[0].TrimEnd().EndsWith("...");
 				GameObject Go = Below(Root, Open ? Parts[0].TrimEnd().Substring(0, Parts[0].TrimEnd().Length - 3) : Parts[0], true);
@@ -169,7 +171,7 @@ namespace UnityEngine
 				foreach (string Each in Parts.Length > 1 ? Parts[1].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries) : new string[0])
 				{
 					string[] Pair = Each.Split(new[] { '=' }, 2);
-					if (Each == "inactive") { Go.m_ActiveSelf = false; continue; }
+					if (Each == "inactive" || Each == "active=False") { Go.m_ActiveSelf = false; continue; }
 					if (Pair.Length == 1) { Go.AddComponent(GameType(Each)); continue; }
 					Component Target = Go.m_Components.FindLast(C => Member(C.GetType(), Pair[0]) != null);
 					MemberInfo M = Member(Target.GetType(), Pair[0]);
@@ -192,7 +194,7 @@ namespace UnityEngine
 			{
 				Transform Next = T.m_Children.Find(Each => Each.name == Child);
 				if (Next == null && !Make) throw new ArgumentException("no object " + Path + " in prefab " + Root.name);
-				if (Next == null) { Next = new GameObject(Child, false).transform; Next.SetParentSilently(T); }
+				if (Next == null) { Next = new GameObject(Child, false).transform; Next.SetParentSilently(T); PlayerLoop.s_Listed.Add(Child); }
 				T = Next;
 			}
 			return T.gameObject;
@@ -339,7 +341,7 @@ namespace UnityEngine
 		public void AddField(string Name, int Value) { AddField(Name, Value.ToString()); }
 	}
 
-	/// <summary>A file:// read (a folder ending in .assetbundle is an asset bundle), or an http(s) request sent for real.</summary>
+	/// <summary>A file:// or jar:file:// read (a folder ending in .assetbundle is an asset bundle), or an http(s) request sent for real.</summary>
 	public class WWW : IDisposable
 	{
 		static readonly HttpClient s_Http = new HttpClient();
@@ -354,6 +356,8 @@ namespace UnityEngine
 		{
 			url = Url;
 			bytes = new byte[0];
+			// An Android player's "jar:file://APK!/assets/..." is read from the unpacked APK, its data folder.
+			if (Url.StartsWith("jar:file://")) Url = Url.Substring(4).Replace("!/", "/");
 			if (Url.StartsWith("file://"))
 			{
 				string Local = Url.Substring("file://".Length);
