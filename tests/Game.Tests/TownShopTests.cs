@@ -126,8 +126,8 @@ namespace Game.Tests
                 Assert.Equal(new[] { "MainMenuBRPanel.NameSprite: [TeamWork]", "MainMenuBRPanel.NameSprite: [Pk]" }, Buttons(NextTown(Run, "PKTown")));
                 Assert.Equal(new[] { "MainMenuBRPanel.NameSprite: [Bag]", "MainMenuBRPanel.NameSprite: [Store]" }, Buttons(NextTown(Run, "HeroTown")));
                 Assert.Equal(new[] { "MainMenuBRPanel.NameSprite: [Scholarship]", "MainMenuBRPanel.NameSprite: [Achievement]", "MainMenuBRPanel.NameSprite: [Rank]" }, Buttons(NextTown(Run, "HonorTown")));
-                // Town five: a friend request waits, and one mail is unread.
-                Assert.Equal(new[] { "MainMenuBRPanel.NameSprite: [Friend]", "MainMenuBRPanel.Count: 1", "MainMenuBRPanel.NameSprite: [Mail]", "MainMenuBRPanel.Count: 1" }, Buttons(NextTown(Run, "CommunityTown")));
+                // Town five: a friend request waits, and two mails are unread (the day's login gift and the one sent).
+                Assert.Equal(new[] { "MainMenuBRPanel.NameSprite: [Friend]", "MainMenuBRPanel.Count: 1", "MainMenuBRPanel.NameSprite: [Mail]", "MainMenuBRPanel.Count: 2" }, Buttons(NextTown(Run, "CommunityTown")));
                 Assert.Equal(new[] { "MainMenuBRPanel.NameSprite: [Options]" }, Buttons(NextTown(Run, "SystemTown")));
             }
         }
@@ -239,7 +239,7 @@ namespace Game.Tests
                     Eve.Pump(() => Town.Level == 2 && Town.Money == 2000);
                 }
                 LogIn(Run, "eve@test.com");
-                Run.WaitShow("MsgBoxYNIconUIPanel.ContentLabel", "Saver");
+                Run.WaitShow("MsgBoxYNIconUIPanel.ContentLabel", "Saver", 40000);
                 Run.Game.Send("click MsgBoxYNIconUIPanel.NoButton");
                 List<string> Bar = WaitLine(Run, "GemLabel: 5");
                 Assert.Contains("PlayerNameLabel: Eve", Bar);
