@@ -8,6 +8,7 @@
 //   drag KEY DX,DY   a finger moved across the object
 //   hold KEY         a long press on the object
 //   facebook USER    the login screen's Facebook button tapped, and the Facebook login answered as USER
+//   console LINE     a line typed into the debug console: the game client's console commands (e.g. town arenaenergy 1)
 //   quit
 // Settings: --data DIR (the player's data folder, default start/Data), --login ELVMOGU|ELVCOOLGW|ELV_ALVIRO,
 // --signin URL (the web sign-in service's address in place of the code's fixed one), --facebook true
@@ -134,6 +135,7 @@ public static class Program
 				case "drag": Drag(Words[1], Words[2]); break;
 				case "hold": Hold(Words[1]); break;
 				case "facebook": Facebook(Words[1]); break;
+				case "console": Game.GetInstance().GetGameClient().TriggerCommand(Line.Substring(8).Split(' ')); break;
 				case "quit": Application.Quit(); break;
 				case "": break;
 				default: Console.WriteLine("unknown command: " + Words[0]); break;

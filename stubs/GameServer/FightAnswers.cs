@@ -807,23 +807,25 @@ namespace GameServer
 			if (F.m_Npc.HP != 0 && F.m_Player.HP != 0 && F.m_Asked < PK_QUESTIONS)
 				return;
 
-			// The duel's end: the result, the PK score (a win +10, a loss -10, not below 0) and the report.
+			// The duel's end: the PK score (a win +10, a loss -10, not below 0) and the PK rank it gives, then the result and
+			// the report.
 			F.m_Running = false;
 			EPKResult Outcome = PKResult(F.m_Right, F.m_RivalRight, F.m_Player.HP, F.m_Npc.HP);
+			if (Outcome != EPKResult.EPKR_DRAW)
+			{
+				bool Won = Outcome <= EPKResult.EPKR_WIN_HP;
+				TownPlayerEntity Town = (TownPlayerEntity)Sess.GetEntity(EGatewayChannelID.EGCID_TOWN, CharOf(Sess).m_PlayerID);
+				Update(Sess, EGatewayChannelID.EGCID_TOWN, Town, "PKScore", Won ? Town.PKScore + 10u : Math.Max(10u, Town.PKScore) - 10u);
+				TownAnswers.OnPKScore(CharOf(Sess).m_PlayerID);
+				F.m_Winner = Won ? CharOf(Sess).m_Name : F.m_Rival.Name;
+				F.m_Loser = Won ? F.m_Rival.Name : CharOf(Sess).m_Name;
+			}
 			GameNotifyPKScoreEvent Result = new GameNotifyPKScoreEvent();
 			Result.Result = (byte)Outcome;
 			Result.PlayerCorrectCounts = F.m_Right;
 			Result.RivalCorrectCounts = F.m_RivalRight;
 			Result.RivalScore = F.m_Rival.Score;
 			Notify(Sess, F.m_Channel, Result);
-			if (Outcome != EPKResult.EPKR_DRAW)
-			{
-				bool Won = Outcome <= EPKResult.EPKR_WIN_HP;
-				TownPlayerEntity Town = (TownPlayerEntity)Sess.GetEntity(EGatewayChannelID.EGCID_TOWN, CharOf(Sess).m_PlayerID);
-				Update(Sess, EGatewayChannelID.EGCID_TOWN, Town, "PKScore", Won ? Town.PKScore + 10u : Math.Max(10u, Town.PKScore) - 10u);
-				F.m_Winner = Won ? CharOf(Sess).m_Name : F.m_Rival.Name;
-				F.m_Loser = Won ? F.m_Rival.Name : CharOf(Sess).m_Name;
-			}
 			Notify(Sess, F.m_Channel, new GameNotifyGameOverEvent());
 		}
 	}

@@ -134,6 +134,8 @@ namespace GameServer
 			foreach (byte Page in P.m_Achievements.Keys.ToList())
 				P.m_Achievements[Page] = Show(P, TOWN, P.m_Achievements[Page]);
 			Notify(P, TOWN, new TownNotifyStartTrackingAchievementEvent());
+			// The player's place in the PK ranking, on the rank player entity.
+			OwnRank(P, 1);
 
 			foreach (ulong Target in P.m_Society.Keys.ToList())
 			{
@@ -772,11 +774,25 @@ namespace GameServer
 
 		// ===== Rankings =====
 
-		/// <summary>The known players, best first by score (rank type 0) or PK score (1).</summary>
-		static List<Player> Ranking(byte RankType)
+		/// <summary>
+		/// The ranked rows, best first: the known players by score (rank type 0) or PK score (1); the PK ranking holds
+		/// the duel bots of rivals.tsv as well, the players the PK server offers as rivals.
+		/// </summary>
+		static List<SRankInfo> Ranking(byte RankType)
 		{
-			return s_Players.Values.OrderByDescending(Each => RankType == 0 ? Each.m_Town.Score : Each.m_Town.PKScore)
-				.ThenBy(Each => Each.m_Char.m_PlayerID).ToList();
+			List<SRankInfo> Rows = s_Players.Values.Select(Each => new SRankInfo { PlayerID = Each.m_Char.m_PlayerID, Name = Each.m_Char.m_Name,
+				Scholarship = Each.m_Town.Scholarship, Value1 = RankType == 0 ? Each.m_Town.Score : Each.m_Town.PKScore, Value2 = Each.m_Town.Level }).ToList();
+			if (RankType == 1)
+				Rows.AddRange(FightAnswers.s_Bots.Select(Bot => new SRankInfo { PlayerID = Bot.ID, Name = Bot.Name, Scholarship = (ushort)Bot.Scholarship,
+					Value1 = Bot.PKScore, Value2 = Bot.Level }));
+			Rows = Rows.OrderByDescending(Row => Row.Value1).ThenBy(Row => Row.PlayerID).ToList();
+			for (int i = 0; i < Rows.Count; ++i)
+			{
+				SRankInfo Row = Rows[i];
+				Row.Rank = (uint)i + 1;
+				Rows[i] = Row;
+			}
+			return Rows;
 		}
 
 		/// <summary>The top ten and the player's own row; the player's rank goes on the rank player entity.</summary>
@@ -784,22 +800,15 @@ namespace GameServer
 		{
 			RankNotifyRankingListEvent Top = new RankNotifyRankingListEvent();
 			Top.RankType = Evt.CastTo<RankRequestRankingListEvent>().RankType;
-			List<Player> Ranked = Ranking(Top.RankType);
-			for (int i = 0; i < Ranked.Count; ++i)
-			{
-				if (i >= 10 && Ranked[i] != P)
-					continue;
-				SRankInfo Row = new SRankInfo();
-				Row.PlayerID = Ranked[i].m_Char.m_PlayerID;
-				Row.Name = Ranked[i].m_Char.m_Name;
-				Row.Scholarship = Ranked[i].m_Town.Scholarship;
-				Row.Value1 = Top.RankType == 0 ? Ranked[i].m_Town.Score : Ranked[i].m_Town.PKScore;
-				Row.Value2 = Ranked[i].m_Town.Level;
-				Row.Rank = (uint)i + 1;
-				Top.m_RankList.Add(Row);
-			}
+			Top.m_RankList.AddRange(Ranking(Top.RankType).Where(Row => Row.Rank <= 10 || Row.PlayerID == P.m_Char.m_PlayerID));
 			Notify(P, RANK, Top);
 			OwnRank(P, Top.RankType);
+		}
+
+		/// <summary>A PK duel changed the player's PK score: its PK rank goes on the rank player entity.</summary>
+		public static void OnPKScore(ulong PlayerID)
+		{
+			OwnRank(s_Players[PlayerID], 1);
 		}
 
 		static void OnGmRanking(Player P, EntityEvent Evt)
@@ -810,7 +819,7 @@ namespace GameServer
 		static void OwnRank(Player P, byte RankType)
 		{
 			RankPlayerEntity Rank = (RankPlayerEntity)Own(P, RANK);
-			uint Place = (uint)Ranking(RankType).IndexOf(P) + 1;
+			uint Place = (uint)Ranking(RankType).FindIndex(Row => Row.PlayerID == P.m_Char.m_PlayerID) + 1;
 			if (Place != (RankType == 0 ? Rank.ScoreRank : Rank.PKScoreRank))
 				Update(P, RANK, Rank, RankType == 0 ? "ScoreRank" : "PKScoreRank", Place);
 		}

@@ -166,7 +166,7 @@ public class UIToggle : MonoBehaviour
 	public bool value
 	{
 		get { return m_Started ? m_Value : startsActive; }
-		set { if (m_Started) Set(value); else startsActive = value; }
+		set { if (!m_Started) startsActive = value; else if (value || optionCanBeNone || (group == 0 && radioButtonRoot == null)) Set(value); }
 	}
 	public bool isChecked { get { return value; } set { this.value = value; } }
 
@@ -189,7 +189,6 @@ public class UIToggle : MonoBehaviour
 	void Set(bool State)
 	{
 		bool Grouped = group != 0 || radioButtonRoot != null;
-		if (!State && Grouped && !optionCanBeNone && m_Value) return;
 		if (m_Value == State) return;
 		if (State && Grouped)
 			foreach (UIToggle Other in s_All.ToArray()) if (InGroupWith(Other) && Other.m_Value) Other.Set(false);

@@ -148,24 +148,45 @@ namespace UnityEngine
 		}
 
 		/// <summary>An empty file is a placeholder: what the code looks up in it comes into being. Otherwise each line
-		/// is an object below the root by its path of names (none: the root) and, after a colon, the engine components
-		/// it carries, e.g. ": SkinnedMeshRenderer Animation" or "Bip01/Bip01 Head".</summary>
+		/// is an object below the root by its path of names (none: the root), optionally its local position after an
+		/// @, and, after a colon, the components it carries, engine ones or the game's scripts, each optionally with
+		/// field values in braces, e.g. ": SkinnedMeshRenderer Animation", "Bip01/Bip01 Head" or
+		/// "Towns/Town1@512,0: MyUIDragPanelContents", "Towns: UIPanel MyUIDraggablePanel{m_Speed=4096}". A line "..."
+		/// lists only part of the prefab: what the code looks up in it beyond the lines comes into being.</summary>
 		static GameObject Prefab(string Name, string[] Lines)
 		{
-			GameObject Root = new GameObject(Name, false) { m_Placeholder = Lines.Length == 0 };
+			bool Partial = Lines.Length == 0 || Array.IndexOf(Lines, "...") >= 0;
+			GameObject Root = new GameObject(Name, false) { m_Placeholder = Partial };
 			foreach (string Line in Lines)
 			{
+				if (Line == "...") continue;
 				string[] Parts = Line.Split(':');
+				string[] PathAt = Parts[0].Trim().Split('@');
 				Transform T = Root.transform;
-				foreach (string Child in Parts[0].Trim().Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+				foreach (string Child in PathAt[0].Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
 				{
-					Transform Next = T.Find(Child);
-					if (Next == null) { Next = new GameObject(Child, false).transform; Next.SetParentSilently(T); }
+					Transform Next = T.m_Children.Find(Each => Each.name == Child);
+					if (Next == null) { Next = new GameObject(Child, false) { m_Placeholder = Partial }.transform; Next.SetParentSilently(T); }
 					T = Next;
+				}
+				if (PathAt.Length > 1)
+				{
+					float[] XYZ = Array.ConvertAll((PathAt[1] + ",0,0").Split(','), float.Parse);
+					T.localPosition = new Vector3(XYZ[0], XYZ[1], XYZ[2]);
 				}
 				if (Parts.Length > 1)
 					foreach (string Each in Parts[1].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
-						T.gameObject.AddComponent(typeof(Object).Assembly.GetType("UnityEngine." + Each, true));
+					{
+						string[] TypeFields = Each.TrimEnd('}').Split('{');
+						Type Kind = typeof(Object).Assembly.GetType("UnityEngine." + TypeFields[0]);
+						foreach (Assembly A in AppDomain.CurrentDomain.GetAssemblies()) Kind = Kind ?? A.GetType(TypeFields[0]);
+						Component C = T.gameObject.AddComponent(Kind);
+						foreach (string Field in TypeFields.Length > 1 ? TypeFields[1].Split(';') : new string[0])
+						{
+							FieldInfo F = Kind.GetField(Field.Split('=')[0]);
+							F.SetValue(C, Convert.ChangeType(Field.Split('=')[1], F.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+						}
+					}
 			}
 			return Root;
 		}

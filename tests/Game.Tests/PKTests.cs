@@ -1,0 +1,248 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using CharacterCreate;
+using EntityLibrary;
+using Peldevio;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The PVP menu, the PK rival screen and the PK duel, run from the start program against the game server
+    /// stand-in, by typed lines; then the PK win rule and the character parts' wrap-around.
+    /// </summary>
+    public class PKTests
+    {
+        const string SELECT = "PKSelectUIPrefab(Clone).";
+        const string FIGHT = "PKFightingUIPanel.";
+        const string MENU = "PVPChapterUIPrefab(Clone).";
+        static readonly string[][] s_Questions = File.ReadAllLines(Path.Combine(GameRun.Root, "stubs", "GameServer", "questions.tsv"))
+            .Skip(1).Select(Line => Line.Split('\t')).ToArray();
+
+        static PKTests()
+        {
+            PeldevioDebug.OnLog += (Level, Scope, Text) => { };
+        }
+
+        /// <summary>Waits until the game has logged a line with the text.</summary>
+        static void WaitLog(GameRun Run, string Text)
+        {
+            for (int Waited = 0; !Array.Exists(Run.Game.LogLines(), Line => Line.Contains(Text)); Waited += 100)
+            {
+                if (Waited > 20000) throw new TimeoutException("not logged: " + Text);
+                Thread.Sleep(100);
+            }
+        }
+
+        static string Value(List<string> Screen, string Key)
+        {
+            string Line = Screen.Find(Each => Each.StartsWith(Key + ": "));
+            return Line == null ? null : Line.Substring(Key.Length + 2);
+        }
+
+        /// <summary>The key of the line under the prefix that shows the text.</summary>
+        static string KeyOf(List<string> Screen, string Prefix, string Text)
+        {
+            return Screen.First(Line => Line.StartsWith(Prefix) && Line.EndsWith(": " + Text)).Split(':')[0];
+        }
+
+        /// <summary>A new character in the town, slid over to the PK town, in the PVP menu.</summary>
+        static List<string> ToPVPMenu(GameRun Run, string Name)
+        {
+            Run.Start();
+            Run.SignUpAndCreate(Name.ToLower() + "@test.com", "secret1", Name);
+            WaitLog(Run, "Generating Avatar");
+            Run.Game.Send("drag FarUIPanel.TownSlicedSprite1 -100,0");
+            Thread.Sleep(1000);
+            Run.Game.Send("click MainMenuBRPanel.Button2");
+            return Run.WaitShow(MENU + "1VS1Label1");
+        }
+
+        /// <summary>From the PVP menu to the rival screen, its rank list in.</summary>
+        static List<string> ToPKSelect(GameRun Run, string Name)
+        {
+            ToPVPMenu(Run, Name);
+            Run.Game.Send("click UIDraggablePanel.1VS1Button1");
+            return Run.WaitShow(SELECT + "Label7");
+        }
+
+        /// <summary>The question on screen answered, right or wrong, by its row in questions.tsv.</summary>
+        static void Answer(GameRun Run, List<string> Screen, bool Right)
+        {
+            string[] Row = s_Questions.First(Each => Each[3] == Value(Screen, "QuestionsLabel"));
+            string Code = Row[8];
+            if (!Right)
+                Code = Row[2] == "0" ? (Code == "1" ? "0" : "1") : new string(Code.Reverse().ToArray());
+            if (Row[2] == "0")
+                Run.Game.Send("click " + FIGHT + (Code == "1" ? "Yes" : "No"));
+            else if (Row[2] == "1")
+                Run.Game.Send("click " + FIGHT + "Answer" + KeyOf(Screen, "AnsLabel", Row[3 + int.Parse(Right ? Code : "1")]).Last());
+            else if (Row[2] == "2")
+                for (int i = 0; i < 4; i++)
+                {
+                    Run.Game.Send("click " + FIGHT + "Left" + (i + 1));
+                    Run.Game.Send("click " + KeyOf(Screen, FIGHT + "Right", Row[3 + Code[i] - '0']));
+                }
+            else
+                foreach (char Digit in Code)
+                    Run.Game.Send("click " + KeyOf(Screen, FIGHT + "Sort", Row[3 + Digit - '0']));
+        }
+
+        /// <summary>
+        /// Picks the second rival with an arena energy in hand and answers every question until the end panel; the
+        /// rival's HP as shown at each question.
+        /// </summary>
+        static List<string> Duel(GameRun Run, bool Right, List<string> RivalHP)
+        {
+            Run.Game.Send("console town arenaenergy 1");
+            Run.WaitShow(SELECT + "Label1", "Arena energy: 1");
+            Run.Game.Send("click " + SELECT + "Button2");
+            Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "Challenge rank 2, Basil?");
+            Run.Game.Send("click MsgBoxYNUIPanel.YesButton");
+            string Asked = null;
+            while (true)
+            {
+                List<string> Screen = Run.WaitShow("QuestionsLabel");
+                // The rank line is the end panel's last, once the end effects have played.
+                if (Value(Screen, "EndLabel4") != null)
+                    return Screen;
+                if (Value(Screen, "CurrentQuestionLabel") != Asked)
+                {
+                    Asked = Value(Screen, "CurrentQuestionLabel");
+                    RivalHP.Add(Value(Screen, "NpcHPLabel"));
+                    Answer(Run, Screen, Right);
+                }
+                Thread.Sleep(200);
+            }
+        }
+
+        [Fact]
+        public void PVPMenuPlaysAPVCMatchAndItsTeamButtonsAreDisabled()
+        {
+            using (GameRun Run = new GameRun())
+            {
+                List<string> Menu = ToPVPMenu(Run, "Pia");
+                Assert.Contains(MENU + "PVPLabel1: Arena energy: 0", Menu);
+                Assert.Contains(MENU + "1VS1Label3: PK rank: 2", Menu);
+                Assert.Contains(MENU + "1VS1Label4: PK score: 1600", Menu);
+
+                Run.Game.Send("click UIDraggablePanel.50VSButton2");
+                Run.WaitShow("MsgBoxOKUIPanel.ContentLabel", "This function is not open yet.");
+                Run.Game.Send("click MsgBoxOKUIPanel.OKButton");
+                Run.Game.Send("click UIDraggablePanel.1VS1Button1");
+                Run.WaitShow(SELECT + "Label2", "Pick a rival");
+                Assert.Contains(Run.Server.LogLines(), Line => Line.Contains("MatchNotifyPVCGameResultEvent { Result=0 }"));
+            }
+        }
+
+        [Fact]
+        public void PKSelectShowsTheTopThreeAndFiveRivalsAndWithoutArenaEnergyOffersGemsThenTheGemShop()
+        {
+            using (GameRun Run = new GameRun())
+            {
+                List<string> Screen = ToPKSelect(Run, "Pat");
+                Assert.Equal(new[] { "Ada", "Pat", "Basil" }, new[] { "Label5", "Label6", "Label7" }.Select(Key => Value(Screen, SELECT + Key)));
+                Assert.Equal(new[] { "Ada", "Basil", "Cleo", "Dora", "Emil" }, Enumerable.Range(1, 5).Select(i => Value(Screen, SELECT + "Button" + i + "Label2")));
+                Assert.Equal("Arena energy: 0", Value(Screen, SELECT + "Label1"));
+
+                Run.Game.Send("click " + SELECT + "Button3");
+                Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "Challenge rank 3, Cleo?");
+                Run.Game.Send("click MsgBoxYNUIPanel.YesButton");
+                Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "No arena energy left. Buy one for 1 gems?");
+                Run.Game.Send("click MsgBoxYNUIPanel.YesButton");
+                Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "You do not have enough gems. Buy gems now?");
+                Run.Game.Send("click MsgBoxYNUIPanel.YesButton");
+                Run.WaitShow("RewardDiamondPanel.Label", "10 gems");
+                Assert.DoesNotContain(Run.Server.LogLines(), Line => Line.Contains("GameRequestSelectPKRivalEvent"));
+            }
+        }
+
+        [Fact]
+        public void PKDuelAsksAnswersAndDamagesInRoundsThenShowsTheScoreRankAndLastResult()
+        {
+            using (GameRun Run = new GameRun())
+            {
+                ToPKSelect(Run, "Pam");
+                List<string> RivalHP = new List<string>();
+                List<string> End = Duel(Run, true, RivalHP);
+                Assert.Equal("100", RivalHP[0]);
+                Assert.True(int.Parse(RivalHP.Last()) <= 25);
+                Assert.Contains("EndLabel1: You win!", End);
+                Assert.Contains("EndLabel2: Basil fell.", End);
+                Assert.Contains("EndLabel3: PK score: 1610", End);
+                Assert.Contains("EndLabel4: PK rank 2", End);
+                Assert.Contains("PlayerAnswerLabel: 7", End);
+                Assert.Equal(7, Run.Server.LogLines().Count(Line => Line.Contains("GameNotifyDamageEvent { ToNpc=True, Critical=False, Value=15 }")));
+
+                Run.Game.Send("click " + FIGHT + "OKButton");
+                List<string> Select = Run.WaitShow(SELECT + "Label9", "Pam beat Basil");
+                Assert.Contains(SELECT + "Label4: PK score: 1610", Select);
+            }
+        }
+
+        //======================================================
+        // The PK win rule
+        //======================================================
+
+        [Fact]
+        public void PKResultGoesByAFallThenRightAnswersThenHPLeft()
+        {
+            Assert.Equal(EPKResult.EPKR_WIN_RIVAL_DIE, GameServer.FightAnswers.PKResult(0, 5, 10, 0));
+            Assert.Equal(EPKResult.EPKR_LOSE_DIE, GameServer.FightAnswers.PKResult(5, 0, 0, 10));
+            Assert.Equal(EPKResult.EPKR_WIN_CORRECT_COUNTS, GameServer.FightAnswers.PKResult(6, 5, 10, 90));
+            Assert.Equal(EPKResult.EPKR_LOSE_CORRECT_COUNTS, GameServer.FightAnswers.PKResult(5, 6, 90, 10));
+            Assert.Equal(EPKResult.EPKR_WIN_HP, GameServer.FightAnswers.PKResult(5, 5, 20, 10));
+            Assert.Equal(EPKResult.EPKR_LOSE_HP, GameServer.FightAnswers.PKResult(5, 5, 10, 20));
+            Assert.Equal(EPKResult.EPKR_DRAW, GameServer.FightAnswers.PKResult(5, 5, 10, 10));
+        }
+
+        [Fact]
+        public void ALostDuelShowsTheLossItsReasonAndTheRankGoingDown()
+        {
+            using (GameRun Run = new GameRun())
+            {
+                ToPKSelect(Run, "Pol");
+                List<string> End = Duel(Run, false, new List<string>());
+                Assert.Contains("EndLabel1: You lose", End);
+                Assert.Contains("EndLabel2: Your rival answered more questions right.", End);
+                Assert.Contains("EndLabel3: PK score: 1590", End);
+                Assert.Contains("EndLabel4: PK rank 3, down", End);
+                Assert.Equal(25, Run.Server.LogLines().Count(Line => Line.Contains("GameNotifyQuestionEvent")));
+            }
+        }
+
+        //======================================================
+        // The character parts' wrap-around
+        //======================================================
+
+        [Fact]
+        public void CharacterPartsWrapFromBelowOneToMaxAndFromAboveMaxToOne()
+        {
+            string Tables = Path.Combine(GameRun.Root, "start", "AssetBundles", "TableDatabase.assetbundle");
+            TableManager.LoadCreateCharacterTable(new MemoryStream(File.ReadAllBytes(Path.Combine(Tables, "CreateCharacter.bytes"))));
+            TableManager.LoadItemTemplateTable(new MemoryStream(File.ReadAllBytes(Path.Combine(Tables, "ItemTemplate.bytes"))));
+            TableManager.LoadEquipmentDetailTable(new MemoryStream(File.ReadAllBytes(Path.Combine(Tables, "EquipmentDetail.bytes"))));
+            CharacterCreateSystem Create = new CharacterCreateSystem();
+            Create.OnInit();
+
+            // Two rows of each part in CreateCharacter: 0 (or 1 - 1) is the last, Max + 1 the first.
+            Create.Hair = 0;
+            Create.Face = 0;
+            Create.Body = 0;
+            Create.Helmet = 0;
+            Create.Weapon = 0;
+            Assert.Equal(new ushort[] { 2, 2, 2, 2, 2 }, new[] { Create.Hair, Create.Face, Create.Body, Create.Helmet, Create.Weapon });
+            Create.Hair = (ushort)(Create.Hair + 1);
+            Create.Face = (ushort)(Create.Face + 1);
+            Create.Body = (ushort)(Create.Body + 1);
+            Create.Helmet = (ushort)(Create.Helmet + 1);
+            Create.Weapon = (ushort)(Create.Weapon + 1);
+            Assert.Equal(new ushort[] { 1, 1, 1, 1, 1 }, new[] { Create.Hair, Create.Face, Create.Body, Create.Helmet, Create.Weapon });
+            Create.Hair = 2;
+            Assert.Equal(2, Create.Hair);
+        }
+    }
+}
