@@ -12,7 +12,9 @@
 //   quit
 // Settings: --data DIR (the player's data folder, default start/Data), --login ELVMOGU|ELVCOOLGW|ELV_ALVIRO,
 // --signin URL (the web sign-in service's address in place of the code's fixed one), --facebook true
-// (MainConfig's m_FacebookLogin). The AlviRo plugin stand-in is registered for the Java bridge.
+// (MainConfig's m_FacebookLogin), --train FILE (the tutorial's commands, a JSON list of CTrainCommand, on the first
+// scene's TrainCommandPrefab; without it the list is empty and the tutorial ends as it starts). The AlviRo plugin
+// stand-in is registered for the Java bridge.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -34,12 +36,14 @@ public static class Program
 		string DataPath = Path.Combine("start", "Data");
 		ELoginVersion Login = ELoginVersion.ELVMOGU;
 		bool FacebookLogin = false;
+		string TrainFile = null;
 		for (int i = 0; i + 1 < Args.Length; i += 2)
 		{
 			if (Args[i] == "--data") DataPath = Args[i + 1];
 			else if (Args[i] == "--login") Login = (ELoginVersion)Enum.Parse(typeof(ELoginVersion), Args[i + 1]);
 			else if (Args[i] == "--signin") WWW.Redirects[(string)typeof(ServerProtocolImpl).GetField("BASEURL", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)] = Args[i + 1];
 			else if (Args[i] == "--facebook") FacebookLogin = bool.Parse(Args[i + 1]);
+			else if (Args[i] == "--train") TrainFile = Args[i + 1];
 		}
 		Application.dataPath = Path.GetFullPath(DataPath);
 		PlayerLoop.PanelOf = PanelOf;
@@ -47,7 +51,7 @@ public static class Program
 		AndroidJavaObject.RegisterPlugin("com.unity3d.player.UnityPlayer", Java => new Plugins.UnityPlayer());
 		AndroidJavaObject.RegisterPlugin("com.quamezo.alviroplugin.AlviRoPlugin", Java => new Plugins.AlviRoPlugin());
 
-		BuildFirstScene(Login, FacebookLogin);
+		BuildFirstScene(Login, FacebookLogin, TrainFile);
 
 		Thread Reader = new Thread(() =>
 		{
@@ -72,15 +76,17 @@ public static class Program
 	}
 
 	/// <summary>The first scene: Main with the client scripts, its UI camera, the opening logos and the config, the UI camera, the
-	/// network indicator and the tutorial's command object. Everything is built before any script wakes.</summary>
-	static void BuildFirstScene(ELoginVersion Login, bool FacebookLogin)
+	/// network indicator and the tutorial's command object (under Main, so that it stays from level to level as TrainManager
+	/// expects). Everything is built before any script wakes.</summary>
+	static void BuildFirstScene(ELoginVersion Login, bool FacebookLogin, string TrainFile)
 	{
 		GameObject Main = new GameObject("Main");
 		GameObject UICameraObj = new GameObject("UICamera");
 		GameObject Network = new GameObject("NetworkGameObject");
 		GameObject Train = new GameObject(Login == ELoginVersion.ELVMOGU ? "TrainCommandPrefab" : "TrainCommandPrefabTW");
-		GameObject[] Roots = { Main, UICameraObj, Network, Train };
+		GameObject[] Roots = { Main, UICameraObj, Network };
 		foreach (GameObject Root in Roots) Root.SetActive(false);
+		Train.transform.parent = Main.transform;
 
 		Client Cnt = Main.AddComponent<Client>();
 		Main.AddComponent<PreLoadFont>();
@@ -116,7 +122,10 @@ public static class Program
 			Toggle.transform.parent = Network.transform;
 			Toggle.AddComponent<UIToggle>().group = 1;
 		}
-		Train.AddComponent<TrainManager>();
+		TrainManager Trainer = Train.AddComponent<TrainManager>();
+		if (TrainFile != null)
+			Trainer.TrainCommandList = System.Text.Json.JsonSerializer.Deserialize<List<CTrainCommand>>(File.ReadAllText(TrainFile),
+				new System.Text.Json.JsonSerializerOptions { IncludeFields = true, Converters = { new System.Text.Json.Serialization.JsonStringEnumConverter() } });
 
 		foreach (GameObject Root in Roots) Root.SetActive(true);
 	}

@@ -11,8 +11,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The PVP menu, the PK rival screen and the PK duel, run from the start program against the game server
-    /// stand-in, by typed lines; then the PK win rule and the character parts' wrap-around.
+    /// The PVP menu, the PK rival screen, the PK duel, the tutorial and the avatars, run from the start program
+    /// against the game server stand-in, by typed lines; then the PK win rule and the character parts' wrap-around.
     /// </summary>
     public class PKTests
     {
@@ -176,10 +176,98 @@ namespace Game.Tests
                 Assert.Contains("EndLabel4: PK rank 2", End);
                 Assert.Contains("PlayerAnswerLabel: 7", End);
                 Assert.Equal(7, Run.Server.LogLines().Count(Line => Line.Contains("GameNotifyDamageEvent { ToNpc=True, Critical=False, Value=15 }")));
+                // The attacks played their AvatarEvents rows without a fault.
+                Assert.DoesNotContain(Run.Game.LogLines(), Line => Line.StartsWith("Exception"));
 
                 Run.Game.Send("click " + FIGHT + "OKButton");
                 List<string> Select = Run.WaitShow(SELECT + "Label9", "Pam beat Basil");
                 Assert.Contains(SELECT + "Label4: PK score: 1610", Select);
+            }
+        }
+
+        /// <summary>Waits for the tutorial's message, then taps its next button.</summary>
+        static void Next(GameRun Run, string Text)
+        {
+            Run.WaitShow("ContentLabelPanel0.ContentLabel", Text);
+            Run.Game.Send("click TrainNextBtnPanel.NextButton");
+        }
+
+        [Fact]
+        public void TutorialLeadsToTheOfflineFightOfDifficultyOneAndFinishingSetsTheFlag()
+        {
+            using (GameRun Run = new GameRun())
+            {
+                Run.Start("--login", "ELV_ALVIRO", "--train", Path.Combine(GameRun.Root, "start", "TrainCommands.json"));
+                Run.WaitShow("Attire.Value");
+                Run.Game.Send("type Name.NameInput Tia");
+                Run.Game.Send("click MenuPanel.ConfirmButton");
+                Assert.Contains("TitlePanel.TitleLabel: Guide", Run.WaitShow("ContentLabelPanel0.ContentLabel", "Welcome"));
+                Next(Run, "Welcome");
+                Run.WaitShow("TextPanel0.Label", "Tap Adventure to begin.");
+                Run.Game.Send("click MainMenuBRPanel.Button1");
+                WaitLog(Run, "ChapterStage : OnEnter");
+                Next(Run, "Each chapter is a subject.");
+                Run.WaitShow("SelectLevelUIPanel.m_LevelNameLabel");
+                Next(Run, "Each subject has its levels.");
+                Run.WaitShow("TextPanel0.Label", "Pick the first difficulty.");
+                Run.Game.Send("click SelectDifficulty.LevelButton1");
+                Next(Run, "Answer right to hit the monster");
+
+                // The TrainQuestion rows, answered as the tutorial asks; the second is its wrong one.
+                Run.WaitShow("QuestionsLabel", "The sun rises in the east.");
+                Run.Game.Send("click FightingUIPanel.Yes");
+                Run.WaitShow("QuestionsLabel", "A spider has six legs.");
+                Run.Game.Send("click FightingUIPanel.Yes");
+                Assert.Contains("AnsLabel3: 7", Run.WaitShow("QuestionsLabel", "What is 3 plus 4?"));
+                Run.Game.Send("click FightingUIPanel.Answer3");
+                Run.WaitShow("QuestionsLabel", "Match each animal to its sound.");
+                foreach (string Pair in new[] { "1", "2", "3", "4" })
+                {
+                    Run.Game.Send("click FightingUIPanel.Left" + Pair);
+                    Run.Game.Send("click FightingUIPanel.Right" + Pair);
+                }
+                Run.WaitShow("QuestionsLabel", "Put the numbers from smallest to largest.");
+                foreach (string Pick in new[] { "1", "3", "2", "4" })
+                    Run.Game.Send("click FightingUIPanel.Sort" + Pick);
+                Run.WaitShow("TextPanel0.Label", "Tap OK to go back to the town.");
+                Run.Game.Send("click FightingUIPanel.OKButton");
+
+                // The rewards the tutorial names, one box each, then its last message.
+                Run.WaitShow("MsgBoxOKIconUIPanel.NameLabel", "Answer Clock");
+                Run.Game.Send("click MsgBoxOKIconUIPanel.OKButton");
+                Run.WaitShow("MsgBoxOKIconUIPanel.NameLabel", "Herb");
+                Run.Game.Send("click MsgBoxOKIconUIPanel.OKButton");
+                Next(Run, "You are ready for the academy.");
+                Run.Server.WaitLine("UserFlag=1");
+                Assert.DoesNotContain(Run.Server.LogLines(), Line => Line.Contains("GameRequestSelectDifficultyEvent"));
+            }
+        }
+
+        [Fact]
+        public void AvatarsAreBuiltFromTheirPartsAndRebuiltWhenAPartChanges()
+        {
+            using (GameRun Run = new GameRun())
+            {
+                Run.Start();
+                Run.WaitShow("LoginUIPanel.AccountInput");
+                Run.SendAndWaitLog("click LoginUIPanel.SignUpButton", "LoginStage : OnLeave");
+                Thread.Sleep(500);
+                Run.Game.Send("type CreateIDUIPanel.EmailInput ava@test.com");
+                Run.Game.Send("type CreateIDUIPanel.PasswordInput secret1");
+                Run.Game.Send("type CreateIDUIPanel.RetypePasswordInput secret1");
+                Run.Game.Send("click CreateIDUIPanel.ConfirmButton");
+                Run.WaitShow("Hair.Value");
+                WaitLog(Run, "Generating Avatar");
+                foreach (string Part in new[] { "HM01_FB", "HM01_FA01", "HM01_BY01", "HM01_HA01", "HM01_AT0101", "HM01_AT0301" })
+                    Assert.Contains(Run.Game.LogLines(), Line => Line.Contains("AssetBundle Name [" + Part + "]"));
+
+                int Built = Run.Game.LogLines().Count(Line => Line.Contains("Generating Avatar"));
+                Run.SendAndWaitLog("click Hair.RightButton", "AssetBundle Name [HM01_HA02]");
+                for (int Waited = 0; Run.Game.LogLines().Count(Line => Line.Contains("Generating Avatar")) == Built; Waited += 100)
+                {
+                    Assert.True(Waited < 20000, "the avatar was not rebuilt with the new hair");
+                    Thread.Sleep(100);
+                }
             }
         }
 
