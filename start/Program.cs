@@ -17,7 +17,8 @@
 // account button, the version name), --scene TestAudio|TestFX[:NAME] (that test scene instead of the first one,
 // its script playing the sound or effect NAME), --country ECV_CHINA|ECV_TAIWAN (MainConfig's m_CountryVersion),
 // --platform Android (the player's platform, default WindowsPlayer; an Android player reads its asset bundles from the
-// assets folder of its data folder, as from the APK). The AlviRo and payment plugin stand-ins are registered for the Java bridge.
+// assets folder of its data folder, as from the APK). --train FILE (the tutorial's commands, a JSON list of CTrainCommand, on the first scene's
+// TrainCommandPrefab; without it the list is empty and the tutorial ends as it starts). The AlviRo and payment plugin stand-ins are registered for the Java bridge.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -43,6 +44,7 @@ public static class Program
 		bool DebugFlags = false;
 		string Scene = null;
 		Client.ECountryVersion Country = Client.ECountryVersion.ECV_CHINA;
+		string TrainFile = null;
 		for (int i = 0; i + 1 < Args.Length; i += 2)
 		{
 			if (Args[i] == "--data") DataPath = Args[i + 1];
@@ -53,6 +55,7 @@ public static class Program
 			else if (Args[i] == "--scene") Scene = Args[i + 1];
 			else if (Args[i] == "--country") Country = (Client.ECountryVersion)Enum.Parse(typeof(Client.ECountryVersion), Args[i + 1]);
 			else if (Args[i] == "--platform") Application.platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), Args[i + 1]);
+			else if (Args[i] == "--train") TrainFile = Args[i + 1];
 		}
 		Application.dataPath = Path.GetFullPath(DataPath);
 		WWW.Redirects[(string)typeof(ServerProtocolImpl).GetField("BASEURL", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)] = SignIn;
@@ -66,7 +69,7 @@ public static class Program
 		DebugConsole.s_Command = Words => Game.GetInstance().GetGameClient().TriggerCommand(Words);
 
 		if (Scene != null) BuildTestScene(Scene);
-		else BuildFirstScene(Login, FacebookLogin, DebugFlags, Country);
+		else BuildFirstScene(Login, FacebookLogin, DebugFlags, Country, TrainFile);
 
 		Thread Reader = new Thread(() =>
 		{
@@ -92,15 +95,17 @@ public static class Program
 	}
 
 	/// <summary>The first scene: Main with the client scripts, its UI camera, the opening logos and the config, the UI camera, the
-	/// network indicator and the tutorial's command object. Everything is built before any script wakes.</summary>
-	static void BuildFirstScene(ELoginVersion Login, bool FacebookLogin, bool DebugFlags, Client.ECountryVersion Country)
+	/// network indicator and the tutorial's command object (under Main, so that it stays from level to level as TrainManager
+	/// expects). Everything is built before any script wakes.</summary>
+	static void BuildFirstScene(ELoginVersion Login, bool FacebookLogin, bool DebugFlags, Client.ECountryVersion Country, string TrainFile)
 	{
 		GameObject Main = new GameObject("Main");
 		GameObject UICameraObj = new GameObject("UICamera");
 		GameObject Network = new GameObject("NetworkGameObject");
 		GameObject Train = new GameObject(Login == ELoginVersion.ELVMOGU && Country == Client.ECountryVersion.ECV_CHINA ? "TrainCommandPrefab" : "TrainCommandPrefabTW");
-		GameObject[] Roots = { Main, UICameraObj, Network, Train };
+		GameObject[] Roots = { Main, UICameraObj, Network };
 		foreach (GameObject Root in Roots) Root.SetActive(false);
+		Train.transform.parent = Main.transform;
 
 		Client Cnt = Main.AddComponent<Client>();
 		Main.AddComponent<PreLoadFont>();
@@ -142,7 +147,10 @@ public static class Program
 			Toggle.transform.parent = Network.transform;
 			Toggle.AddComponent<UIToggle>().group = 1;
 		}
-		Train.AddComponent<TrainManager>();
+		TrainManager Trainer = Train.AddComponent<TrainManager>();
+		if (TrainFile != null)
+			Trainer.TrainCommandList = System.Text.Json.JsonSerializer.Deserialize<List<CTrainCommand>>(File.ReadAllText(TrainFile),
+				new System.Text.Json.JsonSerializerOptions { IncludeFields = true, Converters = { new System.Text.Json.Serialization.JsonStringEnumConverter() } });
 
 		foreach (GameObject Root in Roots) Root.SetActive(true);
 	}
