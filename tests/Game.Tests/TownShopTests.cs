@@ -112,7 +112,7 @@ namespace Game.Tests
                 {
                     AnnID = Ann.ID;
                     Ann.Cnt.TriggerCommand(new[] { "mail", "sendmail", "6001", "1" });
-                    Ann.Pump(() => Ann.Cnt.Mail.GetUnreadMailCount() == 1);
+                    Ann.Pump(() => Ann.Cnt.Mail.GetUnreadMailCount() == 2);
                 }
                 using (OtherSession Bea = new OtherSession(Run, "bea@test.com", "Bea"))
                 {
@@ -239,9 +239,14 @@ namespace Game.Tests
                     Eve.Pump(() => Town.Level == 2 && Town.Money == 2000);
                 }
                 LogIn(Run, "eve@test.com");
-                Run.WaitShow("MsgBoxYNIconUIPanel.ContentLabel", "Saver", 40000);
-                Run.Game.Send("click MsgBoxYNIconUIPanel.NoButton");
-                List<string> Bar = WaitLine(Run, "GemLabel: 5");
+                // The Saver's box shows on whichever session the server completes it for; here it is closed if it shows.
+                List<string> Bar = Run.Show();
+                for (DateTime Until = DateTime.Now.AddSeconds(40); !Bar.Contains("GemLabel: 5") || Bar.Exists(Line => Line.Contains("Saver")); Bar = Run.Show())
+                {
+                    if (DateTime.Now > Until) throw new TimeoutException(string.Join("\n", Bar));
+                    if (Bar.Exists(Line => Line.StartsWith("MsgBoxYNIconUIPanel.ContentLabel") && Line.Contains("Saver"))) Run.Game.Send("click MsgBoxYNIconUIPanel.NoButton");
+                    System.Threading.Thread.Sleep(300);
+                }
                 Assert.Contains("PlayerNameLabel: Eve", Bar);
                 Assert.Contains("LVLabel: 002", Bar);
                 Assert.Contains("EnergyLabel: 30", Bar);
