@@ -184,6 +184,7 @@ namespace UnityEngine
 				}
 			}
 			foreach (Action Set in Values) Set();
+			if (Partial) foreach (Transform Each in Root.GetComponentsInChildren<Transform>(true)) Each.gameObject.m_Placeholder = true;
 			Root.m_ActiveSelf = true;
 			return Root;
 		}

@@ -163,7 +163,7 @@ namespace Game.Tests
             }
         }
 
-        [Fact(Skip = "the PK duel finds no match-answer label after the merges; open in the closing note")]
+        [Fact]
         public void PKDuelAsksAnswersAndDamagesInRoundsThenShowsTheScoreRankAndLastResult()
         {
             using (GameRun Run = new GameRun())
@@ -290,7 +290,7 @@ namespace Game.Tests
             Assert.Equal(EPKResult.EPKR_DRAW, GameServer.FightAnswers.PKResult(5, 5, 10, 10));
         }
 
-        [Fact(Skip = "the PK duel finds no match-answer label after the merges; open in the closing note")]
+        [Fact]
         public void ALostDuelShowsTheLossItsReasonAndTheRankGoingDown()
         {
             using (GameRun Run = new GameRun())
