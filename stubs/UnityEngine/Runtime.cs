@@ -154,19 +154,23 @@ namespace UnityEngine
 		/// as member=value, set on the last component so far of the object that has the member (a Transform's
 		/// localPosition=x,y,z too): a number, true/false, an enum's name, a vector x,y,z, a word, or the path below
 		/// the root of an object or of its component; "inactive" (or active=False) leaves the object inactive. A line "..." keeps
-		/// the prefab a placeholder for what it does not list; a path ending in "..." keeps that object one. No script of the
+		/// the prefab a placeholder for what it does not list; a path ending in "..." keeps that object one, a path ending in "!"
+		/// makes its object hold only what the line lists. No script of the
 		/// asset itself wakes.</summary>
 		static GameObject Prefab(string Name, string[] Lines)
 		{
 			bool Partial = Array.Exists(Lines, Line => Line.Trim() == "...");
 			GameObject Root = new GameObject(Name, false) { m_Placeholder = Lines.Length == 0 || Partial, m_ActiveSelf = false };
 			List<Action> Values = new List<Action>();
+			HashSet<GameObject> Complete = new HashSet<GameObject>();
 			foreach (string Line in Lines)
 			{
 				if (Line.Trim() == "...") continue;
 				string[] Parts = Line.Split(new[] { ':' }, 2);
 				bool Open = Parts[0].TrimEnd().EndsWith("...");
-				GameObject Go = Below(Root, Open ? Parts[0].TrimEnd().Substring(0, Parts[0].TrimEnd().Length - 3) : Parts[0], true);
+				bool Whole = Parts[0].TrimEnd().EndsWith("!");
+				GameObject Go = Below(Root, Open || Whole ? Parts[0].TrimEnd().Substring(0, Parts[0].TrimEnd().Length - (Open ? 3 : 1)) : Parts[0], true);
+				if (Whole) Complete.Add(Go);
 				Go.m_Placeholder = Partial || Open;
 				foreach (string Each in Parts.Length > 1 ? Parts[1].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries) : new string[0])
 				{
@@ -184,7 +188,7 @@ namespace UnityEngine
 				}
 			}
 			foreach (Action Set in Values) Set();
-			if (Partial) foreach (Transform Each in Root.GetComponentsInChildren<Transform>(true)) Each.gameObject.m_Placeholder = true;
+			if (Partial) foreach (Transform Each in Root.GetComponentsInChildren<Transform>(true)) Each.gameObject.m_Placeholder = !Complete.Contains(Each.gameObject);
 			Root.m_ActiveSelf = true;
 			return Root;
 		}

@@ -195,7 +195,7 @@ namespace Game.Tests
             Run.Game.Send("click TrainNextBtnPanel.NextButton");
         }
 
-        [Fact(Skip = "the tutorial no longer reaches the level list after the merges; open in the closing note")]
+        [Fact]
         public void TutorialLeadsToTheOfflineFightOfDifficultyOneAndFinishingSetsTheFlag()
         {
             using (GameRun Run = new GameRun())
@@ -210,7 +210,7 @@ namespace Game.Tests
                 Run.Game.Send("click MainMenuBRPanel.Button1");
                 WaitLog(Run, "ChapterStage : OnEnter");
                 Next(Run, "Each chapter is a subject.");
-                Run.WaitShow("SelectLevelUIPanel.m_LevelNameLabel");
+                Run.WaitShow("SelectLevelUIPanel.LevelNameLabel");
                 Next(Run, "Each subject has its levels.");
                 Run.WaitShow("TextPanel0.Label", "Pick the first difficulty.");
                 Run.Game.Send("click SelectDifficulty.LevelButton1");

@@ -22,6 +22,8 @@ namespace Game.Tests
             string Tables = Path.Combine(GameRun.Root, "start", "AssetBundles", "TableDatabase.assetbundle");
             TableManager.LoadParameterTable(new MemoryStream(File.ReadAllBytes(Path.Combine(Tables, "Parameter.bytes"))));
             TableManager.LoadItemTemplateTable(new MemoryStream(File.ReadAllBytes(Path.Combine(Tables, "ItemTemplate.bytes"))));
+            // The other session's achievement tracker reads this table.
+            TableManager.LoadAchievementTemplateTable(new MemoryStream(File.ReadAllBytes(Path.Combine(Tables, "AchievementTemplate.bytes"))));
         }
 
         /// <summary>
@@ -212,7 +214,8 @@ namespace Game.Tests
                 Run.Game.Send("click BuyUIPanel.BuyButton2");
                 Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "not have enough coins");
                 Run.Game.Send("click MsgBoxYNUIPanel.YesButton");
-                Run.WaitShow("RewardCoinPanel.Label", "1,000");
+                // The store slides away as the coin shop opens; a Cancel before it is gone would race its slide back.
+                while (Run.WaitShow("RewardCoinPanel.Label", "1,000").Exists(Line => Line.StartsWith("BuyWindowsPanel."))) System.Threading.Thread.Sleep(100);
                 Run.Game.Send("click BuyCoinUIBtnPanel.CancelButton");
 
                 // Back in the store, the weapon bag holds 4; 26 free Bronze Swords fill it to 30, and the next is refused.
@@ -236,7 +239,8 @@ namespace Game.Tests
                     Eve.Cnt.TriggerCommand(new[] { "town", "setlevel", "2" });
                     Eve.Cnt.TriggerCommand(new[] { "town", "money", "1000" });
                     TownPlayerEntity Town = Eve.Cnt.Town.GetPlayerEntity().CastTo<TownPlayerEntity>();
-                    Eve.Pump(() => Town.Level == 2 && Town.Money == 2000);
+                    // Its tracker asks the server to complete the Saver; the test waits for that before closing the session.
+                    Eve.Pump(() => Town.Level == 2 && Town.Money == 2000 && Array.Exists(Run.Server.LogLines(), Line => Line.Contains("event TownRequestCompleteAchievementEvent")));
                 }
                 LogIn(Run, "eve@test.com");
                 // The Saver's box shows on whichever session the server completes it for; here it is closed if it shows.
