@@ -110,8 +110,13 @@ namespace Game.Tests
                 Run.Game.Send("console mail coupon ABC123");
                 Run.Game.Send("console mail sendmail 1001 1");
                 WaitServer(Run, "refused: coupon \"ABC123\" is unknown");
-                WaitServer(Run, "created MailEntity");
-                Run.SendAndWaitLog("console mail read", "Message[TestMail] Content[None].");
+                // The login gift's mail is created too, so the mailbox is read until the test mail has reached the game.
+                for (int Tries = 0; !Array.Exists(Run.Game.LogLines(), Line => Line.Contains("Message[TestMail] Content[None].")); Tries++)
+                {
+                    Assert.True(Tries < 40, "the test mail did not reach the game");
+                    Run.Game.Send("console mail read");
+                    System.Threading.Thread.Sleep(500);
+                }
 
                 Run.Game.Send("console town note add 7");
                 Run.Game.Send("console town note list");
