@@ -218,58 +218,18 @@ namespace GameServer
 			return EGatewayChannelID.EGCID_MATCH;
 		}
 
-		/// <summary>Sends an event to the player's entity on a channel: [132][u16 channel][133][3][u64 id][u16 class] then the event.</summary>
+		/// <summary>Sends an event to the player's entity on a channel (Session.SendEvent).</summary>
 		static void Notify(Session Sess, EGatewayChannelID Channel, EntityEvent Evt, Action<StreamEncoder> Write = null)
 		{
-			ulong ID = CharOf(Sess).m_PlayerID;
-			Sess.Send(E =>
-			{
-				E.EncodeByte((byte)EProtocolType.EPT_GATEWAY);
-				E.EncodeUShort((ushort)Channel);
-				E.EncodeByte((byte)EProtocolType.EPT_ENTITY);
-				E.EncodeByte(3);
-				E.EncodeUInt64(ID);
-				E.EncodeUShort((ushort)Evt.GetClassID());
-				(Write ?? Evt.Serialize)(E);
-			});
+			Sess.SendEvent(Channel, CharOf(Sess).m_PlayerID, Evt, Write);
 			Console.WriteLine("  answer to " + Sess.Account + " on " + Channel + ": " + Session.Describe(Evt));
 		}
 
-		/// <summary>
-		/// Sets the entity's values here and sends them: [132][u16 channel][133][1][u64 id][u8 0][u8 n] then n {u8 index,
-		/// value}. Values are name, value pairs of byte, ushort, uint or ulong properties.
-		/// </summary>
+		/// <summary>Sets the entity's values here and sends them (Session.SendUpdate). Values are name, value pairs.</summary>
 		static void Update(Session Sess, EGatewayChannelID Channel, Entity Ent, params object[] Values)
 		{
-			PropertyList Properties = Ent.GetPropertyList();
-			List<string> Written = new List<string>();
-			Sess.Send(E =>
-			{
-				E.EncodeByte((byte)EProtocolType.EPT_GATEWAY);
-				E.EncodeUShort((ushort)Channel);
-				E.EncodeByte((byte)EProtocolType.EPT_ENTITY);
-				E.EncodeByte(1);
-				E.EncodeUInt64(Ent.ID.GetID());
-				E.EncodeByte(0);
-				E.EncodeByte((byte)(Values.Length / 2));
-				for (int i = 0; i < Values.Length; i += 2)
-				{
-					int Index = Properties.GetPropertyIndex((string)Values[i]);
-					PropertyDetail Detail = Properties.GetPropertyDetail(Index);
-					object Value = Convert.ChangeType(Values[i + 1], Detail.Info.PropertyType);
-					Detail.Info.SetValue(Ent, Value, null);
-					E.EncodeByte((byte)Index);
-					if (Value is byte)
-						E.EncodeByte((byte)Value);
-					else if (Value is ushort)
-						E.EncodeUShort((ushort)Value);
-					else if (Value is ulong)
-						E.EncodeUInt64((ulong)Value);
-					else
-						E.EncodeUInt((uint)Value);
-					Written.Add(Values[i] + "=" + Value);
-				}
-			});
+			TownAnswers.Set(Ent, Values);
+			List<string> Written = Sess.SendUpdate(Channel, Ent, Values);
 			Console.WriteLine("  update to " + Sess.Account + " on " + Channel + ": " + Ent.GetType().Name + " " + string.Join(", ", Written));
 		}
 

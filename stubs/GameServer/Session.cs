@@ -296,11 +296,7 @@ namespace GameServer
 			PropertyList Properties = Ent.GetPropertyList();
 			Send(E =>
 			{
-				E.EncodeByte((byte)EProtocolType.EPT_GATEWAY);
-				E.EncodeUShort((ushort)Channel);
-				E.EncodeByte((byte)EProtocolType.EPT_ENTITY);
-				E.EncodeByte(ENTITY_CREATE);
-				E.EncodeUInt64(ID);
+				Header(E, Channel, ENTITY_CREATE, ID);
 				E.EncodeUShort((ushort)ClassID);
 				E.EncodeByte(0);
 				E.EncodeByte((byte)(Values.Length / 2));
@@ -317,6 +313,52 @@ namespace GameServer
 			GetChannel((ushort)Channel)[ID] = Ent;
 			Log("created " + Ent.GetType().Name + " " + ID + " on " + Channel);
 			return Ent;
+		}
+
+		/// <summary>
+		/// Sends the named values as the entity holds them: [132][u16 channel][133][1][u64 id][u8 0][u8 n] then n
+		/// {u8 property index, value}. Values are name, value pairs, already set; the ones written come back as name=value.
+		/// </summary>
+		public List<string> SendUpdate(EGatewayChannelID Channel, Entity Ent, object[] Values)
+		{
+			PropertyList Properties = Ent.GetPropertyList();
+			List<string> Written = new List<string>();
+			Send(E =>
+			{
+				Header(E, Channel, ENTITY_UPDATE, Ent.ID.GetID());
+				E.EncodeByte(0);
+				E.EncodeByte((byte)(Values.Length / 2));
+				for (int i = 0; i < Values.Length; i += 2)
+				{
+					int Index = Properties.GetPropertyIndex((string)Values[i]);
+					PropertyDetail Detail = Properties.GetPropertyDetail(Index);
+					E.EncodeByte((byte)Index);
+					EncodeValue(E, Detail.TypeID, Detail.Info.GetValue(Ent, null));
+					Written.Add(Detail.Name + "=" + Detail.GetValueAsString(Ent));
+				}
+			});
+			return Written;
+		}
+
+		/// <summary>The event to an entity of this client: [132][u16 channel][133][3][u64 id][u16 class] then the event (or what Write writes).</summary>
+		public void SendEvent(EGatewayChannelID Channel, ulong ID, EntityEvent Evt, Action<StreamEncoder> Write = null)
+		{
+			Send(E =>
+			{
+				Header(E, Channel, ENTITY_EVENT, ID);
+				E.EncodeUShort((ushort)Evt.GetClassID());
+				(Write ?? Evt.Serialize)(E);
+			});
+		}
+
+		/// <summary>[132][u16 channel][133][kind][u64 id], the start of every entity message.</summary>
+		public static void Header(StreamEncoder E, EGatewayChannelID Channel, byte Kind, ulong ID)
+		{
+			E.EncodeByte((byte)EProtocolType.EPT_GATEWAY);
+			E.EncodeUShort((ushort)Channel);
+			E.EncodeByte((byte)EProtocolType.EPT_ENTITY);
+			E.EncodeByte(Kind);
+			E.EncodeUInt64(ID);
 		}
 
 		public static void EncodeValue(StreamEncoder E, EDefaultProperty Type, object Value)

@@ -13,9 +13,7 @@ namespace GameServer
 {
 	public static class TownAnswers
 	{
-		const byte ENTITY_UPDATE = 1;
 		const byte ENTITY_DESTROY = 2;
-		const byte ENTITY_EVENT = 3;
 		const EGatewayChannelID TOWN = EGatewayChannelID.EGCID_TOWN;
 		const EGatewayChannelID MAIL = EGatewayChannelID.EGCID_MAIL;
 		const EGatewayChannelID SOCIETY = EGatewayChannelID.EGCID_SOCIETY;
@@ -1003,7 +1001,7 @@ namespace GameServer
 		}
 
 		/// <summary>Values are name, value pairs, as Session.CreateEntity takes them.</summary>
-		static void Set(Entity Ent, params object[] Values)
+		internal static void Set(Entity Ent, params object[] Values)
 		{
 			PropertyList Properties = Ent.GetPropertyList();
 			for (int i = 0; i < Values.Length; i += 2)
@@ -1059,31 +1057,13 @@ namespace GameServer
 			Char.m_Hair = Town.Hair;
 		}
 
-		/// <summary>
-		/// Sets the values and, for a player who is here, on the client: [132][u16 channel][133][1][u64 id][u8 0][u8 n]
-		/// then n {u8 property index, value}.
-		/// </summary>
+		/// <summary>Sets the values and, for a player who is here, on the client (Session.SendUpdate).</summary>
 		static void Update(Player P, EGatewayChannelID Channel, Entity Ent, params object[] Values)
 		{
 			Set(Ent, Values);
 			if (P.m_Session == null || Values.Length == 0)
 				return;
-			PropertyList Properties = Ent.GetPropertyList();
-			List<string> Written = new List<string>();
-			P.m_Session.Send(E =>
-			{
-				Header(E, Channel, ENTITY_UPDATE, Ent.ID.GetID());
-				E.EncodeByte(0);
-				E.EncodeByte((byte)(Values.Length / 2));
-				for (int i = 0; i < Values.Length; i += 2)
-				{
-					int Index = Properties.GetPropertyIndex((string)Values[i]);
-					PropertyDetail Detail = Properties.GetPropertyDetail(Index);
-					E.EncodeByte((byte)Index);
-					Session.EncodeValue(E, Detail.TypeID, Detail.Info.GetValue(Ent, null));
-					Written.Add(Detail.Name + "=" + Detail.GetValueAsString(Ent));
-				}
-			});
+			List<string> Written = P.m_Session.SendUpdate(Channel, Ent, Values);
 			P.m_Session.Log("updated " + Ent.GetType().Name + " " + Ent.ID.GetID() + " on " + Channel + ": " + string.Join(", ", Written));
 		}
 
@@ -1093,32 +1073,18 @@ namespace GameServer
 			if (P.m_Session == null)
 				return;
 			P.m_Session.GetChannel((ushort)Channel).Remove(Ent.ID.GetID());
-			P.m_Session.Send(E => Header(E, Channel, ENTITY_DESTROY, Ent.ID.GetID()));
+			P.m_Session.Send(E => Session.Header(E, Channel, ENTITY_DESTROY, Ent.ID.GetID()));
 			P.m_Session.Log("destroyed " + Ent.GetType().Name + " " + Ent.ID.GetID() + " on " + Channel);
 		}
 
 		/// <summary>The answer event to the player's entity on the channel (or, given its ID, another entity on the player's
-		/// client): [132][u16 channel][133][3][u64 id][u16 class] then the event.</summary>
+		/// client), by Session.SendEvent.</summary>
 		static void Notify(Player P, EGatewayChannelID Channel, EntityEvent Evt, string Note = "", Action<StreamEncoder> Write = null, ulong ID = 0)
 		{
 			if (ID == 0)
 				ID = P.m_Char.m_PlayerID;
-			P.m_Session.Send(E =>
-			{
-				Header(E, Channel, ENTITY_EVENT, ID);
-				E.EncodeUShort((ushort)Evt.GetClassID());
-				(Write ?? Evt.Serialize)(E);
-			});
+			P.m_Session.SendEvent(Channel, ID, Evt, Write);
 			P.m_Session.Log("answer " + Session.Describe(Evt) + (Note.Length > 0 ? " (" + Note + ")" : "") + " to entity " + ID + " on " + Channel);
-		}
-
-		static void Header(StreamEncoder E, EGatewayChannelID Channel, byte Kind, ulong ID)
-		{
-			E.EncodeByte((byte)EProtocolType.EPT_GATEWAY);
-			E.EncodeUShort((ushort)Channel);
-			E.EncodeByte((byte)EProtocolType.EPT_ENTITY);
-			E.EncodeByte(Kind);
-			E.EncodeUInt64(ID);
 		}
 	}
 }

@@ -30,16 +30,6 @@ namespace Game.Tests
                 Run.Game.Send("click DebugTownPanel.ShowLogBtn");
         }
 
-        static void WaitServer(GameRun Run, string Text)
-        {
-            DateTime Until = DateTime.Now.AddSeconds(20);
-            while (!Array.Exists(Run.Server.LogLines(), Line => Line.Contains(Text)))
-            {
-                if (DateTime.Now > Until) throw new TimeoutException("server did not log: " + Text + "\n" + string.Join("\n", Run.Server.LogLines()));
-                System.Threading.Thread.Sleep(100);
-            }
-        }
-
         [Fact]
         public void TheLoginDebugButtonsFillTestAccountsShowTheVersionAndEnableTheConsole()
         {
@@ -94,10 +84,10 @@ namespace Game.Tests
                 Run.Game.Send("console town item add 1001 2");
                 Run.Game.Send("console town setlevel 3");
                 Run.WaitShow("LVLabel", "003");
-                WaitServer(Run, "Money=1100");
-                WaitServer(Run, "event GmRequestAddItemEvent { ItemID=1001, Number=2 }");
-                WaitServer(Run, "answer TownNotifyItemResultEvent { Result=3 } (EIR_ADD)");
-                WaitServer(Run, "updated TownPlayerEntity 1000 on EGCID_TOWN: Energy=35");
+                Run.Server.WaitLogged("Money=1100");
+                Run.Server.WaitLogged("event GmRequestAddItemEvent { ItemID=1001, Number=2 }");
+                Run.Server.WaitLogged("answer TownNotifyItemResultEvent { Result=3 } (EIR_ADD)");
+                Run.Server.WaitLogged("updated TownPlayerEntity 1000 on EGCID_TOWN: Energy=35");
             }
         }
 
@@ -109,7 +99,7 @@ namespace Game.Tests
                 TownConsole(Run, "mail@test.com");
                 Run.Game.Send("console mail coupon ABC123");
                 Run.Game.Send("console mail sendmail 1001 1");
-                WaitServer(Run, "refused: coupon \"ABC123\" is unknown");
+                Run.Server.WaitLogged("refused: coupon \"ABC123\" is unknown");
                 // The login gift's mail is created too, so the mailbox is read until the test mail has reached the game.
                 for (int Tries = 0; !Array.Exists(Run.Game.LogLines(), Line => Line.Contains("Message[TestMail] Content[None].")); Tries++)
                 {
@@ -122,10 +112,10 @@ namespace Game.Tests
                 Run.Game.Send("console town note list");
                 Run.Game.Send("console town note remove 7");
                 Run.Game.Send("console town note expand");
-                WaitServer(Run, "(ENR_SUCCESS_ADD)");
-                WaitServer(Run, "m_NoteList=[SNoteData { QuestionNumber=7");
-                WaitServer(Run, "(ENR_SUCCESS_REMOVE)");
-                WaitServer(Run, "(ENR_SUCCESS_EXPAND)");
+                Run.Server.WaitLogged("(ENR_SUCCESS_ADD)");
+                Run.Server.WaitLogged("m_NoteList=[SNoteData { QuestionNumber=7");
+                Run.Server.WaitLogged("(ENR_SUCCESS_REMOVE)");
+                Run.Server.WaitLogged("(ENR_SUCCESS_EXPAND)");
             }
         }
 
@@ -136,18 +126,18 @@ namespace Game.Tests
             {
                 TownConsole(Run, "chat@test.com");
                 Run.Game.Send("console chat early");
-                WaitServer(Run, "refused: not in a chat room");
+                Run.Server.WaitLogged("refused: not in a chat room");
                 Run.Game.Send("console createroom 5");
                 Run.SendAndWaitLog("console chat hello", "say : hello");
                 Run.Game.Send("console leaveroom");
-                WaitServer(Run, "Annie left chat room 5");
+                Run.Server.WaitLogged("Annie left chat room 5");
 
                 Run.Game.Send("console rank rank 0");
                 Run.Game.Send("console match pkreport");
                 Run.Game.Send("console society bindsns");
-                WaitServer(Run, "updated RankPlayerEntity 1000 on EGCID_RANK: ScoreRank=1");
-                WaitServer(Run, "MatchNotifyPKReportEvent");
-                WaitServer(Run, "answer SocietyNotifyBindSNSResultEvent { Result=1 } (failed)");
+                Run.Server.WaitLogged("updated RankPlayerEntity 1000 on EGCID_RANK: ScoreRank=1");
+                Run.Server.WaitLogged("MatchNotifyPKReportEvent");
+                Run.Server.WaitLogged("answer SocietyNotifyBindSNSResultEvent { Result=1 } (failed)");
             }
         }
 

@@ -7,6 +7,7 @@ using EntityLibrary;
 using GameServer;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -25,11 +26,6 @@ namespace Game.Tests
                 Selection1 = Row[4], Selection2 = Row[5], Selection3 = Row[6], Selection4 = Row[7], Answer = uint.Parse(Row[8]),
                 Question1 = Row[9], Question2 = Row[10], Question3 = Row[11], Question4 = Row[12]
             }).ToDictionary(Q => Q.QuestionText);
-
-        static string Value(List<string> Screen, string Key)
-        {
-            return Screen.First(Line => Line.StartsWith(Key + ": ")).Substring(Key.Length + 2);
-        }
 
         static List<string> Values(List<string> Screen, string Key)
         {
@@ -96,17 +92,6 @@ namespace Game.Tests
         static bool ServerLogged(GameRun Run, string Text)
         {
             return Run.Server.LogLines().Any(Line => Line.Contains(Text));
-        }
-
-        /// <summary>Waits until the game has logged a line with the text, since it started.</summary>
-        static void WaitLog(GameRun Run, string Text)
-        {
-            System.Diagnostics.Stopwatch Clock = System.Diagnostics.Stopwatch.StartNew();
-            while (!Run.Game.LogLines().Any(Line => Line.Contains(Text)))
-            {
-                if (Clock.ElapsedMilliseconds > 20000) throw new TimeoutException("not logged: " + Text);
-                System.Threading.Thread.Sleep(100);
-            }
         }
 
         //======================================================
@@ -224,7 +209,7 @@ namespace Game.Tests
                 Assert.Equal("5", Value(Screen, "EndLabel1"));
                 Assert.True(ServerLogged(Run, "answered 3412 to question 3 (answer 3412): right"));
                 Assert.True(ServerLogged(Run, "answered 2431 to question 4 (answer 2431): right"));
-                WaitLog(Run, "effect UI_TB");
+                Run.Game.WaitLogged("effect UI_TB");
                 Run.Game.Send("click FightingUIPanel.OKButton");
                 Run.WaitShow("SelectLevelUIPanel.LevelNameLabel", "1");
             }
@@ -548,7 +533,7 @@ namespace Game.Tests
                 Screen = Run.WaitShow("EndLabel1", "2", 30000);
                 Assert.Equal("0", Value(Screen, "EndLabel2"));
                 Assert.True(ServerLogged(Run, "ConfirmReviveEvent { Accept=False }"));
-                WaitLog(Run, "effect UI_LOSEFXPrefab(Clone) plays");
+                Run.Game.WaitLogged("effect UI_LOSEFXPrefab(Clone) plays");
             }
         }
     }

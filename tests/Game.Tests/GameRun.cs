@@ -54,6 +54,17 @@ namespace Game.Tests
         }
 
         public string[] LogLines() { lock (Log) return Log.ToArray(); }
+
+        /// <summary>Waits until a line of the whole log, read or not, contains the text.</summary>
+        public void WaitLogged(string Text, int Milliseconds = 20000)
+        {
+            Stopwatch Clock = Stopwatch.StartNew();
+            while (!Array.Exists(LogLines(), Line => Line.Contains(Text)))
+            {
+                if (Clock.ElapsedMilliseconds > Milliseconds) throw new TimeoutException("not logged: " + Text + "\n" + string.Join("\n", LogLines()));
+                Thread.Sleep(100);
+            }
+        }
         public bool HasExited { get { return m_Process.WaitForExit(5000); } }
 
         public void Dispose()
@@ -151,6 +162,13 @@ namespace Game.Tests
                 Thread.Sleep(300);
             }
             return Game;
+        }
+
+        /// <summary>What the screen's line of the key shows (null if none has it).</summary>
+        public static string Value(List<string> Screen, string Key)
+        {
+            string Line = Screen.Find(Each => Each.StartsWith(Key + ": "));
+            return Line == null ? null : Line.Substring(Key.Length + 2);
         }
 
         /// <summary>Repeats `show` until a line has the key and (when given) the text; the screen's lines.</summary>

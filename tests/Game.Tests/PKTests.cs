@@ -7,6 +7,7 @@ using CharacterCreate;
 using EntityLibrary;
 using Peldevio;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -27,22 +28,6 @@ namespace Game.Tests
             PeldevioDebug.OnLog += (Level, Scope, Text) => { };
         }
 
-        /// <summary>Waits until the game has logged a line with the text.</summary>
-        static void WaitLog(GameRun Run, string Text)
-        {
-            for (int Waited = 0; !Array.Exists(Run.Game.LogLines(), Line => Line.Contains(Text)); Waited += 100)
-            {
-                if (Waited > 20000) throw new TimeoutException("not logged: " + Text);
-                Thread.Sleep(100);
-            }
-        }
-
-        static string Value(List<string> Screen, string Key)
-        {
-            string Line = Screen.Find(Each => Each.StartsWith(Key + ": "));
-            return Line == null ? null : Line.Substring(Key.Length + 2);
-        }
-
         /// <summary>The key of the line under the prefix that shows the text.</summary>
         static string KeyOf(List<string> Screen, string Prefix, string Text)
         {
@@ -54,7 +39,7 @@ namespace Game.Tests
         {
             Run.Start("--debug", "true");
             Run.SignUpAndCreate(Name.ToLower() + "@test.com", "secret1", Name);
-            WaitLog(Run, "Generating Avatar");
+            Run.Game.WaitLogged("Generating Avatar");
             // Eleven taps on the town's show-log button enable the debug console (for the arena energy).
             for (int i = 0; i < 11; i++)
                 Run.Game.Send("click DebugTownPanel.ShowLogBtn");
@@ -208,7 +193,7 @@ namespace Game.Tests
                 Next(Run, "Welcome");
                 Run.WaitShow("TextPanel0.Label", "Tap Adventure to begin.");
                 Run.Game.Send("click MainMenuBRPanel.Button1");
-                WaitLog(Run, "ChapterStage : OnEnter");
+                Run.Game.WaitLogged("ChapterStage : OnEnter");
                 Next(Run, "Each chapter is a subject.");
                 Run.WaitShow("SelectLevelUIPanel.LevelNameLabel");
                 Next(Run, "Each subject has its levels.");
@@ -260,7 +245,7 @@ namespace Game.Tests
                 Run.Game.Send("type CreateIDUIPanel.RetypePasswordInput secret1");
                 Run.Game.Send("click CreateIDUIPanel.ConfirmButton");
                 Run.WaitShow("Hair.Value");
-                WaitLog(Run, "Generating Avatar");
+                Run.Game.WaitLogged("Generating Avatar");
                 foreach (string Part in new[] { "HM01_FB", "HM01_FA01", "HM01_BY01", "HM01_HA01", "HM01_AT0101", "HM01_AT0301" })
                     Assert.Contains(Run.Game.LogLines(), Line => Line.Contains("AssetBundle Name [" + Part + "]"));
 

@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Text.RegularExpressions;
-using ClientComponents;
 using EntityLibrary;
-using Peldevio;
 using Xunit;
 
 namespace Game.Tests
@@ -15,56 +11,6 @@ namespace Game.Tests
     /// </summary>
     public class TownShopTests
     {
-        static TownShopTests()
-        {
-            PeldevioDebug.OnLog += (Level, Scope, Text) => { };
-            Initialization.Init();
-            string Tables = Path.Combine(GameRun.Root, "start", "AssetBundles", "TableDatabase.assetbundle");
-            TableManager.LoadParameterTable(new MemoryStream(File.ReadAllBytes(Path.Combine(Tables, "Parameter.bytes"))));
-            TableManager.LoadItemTemplateTable(new MemoryStream(File.ReadAllBytes(Path.Combine(Tables, "ItemTemplate.bytes"))));
-            // The other session's achievement tracker reads this table.
-            TableManager.LoadAchievementTemplateTable(new MemoryStream(File.ReadAllBytes(Path.Combine(Tables, "AchievementTemplate.bytes"))));
-        }
-
-        /// <summary>
-        /// Another session on the run's server, played in the test through the game's client library, as the debug
-        /// console would: what a test needs done first (GM requests, a test mail, a friend request).
-        /// </summary>
-        sealed class OtherSession : IDisposable
-        {
-            public readonly GameClient Cnt = ClientFactory.CreateGameClient();
-
-            public OtherSession(GameRun Run, string Account, string Name)
-            {
-                string Config = File.ReadAllText(Path.Combine(Run.DataPath, "Resources", "Quamezo_Quamezo03_InsideConfig.xml.txt"));
-                Cnt.Init();
-                Cnt.OnStateChange += (C, State) =>
-                {
-                    if (State == Peldevio.Client.EClientState.ECS_CREATE_CHARACTER) C.CreateCharacter(Name, 5001, 4001, 2001, 3001, 1001);
-                    if (State == Peldevio.Client.EClientState.ECS_AUTHENTICATION_SUCCESS) C.SelectCharacter();
-                };
-                bool Created = false;
-                Cnt.OnCreateAccount += Result => Created = true;
-                Cnt.Connect("127.0.0.1", int.Parse(Regex.Match(Config, "Port=\"(\\d+)\"").Groups[1].Value));
-                Pump(() => Cnt.CurrentState == Peldevio.Client.EClientState.ECS_CONNECTED);
-                Cnt.VerifyVersion();
-                Cnt.CreateAccount(Account, "secret1");
-                Pump(() => Created);
-                Cnt.Login(Account, "secret1");
-                Pump(() => Cnt.Town.GetPlayerEntity() != null && Cnt.Society.GetPlayerEntity() != null);
-            }
-
-            public ulong ID { get { return Cnt.Town.GetPlayerEntity().ID.GetID(); } }
-
-            public void Pump(Func<bool> Done)
-            {
-                FakeGateway.Pump(Cnt, Done);
-                Assert.True(Done(), "the session did not get there");
-            }
-
-            public void Dispose() { Cnt.Close(); }
-        }
-
         static void LogIn(GameRun Run, string Account)
         {
             Run.Start();
@@ -110,13 +56,13 @@ namespace Game.Tests
             using (GameRun Run = new GameRun())
             {
                 ulong AnnID;
-                using (OtherSession Ann = new OtherSession(Run, "ann@test.com", "Ann"))
+                using (Player Ann = new Player(Run, "ann@test.com", "Ann"))
                 {
                     AnnID = Ann.ID;
                     Ann.Cnt.TriggerCommand(new[] { "mail", "sendmail", "6001", "1" });
                     Ann.Pump(() => Ann.Cnt.Mail.GetUnreadMailCount() == 2);
                 }
-                using (OtherSession Bea = new OtherSession(Run, "bea@test.com", "Bea"))
+                using (Player Bea = new Player(Run, "bea@test.com", "Bea"))
                 {
                     Bea.Cnt.Society.InviteFriend(AnnID);
                     Bea.Pump(() => Bea.Cnt.Society.GetSocietyEntity(AnnID) != null);
@@ -234,7 +180,7 @@ namespace Game.Tests
             using (GameRun Run = new GameRun())
             {
                 // GM requests first: level 2 (32 energy at most, 30 now) and 1000 more coins, for the Saver's 5 gems.
-                using (OtherSession Eve = new OtherSession(Run, "eve@test.com", "Eve"))
+                using (Player Eve = new Player(Run, "eve@test.com", "Eve"))
                 {
                     Eve.Cnt.TriggerCommand(new[] { "town", "setlevel", "2" });
                     Eve.Cnt.TriggerCommand(new[] { "town", "money", "1000" });

@@ -165,16 +165,6 @@ namespace Game.Tests
             Run.Server.WaitLine("day(s) on");
         }
 
-        static void WaitServerLog(GameRun Run, string Text)
-        {
-            Stopwatch Clock = Stopwatch.StartNew();
-            while (!Array.Exists(Run.Server.LogLines(), Line => Line.Contains(Text)))
-            {
-                if (Clock.ElapsedMilliseconds > 15000) throw new TimeoutException("not in the server's log: " + Text + "\n" + string.Join("\n", Run.Server.LogLines()));
-                Thread.Sleep(100);
-            }
-        }
-
         [Fact]
         public void MailListsSystemMailAndGiftsAndClaimsTheirAttachments()
         {
@@ -189,7 +179,7 @@ namespace Game.Tests
                     Bob.Pump(() => Bob.Cnt.Society.FriendCount == 1);
                     Bob.Cnt.Society.SendGift(Ann.ID, 1);
                 }
-                WaitServerLog(Run, "created MailGiftEntity");
+                Run.Server.WaitLogged("created MailGiftEntity");
 
                 LogIn(Run, "ann@test.com", "Ann");
                 GoToTown(Run, 5);
@@ -202,7 +192,7 @@ namespace Game.Tests
                 Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "Take the attachment?");
                 Run.Game.Send("click MsgBoxYNUIPanel.YesButton");
                 Run.WaitShow("PanelWindow.CountLabel", "0/50");
-                WaitServerLog(Run, "destroyed MailEntity");
+                Run.Server.WaitLogged("destroyed MailEntity");
 
                 Run.Game.Send("click TabPanel.SocietyButton");
                 Screen = Run.WaitShow("PanelClipView.MessageLabel", "Bob sent you a gift.");
@@ -211,7 +201,7 @@ namespace Game.Tests
                 Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "Take the attachment?");
                 Run.Game.Send("click MsgBoxYNUIPanel.YesButton");
                 Run.WaitShow("PanelWindow.CountLabel", "0/50");
-                WaitServerLog(Run, "destroyed MailGiftEntity");
+                Run.Server.WaitLogged("destroyed MailGiftEntity");
             }
         }
 
@@ -242,7 +232,7 @@ namespace Game.Tests
                 Run.Game.Send("click ConfirmTab");
                 Run.WaitShow("ConfirmPanel.InfoLabel1", "Dan");
                 Run.Game.Send("click ConfirmPanel.RejectButton");
-                WaitServerLog(Run, "SocietyRequestAgreeEvent { HostID=" + DanID + ", Agree=False }");
+                Run.Server.WaitLogged("SocietyRequestAgreeEvent { HostID=" + DanID + ", Agree=False }");
                 Assert.DoesNotContain(Run.WaitShow("CountLabel", "0/50"), Line => Line.StartsWith("ConfirmPanel.InfoLabel1"));
 
                 // Search by ID and invite, then the invitees answer.
@@ -254,7 +244,7 @@ namespace Game.Tests
                     Run.Game.Send("click SearchButton");
                     Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "to be your friend?");
                     Run.Game.Send("click MsgBoxYNUIPanel.YesButton");
-                        WaitServerLog(Run, "SocietyRequestInviteEvent { InviteeID=" + (ID == BobID ? Bob.ID : Cat.ID) + " }");
+                        Run.Server.WaitLogged("SocietyRequestInviteEvent { InviteeID=" + (ID == BobID ? Bob.ID : Cat.ID) + " }");
                 }
                 Bob.Pump(() => Bob.Cnt.Society.WaitAgreedCount == 1);
                 Bob.Cnt.Society.RespondFriend(AnnID, true);
@@ -277,11 +267,11 @@ namespace Game.Tests
                 Run.WaitShow("FriendPanel.InfoLabel1", "Bob");
                 Run.Game.Send("click ItemPanel.1");
                 Run.Game.Send("click FriendPanel.SendButton");
-                WaitServerLog(Run, "SocietyRequestGiftEvent { FriendID=" + Bob.ID + ", GiftID=1 }");
+                Run.Server.WaitLogged("SocietyRequestGiftEvent { FriendID=" + Bob.ID + ", GiftID=1 }");
                 Run.Game.Send("click SendAllButton");
-                WaitServerLog(Run, "SocietyRequestGiftEvent { FriendID=0, GiftID=1 }");
+                Run.Server.WaitLogged("SocietyRequestGiftEvent { FriendID=0, GiftID=1 }");
                 // Each friend's next gift waits (GiftTime): both had theirs.
-                WaitServerLog(Run, "created MailGiftEntity");
+                Run.Server.WaitLogged("created MailGiftEntity");
                 Assert.Equal(2, Array.FindAll(Run.Server.LogLines(), Line => Line.Contains("updated SocietyEntity") && Line.Contains("GiftTime=")).Length);
 
                 // Bob is removed.
@@ -338,7 +328,7 @@ namespace Game.Tests
                 Thread.Sleep(700);
                 Run.SendAndWaitLog("click MainMenuBRPanel.Button2", "TownStage : OnLeave");
                 Run.Game.Send("click UIDraggablePanel.1VS1Button2");
-                WaitServerLog(Run, "RankRequestRankingListEvent { RankType=1 }");
+                Run.Server.WaitLogged("RankRequestRankingListEvent { RankType=1 }");
                 Run.WaitShow("RankWindowPanel.NameInfoLabel", "Ann");
             }
         }
@@ -356,7 +346,7 @@ namespace Game.Tests
                 LogIn(Run, "ann@test.com", "Ann");
                 Run.WaitShow("MsgBoxYNIconUIPanel.ContentLabel", "Regular");
                 Assert.Contains(Run.Show(), Line => Line == "MsgBoxYNIconUIPanel.TitleLabel: Achievement complete");
-                WaitServerLog(Run, "TownRequestCompleteAchievementEvent { AchievementID=4 }");
+                Run.Server.WaitLogged("TownRequestCompleteAchievementEvent { AchievementID=4 }");
                 Run.Game.Send("click MsgBoxYNIconUIPanel.NoButton");
 
                 GoToTown(Run, 4);
@@ -381,8 +371,8 @@ namespace Game.Tests
                 using (Player Ann = new Player(Run, "ann@test.com", "Ann"))
                     for (int Fights = 0; Fights < 3 && Ann.Cnt.Town.GetPlayerEntity().CastTo<TownPlayerEntity>().Level < 2; Fights++)
                         Ann.FightLevel();
-                WaitServerLog(Run, "TownRequestUpgradeScholarshipEvent { ScholarshipID=2 }");
-                WaitServerLog(Run, "Scholarship=2");
+                Run.Server.WaitLogged("TownRequestUpgradeScholarshipEvent { ScholarshipID=2 }");
+                Run.Server.WaitLogged("Scholarship=2");
 
                 LogIn(Run, "ann@test.com", "Ann");
                 GoToTown(Run, 4);
@@ -469,7 +459,7 @@ namespace Game.Tests
                 int Connections = Array.FindAll(Run.Server.LogLines(), Line => Line.Contains("connected from")).Length;
                 Run.Game.Send("click MsgBoxYNUIPanel.YesButton");
                 Run.WaitShow("LoginUIPanel.AccountInput");
-                WaitServerLog(Run, "#" + (Connections + 1) + " connected from");
+                Run.Server.WaitLogged("#" + (Connections + 1) + " connected from");
             }
         }
 
@@ -501,7 +491,7 @@ namespace Game.Tests
                     Ann.Pump(() => Ann.Cnt.Town.GetPlayerEntity().CastTo<TownPlayerEntity>().m_ItemEntityes[EItemType.EIT_FUNCTION].Count == 30);
                     Ann.Cnt.TriggerCommand(new[] { "mail", "sendmail", "6011", "2" });
                 }
-                WaitServerLog(Run, "created MailEntity");
+                Run.Server.WaitLogged("created MailEntity");
 
                 LogIn(Run, "ann@test.com", "Ann");
                 GoToTown(Run, 5);
