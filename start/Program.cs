@@ -1,9 +1,10 @@
 // The start program: it does the Unity player's part for the game's scripts. It builds the first
 // scene, runs frames in real time until told to quit, and is driven by typed lines instead of a
 // screen and touches:
-//   click KEY [N]    a touch on the object whose event key ("Panel.Object") is KEY (the Nth such object)
+//   click KEY [N]    a touch on the object whose event key ("Panel.Object") is KEY (the Nth such object), refused when
+//                    it or its panel is there but not on screen (inactive, moved 5000 units aside or faded out)
 //   type KEY TEXT    that input's text, as typed and confirmed
-//   show             the text of every active label and input, the image of every sprite and the value of every slider, on screen, with its key
+//   show             the text of every label and input, the image of every sprite and the value of every slider that a touch could reach, with its key
 //   key NAME         a key pressed (Space passes the opening logos, Escape is the back key)
 //   drag KEY DX,DY   a finger moved across the object
 //   hold KEY         a long press on the object
@@ -11,14 +12,14 @@
 //   console LINE     a line typed into the debug console (once a debug button has enabled it)
 //   gui TEXT         the immediate-mode GUI button of that text tapped (the test scenes' buttons)
 //   quit
-// Settings: --data DIR (the player's data folder, default start/Data), --login ELVMOGU|ELVCOOLGW|ELV_ALVIRO,
+// Settings: --data DIR (the player's data folder, default start/Data), --login ELVMOGU|ELVCOOLGW|ELV_ALVIRO (default MainConfig's own),
 // --signin URL (the web sign-in service's address in place of the code's fixed one, default http://127.0.0.1:7200/), --facebook true
 // (MainConfig's m_FacebookLogin), --debug true (MainConfig's debug flags: the show-log button, the quick-input
 // account button, the version name), --scene TestAudio|TestFX[:NAME] (that test scene instead of the first one,
 // its script playing the sound or effect NAME), --country ECV_CHINA|ECV_TAIWAN (MainConfig's m_CountryVersion),
 // --platform Android (the player's platform, default WindowsPlayer; an Android player reads its asset bundles from the
 // assets folder of its data folder, as from the APK). --train FILE (the tutorial's commands, a JSON list of CTrainCommand, on the first scene's
-// TrainCommandPrefab; without it the list is empty and the tutorial ends as it starts). The AlviRo and payment plugin stand-ins are registered for the Java bridge.
+// TrainCommandPrefab; without it the list holds the one command that finishes the tutorial, which so ends as it starts). The AlviRo and payment plugin stand-ins are registered for the Java bridge.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -38,7 +39,7 @@ public static class Program
 	public static int Main(string[] Args)
 	{
 		string DataPath = Path.Combine("start", "Data");
-		ELoginVersion Login = ELoginVersion.ELVMOGU;
+		ELoginVersion? Login = null;
 		bool FacebookLogin = false;
 		string SignIn = "http://127.0.0.1:7200/";
 		bool DebugFlags = false;
@@ -97,15 +98,13 @@ public static class Program
 	/// <summary>The first scene: Main with the client scripts, its UI camera, the opening logos and the config, the UI camera, the
 	/// network indicator and the tutorial's command object (under Main, so that it stays from level to level as TrainManager
 	/// expects). Everything is built before any script wakes.</summary>
-	static void BuildFirstScene(ELoginVersion Login, bool FacebookLogin, bool DebugFlags, Client.ECountryVersion Country, string TrainFile)
+	static void BuildFirstScene(ELoginVersion? Login, bool FacebookLogin, bool DebugFlags, Client.ECountryVersion Country, string TrainFile)
 	{
 		GameObject Main = new GameObject("Main");
 		GameObject UICameraObj = new GameObject("UICamera");
 		GameObject Network = new GameObject("NetworkGameObject");
-		GameObject Train = new GameObject(Login == ELoginVersion.ELVMOGU && Country == Client.ECountryVersion.ECV_CHINA ? "TrainCommandPrefab" : "TrainCommandPrefabTW");
 		GameObject[] Roots = { Main, UICameraObj, Network };
 		foreach (GameObject Root in Roots) Root.SetActive(false);
-		Train.transform.parent = Main.transform;
 
 		Client Cnt = Main.AddComponent<Client>();
 		Main.AddComponent<PreLoadFont>();
@@ -127,7 +126,7 @@ public static class Program
 		GameObject ConfigObj = new GameObject("MainConfigPrefab");
 		ConfigObj.transform.parent = Main.transform;
 		MainConfig Config = ConfigObj.AddComponent<MainConfig>();
-		Config.m_LoginVersion = Login;
+		Config.m_LoginVersion = Login ?? Config.m_LoginVersion;
 		Config.m_FacebookLogin = FacebookLogin;
 		Config.m_CountryVersion = Country;
 		Config.m_ConfigVersion = EConfigVersion.ECV_QUAMEZO_INSIDE;
@@ -147,7 +146,10 @@ public static class Program
 			Toggle.transform.parent = Network.transform;
 			Toggle.AddComponent<UIToggle>().group = 1;
 		}
+		GameObject Train = new GameObject(Config.m_LoginVersion == ELoginVersion.ELVMOGU && Country == Client.ECountryVersion.ECV_CHINA ? "TrainCommandPrefab" : "TrainCommandPrefabTW");
+		Train.transform.parent = Main.transform;
 		TrainManager Trainer = Train.AddComponent<TrainManager>();
+		Trainer.TrainCommandList.Add(new CTrainCommand { TrainType = CTrainCommand.ETrainType.ETT_FINISH_TRAIN });
 		if (TrainFile != null)
 			Trainer.TrainCommandList = System.Text.Json.JsonSerializer.Deserialize<List<CTrainCommand>>(File.ReadAllText(TrainFile),
 				new System.Text.Json.JsonSerializerOptions { IncludeFields = true, Converters = { new System.Text.Json.Serialization.JsonStringEnumConverter() } });
@@ -211,11 +213,22 @@ public static class Program
 		return Panel != null ? Panel.gameObject.name + "." + Go.name : Go.name;
 	}
 
-	/// <summary>The Nth (from 1) active object with the key, in the order of the scene.</summary>
-	static GameObject FindByKey(string Key, int Nth = 1)
+	/// <summary>The Nth (from 1) object with the key that is active and on screen, in the order of the scene;
+	/// Hidden tells whether one with the key, or its panel, is there but not on screen.</summary>
+	static GameObject FindByKey(string Key, int Nth, out bool Hidden)
 	{
+		string Panel = Key.Substring(0, Math.Max(0, Key.IndexOf('.')));
+		bool PanelHidden = false, PanelShown = false;
+		Hidden = false;
 		foreach (GameObject Go in PlayerLoop.AllObjects())
-			if (Go.activeInHierarchy && KeyOf(Go) == Key && --Nth == 0) return Go;
+		{
+			bool Shown = Go.activeInHierarchy && OnScreen(Go);
+			if (Go.name == Panel) { PanelShown |= Shown; PanelHidden |= !Shown; }
+			if (KeyOf(Go) != Key) continue;
+			if (!Shown) Hidden = true;
+			else if (--Nth == 0) return Go;
+		}
+		Hidden |= PanelHidden && !PanelShown;
 		return null;
 	}
 
@@ -242,18 +255,20 @@ public static class Program
 		return null;
 	}
 
-	/// <summary>The object under KEY; a button of a placeholder screen that the game registered a handler
-	/// for, or an input typed into, comes into being as the screen would have held it.</summary>
+	/// <summary>The object under KEY, when a touch can reach it; where no object has the key, a button of a placeholder
+	/// screen that the game registered a handler for, or an input typed into, comes into being as the screen would have held it.</summary>
 	static GameObject Touchable(string Key, bool Typed, int Nth = 1)
 	{
-		GameObject Go = FindByKey(Key, Nth);
+		bool Hidden;
+		GameObject Go = FindByKey(Key, Nth, out Hidden);
 		int Dot = Key.IndexOf('.');
-		if (Go == null && Nth == 1 && Dot > 0 && (Typed || new List<string>(RegisteredKeys()).Contains(Key)))
+		if (Go == null && !Hidden && Nth == 1 && Dot > 0 && (Typed || new List<string>(RegisteredKeys()).Contains(Key)))
 		{
 			GameObject Panel = GameObject.Find(Key.Substring(0, Dot));
 			Transform T = Panel != null ? Panel.transform.Find(Key.Substring(Dot + 1)) : null;
 			Go = T != null ? T.gameObject : null;
 		}
+		if (Go == null ? Hidden : !(Go.activeInHierarchy && OnScreen(Go))) { Console.WriteLine("not on screen: " + Key); return null; }
 		if (Go == null) { Console.WriteLine("no object " + Key); return null; }
 		Collider C = Has<Collider>(Go);
 		if (C != null && !C.enabled) { Console.WriteLine("not enabled: " + Key); return null; }

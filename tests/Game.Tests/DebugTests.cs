@@ -62,8 +62,8 @@ namespace Game.Tests
                 Run.Game.Send("click LoginUIPanel.ShowLogBtn");
                 Run.Game.Send("click LoginUIPanel.QuickInputBtn");
                 List<string> Screen = Run.Show();
-                Assert.Contains("no object LoginUIPanel.ShowLogBtn", Screen);
-                Assert.Contains("no object LoginUIPanel.QuickInputBtn", Screen);
+                Assert.Contains("not on screen: LoginUIPanel.ShowLogBtn", Screen);
+                Assert.Contains("not on screen: LoginUIPanel.QuickInputBtn", Screen);
                 Assert.DoesNotContain(Screen, Line => Line.StartsWith("LoginUIPanel.VersionNameLabel"));
             }
         }

@@ -69,16 +69,18 @@ namespace Game.Tests
             if (!Right && Q.QuestType >= 2)
                 Digits = Digits.Substring(1, 1) + Digits.Substring(0, 1) + Digits.Substring(2);
             if (Q.QuestType == 0)
-                Run.Game.Send("click FightingUIPanel." + ((Q.Answer == 1) == Right ? "Yes" : "No"));
+                Run.Tap("FightingUIPanel." + ((Q.Answer == 1) == Right ? "Yes" : "No"));
             else if (Q.QuestType == 1)
             {
                 string Wanted = Right ? Options[Q.Answer - 1] : Options[Q.Answer % 4];
-                int Button = Enumerable.Range(1, 4).First(i => Value(Screen, "AnsLabel" + i) == Wanted);
+                Screen = Run.WaitShow("FightingUIPanel.AnsLabel1");
+                int Button = Enumerable.Range(1, 4).First(i => Value(Screen, "FightingUIPanel.AnsLabel" + i) == Wanted);
                 Run.Game.Send("click FightingUIPanel.Answer" + Button);
             }
             else
             {
                 string Side = Q.QuestType == 2 ? "Right" : "Sort";
+                Screen = Run.WaitShow("FightingUIPanel." + Side + "1Label");
                 List<string> Shown = Enumerable.Range(1, 4).Select(i => Value(Screen, "FightingUIPanel." + Side + i + "Label")).ToList();
                 for (int n = 0; n < 4; n++)
                 {
@@ -99,7 +101,7 @@ namespace Game.Tests
         //======================================================
 
         [Fact]
-        public void TheChapterCarouselTurnsToASubjectWhoseMapsListWithEnergyAndLevel()
+        public void TheChapterCarouselTurnsToASubjectWhoseLevelsListWithEnergyAndLevel()
         {
             using (GameRun Run = new GameRun())
             {
@@ -113,7 +115,7 @@ namespace Game.Tests
                 // Ten chapters, 200 apart: a drag of nine cells centres mathematics, the tenth.
                 Run.SendAndWaitLog("drag ChapterDragUIPanel.Function01 -1800,0", "chapter=Function10");
                 Run.Game.Send("click ChapterDragUIPanel.Function10");
-                Assert.Equal(new List<string> { "Mathematics" }, Values(Run.WaitShow("SeletLevelVirticalClipViewPanel.NameLabel"), "SeletLevelVirticalClipViewPanel.NameLabel"));
+                Assert.Contains("SelectLevelUIPanel.Title: [BG_MATH]", Run.WaitShow("SelectLevelUIPanel.LevelNameLabel", "1"));
             }
         }
 

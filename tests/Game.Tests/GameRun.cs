@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
+using System.Net.Http;
 using System.Net.Sockets;
 using System.Threading;
 
@@ -78,14 +79,16 @@ namespace Game.Tests
     }
 
     /// <summary>
-    /// The game server stand-in on a free loopback port, and the game's start program with its own
-    /// data folder (its config pointing at that port, its own PlayerPrefs).
+    /// The game server and sign-in stand-ins on free loopback ports, and the game's start program with its own
+    /// data folder (its config pointing at that port, its own PlayerPrefs) and the sign-in stand-in's address.
     /// </summary>
     public sealed class GameRun : IDisposable
     {
         public static readonly string Root = FindRoot();
         public static readonly string Configuration = new DirectoryInfo(Path.TrimEndingDirectorySeparator(AppContext.BaseDirectory)).Parent.Name;
         public ProgramRun Server;
+        readonly ProgramRun m_SignIn;
+        readonly int m_SignInPort = FreePort();
         public readonly string DataPath;
         public ProgramRun Game;
         readonly int m_Port;
@@ -110,6 +113,8 @@ namespace Game.Tests
         {
             m_Port = FreePort();
             StartServer();
+            m_SignIn = new ProgramRun("stubs/SignIn", m_SignInPort.ToString());
+            m_SignIn.WaitLine("listening");
             string Folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
             DataPath = Path.Combine(Folder, "Data");
             CopyFolder(Path.Combine(Root, "start", "Data", "Resources"), Path.Combine(DataPath, "Resources"));
@@ -151,7 +156,7 @@ namespace Game.Tests
         public ProgramRun Start(params string[] Settings)
         {
             if (Game != null) Game.Dispose();
-            List<string> Args = new List<string> { "--data", DataPath };
+            List<string> Args = new List<string> { "--data", DataPath, "--signin", "http://127.0.0.1:" + m_SignInPort + "/" };
             Args.AddRange(Settings);
             Game = new ProgramRun("start", Args.ToArray());
             Stopwatch Clock = Stopwatch.StartNew();
@@ -194,6 +199,35 @@ namespace Game.Tests
             return Screen;
         }
 
+        /// <summary>Logs in on the login screen with the account and its password secret1, which the sign-in stand-in is
+        /// told first (a Player makes the account on the game server alone); the town shows.</summary>
+        public void LogIn(string Account, string Name = "")
+        {
+            using (HttpClient Http = new HttpClient())
+                Http.PostAsync("http://127.0.0.1:" + m_SignInPort + "/user/create", new FormUrlEncodedContent(new Dictionary<string, string>
+                    { { "email", Account }, { "password", "secret1" }, { "repassword", "secret1" } })).Wait();
+            Start();
+            WaitShow("LoginUIPanel.AccountInput");
+            Game.Send("type LoginUIPanel.AccountInput " + Account);
+            Game.Send("type LoginUIPanel.PasswordInput secret1");
+            Game.Send("click LoginUIPanel.EnterButton");
+            WaitShow("PlayerNameLabel", Name);
+        }
+
+        /// <summary>Taps the object once it is on screen, as a panel sliding in takes a moment.</summary>
+        public void Tap(string Key)
+        {
+            Stopwatch Clock = Stopwatch.StartNew();
+            for (int From = Game.LogLines().Length; ; From = Game.LogLines().Length)
+            {
+                Game.Send("click " + Key);
+                Show();
+                if (!Array.Exists(Game.LogLines()[From..], Line => Line == "not on screen: " + Key)) return;
+                if (Clock.ElapsedMilliseconds > 5000) throw new TimeoutException("not on screen: " + Key);
+                Thread.Sleep(100);
+            }
+        }
+
         /// <summary>From the login screen, the sign-up screen filled in and confirmed.</summary>
         public void SignUp(string Email, string Password, string Retyped)
         {
@@ -220,6 +254,7 @@ namespace Game.Tests
         {
             if (Game != null) Game.Dispose();
             Server.Dispose();
+            m_SignIn.Dispose();
         }
     }
 }

@@ -13,7 +13,7 @@ namespace Game.Tests
         {
             using (GameRun Run = new GameRun())
             {
-                Run.Start();
+                Run.Start("--login", "ELVMOGU");
                 Run.SignUp("amy@test.com", "secret1", "secret2");
                 Run.WaitShow("MsgBoxOKUIPanel.ContentLabel", "do not match");
                 Run.Game.Send("click MsgBoxOKUIPanel.OKButton");
@@ -61,12 +61,12 @@ namespace Game.Tests
         {
             using (GameRun Run = new GameRun())
             {
-                Run.Start();
+                Run.Start("--login", "ELVMOGU");
                 Run.SignUpAndCreate("cat@test.com", "secret1", "Cat");
                 Run.Game.Send("quit");
                 Assert.True(Run.Game.HasExited);
 
-                Run.Start();
+                Run.Start("--login", "ELVMOGU");
                 Run.WaitShow("LoginUIPanel.AccountInput");
                 Run.Game.Send("type LoginUIPanel.AccountInput cat@test.com");
                 Run.Game.Send("type LoginUIPanel.PasswordInput wrong99");
@@ -81,7 +81,7 @@ namespace Game.Tests
                 Assert.True(Run.Game.HasExited);
 
                 // Remembered: the next start logs in with no typing.
-                Run.Start();
+                Run.Start("--login", "ELVMOGU");
                 Run.WaitShow("PlayerNameLabel", "Cat");
             }
         }
@@ -91,7 +91,7 @@ namespace Game.Tests
         {
             using (GameRun Run = new GameRun())
             {
-                Run.Start();
+                Run.Start("--login", "ELVMOGU");
                 Run.SignUpAndCreate("dan@test.com", "secret1", "Dan");
                 Run.StopServer();
                 Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "Could not connect to the server");

@@ -12,23 +12,18 @@ namespace Game.Tests
         {
             using (GameRun Run = new GameRun())
             {
-                int Port = GameRun.FreePort();
-                using (ProgramRun SignIn = new ProgramRun("stubs/SignIn", Port.ToString()))
-                {
-                    SignIn.WaitLine("listening");
-                    Run.Start("--login", "ELVCOOLGW", "--signin", "http://127.0.0.1:" + Port + "/");
-                    Run.SignUpAndCreate("eve@test.com", "secret1", "Eve");
-                    Assert.Contains(Run.Server.LogLines(), Line => Line.Contains("eve@test.com") && Line.Contains("success"));
-                    Run.Game.Send("quit");
-                    Assert.True(Run.Game.HasExited);
+                Run.Start();
+                Run.SignUpAndCreate("eve@test.com", "secret1", "Eve");
+                Assert.Contains(Run.Server.LogLines(), Line => Line.Contains("eve@test.com") && Line.Contains("success"));
+                Run.Game.Send("quit");
+                Assert.True(Run.Game.HasExited);
 
-                    Run.Start("--login", "ELVCOOLGW", "--signin", "http://127.0.0.1:" + Port + "/");
-                    Run.WaitShow("LoginUIPanel.AccountInput");
-                    Run.Game.Send("type LoginUIPanel.AccountInput eve@test.com");
-                    Run.Game.Send("type LoginUIPanel.PasswordInput wrong99");
-                    Run.Game.Send("click LoginUIPanel.EnterButton");
-                    Run.WaitShow("MsgBoxOKUIPanel.ContentLabel", "Wrong account or password");
-                }
+                Run.Start();
+                Run.WaitShow("LoginUIPanel.AccountInput");
+                Run.Game.Send("type LoginUIPanel.AccountInput eve@test.com");
+                Run.Game.Send("type LoginUIPanel.PasswordInput wrong99");
+                Run.Game.Send("click LoginUIPanel.EnterButton");
+                Run.WaitShow("MsgBoxOKUIPanel.ContentLabel", "Wrong account or password");
             }
         }
 

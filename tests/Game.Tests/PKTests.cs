@@ -64,10 +64,12 @@ namespace Game.Tests
             string Code = Row[8];
             if (!Right)
                 Code = Row[2] == "0" ? (Code == "1" ? "0" : "1") : new string(Code.Reverse().ToArray());
+            if (Row[2] != "0")
+                Screen = Run.WaitShow(FIGHT + (Row[2] == "1" ? "AnsLabel1" : Row[2] == "2" ? "Right1" : "Sort1"));
             if (Row[2] == "0")
-                Run.Game.Send("click " + FIGHT + (Code == "1" ? "Yes" : "No"));
+                Run.Tap(FIGHT + (Code == "1" ? "Yes" : "No"));
             else if (Row[2] == "1")
-                Run.Game.Send("click " + FIGHT + "Answer" + KeyOf(Screen, "AnsLabel", Row[3 + int.Parse(Right ? Code : "1")]).Last());
+                Run.Game.Send("click " + FIGHT + "Answer" + KeyOf(Screen, FIGHT + "AnsLabel", Row[3 + int.Parse(Right ? Code : "1")]).Last());
             else if (Row[2] == "2")
                 for (int i = 0; i < 4; i++)
                 {
@@ -177,7 +179,7 @@ namespace Game.Tests
         static void Next(GameRun Run, string Text)
         {
             Run.WaitShow("ContentLabelPanel0.ContentLabel", Text);
-            Run.Game.Send("click TrainNextBtnPanel.NextButton");
+            Run.Tap("TrainNextBtnPanel.NextButton");
         }
 
         [Fact]
@@ -203,18 +205,21 @@ namespace Game.Tests
 
                 // The TrainQuestion rows, answered as the tutorial asks; the second is its wrong one.
                 Run.WaitShow("QuestionsLabel", "The sun rises in the east.");
-                Run.Game.Send("click FightingUIPanel.Yes");
+                Run.Tap("FightingUIPanel.Yes");
                 Run.WaitShow("QuestionsLabel", "A spider has six legs.");
-                Run.Game.Send("click FightingUIPanel.Yes");
-                Assert.Contains("AnsLabel3: 7", Run.WaitShow("QuestionsLabel", "What is 3 plus 4?"));
+                Run.Tap("FightingUIPanel.Yes");
+                Run.WaitShow("QuestionsLabel", "What is 3 plus 4?");
+                Run.WaitShow("FightingUIPanel.AnsLabel3", "7");
                 Run.Game.Send("click FightingUIPanel.Answer3");
                 Run.WaitShow("QuestionsLabel", "Match each animal to its sound.");
+                Run.WaitShow("FightingUIPanel.Right1Label");
                 foreach (string Pair in new[] { "1", "2", "3", "4" })
                 {
                     Run.Game.Send("click FightingUIPanel.Left" + Pair);
                     Run.Game.Send("click FightingUIPanel.Right" + Pair);
                 }
                 Run.WaitShow("QuestionsLabel", "Put the numbers from smallest to largest.");
+                Run.WaitShow("FightingUIPanel.Sort1Label");
                 foreach (string Pick in new[] { "1", "3", "2", "4" })
                     Run.Game.Send("click FightingUIPanel.Sort" + Pick);
                 Run.WaitShow("TextPanel0.Label", "Tap OK to go back to the town.");

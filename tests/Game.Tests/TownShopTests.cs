@@ -11,16 +11,6 @@ namespace Game.Tests
     /// </summary>
     public class TownShopTests
     {
-        static void LogIn(GameRun Run, string Account)
-        {
-            Run.Start();
-            Run.WaitShow("LoginUIPanel.AccountInput");
-            Run.Game.Send("type LoginUIPanel.AccountInput " + Account);
-            Run.Game.Send("type LoginUIPanel.PasswordInput secret1");
-            Run.Game.Send("click LoginUIPanel.EnterButton");
-            Run.WaitShow("PlayerNameLabel");
-        }
-
         /// <summary>Drags the carousel one town on, to the right.</summary>
         static List<string> NextTown(GameRun Run, string Title)
         {
@@ -68,7 +58,7 @@ namespace Game.Tests
                     Bea.Pump(() => Bea.Cnt.Society.GetSocietyEntity(AnnID) != null);
                 }
 
-                LogIn(Run, "ann@test.com");
+                Run.LogIn("ann@test.com");
                 List<string> Screen = Run.WaitShow("TownNameSlicedSprite", "[AdventureTown]");
                 Assert.Equal(new[] { "MainMenuBRPanel.NameSprite: [Subject]", "MainMenuBRPanel.NameSprite: [CurrentEvent]", "MainMenuBRPanel.NameSprite: [Funny]" }, Buttons(Screen));
                 Assert.Equal(new[] { "MainMenuBRPanel.NameSprite: [TeamWork]", "MainMenuBRPanel.NameSprite: [Pk]" }, Buttons(NextTown(Run, "PKTown")));
@@ -188,7 +178,7 @@ namespace Game.Tests
                     // Its tracker asks the server to complete the Saver; the test waits for that before closing the session.
                     Eve.Pump(() => Town.Level == 2 && Town.Money == 2000 && Array.Exists(Run.Server.LogLines(), Line => Line.Contains("event TownRequestCompleteAchievementEvent")));
                 }
-                LogIn(Run, "eve@test.com");
+                Run.LogIn("eve@test.com");
                 // The Saver's box shows on whichever session the server completes it for; here it is closed if it shows.
                 List<string> Bar = Run.Show();
                 for (DateTime Until = DateTime.Now.AddSeconds(40); !Bar.Contains("GemLabel: 5") || Bar.Exists(Line => Line.Contains("Saver")); Bar = Run.Show())
@@ -239,30 +229,25 @@ namespace Game.Tests
         {
             using (GameRun Run = new GameRun())
             {
-                int Port = GameRun.FreePort();
-                using (ProgramRun SignIn = new ProgramRun("stubs/SignIn", Port.ToString()))
-                {
-                    SignIn.WaitLine("listening");
-                    Run.Start("--login", "ELVCOOLGW", "--signin", "http://127.0.0.1:" + Port + "/");
-                    Run.SignUpAndCreate("fay@test.com", "secret1", "Fay");
-                    NextTown(Run, "PKTown");
-                    NextTown(Run, "HeroTown");
-                    Open(Run, "Button1", "BagWindowsPanel.MoneyLabel");
+                Run.Start();
+                Run.SignUpAndCreate("fay@test.com", "secret1", "Fay");
+                NextTown(Run, "PKTown");
+                NextTown(Run, "HeroTown");
+                Open(Run, "Button1", "BagWindowsPanel.MoneyLabel");
 
-                    // No gems for coins: the gem shop is offered; its first pack, paid by Alipay.
-                    Run.Game.Send("click BagWindowsPanel.MoneyButton");
-                    Run.WaitShow("RewardCoinPanel.Label");
-                    Run.Game.Send("click BuyCoinUIBtnPanel.OKButton");
-                    Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "not have enough gems");
-                    Run.Game.Send("click MsgBoxYNUIPanel.YesButton");
-                    Run.WaitShow("RewardDiamondPanel.Label", "10 gems");
-                    Run.Game.Send("click BuyDiamondUIBtnPanel.OKButton");
-                    Run.WaitShow("SelectPayUIPanel.PayIcon", "[AliPay]");
-                    Run.SendAndWaitLog("click SelectPayUIPanel.SelectBtn", "Alipay payment order=1&method=EPM_ALIPAY&price=99: unpaid, no gems");
-                    Assert.Contains(Run.Server.LogLines(), Line => Line.Contains("payment order=1&method=EPM_ALIPAY&price=99: unpaid, no gems granted"));
-                    Assert.DoesNotContain(Run.Server.LogLines(), Line => Line.Contains("Gem="));
-                    WaitLine(Run, "GemLabel: 0");
-                }
+                // No gems for coins: the gem shop is offered; its first pack, paid by Alipay.
+                Run.Game.Send("click BagWindowsPanel.MoneyButton");
+                Run.WaitShow("RewardCoinPanel.Label");
+                Run.Game.Send("click BuyCoinUIBtnPanel.OKButton");
+                Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "not have enough gems");
+                Run.Game.Send("click MsgBoxYNUIPanel.YesButton");
+                Run.WaitShow("RewardDiamondPanel.Label", "10 gems");
+                Run.Game.Send("click BuyDiamondUIBtnPanel.OKButton");
+                Run.WaitShow("SelectPayUIPanel.PayIcon", "[AliPay]");
+                Run.SendAndWaitLog("click SelectPayUIPanel.SelectBtn", "Alipay payment order=1&method=EPM_ALIPAY&price=99: unpaid, no gems");
+                Assert.Contains(Run.Server.LogLines(), Line => Line.Contains("payment order=1&method=EPM_ALIPAY&price=99: unpaid, no gems granted"));
+                Assert.DoesNotContain(Run.Server.LogLines(), Line => Line.Contains("Gem="));
+                WaitLine(Run, "GemLabel: 0");
             }
         }
     }

@@ -120,17 +120,6 @@ namespace Game.Tests
     /// </summary>
     public class TownSocialTests
     {
-        /// <summary>Logs in with the login screen's account and password; the town shows.</summary>
-        static void LogIn(GameRun Run, string Account, string Name, params string[] Settings)
-        {
-            Run.Start(Settings);
-            Run.WaitShow("LoginUIPanel.AccountInput");
-            Run.Game.Send("type LoginUIPanel.AccountInput " + Account);
-            Run.Game.Send("type LoginUIPanel.PasswordInput secret1");
-            Run.Game.Send("click LoginUIPanel.EnterButton");
-            Run.WaitShow("PlayerNameLabel", Name);
-        }
-
         /// <summary>Drags the town carousel from the first town to the town, one town a drag.</summary>
         static void GoToTown(GameRun Run, int Town)
         {
@@ -181,7 +170,7 @@ namespace Game.Tests
                 }
                 Run.Server.WaitLogged("created MailGiftEntity");
 
-                LogIn(Run, "ann@test.com", "Ann");
+                Run.LogIn("ann@test.com", "Ann");
                 GoToTown(Run, 5);
                 Run.Game.Send("click MainMenuBRPanel.Button2");
                 List<string> Screen = Run.WaitShow("PanelClipView.MessageLabel", "Day 1: 100 coins.");
@@ -223,7 +212,7 @@ namespace Game.Tests
                 }
                 Cat.Dispose();
 
-                LogIn(Run, "ann@test.com", "Ann");
+                Run.LogIn("ann@test.com", "Ann");
                 GoToTown(Run, 5);
                 Run.Game.Send("click MainMenuBRPanel.Button1");
                 Run.WaitShow("CountLabel", "0/50");
@@ -343,7 +332,7 @@ namespace Game.Tests
                 NextDay(Run);
                 new Player(Run, "ann@test.com", "Ann").Dispose();
                 NextDay(Run);
-                LogIn(Run, "ann@test.com", "Ann");
+                Run.LogIn("ann@test.com", "Ann");
                 Run.WaitShow("MsgBoxYNIconUIPanel.ContentLabel", "Regular");
                 Assert.Contains(Run.Show(), Line => Line == "MsgBoxYNIconUIPanel.TitleLabel: Achievement complete");
                 Run.Server.WaitLogged("TownRequestCompleteAchievementEvent { AchievementID=4 }");
@@ -374,7 +363,7 @@ namespace Game.Tests
                 Run.Server.WaitLogged("TownRequestUpgradeScholarshipEvent { ScholarshipID=2 }");
                 Run.Server.WaitLogged("Scholarship=2");
 
-                LogIn(Run, "ann@test.com", "Ann");
+                Run.LogIn("ann@test.com", "Ann");
                 GoToTown(Run, 4);
                 Run.Game.Send("click MainMenuBRPanel.Button1");
                 List<string> Screen = Run.WaitShow("ScholarshipPanel.Name", "Student");
@@ -389,15 +378,12 @@ namespace Game.Tests
         {
             using (GameRun Run = new GameRun())
             {
-                using (Player Ann = new Player(Run, "ann@test.com", "Ann"))
-                {
-                    // Ann has been through the tutorial (the finished bit of UserFlag, Flags.EUserFlagType.EFT_FINISH_TRAIN).
-                    TownPlayerEntity Town = Ann.Cnt.Town.GetPlayerEntity().CastTo<TownPlayerEntity>();
-                    Town.UserFlag |= 1;
-                    Town.MakeClean();
-                }
+                // A new player's tutorial ends as it starts (the finished bit of UserFlag).
+                Run.Start();
+                Run.SignUpAndCreate("ann@test.com", "secret1", "Ann");
+                Run.Server.WaitLogged("UserFlag=1");
                 NextDay(Run);
-                LogIn(Run, "ann@test.com", "Ann");
+                Run.LogIn("ann@test.com", "Ann");
                 List<string> Screen = Run.WaitShow("SpecialGift.Msg", "Day 2");
                 Assert.Equal(new[] { "GiftPanel.Name: Coins", "GiftPanel.Name: Energy", "GiftPanel.Name: Potions", "GiftPanel.Name: Coins",
                     "GiftPanel.Name: Energy", "GiftPanel.Name: Coins", "GiftPanel.Name: Gems" }, Lines(Screen, "GiftPanel.Name"));
@@ -493,7 +479,7 @@ namespace Game.Tests
                 }
                 Run.Server.WaitLogged("created MailEntity");
 
-                LogIn(Run, "ann@test.com", "Ann");
+                Run.LogIn("ann@test.com", "Ann");
                 GoToTown(Run, 5);
                 Run.Game.Send("click MainMenuBRPanel.Button2");
                 Run.WaitShow("PanelClipView.InfoLabel", "Small Potion x2");
