@@ -106,7 +106,7 @@ namespace GameServer
 		}
 
 		/// <summary>The rows of a tab-separated file beside the program, without its header line.</summary>
-		static IEnumerable<string[]> ReadTsv(string Name)
+		internal static IEnumerable<string[]> ReadTsv(string Name)
 		{
 			return File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, Name)).Skip(1).Where(Line => Line != string.Empty).Select(Line => Line.Split('\t'));
 		}
@@ -514,8 +514,9 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// A level fight's end: the score (rank by the level's bounds), exp and money (the level's, times Parameter's rank
-		/// bonus; a loss: times the draw rate, rank C), the rank's reward item, a level-up, then game over.
+		/// A level fight's end: the score (rank by the level's bounds; it adds to the player's ranking score), exp and money
+		/// (the level's, times Parameter's rank bonus; a loss: times the draw rate, rank C), the rank's reward item, a won
+		/// level's complete-level achievement, a level-up (told to friends), then game over.
 		/// </summary>
 		static void Finish(Session Sess, Fight F, bool Won)
 		{
@@ -557,12 +558,16 @@ namespace GameServer
 			byte OldLevel = Char.m_Level;
 			while (TableManager.GetPlayerAttribute((uint)Char.m_Level + 1) != null && Char.m_Exp >= TableManager.GetPlayerAttribute(Char.m_Level).Exp)
 				Char.m_Level++;
-			Update(Sess, F.m_Channel, Player, "Exp", Char.m_Exp, "Money", Char.m_Money, "Level", Char.m_Level, "MaxEnergy", Program.MaxEnergy(Char.m_Level));
+			Update(Sess, F.m_Channel, Player, "Exp", Char.m_Exp, "Money", Char.m_Money, "Level", Char.m_Level, "MaxEnergy", Program.MaxEnergy(Char.m_Level),
+				"Score", Player.Score + Score);
+			if (Won && Row.CompleteAchievementID != 0)
+				TownAnswers.CompleteLevel(Char.m_PlayerID, (ushort)Row.CompleteAchievementID);
 			if (Char.m_Level != OldLevel)
 			{
 				GameNotifyLevelUpEvent LevelUp = new GameNotifyLevelUpEvent();
 				LevelUp.Level = Char.m_Level;
 				Notify(Sess, F.m_Channel, LevelUp);
+				TownAnswers.TellFriends(Char.m_PlayerID);
 			}
 			Notify(Sess, F.m_Channel, new GameNotifyGameOverEvent());
 		}
@@ -632,7 +637,8 @@ namespace GameServer
 
 		/// <summary>
 		/// A duel against the computer: the result, the player's game entity again if the client dropped it, the rival
-		/// list (the other characters and the bots of rivals.tsv, by PK score, at most 5) and the last duel's report.
+		/// list (the other characters and the bots of rivals.tsv, at most 5, with their PK score and place in the PK
+		/// ranking) and the last duel's report.
 		/// </summary>
 		static void OnPVCGame(Session Sess, Entity Ent, EntityEvent Evt)
 		{
@@ -655,37 +661,13 @@ namespace GameServer
 				F.m_GameEntityGone = false;
 			}
 
-			F.m_Rivals.Clear();
-			foreach (Character Other in Program.s_Characters.Values.Where(Other => Other != Char))
+			F.m_Rivals = TownAnswers.Ranking(1).Where(Row => Row.PlayerID != Char.m_PlayerID).Take(5).Select(Row =>
 			{
-				SPKInfo Rival = new SPKInfo();
-				Rival.PlayerID = Other.m_PlayerID;
-				Rival.Name = Other.m_Name;
-				Rival.CharacterInfo = Other.m_Hair + "," + Other.m_Face + "," + Other.m_Head + "," + Other.m_Body + "," + Other.m_Weapon;
-				Rival.Scholarship = 1;
-				// Their PK score is kept in their own session's entity; the one every player starts with.
-				Rival.Score = new TownPlayerEntity().PKScore;
-				Rival.MaxHP = Program.BaseHP();
-				F.m_Rivals.Add(Rival);
-			}
-			foreach (FakePlayer Bot in s_Bots)
-			{
-				SPKInfo Rival = new SPKInfo();
-				Rival.PlayerID = Bot.ID;
-				Rival.Name = Bot.Name;
-				Rival.CharacterInfo = Bot.CharacterInfo;
-				Rival.Scholarship = (ushort)Bot.Scholarship;
-				Rival.Score = Bot.PKScore;
-				Rival.MaxHP = Program.BaseHP();
-				F.m_Rivals.Add(Rival);
-			}
-			F.m_Rivals = F.m_Rivals.OrderByDescending(Rival => Rival.Score).Take(5).ToList();
-			for (int i = 0; i < F.m_Rivals.Count; ++i)
-			{
-				SPKInfo Rival = F.m_Rivals[i];
-				Rival.Rank = (uint)i + 1;
-				F.m_Rivals[i] = Rival;
-			}
+				FakePlayer Bot = s_Bots.Find(Each => Each.ID == Row.PlayerID);
+				Character Other = Program.s_Characters.Values.FirstOrDefault(Each => Each.m_PlayerID == Row.PlayerID);
+				return new SPKInfo { PlayerID = Row.PlayerID, Name = Row.Name, Scholarship = Row.Scholarship, Score = (uint)Row.Value1, Rank = Row.Rank,
+					MaxHP = Program.BaseHP(), CharacterInfo = Bot != null ? Bot.CharacterInfo : Other.m_Hair + "," + Other.m_Face + "," + Other.m_Head + "," + Other.m_Body + "," + Other.m_Weapon };
+			}).ToList();
 			RankNotifyPKListEvent List = new RankNotifyPKListEvent();
 			List.m_PKList.AddRange(F.m_Rivals);
 			Notify(Sess, EGatewayChannelID.EGCID_RANK, List, E =>
@@ -711,10 +693,18 @@ namespace GameServer
 			Notify(Sess, EGatewayChannelID.EGCID_MATCH, Report(Of(Sess)));
 		}
 
-		/// <summary>A rival of the list sent; then the duel starts, both sides at full HP.</summary>
+		/// <summary>A rival of the list sent, for one arena energy (none: its shortage told); then the duel starts, both sides at full HP.</summary>
 		static void OnSelectPKRival(Session Sess, Entity Ent, EntityEvent Evt)
 		{
 			Fight F = Of(Sess);
+			TownPlayerEntity Town = (TownPlayerEntity)Sess.GetEntity(EGatewayChannelID.EGCID_TOWN, CharOf(Sess).m_PlayerID);
+			if (Town.ArenaEnergy < 1)
+			{
+				TownNotifyEnergyNotEnoughEvent Short = new TownNotifyEnergyNotEnoughEvent();
+				Short.EnergyType = (byte)EEnergyType.EET_ARENA_ENERGY;
+				Notify(Sess, EGatewayChannelID.EGCID_TOWN, Short);
+				return;
+			}
 			ulong RivalID = ((GameRequestSelectPKRivalEvent)Evt).PKRival.PlayerID;
 			GameNotifySelectPKRivalEvent Result = new GameNotifySelectPKRivalEvent();
 			Result.Success = !F.m_Running && F.m_Rivals.Any(Rival => Rival.PlayerID == RivalID);
@@ -727,6 +717,7 @@ namespace GameServer
 			if (!Result.Success)
 				return;
 
+			Update(Sess, EGatewayChannelID.EGCID_TOWN, Town, "ArenaEnergy", Town.ArenaEnergy - 1);
 			F.m_Level = null;
 			Start(Sess, F, EGatewayChannelID.EGCID_GAME, (BattleEntity)Ent, 1);
 			F.m_Rival = Result.PKRival;

@@ -260,7 +260,8 @@ namespace GameServer
 			CreateEntity(EGatewayChannelID.EGCID_MAIL, MailPlayerEntity.GetStaticClassID(), ID);
 			CreateEntity(EGatewayChannelID.EGCID_SOCIETY, SocietyPlayerEntity.GetStaticClassID(), ID,
 				"Name", Char.m_Name, "Level", Char.m_Level, "AccountName", m_Account);
-			CreateEntity(EGatewayChannelID.EGCID_RANK, RankPlayerEntity.GetStaticClassID(), ID, "GameID", GAME_ID);
+			CreateEntity(EGatewayChannelID.EGCID_RANK, RankPlayerEntity.GetStaticClassID(), ID, "GameID", GAME_ID,
+				"ScoreRank", TownAnswers.Place(Char, 0), "PKScoreRank", TownAnswers.Place(Char, 1));
 			CreateEntity(EGatewayChannelID.EGCID_MATCH, MatchPlayerEntity.GetStaticClassID(), ID);
 			TownAnswers.OnLogIn(this, Char);
 		}

@@ -1,6 +1,6 @@
 // Stand-in for the game's server (its town side: bag and store, payments, achievements, scholarship,
-// notes, mail, friends, rankings and chat rooms), which is not part of this repository: the answers to the town's
-// requests, on the player's entities, from the same tables as the client, kept in memory for one run.
+// notes, mail and coupons, friends, rankings and chat rooms), which is not part of this repository: the answers to the
+// town's requests, on the player's entities, from the same tables as the client and coupons.tsv, kept in memory for one run.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -43,6 +43,8 @@ namespace GameServer
 			public Dictionary<ulong, SocietyEntity> m_Society = new Dictionary<ulong, SocietyEntity>();
 			/// <summary>MailEntity and MailGiftEntity.</summary>
 			public List<Entity> m_Mails = new List<Entity>();
+			/// <summary>The serials of the coupons used.</summary>
+			public HashSet<string> m_Coupons = new HashSet<string>();
 		}
 
 		static Dictionary<ulong, Player> s_Players = new Dictionary<ulong, Player>();
@@ -51,6 +53,8 @@ namespace GameServer
 		static ulong s_NextID = 1000000;
 		static int s_NextOrder = 1;
 		static Timer s_EnergyTimer;
+		/// <summary>The coupons of coupons.tsv beside the program, by serial.</summary>
+		static Dictionary<string, MailCouponEntity> s_Coupons = new Dictionary<string, MailCouponEntity>();
 
 		public static void Register()
 		{
@@ -86,6 +90,9 @@ namespace GameServer
 			Answer(ChatJoinRoomEvent.GetStaticClassID(), OnJoinRoom);
 			Answer(ChatLeaveRoomEvent.GetStaticClassID(), (P, Evt) => LeaveRoom(P, Own(P, CHAT)));
 			Answer(ChatRoomChatEvent.GetStaticClassID(), OnRoomChat);
+			foreach (string[] Row in FightAnswers.ReadTsv("coupons.tsv"))
+				s_Coupons[Row[0]] = (MailCouponEntity)Make(MailCouponEntity.GetStaticClassID(), "Serial", Row[0], "Message", Row[1], "Content", Row[2],
+					"Appendix", Row[3], "ItemID", Row[4], "Count", Row[5]);
 			s_EnergyTimer = new Timer(State => { lock (Program.s_Lock) RegenerateEnergy(); }, null, 1000, 1000);
 		}
 
@@ -118,15 +125,15 @@ namespace GameServer
 			AchievementRecordEntity Record;
 			if (Old == null)
 			{
-				// A new character: its worn looks and Parameter's starting items in the bag.
+				// A new character: its worn looks and Parameter's starting items in the bag, worn in the function slots.
 				foreach (ushort Look in new[] { Char.m_Weapon, Char.m_Head, Char.m_Body, Char.m_Face, Char.m_Hair })
 					if (TableManager.GetItemTemplate(Look) != null)
 						NewItem(P, Look, 1, true);
 				Parameter Param = TableManager.GetParameterData();
 				if (Param.CharacterDefaultItemID1 != 0)
-					AddItems(P, Param.CharacterDefaultItemID1, Param.CharacterDefaultItemNumber1);
+					NewItem(P, Param.CharacterDefaultItemID1, Param.CharacterDefaultItemNumber1, true);
 				if (Param.CharacterDefaultItemID2 != 0)
-					AddItems(P, Param.CharacterDefaultItemID2, Param.CharacterDefaultItemNumber2);
+					NewItem(P, Param.CharacterDefaultItemID2, Param.CharacterDefaultItemNumber2, true);
 				Record = (AchievementRecordEntity)Make(AchievementRecordEntity.GetStaticClassID(), "PlayerID", Char.m_PlayerID);
 			}
 			else
@@ -140,8 +147,6 @@ namespace GameServer
 			foreach (byte Page in P.m_Achievements.Keys.ToList())
 				P.m_Achievements[Page] = Show(P, TOWN, P.m_Achievements[Page]);
 			Notify(P, TOWN, new TownNotifyStartTrackingAchievementEvent());
-			// The player's place in the PK ranking, on the rank player entity.
-			OwnRank(P, 1);
 
 			foreach (ulong Target in P.m_Society.Keys.ToList())
 			{
@@ -481,10 +486,21 @@ namespace GameServer
 			return P.m_Achievements.TryGetValue((byte)((ID - 1) / 256), out Page) && Page.HasData((ushort)(ID - 1));
 		}
 
-		/// <summary>The achievement's bit, one more in the record's AchievementCount, and its reward (as a mail attachment).</summary>
 		static void OnCompleteAchievement(Player P, EntityEvent Evt)
 		{
-			ushort ID = Evt.CastTo<TownRequestCompleteAchievementEvent>().AchievementID;
+			Complete(P, Evt.CastTo<TownRequestCompleteAchievementEvent>().AchievementID);
+		}
+
+		/// <summary>A won level fight: its level's complete-level achievement, which the client leaves to the server.</summary>
+		public static void CompleteLevel(ulong PlayerID, ushort ID)
+		{
+			if (!Completed(s_Players[PlayerID], ID))
+				Complete(s_Players[PlayerID], ID);
+		}
+
+		/// <summary>The achievement's bit, one more in the record's AchievementCount, and its reward (as a mail attachment).</summary>
+		static void Complete(Player P, ushort ID)
+		{
 			AchievementTemplate Template = TableManager.GetAchievementTemplate(ID);
 			if (Template == null || Completed(P, ID))
 			{
@@ -620,18 +636,31 @@ namespace GameServer
 		static void OnSendMail(Player P, EntityEvent Evt)
 		{
 			MailRequestSendMailEvent Send = Evt.CastTo<MailRequestSendMailEvent>();
+			SendMail(P, Send.Message, Send.Content, Send.Appendix, Send.ItemID, Send.Count);
+		}
+
+		/// <summary>A mail to the player, while the mailbox has room; false if it had none.</summary>
+		static bool SendMail(Player P, string Message, string Content, byte Appendix, ushort ItemID, uint Count)
+		{
 			if (P.m_Mails.OfType<MailEntity>().Count() >= TableManager.GetParameterData().MailBoxSize)
 			{
 				P.m_Session.Log("refused: the mailbox is full");
-				return;
+				return false;
 			}
-			P.m_Mails.Add(Show(P, MAIL, Make(MailEntity.GetStaticClassID(), "PlayerID", P.m_Char.m_PlayerID, "Message", Send.Message,
-				"Content", Send.Content, "Appendix", Send.Appendix, "ItemID", Send.ItemID, "Count", Send.Count, "SendTime", Now(), "Unread", true)));
+			P.m_Mails.Add(Show(P, MAIL, Make(MailEntity.GetStaticClassID(), "PlayerID", P.m_Char.m_PlayerID, "Message", Message,
+				"Content", Content, "Appendix", Appendix, "ItemID", ItemID, "Count", Count, "SendTime", Now(), "Unread", true)));
+			return true;
 		}
 
+		/// <summary>A coupon of coupons.tsv the player has not used sends its mail; a used or unknown one is refused.</summary>
 		static void OnUseCoupon(Player P, EntityEvent Evt)
 		{
-			P.m_Session.Log("refused: coupon \"" + Evt.CastTo<MailRequestUseCouponEvent>().Serial + "\" is unknown, no coupons are issued");
+			string Serial = Evt.CastTo<MailRequestUseCouponEvent>().Serial;
+			MailCouponEntity Coupon;
+			if (!s_Coupons.TryGetValue(Serial, out Coupon) || P.m_Coupons.Contains(Serial))
+				P.m_Session.Log("refused: coupon \"" + Serial + "\" is unknown or used");
+			else if (SendMail(P, Coupon.Message, Coupon.Content, Coupon.Appendix, Coupon.ItemID, Coupon.Count))
+				P.m_Coupons.Add(Serial);
 		}
 
 		static void DropMail(Player P, Entity Mail)
@@ -808,7 +837,13 @@ namespace GameServer
 				"Online", Target.m_Session != null, "LogoutTime", Target.m_LogoutTime };
 		}
 
-		/// <summary>The player's friends' entities of the player, as the player comes or goes.</summary>
+		/// <summary>A fight's level-up: the player's friends' entities of the player.</summary>
+		public static void TellFriends(ulong PlayerID)
+		{
+			TellFriends(s_Players[PlayerID]);
+		}
+
+		/// <summary>The player's friends' entities of the player, as the player comes or goes, or its level or scholarship changes.</summary>
 		static void TellFriends(Player P)
 		{
 			foreach (ulong ID in P.m_Society.Keys)
@@ -857,7 +892,7 @@ namespace GameServer
 		/// The ranked rows, best first: the known players by score (rank type 0) or PK score (1); the PK ranking holds
 		/// the duel bots of rivals.tsv as well, the players the PK server offers as rivals.
 		/// </summary>
-		static List<SRankInfo> Ranking(byte RankType)
+		internal static List<SRankInfo> Ranking(byte RankType)
 		{
 			List<SRankInfo> Rows = s_Players.Values.Select(Each => new SRankInfo { PlayerID = Each.m_Char.m_PlayerID, Name = Each.m_Char.m_Name,
 				Scholarship = Each.m_Town.Scholarship, Value1 = RankType == 0 ? Each.m_Town.Score : Each.m_Town.PKScore, Value2 = Each.m_Town.Level }).ToList();
@@ -898,9 +933,18 @@ namespace GameServer
 		static void OwnRank(Player P, byte RankType)
 		{
 			RankPlayerEntity Rank = (RankPlayerEntity)Own(P, RANK);
-			uint Place = (uint)Ranking(RankType).FindIndex(Row => Row.PlayerID == P.m_Char.m_PlayerID) + 1;
+			uint Place = TownAnswers.Place(P.m_Char, RankType);
 			if (Place != (RankType == 0 ? Rank.ScoreRank : Rank.PKScoreRank))
 				Update(P, RANK, Rank, RankType == 0 ? "ScoreRank" : "PKScoreRank", Place);
+		}
+
+		/// <summary>The character's place in the ranking, as Ranking orders it; a new character's by a new town player's values.</summary>
+		public static uint Place(Character Char, byte RankType)
+		{
+			Player P;
+			TownPlayerEntity Town = s_Players.TryGetValue(Char.m_PlayerID, out P) ? P.m_Town : new TownPlayerEntity();
+			ulong Mine = RankType == 0 ? Town.Score : Town.PKScore;
+			return 1 + (uint)Ranking(RankType).Count(Row => Row.PlayerID != Char.m_PlayerID && (Row.Value1 > Mine || Row.Value1 == Mine && Row.PlayerID < Char.m_PlayerID));
 		}
 
 		// ===== Chat rooms =====
@@ -983,10 +1027,10 @@ namespace GameServer
 			Console.WriteLine("the clock is " + s_DaysOn + " day(s) on");
 		}
 
-		/// <summary>Seconds since 1970 on the local clock (moved on by the console's days), as the client counts GiftTime and SendTime.</summary>
+		/// <summary>Seconds since 1970 in UTC (moved on by the console's days), as the client counts GiftTime, SendTime and the energy's times.</summary>
 		static ulong Now()
 		{
-			return (ulong)(DateTime.Now - new DateTime(1970, 1, 1)).TotalSeconds + s_DaysOn * 86400;
+			return (ulong)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds + s_DaysOn * 86400;
 		}
 
 		static Entity Own(Player P, EGatewayChannelID Channel)
@@ -1032,10 +1076,13 @@ namespace GameServer
 			return (T)P.m_Session.CreateEntity(Channel, Ent.GetClassID(), Ent.ID.GetID(), Values.ToArray());
 		}
 
-		/// <summary>Sets values of the town player, its battle values on the game player too, and keeps the character's own.</summary>
+		/// <summary>Sets values of the town player, its battle values on the game player too, and keeps the character's own; a level or
+		/// scholarship is told to the player's friends.</summary>
 		static void SetPlayer(Player P, params object[] Values)
 		{
 			Update(P, TOWN, P.m_Town, Values);
+			if (Values.Contains("Level") || Values.Contains("Scholarship"))
+				TellFriends(P);
 			Entity Game = Own(P, EGatewayChannelID.EGCID_GAME);
 			List<object> Battle = new List<object>();
 			for (int i = 0; i < Values.Length; i += 2)

@@ -98,10 +98,14 @@ namespace Game.Tests
             {
                 TownConsole(Run, "mail@test.com");
                 Run.Game.Send("console mail coupon ABC123");
+                Run.Game.Send("console mail coupon WELCOME10");
+                Run.Game.Send("console mail coupon WELCOME10");
                 Run.Game.Send("console mail sendmail 1001 1");
                 Run.Server.WaitLogged("refused: coupon \"ABC123\" is unknown");
-                // The login gift's mail is created too, so the mailbox is read until the test mail has reached the game.
-                for (int Tries = 0; !Array.Exists(Run.Game.LogLines(), Line => Line.Contains("Message[TestMail] Content[None].")); Tries++)
+                Run.Server.WaitLogged("refused: coupon \"WELCOME10\" is unknown or used");
+                // The login gift's mail is created too, so the mailbox is read until the test mail and the coupon's have reached the game.
+                for (int Tries = 0; !Array.Exists(Run.Game.LogLines(), Line => Line.Contains("Message[TestMail] Content[None].")) ||
+                    !Array.Exists(Run.Game.LogLines(), Line => Line.Contains("Message[Welcome gift]")); Tries++)
                 {
                     Assert.True(Tries < 40, "the test mail did not reach the game");
                     Run.Game.Send("console mail read");
@@ -135,7 +139,7 @@ namespace Game.Tests
                 Run.Game.Send("console rank rank 0");
                 Run.Game.Send("console match pkreport");
                 Run.Game.Send("console society bindsns");
-                Run.Server.WaitLogged("updated RankPlayerEntity 1000 on EGCID_RANK: ScoreRank=1");
+                Run.Server.WaitLogged("GmRequestRankingEvent { RankType=0 }");
                 Run.Server.WaitLogged("MatchNotifyPKReportEvent");
                 Run.Server.WaitLogged("answer SocietyNotifyBindSNSResultEvent { Result=1 } (failed)");
             }

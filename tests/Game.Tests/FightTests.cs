@@ -204,7 +204,7 @@ namespace Game.Tests
                 Screen = Run.WaitShow("QuestionsLabel", "A noun is a word for an action.");
                 Answer(Run, Screen, true);
 
-                // Five asked, four right; then the evaluation, and OK goes back to the level list.
+                // Five asked, four right; then the evaluation, and OK goes back to the level list, where the won level has opened level 2.
                 Screen = Run.WaitShow("EndLabel2", "4", 30000);
                 Assert.Equal("5", Value(Screen, "EndLabel1"));
                 Assert.True(ServerLogged(Run, "answered 3412 to question 3 (answer 3412): right"));
@@ -212,6 +212,8 @@ namespace Game.Tests
                 Run.Game.WaitLogged("effect UI_TB");
                 Run.Game.Send("click FightingUIPanel.OKButton");
                 Run.WaitShow("SelectLevelUIPanel.LevelNameLabel", "1");
+                Run.SendAndWaitLog("click SelectLevelUIPanel.1", "GetSubjectLVItemData");
+                Assert.DoesNotContain(Run.Show(), Line => Line.Contains("Clear level"));
             }
         }
 

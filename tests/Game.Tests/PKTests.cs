@@ -88,7 +88,8 @@ namespace Game.Tests
             Run.Game.Send("console town arenaenergy 1");
             Run.WaitShow(SELECT + "Label1", "Arena energy: 1");
             Run.Game.Send("click " + SELECT + "Button2");
-            Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "Challenge rank 2, Basil?");
+            // Basil is third in the PK ranking: the new player's 1600 ties his and comes first.
+            Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "Challenge rank 3, Basil?");
             Run.Game.Send("click MsgBoxYNUIPanel.YesButton");
             string Asked = null;
             while (true)
@@ -135,9 +136,11 @@ namespace Game.Tests
                 Assert.Equal(new[] { "Ada", "Pat", "Basil" }, new[] { "Label5", "Label6", "Label7" }.Select(Key => Value(Screen, SELECT + Key)));
                 Assert.Equal(new[] { "Ada", "Basil", "Cleo", "Dora", "Emil" }, Enumerable.Range(1, 5).Select(i => Value(Screen, SELECT + "Button" + i + "Label2")));
                 Assert.Equal("Arena energy: 0", Value(Screen, SELECT + "Label1"));
+                // Each rival's place in the PK ranking: Pat's 1600 comes before Basil's.
+                Assert.Equal(new[] { "1", "3", "4", "5", "6" }, Enumerable.Range(1, 5).Select(i => Value(Screen, SELECT + "Button" + i + "Label1")));
 
                 Run.Game.Send("click " + SELECT + "Button3");
-                Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "Challenge rank 3, Cleo?");
+                Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "Challenge rank 4, Cleo?");
                 Run.Game.Send("click MsgBoxYNUIPanel.YesButton");
                 Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "No arena energy left. Buy one for 1 gems?");
                 Run.Game.Send("click MsgBoxYNUIPanel.YesButton");
@@ -170,6 +173,12 @@ namespace Game.Tests
                 Run.Game.Send("click " + FIGHT + "OKButton");
                 List<string> Select = Run.WaitShow(SELECT + "Label9", "Pam beat Basil");
                 Assert.Contains(SELECT + "Label4: PK score: 1610", Select);
+                // The duel spent the arena energy: the next pick offers to buy one.
+                Assert.Contains(SELECT + "Label1: Arena energy: 0", Select);
+                Run.Game.Send("click " + SELECT + "Button2");
+                Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "Challenge rank 3, Basil?");
+                Run.Game.Send("click MsgBoxYNUIPanel.YesButton");
+                Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "No arena energy left.");
             }
         }
 

@@ -107,7 +107,7 @@ namespace Game.Tests
                 Assert.Contains("CurrentPanel.TitleLabel: Iron Sword", Tip);
                 Run.Game.Send("click TipEquip2UIPanel.BackBtnBoard");
 
-                // Sell: one Answer Clock (50 coins).
+                // Sell: the starting Answer Clock is worn in a function slot, and is refused.
                 Run.Game.Send("click BuyWindowsPanel.BuySellButton");
                 WaitLine(Run, "SellWindowsPanel.SellMoneyLabel: 700");
                 Run.Game.Send("click SellWindowsPanel.FunctionTab");
@@ -116,7 +116,8 @@ namespace Game.Tests
                 Run.WaitShow("CurrentPanel.TitleLabel", "Answer Clock");
                 Run.Game.Send("click TipItemUIPanel.BackBtnBoard");
                 Run.Game.Send("click SellUIPanel.SellButton0");
-                WaitLine(Run, "SellWindowsPanel.SellMoneyLabel: 750");
+                Run.Server.WaitLogged("(EIR_FAIL)");
+                Assert.Contains("SellUIPanel.Number: 3", WaitLine(Run, "SellWindowsPanel.SellMoneyLabel: 700"));
 
                 // Bag: the weapon slot, then the Iron Sword; the stats and the worn sword change.
                 Run.Game.Send("click SellWindowsPanel.SellBagBackButton");

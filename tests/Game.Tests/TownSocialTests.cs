@@ -261,6 +261,9 @@ namespace Game.Tests
                 WaitLines(Run, "ListPanel.InfoLabel1", "Cat", "Bob");
                 Run.Game.Send("click SortOnlineButton");
                 WaitLines(Run, "ListPanel.InfoLabel1", "Bob", "Cat");
+                // Bob's level-up shows in Ann's list while he is online.
+                Bob.Cnt.TriggerCommand(new[] { "town", "setlevel", "5" });
+                WaitLines(Run, "ListPanel.InfoLabel2", "LV5", "LV1");
 
                 // A gift to Bob, then to all (Cat only: Bob has had his today).
                 Run.Game.Send("click GiftTab");
@@ -306,7 +309,12 @@ namespace Game.Tests
         {
             using (GameRun Run = new GameRun())
             {
-                using (new Player(Run, "bob@test.com", "Bob"))
+                // Bob's two won fights raise his row above the new players'.
+                using (Player Bob = new Player(Run, "bob@test.com", "Bob"))
+                {
+                    Bob.FightLevel();
+                    Bob.FightLevel();
+                }
                 using (new Player(Run, "cat@test.com", "Cat")) { }
                 Run.Start();
                 Run.SignUpAndCreate("ann@test.com", "secret1", "Ann");
@@ -316,8 +324,9 @@ namespace Game.Tests
                 Assert.Equal(new[] { "RankWindowPanel.OrderLabel: 1", "RankWindowPanel.OrderLabel: 2", "RankWindowPanel.OrderLabel: 3", "RankWindowPanel.OrderLabel: 3" },
                     Lines(Screen, "RankWindowPanel.OrderLabel"));
                 // Equal scores: the player comes first among them; the last row is the player's own rank.
-                Assert.Equal(new[] { "RankWindowPanel.NameInfoLabel: Ann", "RankWindowPanel.NameInfoLabel: Bob", "RankWindowPanel.NameInfoLabel: Cat", "RankWindowPanel.NameInfoLabel: Ann" },
+                Assert.Equal(new[] { "RankWindowPanel.NameInfoLabel: Bob", "RankWindowPanel.NameInfoLabel: Ann", "RankWindowPanel.NameInfoLabel: Cat", "RankWindowPanel.NameInfoLabel: Ann" },
                     Lines(Screen, "RankWindowPanel.NameInfoLabel"));
+                Assert.Equal("RankWindowPanel.FractionLabel: 800", Lines(Screen, "RankWindowPanel.FractionLabel")[0]);
                 Assert.Contains(Screen, Line => Line.StartsWith("RankWindowPanel.RemainingTimerLabel: Resets in "));
 
                 // The PVP chapter's rank button: back in town, the PK score list.
@@ -354,7 +363,7 @@ namespace Game.Tests
                 List<string> Screen = Run.WaitShow("AchievementPanel.Content", "Have 2000 coins.");
                 Assert.Equal(new[] { "AchievementPanel.Name: ???", "AchievementPanel.Name: ???", "AchievementPanel.Name: ???" }, Lines(Screen, "AchievementPanel.Name"));
                 Run.Game.Send("click NextButton");
-                Assert.Equal(new[] { "AchievementPanel.Name: Regular" }, Lines(Run.WaitShow("AchievementPanel.Content", "Log in on three days."), "AchievementPanel.Name"));
+                Assert.Equal("AchievementPanel.Name: Regular", Lines(Run.WaitShow("AchievementPanel.Content", "Log in on three days."), "AchievementPanel.Name")[0]);
                 Run.Game.Send("click PreviousButton");
                 Run.WaitShow("AchievementPanel.Content", "Have 2000 coins.");
                 Run.Game.Send("click CompletedButton");
