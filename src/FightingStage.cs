@@ -1248,10 +1248,12 @@ public class FightingStage : IGameStage
 	}
 	public void OnDeInit()
 	{
-		m_TownComponent.OnGameStart -= new ClientComponents.TownComponent.OnGameHandler(OnGameStart);
-		m_TownComponent.OnGameOver -= new ClientComponents.TownComponent.OnGameHandler(OnGameOver);
 		if (m_TownComponent != null)
+		{
+			m_TownComponent.OnGameStart -= new ClientComponents.TownComponent.OnGameHandler(OnGameStart);
+			m_TownComponent.OnGameOver -= new ClientComponents.TownComponent.OnGameHandler(OnGameOver);
 			m_TownComponent = null;
+		}
 	}			
 	private void Register()
 	{

@@ -413,7 +413,7 @@ public class RankUI : MonoBehaviour
     /// <summary>
     /// 刪除
     /// </summary>
-    void OnDestory()
+    void OnDestroy()
     {
         PeldevioDebug.Log( LOG_SCOPE, " OnRelease" );
 

@@ -2561,7 +2561,7 @@ public class TrainFightStage : IGameStage
         // have HP left. Deaths reach the end screen through the die FX instead.
         if (m_CurrentQuestNumber == m_MaxQuestNumber && m_CurrentNpcDate.CurrentHP != 0 && m_usPlayerHp != 0)
         {
-            PlayGameEndUIFX("UI_LOSEFXPrefab", "UI_LOSESoundPrefabSoundPrefab");
+            PlayGameEndUIFX("UI_LOSEFXPrefab", "UI_LOSESoundPrefab");
         }
     }
 
@@ -2767,7 +2767,7 @@ public class TrainFightStage : IGameStage
                 }
                 else
                 {
-                    PlayGameEndUIFX("UI_LOSEFXPrefab", "UI_LOSESoundPrefabSoundPrefab");
+                    PlayGameEndUIFX("UI_LOSEFXPrefab", "UI_LOSESoundPrefab");
                 }
 
             }
