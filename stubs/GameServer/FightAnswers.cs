@@ -290,7 +290,7 @@ namespace GameServer
 				CharOf(Sess).m_Energy = (byte)(Player.Energy - Row.Energy);
 				Update(Sess, EGatewayChannelID.EGCID_TOWN, Player, "Energy", CharOf(Sess).m_Energy);
 				// The refill countdown, unless one runs: the next point is due EnergyRegenerationTime seconds on (Unix
-				// seconds on the server's clock). The refill itself is not rebuilt here.
+				// seconds on the server's clock); TownAnswers.RegenerateEnergy gives the point back then.
 				ulong Now = (ulong)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 				if (Player.NextEnergyGenerationTime <= Now)
 					Update(Sess, EGatewayChannelID.EGCID_TOWN, Player, "NextEnergyGenerationTime", Now + TableManager.GetParameterData().EnergyRegenerationTime);

@@ -8,13 +8,10 @@ namespace Plugins
 {
 	public static class Billing
 	{
-		/// <summary>Whether payments are answered paid: false, unless a test's own code sets it.</summary>
-		public static bool Paid;
-
 		/// <summary>The payment's answer, in the game's log.</summary>
 		internal static void Pay(string Channel, string Order)
 		{
-			Console.Error.WriteLine(Channel + " payment " + Order + ": " + (Paid ? "paid" : "unpaid, no gems"));
+			Console.Error.WriteLine(Channel + " payment " + Order + ": unpaid, no gems");
 		}
 	}
 

@@ -10,7 +10,7 @@ namespace Game.Tests
 {
     /// <summary>
     /// The game's debug tools and test scenes, run from the start program (`--debug true`, `--scene`, the
-    /// `console` and `gui` commands); the parts no game code reaches, called through their public members.
+    /// `console` and `gui` commands); SpawnImport, which no game code reaches, and EditorLog, called through their public members.
     /// </summary>
     public class DebugTests
     {

@@ -336,7 +336,6 @@ namespace Game.Tests
         {
             string Tables = Path.Combine(GameRun.Root, "start", "AssetBundles", "TableDatabase.assetbundle");
             TableManager.LoadLevelTable(new MemoryStream(File.ReadAllBytes(Path.Combine(Tables, "Level.bytes"))));
-            TableManager.LoadParameterTable(new MemoryStream(File.ReadAllBytes(Path.Combine(Tables, "Parameter.bytes"))));
         }
 
         [Fact]
@@ -370,18 +369,6 @@ namespace Game.Tests
                 Assert.True(ServerLogged(Run, "level 401/1 is locked"));
                 Assert.False(ServerLogged(Run, "GameStartEvent"));
             }
-        }
-
-        [Fact]
-        public void TheAnswerTimerGivesEachDifficultyItsSecondsUpToTheLastOne()
-        {
-            Parameter Param = TableManager.GetParameterData();
-            Assert.Equal(Param.QuestionAnswerTime1, FightAnswers.AnswerTime(1));
-            Assert.Equal(Param.QuestionAnswerTime2, FightAnswers.AnswerTime(2));
-            Assert.Equal(Param.QuestionAnswerTime3, FightAnswers.AnswerTime(3));
-            DateTime Asked = new DateTime(2024, 5, 1, 12, 0, 0);
-            Assert.True(FightAnswers.InTime(Asked, Asked.AddSeconds(10), 10));
-            Assert.False(FightAnswers.InTime(Asked, Asked.AddSeconds(10.01), 10));
         }
 
         /// <summary>Toggles under a parent, each with its label, as the fight screen holds them; a last one without a

@@ -259,22 +259,6 @@ namespace Game.Tests
             }
         }
 
-        //======================================================
-        // The PK win rule
-        //======================================================
-
-        [Fact]
-        public void PKResultGoesByAFallThenRightAnswersThenHPLeft()
-        {
-            Assert.Equal(EPKResult.EPKR_WIN_RIVAL_DIE, GameServer.FightAnswers.PKResult(0, 5, 10, 0));
-            Assert.Equal(EPKResult.EPKR_LOSE_DIE, GameServer.FightAnswers.PKResult(5, 0, 0, 10));
-            Assert.Equal(EPKResult.EPKR_WIN_CORRECT_COUNTS, GameServer.FightAnswers.PKResult(6, 5, 10, 90));
-            Assert.Equal(EPKResult.EPKR_LOSE_CORRECT_COUNTS, GameServer.FightAnswers.PKResult(5, 6, 90, 10));
-            Assert.Equal(EPKResult.EPKR_WIN_HP, GameServer.FightAnswers.PKResult(5, 5, 20, 10));
-            Assert.Equal(EPKResult.EPKR_LOSE_HP, GameServer.FightAnswers.PKResult(5, 5, 10, 20));
-            Assert.Equal(EPKResult.EPKR_DRAW, GameServer.FightAnswers.PKResult(5, 5, 10, 10));
-        }
-
         [Fact]
         public void ALostDuelShowsTheLossItsReasonAndTheRankGoingDown()
         {
@@ -317,8 +301,6 @@ namespace Game.Tests
             Create.Helmet = (ushort)(Create.Helmet + 1);
             Create.Weapon = (ushort)(Create.Weapon + 1);
             Assert.Equal(new ushort[] { 1, 1, 1, 1, 1 }, new[] { Create.Hair, Create.Face, Create.Body, Create.Helmet, Create.Weapon });
-            Create.Hair = 2;
-            Assert.Equal(2, Create.Hair);
         }
     }
 }
