@@ -48,16 +48,16 @@ public class PKFightingStage : IGameStage
 	}
 	
 	/// <summary>
-	/// Unsubscribes before the component reference is dropped, so these lines must stay ahead of
-	/// the nulling below.
+	/// Unsubscribes before the component reference is dropped; a second call finds it dropped.
 	/// </summary>
 	public void OnDeInit()
 	{
-		m_GameComponent.OnGameStart -= OnGameStart;
-		m_GameComponent.OnGameOver -= OnGameOver;
-		
 		if(null != m_GameComponent)
+		{
+			m_GameComponent.OnGameStart -= OnGameStart;
+			m_GameComponent.OnGameOver -= OnGameOver;
 			m_GameComponent = null;
+		}
 		
 		if(null != m_TownComponent)
 			m_TownComponent = null;
