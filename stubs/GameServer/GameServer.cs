@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using EntityLibrary;
 using Peldevio;
@@ -57,18 +58,7 @@ namespace GameServer
 
 			int Port = int.Parse(Args[0]);
 			string TableFolder = Args.Length > 1 ? Args[1] : Path.Combine(FindRepoRoot(), "start", "AssetBundles", "TableDatabase.assetbundle");
-			LoadTable(TableFolder, "Parameter", TableManager.LoadParameterTable);
-			LoadTable(TableFolder, "PlayerAttribute", TableManager.LoadPlayerAttributeTable);
-			LoadTable(TableFolder, "ItemTemplate", TableManager.LoadItemTemplateTable);
-			LoadTable(TableFolder, "EquipmentDetail", TableManager.LoadEquipmentDetailTable);
-			LoadTable(TableFolder, "Currency", TableManager.LoadCurrencyTable);
-			LoadTable(TableFolder, "EnergyPrice", TableManager.LoadEnergyPriceTable);
-			LoadTable(TableFolder, "Scholarship", TableManager.LoadScholarshipTable);
-			LoadTable(TableFolder, "AchievementTemplate", TableManager.LoadAchievementTemplateTable);
-			LoadTable(TableFolder, "SocietyGift", TableManager.LoadSocietyGiftTable);
-			LoadTable(TableFolder, "LoginGift", TableManager.LoadLoginGiftTable);
-			LoadTable(TableFolder, "Level", TableManager.LoadLevelTable);
-			LoadTable(TableFolder, "Npc", TableManager.LoadNpcTable);
+			LoadTables(TableFolder);
 
 			TcpListener Listener = new TcpListener(IPAddress.Loopback, Port);
 			Listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
@@ -94,7 +84,7 @@ namespace GameServer
 		}
 
 		/// <summary>The folder holding Game.sln, above the program's output folder.</summary>
-		static string FindRepoRoot()
+		public static string FindRepoRoot()
 		{
 			DirectoryInfo Dir = new DirectoryInfo(AppContext.BaseDirectory);
 			while (Dir != null && !File.Exists(Path.Combine(Dir.FullName, "Game.sln")))
@@ -102,17 +92,19 @@ namespace GameServer
 			return Dir != null ? Dir.FullName : Directory.GetCurrentDirectory();
 		}
 
-		/// <summary>Loads Folder/Name.bytes; without it the values below fall back to plain ones.</summary>
-		static void LoadTable(string Folder, string Name, Func<MemoryStream, bool> Load)
+		/// <summary>Each table of TableManager from Folder/Name.bytes; without one, the values below fall back to plain ones.</summary>
+		public static void LoadTables(string Folder)
 		{
-			string FilePath = Path.Combine(Folder, Name + ".bytes");
-			if (!File.Exists(FilePath))
+			foreach (MethodInfo Load in typeof(TableManager).GetMethods(BindingFlags.Public | BindingFlags.Static))
 			{
-				Console.WriteLine("table " + Name + ": " + FilePath + " is missing, plain values are used");
-				return;
+				if (!Load.Name.StartsWith("Load") || !Load.Name.EndsWith("Table")) continue;
+				string Name = Load.Name[4..^5], FilePath = Path.Combine(Folder, Name + ".bytes");
+				if (!File.Exists(FilePath))
+					Console.WriteLine("table " + Name + ": " + FilePath + " is missing, plain values are used");
+				else
+					Console.WriteLine("table " + Name + ": " + ((bool)Load.Invoke(null, new object[] { new MemoryStream(File.ReadAllBytes(FilePath)) })
+						? "loaded from " + FilePath : FilePath + " failed to load"));
 			}
-			bool Loaded = Load(new MemoryStream(File.ReadAllBytes(FilePath)));
-			Console.WriteLine("table " + Name + ": " + (Loaded ? "loaded from " + FilePath : FilePath + " failed to load"));
 		}
 
 		// Starting values: Parameter row 1 and the PlayerAttribute row of the level, else plain values.

@@ -294,22 +294,13 @@ namespace GameServer
 		{
 			Entity Ent = ClassLibrary<Entity>.Create(ClassID);
 			Ent.ID = new EntityID(ID);
-			PropertyList Properties = Ent.GetPropertyList();
+			TownAnswers.Set(Ent, Values);
 			Send(E =>
 			{
 				Header(E, Channel, ENTITY_CREATE, ID);
 				E.EncodeUShort((ushort)ClassID);
 				E.EncodeByte(0);
-				E.EncodeByte((byte)(Values.Length / 2));
-				for (int i = 0; i < Values.Length; i += 2)
-				{
-					int Index = Properties.GetPropertyIndex((string)Values[i]);
-					PropertyDetail Detail = Properties.GetPropertyDetail(Index);
-					object Value = Convert.ChangeType(Values[i + 1], Detail.Info.PropertyType);
-					Detail.Info.SetValue(Ent, Value, null);
-					E.EncodeByte((byte)Index);
-					EncodeValue(E, Detail.TypeID, Value);
-				}
+				WriteValues(E, Ent, Values);
 			});
 			GetChannel((ushort)Channel)[ID] = Ent;
 			Log("created " + Ent.GetType().Name + " " + ID + " on " + Channel);
@@ -322,22 +313,30 @@ namespace GameServer
 		/// </summary>
 		public List<string> SendUpdate(EGatewayChannelID Channel, Entity Ent, object[] Values)
 		{
-			PropertyList Properties = Ent.GetPropertyList();
-			List<string> Written = new List<string>();
+			List<string> Written = null;
 			Send(E =>
 			{
 				Header(E, Channel, ENTITY_UPDATE, Ent.ID.GetID());
 				E.EncodeByte(0);
-				E.EncodeByte((byte)(Values.Length / 2));
-				for (int i = 0; i < Values.Length; i += 2)
-				{
-					int Index = Properties.GetPropertyIndex((string)Values[i]);
-					PropertyDetail Detail = Properties.GetPropertyDetail(Index);
-					E.EncodeByte((byte)Index);
-					EncodeValue(E, Detail.TypeID, Detail.Info.GetValue(Ent, null));
-					Written.Add(Detail.Name + "=" + Detail.GetValueAsString(Ent));
-				}
+				Written = WriteValues(E, Ent, Values);
 			});
+			return Written;
+		}
+
+		/// <summary>[u8 n] then n {u8 property index, value} of the named values as the entity holds them, each as name=value.</summary>
+		static List<string> WriteValues(StreamEncoder E, Entity Ent, object[] Values)
+		{
+			PropertyList Properties = Ent.GetPropertyList();
+			List<string> Written = new List<string>();
+			E.EncodeByte((byte)(Values.Length / 2));
+			for (int i = 0; i < Values.Length; i += 2)
+			{
+				int Index = Properties.GetPropertyIndex((string)Values[i]);
+				PropertyDetail Detail = Properties.GetPropertyDetail(Index);
+				E.EncodeByte((byte)Index);
+				EncodeValue(E, Detail.TypeID, Detail.Info.GetValue(Ent, null));
+				Written.Add(Detail.Name + "=" + Detail.GetValueAsString(Ent));
+			}
 			return Written;
 		}
 

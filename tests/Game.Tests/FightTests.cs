@@ -338,8 +338,7 @@ namespace Game.Tests
 
         static FightTests()
         {
-            string Tables = Path.Combine(GameRun.Root, "start", "AssetBundles", "TableDatabase.assetbundle");
-            TableManager.LoadLevelTable(new MemoryStream(File.ReadAllBytes(Path.Combine(Tables, "Level.bytes"))));
+            GameRun.LoadTables();
         }
 
         [Fact]

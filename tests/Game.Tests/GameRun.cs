@@ -84,7 +84,7 @@ namespace Game.Tests
     /// </summary>
     public sealed class GameRun : IDisposable
     {
-        public static readonly string Root = FindRoot();
+        public static readonly string Root = GameServer.Program.FindRepoRoot();
         public static readonly string Configuration = new DirectoryInfo(Path.TrimEndingDirectorySeparator(AppContext.BaseDirectory)).Parent.Name;
         public ProgramRun Server;
         readonly ProgramRun m_SignIn;
@@ -93,12 +93,17 @@ namespace Game.Tests
         public ProgramRun Game;
         readonly int m_Port;
 
-        static string FindRoot()
+        /// <summary>The shipped tables, loaded once into this process's TableManager.</summary>
+        public static void LoadTables()
         {
-            string Dir = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(Dir, "Game.sln"))) Dir = Path.GetDirectoryName(Dir);
-            return Dir;
+            lock (Root)
+            {
+                if (!s_TablesLoaded)
+                    GameServer.Program.LoadTables(Path.Combine(Root, "start", "AssetBundles", "TableDatabase.assetbundle"));
+                s_TablesLoaded = true;
+            }
         }
+        static bool s_TablesLoaded;
 
         public static int FreePort()
         {

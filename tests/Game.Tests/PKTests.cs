@@ -295,10 +295,7 @@ namespace Game.Tests
         [Fact]
         public void CharacterPartsWrapFromBelowOneToMaxAndFromAboveMaxToOne()
         {
-            string Tables = Path.Combine(GameRun.Root, "start", "AssetBundles", "TableDatabase.assetbundle");
-            TableManager.LoadCreateCharacterTable(new MemoryStream(File.ReadAllBytes(Path.Combine(Tables, "CreateCharacter.bytes"))));
-            TableManager.LoadItemTemplateTable(new MemoryStream(File.ReadAllBytes(Path.Combine(Tables, "ItemTemplate.bytes"))));
-            TableManager.LoadEquipmentDetailTable(new MemoryStream(File.ReadAllBytes(Path.Combine(Tables, "EquipmentDetail.bytes"))));
+            GameRun.LoadTables();
             CharacterCreateSystem Create = new CharacterCreateSystem();
             Create.OnInit();
 

@@ -24,13 +24,7 @@ namespace Game.Tests
         {
             PeldevioDebug.OnLog += (Level, Scope, Text) => { };
             Initialization.Init();
-            string Folder = Path.Combine(GameRun.Root, "start", "AssetBundles", "TableDatabase.assetbundle");
-            foreach (MethodInfo Load in typeof(TableManager).GetMethods(BindingFlags.Public | BindingFlags.Static))
-            {
-                Match Name = Regex.Match(Load.Name, "^Load(.+)Table$");
-                if (Name.Success && File.Exists(Path.Combine(Folder, Name.Groups[1].Value + ".bytes")))
-                    Load.Invoke(null, new object[] { new MemoryStream(File.ReadAllBytes(Path.Combine(Folder, Name.Groups[1].Value + ".bytes"))) });
-            }
+            GameRun.LoadTables();
         }
 
         /// <summary>Logs in to the run's server as the account (made, with its character, if new).</summary>
