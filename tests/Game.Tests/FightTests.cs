@@ -310,6 +310,31 @@ namespace Game.Tests
             using (GameRun Run = new GameRun())
             {
                 AlviRoTown(Run, "Hal");
+                // The store's Iron Sword bought and worn (town three), then back to town one.
+                foreach (string Town in new[] { "PKTown", "HeroTown" })
+                {
+                    Run.Game.Send("drag FarUIPanel.TownSlicedSprite1 -100,0");
+                    Run.WaitShow("TownNameSlicedSprite", "[" + Town + "]");
+                }
+                Run.Game.Send("click MainMenuBRPanel.Button2");
+                Run.WaitShow("BuyWindowsPanel.BuyMoneyLabel");
+                Run.Game.Send("click BuyWindowsPanel.WeaponTab");
+                Run.WaitShow("BuyUIPanel.Name", "Iron Sword");
+                Run.Game.Send("click BuyUIPanel.BuyButton2");
+                Run.WaitShow("BuyWindowsPanel.BuyMoneyLabel", "700");
+                Run.Game.Send("click BuyWindowsPanel.BuyBagBackButton");
+                Run.Game.Send("click MainMenuBRPanel.Button1");
+                Run.WaitShow("BagWindowsPanel.AttackLabel");
+                Run.Game.Send("click BagWindowsPanel.WeaponSlot");
+                Run.WaitShow("BagUIPanel.Icon", "[HM01_AT0103T01]");
+                Run.Game.Send("click BagUIPanel.1");
+                Run.WaitShow("BagWindowsPanel.WeaponIcon", "[HM01_AT0103T01]");
+                Run.Game.Send("click BagWindowsPanel.BagBackButton");
+                foreach (string Town in new[] { "PKTown", "AdventureTown" })
+                {
+                    Run.Game.Send("drag FarUIPanel.TownSlicedSprite1 100,0");
+                    Run.WaitShow("TownNameSlicedSprite", "[" + Town + "]");
+                }
                 OpenChapter(Run, 1);
                 Run.WaitShow("SelectLevelUIPanel.LevelNameLabel", "15");
                 Run.SendAndWaitLog("click SelectLevelUIPanel.PageDownButton", "sound a01SoundPrefab(Clone) plays");
@@ -324,6 +349,8 @@ namespace Game.Tests
                 string[] Log = Run.Game.LogLines();
                 Assert.Contains("sound UI_QRIGHTSoundPrefab(Clone) plays", Log);
                 Assert.Contains("effect UI_QRIGHTFXPrefab(Clone) plays", Log);
+                Assert.Contains("effect SWORD_SLASHFXPrefab(Clone) plays", Log);
+                Assert.Contains("sound SWORD_SLASHSoundPrefab(Clone) plays", Log);
                 Assert.DoesNotContain(Log, Line => Line.Contains("not find"));
             }
         }

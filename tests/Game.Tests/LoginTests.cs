@@ -14,6 +14,15 @@ namespace Game.Tests
             using (GameRun Run = new GameRun())
             {
                 Run.Start();
+                // The sign-up screen's inputs show; Confirm with them empty is refused with no exception.
+                Run.WaitShow("LoginUIPanel.AccountInput");
+                Run.SendAndWaitLog("click LoginUIPanel.SignUpButton", "LoginStage : OnLeave");
+                Run.WaitShow("CreateIDUIPanel.RetypePasswordInput");
+                Run.Game.Send("click CreateIDUIPanel.ConfirmButton");
+                Run.WaitShow("MsgBoxOKUIPanel.ContentLabel", "6 to 20 characters");
+                Assert.DoesNotContain(Run.Game.LogLines(), Line => Line.Contains("NullReferenceException"));
+                Run.Game.Send("click MsgBoxOKUIPanel.OKButton");
+                Run.Game.Send("click CreateIDUIPanel.CancelButton");
                 Run.SignUp("amy@test.com", "secret1", "secret2");
                 Run.WaitShow("MsgBoxOKUIPanel.ContentLabel", "do not match");
                 Run.Game.Send("click MsgBoxOKUIPanel.OKButton");

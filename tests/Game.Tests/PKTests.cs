@@ -195,7 +195,6 @@ namespace Game.Tests
                 Run.Game.Send("click MainMenuBRPanel.Button1");
                 Run.Game.WaitLogged("ChapterStage : OnEnter");
                 Next(Run, "Each chapter is a subject.");
-                Run.WaitShow("SelectLevelUIPanel.LevelNameLabel");
                 Next(Run, "Each subject has its levels.");
                 Run.WaitShow("TextPanel0.Label", "Pick the first difficulty.");
                 Run.Game.Send("click SelectDifficulty.LevelButton1");

@@ -262,6 +262,12 @@ namespace Game.Tests
                     Assert.Contains(Run.Server.LogLines(), Line => Line.Contains("payment order=1&method=EPM_ALIPAY&price=99: unpaid, no gems granted"));
                     Assert.DoesNotContain(Run.Server.LogLines(), Line => Line.Contains("Gem="));
                     WaitLine(Run, "GemLabel: 0");
+
+                    // The pay screen's Cancel closes it, back to the gem shop.
+                    Run.Game.Send("click BuyDiamondUIBtnPanel.OKButton");
+                    Run.WaitShow("SelectPayUIPanel.PayIcon", "[AliPay]");
+                    Run.Game.Send("click SelectPayUIPanel.CancelBtn");
+                    Assert.DoesNotContain(Run.WaitShow("RewardDiamondPanel.Label"), Line => Line.StartsWith("SelectPayUIPanel."));
                 }
             }
         }
