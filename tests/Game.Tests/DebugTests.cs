@@ -21,15 +21,6 @@ namespace Game.Tests
             PeldevioDebug.OnLog += (Level, Scope, Text) => { lock (s_Logged) s_Logged.Add(Level + " " + Scope + " " + Text); };
         }
 
-        /// <summary>Reaches the town with the debug flags on and enables the console by the town's show-log button.</summary>
-        static void TownConsole(GameRun Run, string Email)
-        {
-            Run.Start("--debug", "true");
-            Run.SignUpAndCreate(Email, "secret1", "Annie");
-            for (int i = 0; i < 11; i++)
-                Run.Game.Send("click DebugTownPanel.ShowLogBtn");
-        }
-
         [Fact]
         public void TheLoginDebugButtonsFillTestAccountsShowTheVersionAndEnableTheConsole()
         {
@@ -73,12 +64,7 @@ namespace Game.Tests
         {
             using (GameRun Run = new GameRun())
             {
-                Run.Start("--debug", "true");
-                Run.SignUpAndCreate("gm@test.com", "secret1", "Annie");
-                Run.Game.Send("console town money 100");
-                Assert.Contains("the debug console is not enabled", Run.Show());
-                for (int i = 0; i < 11; i++)
-                    Run.Game.Send("click DebugTownPanel.ShowLogBtn");
+                Run.TownConsole("gm@test.com", "Annie");
                 Run.Game.Send("console town money 100");
                 Run.Game.Send("console town energy 5");
                 Run.Game.Send("console town item add 1001 2");
@@ -96,7 +82,7 @@ namespace Game.Tests
         {
             using (GameRun Run = new GameRun())
             {
-                TownConsole(Run, "mail@test.com");
+                Run.TownConsole("mail@test.com", "Annie");
                 Run.Game.Send("console mail coupon ABC123");
                 Run.Game.Send("console mail coupon WELCOME10");
                 Run.Game.Send("console mail coupon WELCOME10");
@@ -128,7 +114,7 @@ namespace Game.Tests
         {
             using (GameRun Run = new GameRun())
             {
-                TownConsole(Run, "chat@test.com");
+                Run.TownConsole("chat@test.com", "Annie");
                 Run.Game.Send("console chat early");
                 Run.Server.WaitLogged("refused: not in a chat room");
                 Run.Game.Send("console createroom 5");

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using EntityLibrary;
 using GameServer;
@@ -18,27 +17,11 @@ namespace Game.Tests
     /// </summary>
     public class FightTests
     {
-        /// <summary>The questions of questions.tsv by their text: the server asks them in file order.</summary>
-        static readonly Dictionary<string, Question> s_Questions = File.ReadAllLines(Path.Combine(GameRun.Root, "stubs", "GameServer", "questions.tsv"))
-            .Skip(1).Where(Line => Line != string.Empty).Select(Line => Line.Split('\t')).Select(Row => new Question
-            {
-                Number = uint.Parse(Row[0]), MapID = uint.Parse(Row[1]), QuestType = uint.Parse(Row[2]), QuestionText = Row[3],
-                Selection1 = Row[4], Selection2 = Row[5], Selection3 = Row[6], Selection4 = Row[7], Answer = uint.Parse(Row[8]),
-                Question1 = Row[9], Question2 = Row[10], Question3 = Row[11], Question4 = Row[12]
-            }).ToDictionary(Q => Q.QuestionText);
-
-        static List<string> Values(List<string> Screen, string Key)
-        {
-            return Screen.Where(Line => Line.StartsWith(Key + ": ")).Select(Line => Line.Substring(Key.Length + 2)).ToList();
-        }
-
         /// <summary>The AlviRo login (the level list of the China version's AlviRo and web logins) up to the town.</summary>
         static void AlviRoTown(GameRun Run, string Name)
         {
             Run.Start("--login", "ELV_ALVIRO");
-            Run.WaitShow("Attire.Value");
-            Run.Game.Send("type Name.NameInput " + Name);
-            Run.Game.Send("click MenuPanel.ConfirmButton");
+            Run.CreateCharacter(Name);
             Run.WaitShow("PlayerNameLabel", Name);
         }
 
@@ -60,35 +43,25 @@ namespace Game.Tests
             return Run.WaitShow("QuestionsLabel", FirstQuestion, 30000);
         }
 
-        /// <summary>Answers the question on screen, rightly or (a swapped pair, the other option) wrongly, as a player taps.</summary>
-        static void Answer(GameRun Run, List<string> Screen, bool Right)
+        /// <summary>From the level list's first page, its second (the screen of it) and back, each click's sound played.</summary>
+        static List<string> PageDownAndUp(GameRun Run)
         {
-            Question Q = s_Questions[Value(Screen, "QuestionsLabel")];
-            string[] Options = { Q.Selection1, Q.Selection2, Q.Selection3, Q.Selection4 };
-            string Digits = Q.Answer.ToString();
-            if (!Right && Q.QuestType >= 2)
-                Digits = Digits.Substring(1, 1) + Digits.Substring(0, 1) + Digits.Substring(2);
-            if (Q.QuestType == 0)
-                Run.Tap("FightingUIPanel." + ((Q.Answer == 1) == Right ? "Yes" : "No"));
-            else if (Q.QuestType == 1)
-            {
-                string Wanted = Right ? Options[Q.Answer - 1] : Options[Q.Answer % 4];
-                Screen = Run.WaitShow("FightingUIPanel.AnsLabel1");
-                int Button = Enumerable.Range(1, 4).First(i => Value(Screen, "FightingUIPanel.AnsLabel" + i) == Wanted);
-                Run.Game.Send("click FightingUIPanel.Answer" + Button);
-            }
-            else
-            {
-                string Side = Q.QuestType == 2 ? "Right" : "Sort";
-                Screen = Run.WaitShow("FightingUIPanel." + Side + "1Label");
-                List<string> Shown = Enumerable.Range(1, 4).Select(i => Value(Screen, "FightingUIPanel." + Side + i + "Label")).ToList();
-                for (int n = 0; n < 4; n++)
-                {
-                    if (Q.QuestType == 2)
-                        Run.Game.Send("click FightingUIPanel.Left" + (n + 1));
-                    Run.Game.Send("click FightingUIPanel." + Side + (Shown.IndexOf(Options[Digits[n] - '1']) + 1));
-                }
-            }
+            Run.WaitShow("SelectLevelUIPanel.LevelNameLabel", "15");
+            Run.SendAndWaitLog("click SelectLevelUIPanel.PageDownButton", "sound a01SoundPrefab(Clone) plays");
+            List<string> Second = Run.WaitShow("SelectLevelUIPanel.LevelNameLabel", "16");
+            Run.SendAndWaitLog("click SelectLevelUIPanel.PageUpButton", "sound a01SoundPrefab(Clone) plays");
+            Run.WaitShow("SelectLevelUIPanel.LevelNameLabel", "15");
+            return Second;
+        }
+
+        /// <summary>Culture's first level (its Quiz Titan hits 70): two wrong answers fell the player, and the revive box shows.</summary>
+        static void FallInCulture(GameRun Run, string Name)
+        {
+            AlviRoTown(Run, Name);
+            OpenChapter(Run, 5);
+            Run.Answer(StartLevel(Run, 0, 1, "The sun is a star."), false);
+            Run.Answer(Run.WaitShow("QuestionsLabel", "Which planet is closest to the sun?"), false);
+            Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "Revive for 600 coins?");
         }
 
         static bool ServerLogged(GameRun Run, string Text)
@@ -105,8 +78,7 @@ namespace Game.Tests
         {
             using (GameRun Run = new GameRun())
             {
-                Run.Start();
-                Run.SignUpAndCreate("ann@test.com", "secret1", "Ann");
+                Run.SignUpAndCreate("ann@test.com", "Ann");
                 Run.SendAndWaitLog("click MainMenuBRPanel.Button1", "chapter=Function01");
                 List<string> Chapter = Run.WaitShow("EnergyLabel", "30");
                 Assert.Contains("LVLabel: 001", Chapter);
@@ -128,10 +100,7 @@ namespace Game.Tests
                 OpenChapter(Run, 1);
                 List<string> Page = Run.WaitShow("SelectLevelUIPanel.LevelNameLabel", "15");
                 Assert.Equal(Enumerable.Range(1, 15).Select(i => i.ToString()), Values(Page, "SelectLevelUIPanel.LevelNameLabel"));
-                Run.Game.Send("click SelectLevelUIPanel.PageDownButton");
-                Assert.Equal(new List<string> { "16", "17" }, Values(Run.WaitShow("SelectLevelUIPanel.LevelNameLabel", "16"), "SelectLevelUIPanel.LevelNameLabel"));
-                Run.Game.Send("click SelectLevelUIPanel.PageUpButton");
-                Run.WaitShow("SelectLevelUIPanel.LevelNameLabel", "15");
+                Assert.Equal(new List<string> { "16", "17" }, Values(PageDownAndUp(Run), "SelectLevelUIPanel.LevelNameLabel"));
 
                 // Only the first level not cleared is open.
                 Run.Game.Send("click SelectLevelUIPanel.1");
@@ -150,8 +119,7 @@ namespace Game.Tests
         {
             using (GameRun Run = new GameRun())
             {
-                Run.Start();
-                Run.SignUpAndCreate("cy@test.com", "secret1", "Cy");
+                Run.SignUpAndCreate("cy@test.com", "Cy");
                 const string Names = "SeletLevelVirticalClipViewPanel.NameLabel";
 
                 // Current events list their maps, then a map's levels.
@@ -192,19 +160,19 @@ namespace Game.Tests
                 Assert.Contains(Screen, Line => Line.StartsWith("QuestionsTimeSlider: "));
 
                 // A wrong answer hurts the player (the Ink Sprite hits 20), right ones the NPCs (the player hits 15).
-                Answer(Run, Screen, false);
+                Run.Answer(Screen, false);
                 Screen = Run.WaitShow("QuestionsLabel", "Who wrote Hamlet?");
                 Assert.Equal("110", Value(Screen, "PlayerHPLabel"));
-                Answer(Run, Screen, true);
+                Run.Answer(Screen, true);
                 Screen = Run.WaitShow("QuestionsLabel", "Match each writer to a book.");
                 Assert.Equal("15", Value(Screen, "NpcHPLabel"));
-                Answer(Run, Screen, true);
+                Run.Answer(Screen, true);
                 // The Ink Sprite falls; the boss comes on.
                 Screen = Run.WaitShow("QuestionsLabel", "Put the parts of a story in order.", 30000);
                 Assert.Equal("Word Golem", Value(Screen, "NpcNameLabel"));
-                Answer(Run, Screen, true);
+                Run.Answer(Screen, true);
                 Screen = Run.WaitShow("QuestionsLabel", "A noun is a word for an action.");
-                Answer(Run, Screen, true);
+                Run.Answer(Screen, true);
 
                 // Five asked, four right; then the evaluation, and OK goes back to the level list, where the won level has opened level 2.
                 Screen = Run.WaitShow("EndLabel2", "4", 30000);
@@ -239,7 +207,7 @@ namespace Game.Tests
 
                 // 14 seconds after the question, within 10 of the restart: still in time.
                 System.Threading.Thread.Sleep(7000);
-                Answer(Run, Screen, true);
+                Run.Answer(Screen, true);
                 Run.WaitShow("QuestionsLabel", "Who wrote Hamlet?");
                 Assert.True(ServerLogged(Run, "answered 1 to question 1 (answer 1): right"));
                 Assert.False(ServerLogged(Run, "time is up"));
@@ -251,21 +219,15 @@ namespace Game.Tests
         {
             using (GameRun Run = new GameRun())
             {
-                AlviRoTown(Run, "Flo");
-                // Culture's Quiz Titan hits 70: two wrong answers fell the player.
-                OpenChapter(Run, 5);
-                List<string> Screen = StartLevel(Run, 0, 1, "The sun is a star.");
-                Answer(Run, Screen, false);
-                Answer(Run, Run.WaitShow("QuestionsLabel", "Which planet is closest to the sun?"), false);
-                Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "Revive for 600 coins?");
+                FallInCulture(Run, "Flo");
                 Run.Game.Send("click MsgBoxYNUIPanel.YesButton");
-                Screen = Run.WaitShow("QuestionsLabel", "Match each animal to its home.", 30000);
+                List<string> Screen = Run.WaitShow("QuestionsLabel", "Match each animal to its home.", 30000);
                 Assert.Equal("130", Value(Screen, "PlayerHPLabel"));
                 Assert.True(ServerLogged(Run, "TownPlayerEntity Money=400, HP=130"));
 
                 // 400 coins left: the next fall offers the coin shop instead.
-                Answer(Run, Screen, false);
-                Answer(Run, Run.WaitShow("QuestionsLabel", "Put the seasons in order, from spring."), false);
+                Run.Answer(Screen, false);
+                Run.Answer(Run.WaitShow("QuestionsLabel", "Put the seasons in order, from spring."), false);
                 Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "Revive for 600 coins?");
                 Run.Game.Send("click MsgBoxYNUIPanel.YesButton");
                 Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "You do not have enough coins");
@@ -315,40 +277,24 @@ namespace Game.Tests
             {
                 AlviRoTown(Run, "Hal");
                 // The store's Iron Sword bought and worn (town three), then back to town one.
-                foreach (string Town in new[] { "PKTown", "HeroTown" })
-                {
-                    Run.Game.Send("drag FarUIPanel.TownSlicedSprite1 -100,0");
-                    Run.WaitShow("TownNameSlicedSprite", "[" + Town + "]");
-                }
-                Run.Game.Send("click MainMenuBRPanel.Button2");
-                Run.WaitShow("BuyWindowsPanel.BuyMoneyLabel");
-                Run.Game.Send("click BuyWindowsPanel.WeaponTab");
-                Run.WaitShow("BuyUIPanel.Name", "Iron Sword");
+                Run.GoToTown("HeroTown");
+                Run.StoreWeapons();
                 Run.Game.Send("click BuyUIPanel.BuyButton2");
                 Run.WaitShow("BuyWindowsPanel.BuyMoneyLabel", "700");
                 Run.Game.Send("click BuyWindowsPanel.BuyBagBackButton");
-                Run.Game.Send("click MainMenuBRPanel.Button1");
-                Run.WaitShow("BagWindowsPanel.AttackLabel");
-                Run.Game.Send("click BagWindowsPanel.WeaponSlot");
-                Run.WaitShow("BagUIPanel.Icon", "[HM01_AT0103T01]");
-                Run.Game.Send("click BagUIPanel.1");
+                Run.Open("Button1", "BagWindowsPanel.AttackLabel");
+                Run.WearIronSword();
                 Run.WaitShow("BagWindowsPanel.WeaponIcon", "[HM01_AT0103T01]");
                 Run.Game.Send("click BagWindowsPanel.BagBackButton");
-                foreach (string Town in new[] { "PKTown", "AdventureTown" })
-                {
-                    Run.Game.Send("drag FarUIPanel.TownSlicedSprite1 100,0");
-                    Run.WaitShow("TownNameSlicedSprite", "[" + Town + "]");
-                }
+                Run.GoToTown("AdventureTown");
                 OpenChapter(Run, 1);
-                Run.WaitShow("SelectLevelUIPanel.LevelNameLabel", "15");
-                Run.SendAndWaitLog("click SelectLevelUIPanel.PageDownButton", "sound a01SoundPrefab(Clone) plays");
-                Run.SendAndWaitLog("click SelectLevelUIPanel.PageUpButton", "sound a01SoundPrefab(Clone) plays");
+                PageDownAndUp(Run);
                 Run.SendAndWaitLog("click SelectLevelUIPanel.0", "effect UI_CLICKFXPrefab(Clone) plays");
 
                 // The map's music plays; a right answer's effect and sound end, and the attack and next question follow.
                 Run.SendAndWaitLog("click SelectDifficulty.LevelButton1", "sound d01SoundPrefab(Clone) plays");
                 List<string> Screen = Run.WaitShow("QuestionsLabel", "A haiku has three lines.");
-                Answer(Run, Screen, true);
+                Run.Answer(Screen, true);
                 Run.WaitShow("QuestionsLabel", "Who wrote Hamlet?");
                 string[] Log = Run.Game.LogLines();
                 Assert.Contains("sound UI_QRIGHTSoundPrefab(Clone) plays", Log);
@@ -456,8 +402,8 @@ namespace Game.Tests
                 List<ushort> Sent = new List<ushort>();
                 Match.onOnMatchFinish = Answer => Sent.Add(Answer);
                 Sort.OnFinish += Answer => Sent.Add(Answer);
-                Question MatchQ = s_Questions["Match each writer to a book."];
-                Question SortQ = s_Questions["Put the parts of a story in order."];
+                Question MatchQ = Questions["Match each writer to a book."];
+                Question SortQ = Questions["Put the parts of a story in order."];
                 string[] MatchOptions = { MatchQ.Selection1, MatchQ.Selection2, MatchQ.Selection3, MatchQ.Selection4 };
                 string[] SortOptions = { SortQ.Selection1, SortQ.Selection2, SortQ.Selection3, SortQ.Selection4 };
                 for (int Round = 0; Round < 4; Round++)
@@ -540,14 +486,9 @@ namespace Game.Tests
         {
             using (GameRun Run = new GameRun())
             {
-                AlviRoTown(Run, "Jo");
-                OpenChapter(Run, 5);
-                List<string> Screen = StartLevel(Run, 0, 1, "The sun is a star.");
-                Answer(Run, Screen, false);
-                Answer(Run, Run.WaitShow("QuestionsLabel", "Which planet is closest to the sun?"), false);
-                Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "Revive for 600 coins?");
+                FallInCulture(Run, "Jo");
                 Run.Game.Send("click MsgBoxYNUIPanel.NoButton");
-                Screen = Run.WaitShow("EndLabel1", "2", 30000);
+                List<string> Screen = Run.WaitShow("EndLabel1", "2", 30000);
                 Assert.Equal("0", Value(Screen, "EndLabel2"));
                 Assert.True(ServerLogged(Run, "ConfirmReviveEvent { Accept=False }"));
                 Run.Game.WaitLogged("effect UI_LOSEFXPrefab(Clone) plays");

@@ -3,10 +3,13 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
 using System.Threading;
+using EntityLibrary;
+using Xunit;
 
 namespace Game.Tests
 {
@@ -105,6 +108,15 @@ namespace Game.Tests
         }
         static bool s_TablesLoaded;
 
+        /// <summary>The questions of the server's questions.tsv by their text: the server asks them in file order.</summary>
+        public static readonly Dictionary<string, Question> Questions = File.ReadAllLines(Path.Combine(Root, "stubs", "GameServer", "questions.tsv"))
+            .Skip(1).Where(Line => Line != string.Empty).Select(Line => Line.Split('\t')).Select(Row => new Question
+            {
+                Number = uint.Parse(Row[0]), MapID = uint.Parse(Row[1]), QuestType = uint.Parse(Row[2]), QuestionText = Row[3],
+                Selection1 = Row[4], Selection2 = Row[5], Selection3 = Row[6], Selection4 = Row[7], Answer = uint.Parse(Row[8]),
+                Question1 = Row[9], Question2 = Row[10], Question3 = Row[11], Question4 = Row[12]
+            }).ToDictionary(Q => Q.QuestionText);
+
         public static int FreePort()
         {
             TcpListener Listener = new TcpListener(IPAddress.Loopback, 0);
@@ -174,12 +186,14 @@ namespace Game.Tests
             return Game;
         }
 
-        /// <summary>What the screen's line of the key shows (null if none has it).</summary>
-        public static string Value(List<string> Screen, string Key)
+        /// <summary>What the screen's lines of the key show, in order.</summary>
+        public static List<string> Values(List<string> Screen, string Key)
         {
-            string Line = Screen.Find(Each => Each.StartsWith(Key + ": "));
-            return Line == null ? null : Line.Substring(Key.Length + 2);
+            return Screen.Where(Line => Line.StartsWith(Key + ": ")).Select(Line => Line.Substring(Key.Length + 2)).ToList();
         }
+
+        /// <summary>What the screen's first line of the key shows (null if none has it).</summary>
+        public static string Value(List<string> Screen, string Key) { return Values(Screen, Key).FirstOrDefault(); }
 
         /// <summary>Repeats `show` until a line has the key and (when given) the text; the screen's lines.</summary>
         public List<string> WaitShow(string Key, string Text = "", int Milliseconds = 20000)
@@ -212,11 +226,17 @@ namespace Game.Tests
                 Http.PostAsync("http://127.0.0.1:" + m_SignInPort + "/user/create", new FormUrlEncodedContent(new Dictionary<string, string>
                     { { "email", Account }, { "password", "secret1" }, { "repassword", "secret1" } })).Wait();
             Start();
+            TypeLogin(Account, "secret1");
+            WaitShow("PlayerNameLabel", Name);
+        }
+
+        /// <summary>On the login screen, the account and password typed in and Enter tapped.</summary>
+        public void TypeLogin(string Account, string Password)
+        {
             WaitShow("LoginUIPanel.AccountInput");
             Game.Send("type LoginUIPanel.AccountInput " + Account);
-            Game.Send("type LoginUIPanel.PasswordInput secret1");
+            Game.Send("type LoginUIPanel.PasswordInput " + Password);
             Game.Send("click LoginUIPanel.EnterButton");
-            WaitShow("PlayerNameLabel", Name);
         }
 
         /// <summary>Taps the object once it is on screen, as a panel sliding in takes a moment.</summary>
@@ -245,14 +265,122 @@ namespace Game.Tests
             Game.Send("click CreateIDUIPanel.ConfirmButton");
         }
 
-        /// <summary>Signs up an account on the sign-up screen and creates a character: the game reaches the town.</summary>
-        public void SignUpAndCreate(string Email, string Password, string Name)
+        /// <summary>Starts the game with the settings, signs up an account (password secret1) on the sign-up screen and
+        /// creates a character: the game reaches the town.</summary>
+        public void SignUpAndCreate(string Email, string Name, params string[] Settings)
         {
-            SignUp(Email, Password, Password);
+            Start(Settings);
+            SignUp(Email, "secret1", "secret1");
+            CreateCharacter(Name);
+            WaitShow("PlayerNameLabel", Name);
+        }
+
+        /// <summary>On the character screen, the name typed in and Confirm tapped.</summary>
+        public void CreateCharacter(string Name)
+        {
             WaitShow("Attire.Value");
             Game.Send("type Name.NameInput " + Name);
             Game.Send("click MenuPanel.ConfirmButton");
-            WaitShow("PlayerNameLabel", Name);
+        }
+
+        /// <summary>Reaches the town with the debug flags on; the console, refused at first, is enabled by eleven taps
+        /// on the town's show-log button.</summary>
+        public void TownConsole(string Email, string Name)
+        {
+            SignUpAndCreate(Email, Name, "--debug", "true");
+            Game.Send("console town money 100");
+            Assert.Contains("the debug console is not enabled", Show());
+            for (int i = 0; i < 11; i++)
+                Game.Send("click DebugTownPanel.ShowLogBtn");
+        }
+
+        /// <summary>The town carousel's towns, in order.</summary>
+        static readonly string[] s_Towns = { "AdventureTown", "PKTown", "HeroTown", "HonorTown", "CommunityTown", "SystemTown" };
+
+        /// <summary>Drags the town carousel one town a drag to the town; the screen once its name shows.</summary>
+        public List<string> GoToTown(string Town)
+        {
+            List<string> Screen = WaitShow("TownNameSlicedSprite");
+            for (int At = Array.IndexOf(s_Towns, Value(Screen, "TownNameSlicedSprite").Trim('[', ']')), To = Array.IndexOf(s_Towns, Town); At != To; )
+            {
+                Game.Send("drag FarUIPanel.TownSlicedSprite1 " + (To > At ? -100 : 100) + ",0");
+                At += Math.Sign(To - At);
+                Screen = WaitShow("TownNameSlicedSprite", "[" + s_Towns[At] + "]");
+            }
+            return Screen;
+        }
+
+        /// <summary>Repeats `show` until the screen holds the line itself (a number may begin another one).</summary>
+        public List<string> WaitLine(string Line)
+        {
+            for (int i = 0; i < 60; i++)
+            {
+                List<string> Screen = WaitShow(Line.Substring(0, Line.IndexOf(':')));
+                if (Screen.Contains(Line)) return Screen;
+                Thread.Sleep(300);
+            }
+            throw new TimeoutException(Line + " not on screen");
+        }
+
+        /// <summary>A town button of the bottom menu (town three's: the bag or the store); the window's key shows once it has slid in.</summary>
+        public void Open(string Button, string Key)
+        {
+            Game.Send("click MainMenuBRPanel." + Button);
+            WaitShow(Key);
+        }
+
+        /// <summary>From town three, the store's weapons, the Iron Sword among them.</summary>
+        public void StoreWeapons()
+        {
+            Open("Button2", "BuyWindowsPanel.BuyMoneyLabel");
+            Game.Send("click BuyWindowsPanel.WeaponTab");
+            WaitShow("BuyUIPanel.Name", "Iron Sword");
+        }
+
+        /// <summary>In the bag, the weapon slot, then the bought Iron Sword tapped to wear it.</summary>
+        public void WearIronSword()
+        {
+            Game.Send("click BagWindowsPanel.WeaponSlot");
+            WaitShow("BagUIPanel.Icon", "[HM01_AT0103T01]");
+            Game.Send("click BagUIPanel.1");
+        }
+
+        /// <summary>Repeats `show` until a line under the prefix shows the text, as an answer panel slides in; the line's key.</summary>
+        string KeyOf(string Prefix, string Text)
+        {
+            for (Stopwatch Clock = Stopwatch.StartNew(); Clock.ElapsedMilliseconds < 20000; Thread.Sleep(300))
+            {
+                string Line = Show().Find(Each => Each.StartsWith(Prefix) && Each.EndsWith(": " + Text));
+                if (Line != null) return Line.Split(':')[0];
+            }
+            throw new TimeoutException(Prefix + " " + Text + " not on screen");
+        }
+
+        /// <summary>Answers the fight's question on screen, rightly or (a swapped pair, the other option) wrongly, as a player
+        /// taps, on the level fight's panel or the PK duel's.</summary>
+        public void Answer(List<string> Screen, bool Right, string Panel = "FightingUIPanel.")
+        {
+            Question Q = Questions[Value(Screen, "QuestionsLabel")];
+            string[] Options = { Q.Selection1, Q.Selection2, Q.Selection3, Q.Selection4 };
+            string Digits = Q.Answer.ToString();
+            if (!Right && Q.QuestType >= 2)
+                Digits = Digits.Substring(1, 1) + Digits.Substring(0, 1) + Digits.Substring(2);
+            if (Q.QuestType == 0)
+                Tap(Panel + ((Q.Answer == 1) == Right ? "Yes" : "No"));
+            else if (Q.QuestType == 1)
+                Game.Send("click " + Panel + "Answer" + KeyOf(Panel + "AnsLabel", Right ? Options[Q.Answer - 1] : Options[Q.Answer % 4])[^1]);
+            else
+            {
+                // The options' places on screen (the panel shuffles them), all read before the first tap.
+                string Side = Panel + (Q.QuestType == 2 ? "Right" : "Sort");
+                string[] Keys = Digits.Select(Digit => KeyOf(Side, Options[Digit - '1'])).ToArray();
+                for (int n = 0; n < 4; n++)
+                {
+                    if (Q.QuestType == 2)
+                        Game.Send("click " + Panel + "Left" + (n + 1));
+                    Game.Send("click " + Side + Keys[n][Side.Length]);
+                }
+            }
         }
 
         public void Dispose()

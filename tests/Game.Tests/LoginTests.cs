@@ -70,16 +70,12 @@ namespace Game.Tests
         {
             using (GameRun Run = new GameRun())
             {
-                Run.Start("--login", "ELVMOGU");
-                Run.SignUpAndCreate("cat@test.com", "secret1", "Cat");
+                Run.SignUpAndCreate("cat@test.com", "Cat", "--login", "ELVMOGU");
                 Run.Game.Send("quit");
                 Assert.True(Run.Game.HasExited);
 
                 Run.Start("--login", "ELVMOGU");
-                Run.WaitShow("LoginUIPanel.AccountInput");
-                Run.Game.Send("type LoginUIPanel.AccountInput cat@test.com");
-                Run.Game.Send("type LoginUIPanel.PasswordInput wrong99");
-                Run.Game.Send("click LoginUIPanel.EnterButton");
+                Run.TypeLogin("cat@test.com", "wrong99");
                 Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "This account does not exist. Connect again?");
                 Run.SendAndWaitLog("click MsgBoxYNUIPanel.YesButton", "Verify Version");
                 Run.Game.Send("type LoginUIPanel.PasswordInput secret1");
@@ -100,8 +96,7 @@ namespace Game.Tests
         {
             using (GameRun Run = new GameRun())
             {
-                Run.Start("--login", "ELVMOGU");
-                Run.SignUpAndCreate("dan@test.com", "secret1", "Dan");
+                Run.SignUpAndCreate("dan@test.com", "Dan", "--login", "ELVMOGU");
                 Run.StopServer();
                 Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "Could not connect to the server");
                 Run.WaitShow("LoginUIPanel.AccountInput");

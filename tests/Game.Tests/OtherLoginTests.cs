@@ -12,17 +12,13 @@ namespace Game.Tests
         {
             using (GameRun Run = new GameRun())
             {
-                Run.Start();
-                Run.SignUpAndCreate("eve@test.com", "secret1", "Eve");
+                Run.SignUpAndCreate("eve@test.com", "Eve");
                 Assert.Contains(Run.Server.LogLines(), Line => Line.Contains("eve@test.com") && Line.Contains("success"));
                 Run.Game.Send("quit");
                 Assert.True(Run.Game.HasExited);
 
                 Run.Start();
-                Run.WaitShow("LoginUIPanel.AccountInput");
-                Run.Game.Send("type LoginUIPanel.AccountInput eve@test.com");
-                Run.Game.Send("type LoginUIPanel.PasswordInput wrong99");
-                Run.Game.Send("click LoginUIPanel.EnterButton");
+                Run.TypeLogin("eve@test.com", "wrong99");
                 Run.WaitShow("MsgBoxOKUIPanel.ContentLabel", "Wrong account or password");
             }
         }

@@ -20,31 +20,19 @@ namespace Game.Tests
         const string SELECT = "PKSelectUIPrefab(Clone).";
         const string FIGHT = "PKFightingUIPanel.";
         const string MENU = "PVPChapterUIPrefab(Clone).";
-        static readonly string[][] s_Questions = File.ReadAllLines(Path.Combine(GameRun.Root, "stubs", "GameServer", "questions.tsv"))
-            .Skip(1).Select(Line => Line.Split('\t')).ToArray();
 
         static PKTests()
         {
             PeldevioDebug.OnLog += (Level, Scope, Text) => { };
         }
 
-        /// <summary>The key of the line under the prefix that shows the text.</summary>
-        static string KeyOf(List<string> Screen, string Prefix, string Text)
-        {
-            return Screen.First(Line => Line.StartsWith(Prefix) && Line.EndsWith(": " + Text)).Split(':')[0];
-        }
-
         /// <summary>A new character in the town, slid over to the PK town, in the PVP menu.</summary>
         static List<string> ToPVPMenu(GameRun Run, string Name)
         {
-            Run.Start("--debug", "true");
-            Run.SignUpAndCreate(Name.ToLower() + "@test.com", "secret1", Name);
+            // The debug console, for the arena energy.
+            Run.TownConsole(Name.ToLower() + "@test.com", Name);
             Run.Game.WaitLogged("Generating Avatar");
-            // Eleven taps on the town's show-log button enable the debug console (for the arena energy).
-            for (int i = 0; i < 11; i++)
-                Run.Game.Send("click DebugTownPanel.ShowLogBtn");
-            Run.Game.Send("drag FarUIPanel.TownSlicedSprite1 -100,0");
-            Thread.Sleep(1000);
+            Run.GoToTown("PKTown");
             Run.Game.Send("click MainMenuBRPanel.Button2");
             return Run.WaitShow(MENU + "1VS1Label1");
         }
@@ -55,30 +43,6 @@ namespace Game.Tests
             ToPVPMenu(Run, Name);
             Run.Game.Send("click UIDraggablePanel.1VS1Button1");
             return Run.WaitShow(SELECT + "Label7");
-        }
-
-        /// <summary>The question on screen answered, right or wrong, by its row in questions.tsv.</summary>
-        static void Answer(GameRun Run, List<string> Screen, bool Right)
-        {
-            string[] Row = s_Questions.First(Each => Each[3] == Value(Screen, "QuestionsLabel"));
-            string Code = Row[8];
-            if (!Right)
-                Code = Row[2] == "0" ? (Code == "1" ? "0" : "1") : new string(Code.Reverse().ToArray());
-            if (Row[2] != "0")
-                Screen = Run.WaitShow(FIGHT + (Row[2] == "1" ? "AnsLabel1" : Row[2] == "2" ? "Right1" : "Sort1"));
-            if (Row[2] == "0")
-                Run.Tap(FIGHT + (Code == "1" ? "Yes" : "No"));
-            else if (Row[2] == "1")
-                Run.Game.Send("click " + FIGHT + "Answer" + KeyOf(Screen, FIGHT + "AnsLabel", Row[3 + int.Parse(Right ? Code : "1")]).Last());
-            else if (Row[2] == "2")
-                for (int i = 0; i < 4; i++)
-                {
-                    Run.Game.Send("click " + FIGHT + "Left" + (i + 1));
-                    Run.Game.Send("click " + KeyOf(Screen, FIGHT + "Right", Row[3 + Code[i] - '0']));
-                }
-            else
-                foreach (char Digit in Code)
-                    Run.Game.Send("click " + KeyOf(Screen, FIGHT + "Sort", Row[3 + Digit - '0']));
         }
 
         /// <summary>
@@ -104,7 +68,7 @@ namespace Game.Tests
                 {
                     Asked = Value(Screen, "CurrentQuestionLabel");
                     RivalHP.Add(Value(Screen, "NpcHPLabel"));
-                    Answer(Run, Screen, Right);
+                    Run.Answer(Screen, Right, FIGHT);
                 }
                 Thread.Sleep(200);
             }
@@ -197,9 +161,7 @@ namespace Game.Tests
             using (GameRun Run = new GameRun())
             {
                 Run.Start("--login", "ELV_ALVIRO", "--train", Path.Combine(GameRun.Root, "start", "TrainCommands.json"));
-                Run.WaitShow("Attire.Value");
-                Run.Game.Send("type Name.NameInput Tia");
-                Run.Game.Send("click MenuPanel.ConfirmButton");
+                Run.CreateCharacter("Tia");
                 Assert.Contains("TitlePanel.TitleLabel: Guide", Run.WaitShow("ContentLabelPanel0.ContentLabel", "Welcome"));
                 Next(Run, "Welcome");
                 Run.WaitShow("TextPanel0.Label", "Tap Adventure to begin.");
@@ -250,13 +212,7 @@ namespace Game.Tests
             using (GameRun Run = new GameRun())
             {
                 Run.Start();
-                Run.WaitShow("LoginUIPanel.AccountInput");
-                Run.SendAndWaitLog("click LoginUIPanel.SignUpButton", "LoginStage : OnLeave");
-                Thread.Sleep(500);
-                Run.Game.Send("type CreateIDUIPanel.EmailInput ava@test.com");
-                Run.Game.Send("type CreateIDUIPanel.PasswordInput secret1");
-                Run.Game.Send("type CreateIDUIPanel.RetypePasswordInput secret1");
-                Run.Game.Send("click CreateIDUIPanel.ConfirmButton");
+                Run.SignUp("ava@test.com", "secret1", "secret1");
                 Run.WaitShow("Hair.Value");
                 Run.Game.WaitLogged("Generating Avatar");
                 foreach (string Part in new[] { "HM01_FB", "HM01_FA01", "HM01_BY01", "HM01_HA01", "HM01_AT0101", "HM01_AT0301" })

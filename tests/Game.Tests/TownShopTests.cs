@@ -11,33 +11,6 @@ namespace Game.Tests
     /// </summary>
     public class TownShopTests
     {
-        /// <summary>Drags the carousel one town on, to the right.</summary>
-        static List<string> NextTown(GameRun Run, string Title)
-        {
-            Run.Game.Send("drag FarUIPanel.TownSlicedSprite1 -100,0");
-            return Run.WaitShow("TownNameSlicedSprite", "[" + Title + "]");
-        }
-
-        /// <summary>Repeats `show` until the screen holds the line itself (a number may begin another one).</summary>
-        static List<string> WaitLine(GameRun Run, string Line)
-        {
-            int Dot = Line.IndexOf(':');
-            for (int i = 0; i < 60; i++)
-            {
-                List<string> Screen = Run.WaitShow(Line.Substring(0, Dot));
-                if (Screen.Contains(Line)) return Screen;
-                System.Threading.Thread.Sleep(300);
-            }
-            throw new TimeoutException(Line + " not on screen");
-        }
-
-        /// <summary>To the store or the bag (town three); the window's key shows once it has slid in.</summary>
-        static void Open(GameRun Run, string Button, string Key)
-        {
-            Run.Game.Send("click MainMenuBRPanel." + Button);
-            Run.WaitShow(Key);
-        }
-
         static List<string> Buttons(List<string> Screen) { return Screen.FindAll(Line => Line.StartsWith("MainMenuBRPanel.")); }
 
         [Fact]
@@ -61,12 +34,12 @@ namespace Game.Tests
                 Run.LogIn("ann@test.com");
                 List<string> Screen = Run.WaitShow("TownNameSlicedSprite", "[AdventureTown]");
                 Assert.Equal(new[] { "MainMenuBRPanel.NameSprite: [Subject]", "MainMenuBRPanel.NameSprite: [CurrentEvent]", "MainMenuBRPanel.NameSprite: [Funny]" }, Buttons(Screen));
-                Assert.Equal(new[] { "MainMenuBRPanel.NameSprite: [TeamWork]", "MainMenuBRPanel.NameSprite: [Pk]" }, Buttons(NextTown(Run, "PKTown")));
-                Assert.Equal(new[] { "MainMenuBRPanel.NameSprite: [Bag]", "MainMenuBRPanel.NameSprite: [Store]" }, Buttons(NextTown(Run, "HeroTown")));
-                Assert.Equal(new[] { "MainMenuBRPanel.NameSprite: [Scholarship]", "MainMenuBRPanel.NameSprite: [Achievement]", "MainMenuBRPanel.NameSprite: [Rank]" }, Buttons(NextTown(Run, "HonorTown")));
+                Assert.Equal(new[] { "MainMenuBRPanel.NameSprite: [TeamWork]", "MainMenuBRPanel.NameSprite: [Pk]" }, Buttons(Run.GoToTown("PKTown")));
+                Assert.Equal(new[] { "MainMenuBRPanel.NameSprite: [Bag]", "MainMenuBRPanel.NameSprite: [Store]" }, Buttons(Run.GoToTown("HeroTown")));
+                Assert.Equal(new[] { "MainMenuBRPanel.NameSprite: [Scholarship]", "MainMenuBRPanel.NameSprite: [Achievement]", "MainMenuBRPanel.NameSprite: [Rank]" }, Buttons(Run.GoToTown("HonorTown")));
                 // Town five: a friend request waits, and two mails are unread (the day's login gift and the one sent).
-                Assert.Equal(new[] { "MainMenuBRPanel.NameSprite: [Friend]", "MainMenuBRPanel.Count: 1", "MainMenuBRPanel.NameSprite: [Mail]", "MainMenuBRPanel.Count: 2" }, Buttons(NextTown(Run, "CommunityTown")));
-                Assert.Equal(new[] { "MainMenuBRPanel.NameSprite: [Options]" }, Buttons(NextTown(Run, "SystemTown")));
+                Assert.Equal(new[] { "MainMenuBRPanel.NameSprite: [Friend]", "MainMenuBRPanel.Count: 1", "MainMenuBRPanel.NameSprite: [Mail]", "MainMenuBRPanel.Count: 2" }, Buttons(Run.GoToTown("CommunityTown")));
+                Assert.Equal(new[] { "MainMenuBRPanel.NameSprite: [Options]" }, Buttons(Run.GoToTown("SystemTown")));
             }
         }
 
@@ -75,20 +48,16 @@ namespace Game.Tests
         {
             using (GameRun Run = new GameRun())
             {
-                Run.Start();
-                Run.SignUpAndCreate("cy@test.com", "secret1", "Cy");
-                NextTown(Run, "PKTown");
-                NextTown(Run, "HeroTown");
+                Run.SignUpAndCreate("cy@test.com", "Cy");
+                Run.GoToTown("HeroTown");
 
                 // Store: the weapons, an Iron Sword tried on, then bought.
-                Open(Run, "Button2", "BuyWindowsPanel.BuyMoneyLabel");
-                Run.Game.Send("click BuyWindowsPanel.WeaponTab");
-                Run.WaitShow("BuyUIPanel.Name", "Iron Sword");
+                Run.StoreWeapons();
                 Run.SendAndWaitLog("click BuyUIPanel.TestButton2", "AssetBundle Name [HM01_AT0103]");
                 Run.WaitShow("DressingRoomPanel.Frame");
                 Run.Game.Send("click BackPanel.BackButton");
                 Run.Game.Send("click BuyUIPanel.BuyButton2");
-                WaitLine(Run, "BuyWindowsPanel.BuyMoneyLabel: 700");
+                Run.WaitLine("BuyWindowsPanel.BuyMoneyLabel: 700");
                 Assert.Contains(Run.Server.LogLines(), Line => Line.Contains("TownRequestBuyItemEvent { ItemID=1003, Number=1 }"));
 
                 // A long press on its icon compares it with the worn sword; back closes the tip.
@@ -99,7 +68,7 @@ namespace Game.Tests
 
                 // Sell: the starting Answer Clock is worn in a function slot, and is refused.
                 Run.Game.Send("click BuyWindowsPanel.BuySellButton");
-                WaitLine(Run, "SellWindowsPanel.SellMoneyLabel: 700");
+                Run.WaitLine("SellWindowsPanel.SellMoneyLabel: 700");
                 Run.Game.Send("click SellWindowsPanel.FunctionTab");
                 Run.WaitShow("SellUIPanel.Name", "Answer Clock");
                 Run.Game.Send("hold SellUIPanel.SellIcon0");
@@ -107,16 +76,14 @@ namespace Game.Tests
                 Run.Game.Send("click TipItemUIPanel.BackBtnBoard");
                 Run.Game.Send("click SellUIPanel.SellButton0");
                 Run.Server.WaitLogged("(EIR_FAIL)");
-                Assert.Contains("SellUIPanel.Number: 3", WaitLine(Run, "SellWindowsPanel.SellMoneyLabel: 700"));
+                Assert.Contains("SellUIPanel.Number: 3", Run.WaitLine("SellWindowsPanel.SellMoneyLabel: 700"));
 
                 // Bag: the weapon slot, then the Iron Sword; the stats and the worn sword change.
                 Run.Game.Send("click SellWindowsPanel.SellBagBackButton");
-                Open(Run, "Button1", "BagWindowsPanel.AttackLabel");
-                WaitLine(Run, "BagWindowsPanel.AttackLabel: 15");
-                Run.Game.Send("click BagWindowsPanel.WeaponSlot");
-                Run.WaitShow("BagUIPanel.Icon", "[HM01_AT0103T01]");
-                Run.Game.Send("click BagUIPanel.1");
-                List<string> Bag = WaitLine(Run, "BagWindowsPanel.AttackLabel: 22");
+                Run.Open("Button1", "BagWindowsPanel.AttackLabel");
+                Run.WaitLine("BagWindowsPanel.AttackLabel: 15");
+                Run.WearIronSword();
+                List<string> Bag = Run.WaitLine("BagWindowsPanel.AttackLabel: 22");
                 Assert.Contains("BagWindowsPanel.WeaponIcon: [HM01_AT0103T01]", Bag);
                 Assert.Contains("BagWindowsPanel.CritLabel: 2", Bag);
                 Run.Game.Send("hold BagUIPanel.1");
@@ -131,11 +98,9 @@ namespace Game.Tests
         {
             using (GameRun Run = new GameRun())
             {
-                Run.Start();
-                Run.SignUpAndCreate("dee@test.com", "secret1", "Dee");
-                NextTown(Run, "PKTown");
-                NextTown(Run, "HeroTown");
-                Open(Run, "Button2", "BuyWindowsPanel.BuyMoneyLabel");
+                Run.SignUpAndCreate("dee@test.com", "Dee");
+                Run.GoToTown("HeroTown");
+                Run.Open("Button2", "BuyWindowsPanel.BuyMoneyLabel");
 
                 Run.Game.Send("click BuyWindowsPanel.BodyTab");
                 Run.WaitShow("BuyUIPanel.Name", "Chain Mail");
@@ -147,7 +112,7 @@ namespace Game.Tests
                 Run.Game.Send("click BuyWindowsPanel.WeaponTab");
                 Run.WaitShow("BuyUIPanel.Name", "Iron Sword");
                 for (int i = 0; i < 3; i++) Run.Game.Send("click BuyUIPanel.BuyButton2");
-                WaitLine(Run, "BuyWindowsPanel.BuyMoneyLabel: 100");
+                Run.WaitLine("BuyWindowsPanel.BuyMoneyLabel: 100");
                 Run.Game.Send("click BuyUIPanel.BuyButton2");
                 Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "not have enough coins");
                 Run.Game.Send("click MsgBoxYNUIPanel.YesButton");
@@ -158,7 +123,7 @@ namespace Game.Tests
                 // Back in the store, the weapon bag holds 4; 26 free Bronze Swords fill it to 30, and the next is refused.
                 Run.WaitShow("BuyWindowsPanel.BuyMoneyLabel");
                 for (int i = 0; i < 26; i++) Run.Game.Send("click BuyUIPanel.BuyButton1");
-                WaitLine(Run, "BuyUIPanel.Owned: 26");
+                Run.WaitLine("BuyUIPanel.Owned: 26");
                 Run.Game.Send("click BuyUIPanel.BuyButton1");
                 Run.WaitShow("MsgBoxOKUIPanel.ContentLabel", "no room in the bag");
                 Assert.Equal(29, Array.FindAll(Run.Server.LogLines(), Line => Line.Contains("event TownRequestBuyItemEvent")).Length);
@@ -200,7 +165,7 @@ namespace Game.Tests
                 Run.Game.Send("click BuyActionUIBtnPanel.OKButton");
                 Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "more energy than you can hold");
                 Run.Game.Send("click MsgBoxYNUIPanel.YesButton");
-                Bar = WaitLine(Run, "EnergyLabel: 32");
+                Bar = Run.WaitLine("EnergyLabel: 32");
                 Assert.Contains("GemLabel: 3", Bar);
                 Assert.DoesNotContain(Bar, Line => Line.StartsWith("TimeLabel:"));
                 Assert.Contains(Run.Server.LogLines(), Line => Line.Contains("TownRequestPaymentEvent { PayMethod=1, OrderType=2, Value=1 }"));
@@ -209,19 +174,18 @@ namespace Game.Tests
                 Run.Game.Send("click MsgBoxOKUIPanel.OKButton");
 
                 // Coins: 1000 for 3 gems, from the bag; the next pack finds too few gems.
-                NextTown(Run, "PKTown");
-                NextTown(Run, "HeroTown");
-                Open(Run, "Button1", "BagWindowsPanel.MoneyLabel");
+                Run.GoToTown("HeroTown");
+                Run.Open("Button1", "BagWindowsPanel.MoneyLabel");
                 Run.Game.Send("click BagWindowsPanel.MoneyButton");
                 Run.WaitShow("RewardCoinPanel.Label");
                 Run.Game.Send("click BuyCoinUIBtnPanel.OKButton");
-                WaitLine(Run, "GemLabel: 0");
+                Run.WaitLine("GemLabel: 0");
                 Assert.Contains(Run.Server.LogLines(), Line => Line.Contains("TownRequestPaymentEvent { PayMethod=1, OrderType=1, Value=1 }"));
                 Run.Game.Send("click BuyCoinUIBtnPanel.OKButton");
                 Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "not have enough gems");
                 Run.Game.Send("click MsgBoxYNUIPanel.NoButton");
                 Run.Game.Send("click BuyCoinUIBtnPanel.CancelButton");
-                WaitLine(Run, "BagWindowsPanel.MoneyLabel: 3000");
+                Run.WaitLine("BagWindowsPanel.MoneyLabel: 3000");
             }
         }
 
@@ -230,11 +194,9 @@ namespace Game.Tests
         {
             using (GameRun Run = new GameRun())
             {
-                Run.Start();
-                Run.SignUpAndCreate("fay@test.com", "secret1", "Fay");
-                NextTown(Run, "PKTown");
-                NextTown(Run, "HeroTown");
-                Open(Run, "Button1", "BagWindowsPanel.MoneyLabel");
+                Run.SignUpAndCreate("fay@test.com", "Fay");
+                Run.GoToTown("HeroTown");
+                Run.Open("Button1", "BagWindowsPanel.MoneyLabel");
 
                 // No gems for coins: the gem shop is offered; its first pack, paid by Alipay.
                 Run.Game.Send("click BagWindowsPanel.MoneyButton");
@@ -248,7 +210,7 @@ namespace Game.Tests
                 Run.SendAndWaitLog("click SelectPayUIPanel.SelectBtn", "Alipay payment order=1&method=EPM_ALIPAY&price=99: unpaid, no gems");
                 Assert.Contains(Run.Server.LogLines(), Line => Line.Contains("payment order=1&method=EPM_ALIPAY&price=99: unpaid, no gems granted"));
                 Assert.DoesNotContain(Run.Server.LogLines(), Line => Line.Contains("Gem="));
-                WaitLine(Run, "GemLabel: 0");
+                Run.WaitLine("GemLabel: 0");
 
                 // The pay screen's Cancel closes it, back to the gem shop.
                 Run.Game.Send("click BuyDiamondUIBtnPanel.OKButton");

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -9,6 +10,7 @@ using ClientComponents;
 using EntityLibrary;
 using Peldevio;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -47,6 +49,15 @@ namespace Game.Tests
             Pump(() => Cnt.Town.GetPlayerEntity() != null && Cnt.Society.GetPlayerEntity() != null && Cnt.Mail.GetPlayerEntity() != null);
         }
 
+        /// <summary>The player invites the other, who accepts; the player sees the friend.</summary>
+        public void Befriend(Player Invitee)
+        {
+            Cnt.Society.InviteFriend(Invitee.ID);
+            Invitee.Pump(() => Invitee.Cnt.Society.WaitAgreedCount == 1);
+            Invitee.Cnt.Society.RespondFriend(ID, true);
+            Pump(() => Cnt.Society.FriendCount == 1);
+        }
+
         public ulong ID { get { return Cnt.Town.GetPlayerEntity().ID.GetID(); } }
 
         /// <summary>The player's id as the invite page shows it: four sections of five digits.</summary>
@@ -58,9 +69,6 @@ namespace Game.Tests
         /// </summary>
         public void FightLevel()
         {
-            Dictionary<ushort, ushort> Answers = new Dictionary<ushort, ushort>();
-            foreach (string Line in File.ReadAllLines(Path.Combine(GameRun.Root, "stubs", "GameServer", "questions.tsv"))[1..])
-                Answers[ushort.Parse(Line.Split('\t')[0])] = ushort.Parse(Line.Split('\t')[8]);
             ushort Asked = 0;
             bool Started = false, Over = false;
             TownComponent.OnEventHandler OnQuestion = Evt => Asked = Evt.CastTo<GameNotifyQuestionEvent>().Number;
@@ -79,7 +87,7 @@ namespace Game.Tests
                 Cnt.Town.RequestQuestion();
                 Pump(() => Asked != 0 || Over);
                 if (Asked != 0)
-                    Cnt.Town.SendAnswer(Answers[Asked]);
+                    Cnt.Town.SendAnswer((ushort)GameRun.Questions.Values.First(Q => Q.Number == Asked).Answer);
                 Settle();
             }
             Cnt.Town.OnQuestionEvent -= OnQuestion;
@@ -114,27 +122,12 @@ namespace Game.Tests
     /// </summary>
     public class TownSocialTests
     {
-        /// <summary>Drags the town carousel from the first town to the town, one town a drag.</summary>
-        static void GoToTown(GameRun Run, int Town)
-        {
-            for (int From = 1; From < Town; From++)
-            {
-                Run.Game.Send("drag FarUIPanel.TownSlicedSprite" + From + " -50,0");
-                Thread.Sleep(700);
-            }
-        }
-
-        static List<string> Lines(List<string> Screen, string Key)
-        {
-            return Screen.FindAll(Line => Line.StartsWith(Key + ": "));
-        }
-
         /// <summary>Repeats `show` until the key's lines are the texts, in that order.</summary>
         static void WaitLines(GameRun Run, string Key, params string[] Texts)
         {
             Stopwatch Clock = Stopwatch.StartNew();
             List<string> Found;
-            while (string.Join("\n", Found = Lines(Run.Show(), Key)) != string.Join("\n", Array.ConvertAll(Texts, Text => Key + ": " + Text)))
+            while (string.Join("\n", Found = Values(Run.Show(), Key)) != string.Join("\n", Texts))
             {
                 if (Clock.ElapsedMilliseconds > 20000) throw new TimeoutException(Key + ": " + string.Join(", ", Found));
                 Thread.Sleep(200);
@@ -156,16 +149,13 @@ namespace Game.Tests
                 using (Player Bob = new Player(Run, "bob@test.com", "Bob"))
                 using (Player Ann = new Player(Run, "ann@test.com", "Ann"))
                 {
-                    Bob.Cnt.Society.InviteFriend(Ann.ID);
-                    Ann.Pump(() => Ann.Cnt.Society.WaitAgreedCount == 1);
-                    Ann.Cnt.Society.RespondFriend(Bob.ID, true);
-                    Bob.Pump(() => Bob.Cnt.Society.FriendCount == 1);
+                    Bob.Befriend(Ann);
                     Bob.Cnt.Society.SendGift(Ann.ID, 1);
                 }
                 Run.Server.WaitLogged("created MailGiftEntity");
 
                 Run.LogIn("ann@test.com", "Ann");
-                GoToTown(Run, 5);
+                Run.GoToTown("CommunityTown");
                 Run.Game.Send("click MainMenuBRPanel.Button2");
                 List<string> Screen = Run.WaitShow("PanelClipView.MessageLabel", "Day 1: 100 coins.");
                 Assert.Contains("PanelClipView.InfoLabel: 100 coins", Screen);
@@ -207,7 +197,7 @@ namespace Game.Tests
                 Cat.Dispose();
 
                 Run.LogIn("ann@test.com", "Ann");
-                GoToTown(Run, 5);
+                Run.GoToTown("CommunityTown");
                 Run.Game.Send("click MainMenuBRPanel.Button1");
                 Run.WaitShow("CountLabel", "0/50");
 
@@ -266,7 +256,7 @@ namespace Game.Tests
                 Run.Game.Send("click ListPanel.RemoveButton");
                 Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "Remove Bob from your friends?");
                 Run.Game.Send("click MsgBoxYNUIPanel.YesButton");
-                Assert.Equal(new[] { "ListPanel.InfoLabel1: Cat" }, Lines(Run.WaitShow("CountLabel", "1/50"), "ListPanel.InfoLabel1"));
+                Assert.Equal(new[] { "Cat" }, Values(Run.WaitShow("CountLabel", "1/50"), "ListPanel.InfoLabel1"));
                 Bob.Dispose();
             }
         }
@@ -278,11 +268,8 @@ namespace Game.Tests
             using (Player Bob = new Player(Run, "bob@test.com", "Bob"))
             using (Player Ann = new Player(Run, "ann@test.com", "Ann"))
             {
-                Bob.Cnt.Society.InviteFriend(Ann.ID);
-                Ann.Pump(() => Ann.Cnt.Society.WaitAgreedCount == 1);
-                Ann.Cnt.Society.RespondFriend(Bob.ID, true);
+                Bob.Befriend(Ann);
                 Ann.Pump(() => Ann.Cnt.Society.FriendCount == 1);
-                Bob.Pump(() => Bob.Cnt.Society.FriendCount == 1);
                 Assert.Equal("Bob", Ann.Cnt.Society.GetSocietyEntity(Bob.ID).TargetName);
             }
         }
@@ -299,25 +286,19 @@ namespace Game.Tests
                     Bob.FightLevel();
                 }
                 using (new Player(Run, "cat@test.com", "Cat")) { }
-                Run.Start();
-                Run.SignUpAndCreate("ann@test.com", "secret1", "Ann");
-                GoToTown(Run, 4);
+                Run.SignUpAndCreate("ann@test.com", "Ann");
+                Run.GoToTown("HonorTown");
                 Run.Game.Send("click MainMenuBRPanel.Button3");
                 List<string> Screen = Run.WaitShow("RankWindowPanel.NameInfoLabel", "Ann");
-                Assert.Equal(new[] { "RankWindowPanel.OrderLabel: 1", "RankWindowPanel.OrderLabel: 2", "RankWindowPanel.OrderLabel: 3", "RankWindowPanel.OrderLabel: 3" },
-                    Lines(Screen, "RankWindowPanel.OrderLabel"));
+                Assert.Equal(new[] { "1", "2", "3", "3" }, Values(Screen, "RankWindowPanel.OrderLabel"));
                 // Equal scores: the player comes first among them; the last row is the player's own rank.
-                Assert.Equal(new[] { "RankWindowPanel.NameInfoLabel: Bob", "RankWindowPanel.NameInfoLabel: Ann", "RankWindowPanel.NameInfoLabel: Cat", "RankWindowPanel.NameInfoLabel: Ann" },
-                    Lines(Screen, "RankWindowPanel.NameInfoLabel"));
-                Assert.Equal("RankWindowPanel.FractionLabel: 800", Lines(Screen, "RankWindowPanel.FractionLabel")[0]);
+                Assert.Equal(new[] { "Bob", "Ann", "Cat", "Ann" }, Values(Screen, "RankWindowPanel.NameInfoLabel"));
+                Assert.Equal("800", Value(Screen, "RankWindowPanel.FractionLabel"));
                 Assert.Contains(Screen, Line => Line.StartsWith("RankWindowPanel.RemainingTimerLabel: Resets in "));
 
                 // The PVP chapter's rank button: back in town, the PK score list.
                 Run.Game.Send("click ReturnPanel.ReturnButton");
-                Run.Game.Send("drag FarUIPanel.TownSlicedSprite4 50,0");
-                Thread.Sleep(700);
-                Run.Game.Send("drag FarUIPanel.TownSlicedSprite3 50,0");
-                Thread.Sleep(700);
+                Run.GoToTown("PKTown");
                 Run.SendAndWaitLog("click MainMenuBRPanel.Button2", "TownStage : OnLeave");
                 Run.Game.Send("click UIDraggablePanel.1VS1Button2");
                 Run.Server.WaitLogged("RankRequestRankingListEvent { RankType=1 }");
@@ -341,12 +322,12 @@ namespace Game.Tests
                 Run.Server.WaitLogged("TownRequestCompleteAchievementEvent { AchievementID=4 }");
                 Run.Game.Send("click MsgBoxYNIconUIPanel.NoButton");
 
-                GoToTown(Run, 4);
+                Run.GoToTown("HonorTown");
                 Run.Game.Send("click MainMenuBRPanel.Button2");
                 List<string> Screen = Run.WaitShow("AchievementPanel.Content", "Have 2000 coins.");
-                Assert.Equal(new[] { "AchievementPanel.Name: ???", "AchievementPanel.Name: ???", "AchievementPanel.Name: ???" }, Lines(Screen, "AchievementPanel.Name"));
+                Assert.Equal(new[] { "???", "???", "???" }, Values(Screen, "AchievementPanel.Name"));
                 Run.Game.Send("click NextButton");
-                Assert.Equal("AchievementPanel.Name: Regular", Lines(Run.WaitShow("AchievementPanel.Content", "Log in on three days."), "AchievementPanel.Name")[0]);
+                Assert.Equal("Regular", Value(Run.WaitShow("AchievementPanel.Content", "Log in on three days."), "AchievementPanel.Name"));
                 Run.Game.Send("click PreviousButton");
                 Run.WaitShow("AchievementPanel.Content", "Have 2000 coins.");
                 Run.Game.Send("click CompletedButton");
@@ -367,11 +348,10 @@ namespace Game.Tests
                 Run.Server.WaitLogged("Scholarship=2");
 
                 Run.LogIn("ann@test.com", "Ann");
-                GoToTown(Run, 4);
+                Run.GoToTown("HonorTown");
                 Run.Game.Send("click MainMenuBRPanel.Button1");
                 List<string> Screen = Run.WaitShow("ScholarshipPanel.Name", "Student");
-                Assert.Equal(new[] { "ScholarshipPanel.Name: Pupil", "ScholarshipPanel.Name: Student", "ScholarshipPanel.Name: ???", "ScholarshipPanel.Name: ???", "ScholarshipPanel.Name: ???" },
-                    Lines(Screen, "ScholarshipPanel.Name"));
+                Assert.Equal(new[] { "Pupil", "Student", "???", "???", "???" }, Values(Screen, "ScholarshipPanel.Name"));
                 Assert.Contains("ScholarshipPanel.Content: Reach level 3 and save 2000 coins.", Screen);
             }
         }
@@ -382,14 +362,12 @@ namespace Game.Tests
             using (GameRun Run = new GameRun())
             {
                 // A new player's tutorial ends as it starts (the finished bit of UserFlag).
-                Run.Start();
-                Run.SignUpAndCreate("ann@test.com", "secret1", "Ann");
+                Run.SignUpAndCreate("ann@test.com", "Ann");
                 Run.Server.WaitLogged("UserFlag=1");
                 NextDay(Run);
                 Run.LogIn("ann@test.com", "Ann");
                 List<string> Screen = Run.WaitShow("SpecialGift.Msg", "Day 2");
-                Assert.Equal(new[] { "GiftPanel.Name: Coins", "GiftPanel.Name: Energy", "GiftPanel.Name: Potions", "GiftPanel.Name: Coins",
-                    "GiftPanel.Name: Energy", "GiftPanel.Name: Coins", "GiftPanel.Name: Gems" }, Lines(Screen, "GiftPanel.Name"));
+                Assert.Equal(new[] { "Coins", "Energy", "Potions", "Coins", "Energy", "Coins", "Gems" }, Values(Screen, "GiftPanel.Name"));
                 Assert.Contains("SpecialGift.Name: Small Potion", Screen);
                 Assert.Contains("SpecialGift.Msg: 1 more days for the special gift", Screen);
             }
@@ -400,12 +378,10 @@ namespace Game.Tests
         {
             using (GameRun Run = new GameRun())
             {
-                Run.Start("--country", "ECV_TAIWAN");
-                Run.SignUpAndCreate("ann@test.com", "secret1", "Ann");
-                GoToTown(Run, 6);
+                Run.SignUpAndCreate("ann@test.com", "Ann", "--country", "ECV_TAIWAN");
+                Run.GoToTown("SystemTown");
                 Run.Game.Send("click MainMenuBRPanel.Button1");
-                Assert.Equal(new[] { "ClipViewPanel.Label: Bind account", "ClipViewPanel.Label: Log out", "ClipViewPanel.Label: Other" },
-                    Lines(Run.WaitShow("ClipViewPanel.Label", "Other"), "ClipViewPanel.Label"));
+                Assert.Equal(new[] { "Bind account", "Log out", "Other" }, Values(Run.WaitShow("ClipViewPanel.Label", "Other"), "ClipViewPanel.Label"));
                 Run.Game.Send("click ClipViewPanel.CloneItem 1");
                 Run.WaitShow("MsgBoxOKUIPanel.ContentLabel", "This function is not open yet.");
                 Run.Game.Send("click MsgBoxOKUIPanel.OKButton");
@@ -428,9 +404,9 @@ namespace Game.Tests
                 // Help: the eight sub-menus of the Guide table, one's entries, one entry's text.
                 Run.WaitShow("ClipViewPanel.Label", "Help");
                 Run.Game.Send("click ClipViewPanel.CloneItem 1");
-                Assert.Equal(8, Lines(Run.WaitShow("ClipViewPanel.Label", "Rank"), "ClipViewPanel.Label").Count);
+                Assert.Equal(8, Values(Run.WaitShow("ClipViewPanel.Label", "Rank"), "ClipViewPanel.Label").Count);
                 Run.Game.Send("click ClipViewPanel.CloneItem 6");
-                Assert.Equal(new[] { "ClipViewPanel.Label: Friends", "ClipViewPanel.Label: Gifts" }, Lines(Run.WaitShow("ClipViewPanel.Label", "Gifts"), "ClipViewPanel.Label"));
+                Assert.Equal(new[] { "Friends", "Gifts" }, Values(Run.WaitShow("ClipViewPanel.Label", "Gifts"), "ClipViewPanel.Label"));
                 Run.Game.Send("click ClipViewPanel.CloneItem 2");
                 Run.WaitShow("MsgBoxOKBigUIPanel.UILabel", "Send a gift to a friend once a day.");
                 Run.Game.Send("click MsgBoxOKBigUIPanel.OKButton");
@@ -459,8 +435,7 @@ namespace Game.Tests
             {
                 // An Android player reads its bundles from its APK's assets, here its data folder's.
                 Directory.CreateSymbolicLink(Path.Combine(Run.DataPath, "assets"), Path.Combine(GameRun.Root, "start", "AssetBundles"));
-                Run.Start("--platform", "Android");
-                Run.SignUpAndCreate("ann@test.com", "secret1", "Ann");
+                Run.SignUpAndCreate("ann@test.com", "Ann", "--platform", "Android");
                 Run.Game.Send("key Escape");
                 Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "Quit the game?");
                 Run.Game.Send("click MsgBoxYNUIPanel.YesButton");
@@ -483,7 +458,7 @@ namespace Game.Tests
                 Run.Server.WaitLogged("created MailEntity");
 
                 Run.LogIn("ann@test.com", "Ann");
-                GoToTown(Run, 5);
+                Run.GoToTown("CommunityTown");
                 Run.Game.Send("click MainMenuBRPanel.Button2");
                 Run.WaitShow("PanelClipView.InfoLabel", "Small Potion x2");
                 Run.Game.Send("click PanelClipView.MailItem 2");
