@@ -174,16 +174,14 @@ namespace Game.Tests
                 Screen = Run.WaitShow("QuestionsLabel", "A noun is a word for an action.");
                 Run.Answer(Screen, true);
 
-                // Five asked, four right; then the evaluation, and OK goes back to the level list, where the won level has opened level 2.
+                // Five asked, four right; then the evaluation, and OK goes back to the level list, where the won level has opened level 2, which is played.
                 Screen = Run.WaitShow("EndLabel2", "4", 30000);
                 Assert.Equal("5", Value(Screen, "EndLabel1"));
                 Assert.True(ServerLogged(Run, "answered 3412 to question 3 (answer 3412): right"));
                 Assert.True(ServerLogged(Run, "answered 2431 to question 4 (answer 2431): right"));
                 Run.Game.WaitLogged("effect UI_TB");
                 Run.Game.Send("click FightingUIPanel.OKButton");
-                Run.WaitShow("SelectLevelUIPanel.LevelNameLabel", "1");
-                Run.SendAndWaitLog("click SelectLevelUIPanel.1", "GetSubjectLVItemData");
-                Assert.DoesNotContain(Run.Show(), Line => Line.Contains("Clear level"));
+                StartLevel(Run, 1, 1, "A haiku has three lines.");
             }
         }
 
@@ -317,7 +315,7 @@ namespace Game.Tests
         [Fact]
         public void ALevelForALaterPlayerLevelIsLockedOnTheServerAndItsRefusalShowsWithTheEnergyOne()
         {
-            // Words II and Dynasties I open at level 3; levels of the other period modes are open.
+            // Dynasties I opens at level 3; levels of the other period modes are open.
             Level Condition = TableManager.GetLevel(401 * 65536 + 1);
             Assert.False(FightAnswers.IsUnlocked(Condition, 2));
             Assert.True(FightAnswers.IsUnlocked(Condition, 3));

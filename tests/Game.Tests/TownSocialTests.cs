@@ -262,15 +262,27 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void FriendRequestIsAcceptedThroughTheSocietyComponent()
+        public void FriendRequestIsAcceptedWithTheConfirmPagesAcceptButton()
         {
             using (GameRun Run = new GameRun())
             using (Player Bob = new Player(Run, "bob@test.com", "Bob"))
-            using (Player Ann = new Player(Run, "ann@test.com", "Ann"))
             {
-                Bob.Befriend(Ann);
-                Ann.Pump(() => Ann.Cnt.Society.FriendCount == 1);
-                Assert.Equal("Bob", Ann.Cnt.Society.GetSocietyEntity(Bob.ID).TargetName);
+                ulong AnnID;
+                using (Player Ann = new Player(Run, "ann@test.com", "Ann"))
+                    AnnID = Ann.ID;
+                Bob.Cnt.Society.InviteFriend(AnnID);
+                Run.Server.WaitLogged("SocietyRequestInviteEvent { InviteeID=" + AnnID + " }");
+
+                Run.LogIn("ann@test.com", "Ann");
+                Run.GoToTown("CommunityTown");
+                Run.Game.Send("click MainMenuBRPanel.Button1");
+                Run.Game.Send("click ConfirmTab");
+                Run.WaitShow("ConfirmPanel.InfoLabel1", "Bob");
+                Run.Game.Send("click ConfirmPanel.AcceptButton");
+                Bob.Pump(() => Bob.Cnt.Society.FriendCount == 1);
+                Assert.Equal("Ann", Bob.Cnt.Society.GetSocietyEntity(AnnID).TargetName);
+                Run.Game.Send("click ListTab");
+                Run.WaitShow("ListPanel.InfoLabel1", "Bob");
             }
         }
 
