@@ -305,7 +305,12 @@ namespace UnityEngine
 			Dictionary<Object, Object> Map = new Dictionary<Object, Object>();
 			GameObject Copy = CloneTree(Source, Map);
 			foreach (KeyValuePair<Object, Object> Pair in Map)
-				if (Pair.Key is Component && !(Pair.Key is Transform)) CopyFields(Pair.Key, Pair.Value, Map);
+				if (Pair.Key is Component && !(Pair.Key is Transform))
+				{
+					CopyFields(Pair.Key, Pair.Value, Map);
+					List<Action<Component>> SceneValues;
+					if (AssetFiles.s_SceneValues.TryGetValue((Component)Pair.Key, out SceneValues)) foreach (Action<Component> Set in SceneValues) Set((Component)Pair.Value);
+				}
 			Copy.name = Source.name + "(Clone)";
 			Copy.transform.SetParentSilently(Parent);
 			if (Parent == null) Register(Copy);

@@ -153,7 +153,9 @@ namespace UnityEngine
 		/// carries, engine or game scripts, e.g. ": SkinnedMeshRenderer Animation" or "Bip01/Bip01 Head", and values
 		/// as member=value, set on the last component so far of the object that has the member (a Transform's
 		/// localPosition=x,y,z too): a number, true/false, an enum's name, a vector x,y,z, a word, or the path below
-		/// the root of an object or of its component; "inactive" (or active=False) leaves the object inactive. A line "..." keeps
+		/// the root of an object or of its component, or after a "/" the name (or end of path) of an object of the scene, active
+		/// or not, found each time the prefab is copied (a town's object for a screen opened in the town); "inactive"
+		/// (or active=False) leaves the object inactive. A line "..." keeps
 		/// the prefab a placeholder for what it does not list; a path ending in "..." keeps that object one, a path ending in "!"
 		/// makes its object hold only what the line lists. No script of the
 		/// asset itself wakes.</summary>
@@ -179,12 +181,15 @@ namespace UnityEngine
 					if (Pair.Length == 1) { Go.AddComponent(GameType(Each)); continue; }
 					Component Target = Go.m_Components.FindLast(C => Member(C.GetType(), Pair[0]) != null);
 					MemberInfo M = Member(Target.GetType(), Pair[0]);
-					Values.Add(() =>
+					Type T = M is FieldInfo ? ((FieldInfo)M).FieldType : ((PropertyInfo)M).PropertyType;
+					Action<Component> Set = On =>
 					{
-						Type T = M is FieldInfo ? ((FieldInfo)M).FieldType : ((PropertyInfo)M).PropertyType;
 						object V = Parse(T, Pair[1], Root);
-						if (M is FieldInfo) ((FieldInfo)M).SetValue(Target, V); else ((PropertyInfo)M).SetValue(Target, V);
-					});
+						if (M is FieldInfo) ((FieldInfo)M).SetValue(On, V); else ((PropertyInfo)M).SetValue(On, V);
+					};
+					if (!Pair[1].StartsWith("/")) { Values.Add(() => Set(Target)); continue; }
+					if (!s_SceneValues.ContainsKey(Target)) s_SceneValues[Target] = new List<Action<Component>>();
+					s_SceneValues[Target].Add(Set);
 				}
 			}
 			foreach (Action Set in Values) Set();
@@ -221,10 +226,18 @@ namespace UnityEngine
 			}
 			return null;
 		}
+		/// <summary>Members whose value names a scene object ("/NAME"), by prefab component: set on each copy (PlayerLoop.Clone).</summary>
+		internal static readonly Dictionary<Component, List<Action<Component>>> s_SceneValues = new Dictionary<Component, List<Action<Component>>>();
+		/// <summary>An object of the scene, active or not, by its name or the end of its path.</summary>
+		static GameObject InScene(string Path)
+		{
+			string[] Parts = Path.Substring(1).Split('/');
+			return PlayerLoop.AllObjects().Find(Go => GameObject.PathMatches(Go.transform, Parts, false));
+		}
 		static object Parse(Type T, string Text, GameObject Root)
 		{
-			if (T == typeof(GameObject)) return Below(Root, Text, false);
-			if (typeof(Component).IsAssignableFrom(T)) return Below(Root, Text, false).Get(T);
+			if (T == typeof(GameObject)) return Text.StartsWith("/") ? InScene(Text) : Below(Root, Text, false);
+			if (typeof(Component).IsAssignableFrom(T)) return (Text.StartsWith("/") ? InScene(Text) : Below(Root, Text, false)).Get(T);
 			if (T.IsEnum) return Enum.Parse(T, Text);
 			if (T != typeof(Vector3)) return Convert.ChangeType(Text, T, System.Globalization.CultureInfo.InvariantCulture);
 			float[] V = Array.ConvertAll(Text.Split(','), Each => float.Parse(Each, System.Globalization.CultureInfo.InvariantCulture));

@@ -258,6 +258,12 @@ namespace Game.Tests
                 Run.Game.Send("click MsgBoxYNUIPanel.YesButton");
                 Assert.Equal(new[] { "Cat" }, Values(Run.WaitShow("CountLabel", "1/50"), "ListPanel.InfoLabel1"));
                 Bob.Dispose();
+
+                // The return: the town's menu is back, and opens the list again.
+                Run.Game.Send("click ReturnButton");
+                Assert.DoesNotContain(Run.WaitShow("MainMenuBRPanel.NameSprite", "[Friend]"), Line => Line.StartsWith("CountLabel"));
+                Run.Game.Send("click MainMenuBRPanel.Button1");
+                Run.WaitShow("CountLabel", "1/50");
             }
         }
 
@@ -332,6 +338,12 @@ namespace Game.Tests
                 Run.WaitShow("AchievementPanel.Content", "Have 2000 coins.");
                 Run.Game.Send("click CompletedButton");
                 WaitLines(Run, "AchievementPanel.Content", "Log in on three days.");
+
+                // The return: the town's menu is back, and opens the list again, unfiltered.
+                Run.Game.Send("click AchievementPanel.ReturnButton");
+                Run.WaitShow("MainMenuBRPanel.NameSprite", "[Achievement]");
+                Run.Game.Send("click MainMenuBRPanel.Button2");
+                Run.WaitShow("AchievementPanel.Content", "Have 2000 coins.");
             }
         }
 
@@ -353,6 +365,12 @@ namespace Game.Tests
                 List<string> Screen = Run.WaitShow("ScholarshipPanel.Name", "Student");
                 Assert.Equal(new[] { "Pupil", "Student", "???", "???", "???" }, Values(Screen, "ScholarshipPanel.Name"));
                 Assert.Contains("ScholarshipPanel.Content: Reach level 3 and save 2000 coins.", Screen);
+
+                // The return: the town's menu is back, and opens the list again, refilled.
+                Run.Game.Send("click ScholarshipPanel.ReturnButton");
+                Run.WaitShow("MainMenuBRPanel.NameSprite", "[Scholarship]");
+                Run.Game.Send("click MainMenuBRPanel.Button1");
+                Assert.Equal(5, Values(Run.WaitShow("ScholarshipPanel.Name", "Student"), "ScholarshipPanel.Name").Count);
             }
         }
 
@@ -370,6 +388,10 @@ namespace Game.Tests
                 Assert.Equal(new[] { "Coins", "Energy", "Potions", "Coins", "Energy", "Coins", "Gems" }, Values(Screen, "GiftPanel.Name"));
                 Assert.Contains("SpecialGift.Name: Small Potion", Screen);
                 Assert.Contains("SpecialGift.Msg: 1 more days for the special gift", Screen);
+
+                // The return: the town's carousel is back.
+                Run.Game.Send("click GiftPanel.ReturnButton");
+                Run.GoToTown("PKTown");
             }
         }
 
