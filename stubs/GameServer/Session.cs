@@ -96,7 +96,8 @@ namespace GameServer
 			return Body.Length == Size ? Body : null;
 		}
 
-		/// <summary>Sends one message: its u32 length, then what Write encodes.</summary>
+		/// <summary>Sends one message: its u32 length, then what Write encodes. A connection already gone is left to its own
+		/// thread, which logs the player out; another player's request that told it something goes on.</summary>
 		public void Send(Action<StreamEncoder> Write)
 		{
 			MemoryStream Stream = new MemoryStream();
@@ -105,7 +106,14 @@ namespace GameServer
 			Write(new StreamEncoder(Writer));
 			Writer.Seek(0, SeekOrigin.Begin);
 			Writer.Write((uint)(Stream.Length - 4));
-			m_Socket.Send(Stream.ToArray());
+			try
+			{
+				m_Socket.Send(Stream.ToArray());
+			}
+			catch (SocketException e)
+			{
+				Log("not sent: " + e.Message);
+			}
 		}
 
 		void SendResult(EProtocolType Space, EGatewayProtocolType Type, byte Result)
