@@ -19,6 +19,8 @@ namespace GameServer
 		const EGatewayChannelID SOCIETY = EGatewayChannelID.EGCID_SOCIETY;
 		const EGatewayChannelID RANK = EGatewayChannelID.EGCID_RANK;
 		const EGatewayChannelID CHAT = EGatewayChannelID.EGCID_CHAT;
+		/// <summary>The arena energy a new character gets and each new login day tops up to (the tables hold no such rule).</summary>
+		const byte ARENA_ENERGY = 2;
 
 		/// <summary>The worn look of each item type below EIT_FUNCTION, by EItemType.</summary>
 		static readonly string[] s_Looks = { "Weapon", "Head", "Body", "Face", "Hair" };
@@ -157,11 +159,14 @@ namespace GameServer
 			TellFriends(P);
 			for (int i = 0; i < P.m_Mails.Count; ++i)
 				P.m_Mails[i] = Show(P, MAIL, P.m_Mails[i]);
-			// A login on a new day counts one more login day, and brings that day's gift.
+			// A login on a new day (a new character's first too) counts one more login day, brings that day's gift and
+			// tops the arena energy up to ARENA_ENERGY.
 			if (Record.LastLoginDate / 86400 != Now() / 86400)
 			{
 				Update(P, TOWN, Record, "LoginDays", Record.LoginDays + 1, "LastLoginDate", Now());
 				SendLoginGift(P, Record.LoginDays);
+				if (P.m_Town.ArenaEnergy < ARENA_ENERGY)
+					SetPlayer(P, "ArenaEnergy", ARENA_ENERGY);
 			}
 		}
 

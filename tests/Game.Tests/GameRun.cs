@@ -371,10 +371,11 @@ namespace Game.Tests
                 Game.Send("click " + Panel + "Answer" + KeyOf(Panel + "AnsLabel", Right ? Options[Q.Answer - 1] : Options[Q.Answer % 4])[^1]);
             else
             {
-                // The options' places on screen (the panel shuffles them), all read before the first tap.
+                // The options' places on screen (the panel shuffles them), all read before the first tap; a match links
+                // the pair of the bottom-right option (Right4) first.
                 string Side = Panel + (Q.QuestType == 2 ? "Right" : "Sort");
                 string[] Keys = Digits.Select(Digit => KeyOf(Side, Options[Digit - '1'])).ToArray();
-                for (int n = 0; n < 4; n++)
+                foreach (int n in Enumerable.Range(0, 4).OrderBy(n => Q.QuestType == 2 && Keys[n][Side.Length] != '4'))
                 {
                     if (Q.QuestType == 2)
                         Game.Send("click " + Panel + "Left" + (n + 1));

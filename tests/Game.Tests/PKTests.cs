@@ -29,8 +29,7 @@ namespace Game.Tests
         /// <summary>A new character in the town, slid over to the PK town, in the PVP menu.</summary>
         static List<string> ToPVPMenu(GameRun Run, string Name)
         {
-            // The debug console, for the arena energy.
-            Run.TownConsole(Name.ToLower() + "@test.com", Name);
+            Run.SignUpAndCreate(Name.ToLower() + "@test.com", Name);
             Run.Game.WaitLogged("Generating Avatar");
             Run.GoToTown("PKTown");
             Run.Game.Send("click MainMenuBRPanel.Button2");
@@ -46,13 +45,10 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Picks the second rival with an arena energy in hand and answers every question until the end panel; the
-        /// rival's HP as shown at each question.
+        /// Picks the second rival and answers every question until the end panel; the rival's HP as shown at each question.
         /// </summary>
         static List<string> Duel(GameRun Run, bool Right, List<string> RivalHP)
         {
-            Run.Game.Send("console town arenaenergy 1");
-            Run.WaitShow(SELECT + "Label1", "Arena energy: 1");
             Run.Game.Send("click " + SELECT + "Button2");
             // Basil is third in the PK ranking: the new player's 1600 ties his and comes first.
             Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "Challenge rank 3, Basil?");
@@ -80,7 +76,7 @@ namespace Game.Tests
             using (GameRun Run = new GameRun())
             {
                 List<string> Menu = ToPVPMenu(Run, "Pia");
-                Assert.Contains(MENU + "PVPLabel1: Arena energy: 0", Menu);
+                Assert.Contains(MENU + "PVPLabel1: Arena energy: 2", Menu);
                 Assert.Contains(MENU + "1VS1Label3: PK rank: 2", Menu);
                 Assert.Contains(MENU + "1VS1Label4: PK score: 1600", Menu);
 
@@ -101,9 +97,16 @@ namespace Game.Tests
                 List<string> Screen = ToPKSelect(Run, "Pat");
                 Assert.Equal(new[] { "Ada", "Pat", "Basil" }, new[] { "Label5", "Label6", "Label7" }.Select(Key => Value(Screen, SELECT + Key)));
                 Assert.Equal(new[] { "Ada", "Basil", "Cleo", "Dora", "Emil" }, Enumerable.Range(1, 5).Select(i => Value(Screen, SELECT + "Button" + i + "Label2")));
-                Assert.Equal("Arena energy: 0", Value(Screen, SELECT + "Label1"));
+                Assert.Equal("Arena energy: 2", Value(Screen, SELECT + "Label1"));
                 // Each rival's place in the PK ranking: Pat's 1600 comes before Basil's.
                 Assert.Equal(new[] { "1", "3", "4", "5", "6" }, Enumerable.Range(1, 5).Select(i => Value(Screen, SELECT + "Button" + i + "Label1")));
+                // Two duels spend a new character's arena energy.
+                for (int Left = 1; Left >= 0; Left--)
+                {
+                    Duel(Run, true, new List<string>());
+                    Run.Game.Send("click " + FIGHT + "OKButton");
+                    Run.WaitShow(SELECT + "Label1", "Arena energy: " + Left);
+                }
 
                 Run.Game.Send("click " + SELECT + "Button3");
                 Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "Challenge rank 4, Cleo?");
@@ -113,7 +116,8 @@ namespace Game.Tests
                 Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "You do not have enough gems. Buy gems now?");
                 Run.Game.Send("click MsgBoxYNUIPanel.YesButton");
                 Run.WaitShow("RewardDiamondPanel.Label", "10 gems");
-                Assert.DoesNotContain(Run.Server.LogLines(), Line => Line.Contains("GameRequestSelectPKRivalEvent"));
+                // Only the two duels asked the server for a rival.
+                Assert.Equal(2, Run.Server.LogLines().Count(Line => Line.Contains("GameRequestSelectPKRivalEvent")));
             }
         }
 
@@ -122,7 +126,7 @@ namespace Game.Tests
         {
             using (GameRun Run = new GameRun())
             {
-                ToPKSelect(Run, "Pam");
+                Assert.Contains(SELECT + "Label1: Arena energy: 2", ToPKSelect(Run, "Pam"));
                 List<string> RivalHP = new List<string>();
                 List<string> End = Duel(Run, true, RivalHP);
                 Assert.Equal("100", RivalHP[0]);
@@ -133,18 +137,16 @@ namespace Game.Tests
                 Assert.Contains("EndLabel4: PK rank 2", End);
                 Assert.Contains("PlayerAnswerLabel: 7", End);
                 Assert.Equal(7, Run.Server.LogLines().Count(Line => Line.Contains("GameNotifyDamageEvent { ToNpc=True, Critical=False, Value=15 }")));
+                // Every answer was sent and judged, the matches' too (Right4's pair linked first).
+                Assert.DoesNotContain(Run.Server.LogLines(), Line => Line.Contains("time is up"));
                 // The attacks played their AvatarEvents rows without a fault.
                 Assert.DoesNotContain(Run.Game.LogLines(), Line => Line.StartsWith("Exception"));
 
                 Run.Game.Send("click " + FIGHT + "OKButton");
                 List<string> Select = Run.WaitShow(SELECT + "Label9", "Pam beat Basil");
                 Assert.Contains(SELECT + "Label4: PK score: 1610", Select);
-                // The duel spent the arena energy: the next pick offers to buy one.
-                Assert.Contains(SELECT + "Label1: Arena energy: 0", Select);
-                Run.Game.Send("click " + SELECT + "Button2");
-                Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "Challenge rank 3, Basil?");
-                Run.Game.Send("click MsgBoxYNUIPanel.YesButton");
-                Run.WaitShow("MsgBoxYNUIPanel.ContentLabel", "No arena energy left.");
+                // The duel spent one arena energy.
+                Assert.Contains(SELECT + "Label1: Arena energy: 1", Select);
             }
         }
 
