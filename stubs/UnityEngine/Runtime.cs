@@ -237,7 +237,7 @@ namespace UnityEngine
 		static object Parse(Type T, string Text, GameObject Root)
 		{
 			if (T == typeof(GameObject)) return Text.StartsWith("/") ? InScene(Text) : Below(Root, Text, false);
-			if (typeof(Component).IsAssignableFrom(T)) return (Text.StartsWith("/") ? InScene(Text) : Below(Root, Text, false)).Get(T);
+			if (typeof(Component).IsAssignableFrom(T)) return Below(Root, Text, false).Get(T);
 			if (T.IsEnum) return Enum.Parse(T, Text);
 			if (T != typeof(Vector3)) return Convert.ChangeType(Text, T, System.Globalization.CultureInfo.InvariantCulture);
 			float[] V = Array.ConvertAll(Text.Split(','), Each => float.Parse(Each, System.Globalization.CultureInfo.InvariantCulture));
