@@ -1067,7 +1067,7 @@ public class RankUI : MonoBehaviour
 
         string _Text = string.Empty;
         // The largest whole unit is chosen. 3 d 9 h shows "3 days" and 5 h 40 m shows "5 hours".
-        // Under one minute, or a negative span, leaves the text empty.
+        // Under one minute leaves the text empty.
         if ( _RemainingTime.Days >= 1 )
         {
             // 日
@@ -1125,10 +1125,10 @@ public class RankUI : MonoBehaviour
         // 取得現在時間
         System.DateTime _NowDateTime = GetDateTime();
 
-        // Days until the target weekday, kept within 0 to 6. Example: Thursday (4) to Monday (1)
-        // gives 1 - 4 = -3, plus 7 = 4.
+        // Days until the target weekday, kept within 1 to 7. Example: Thursday (4) to Monday (1)
+        // gives 1 - 4 = -3, plus 7 = 4; on a Monday 0 becomes 7, the next Monday.
         int _Days = (int)myDayOfWeek - (int)_NowDateTime.DayOfWeek;
-        if ( _Days < 0 )
+        if ( _Days <= 0 )
         {
             _Days += 7;
         }
@@ -1142,8 +1142,7 @@ public class RankUI : MonoBehaviour
 
         // 計算星期幾的時間
         System.DateTime _MyDateTime = _NowDateTime.AddDays( (double)_Days );
-        // Truncated to midnight, so at Thursday 15:00 the span is 3 d 9 h. On a Monday _Days is 0,
-        // so the target is that morning and the span is negative.
+        // Truncated to midnight, so at Thursday 15:00 the span is 3 d 9 h.
         _MyDateTime = new System.DateTime( _MyDateTime.Year, _MyDateTime.Month, _MyDateTime.Day, 0, 0, 0 );
 
         // 計算剩餘時間
