@@ -53,7 +53,7 @@ public class AchievementGridControl : MonoBehaviour {
         }
 
         // Runs after the list is rebuilt, so page 0 is laid out from the new contents. If the list
-        // is empty, SetPage returns at once and the old rows stay on screen.
+        // is empty, page 0 is still laid out, which clears the old rows.
         SetPage(0);
     }
 
@@ -117,7 +117,7 @@ public class AchievementGridControl : MonoBehaviour {
             return;
 
         int min = nPage * ObjectPerPage;
-        if (min >= m_AchievementList.Count)
+        if (min >= m_AchievementList.Count && nPage > 0)
             return;
 
         // Page is updated before the player and grid checks, so it can change even when no rows
