@@ -51,6 +51,11 @@ public class AvatarElement
         {
             if (!WWW.isDone)
                 return false;
+            if (WWW.assetBundle == null)
+            {
+                Debug.LogError("AvatarElement. Load failed[" + m_strAssetBundleName + "]: " + WWW.error);
+                return false;
+            }
 
             if (m_GameObjectRequest == null)
                 m_GameObjectRequest = WWW.assetBundle.LoadAsync("rendererobject", typeof(GameObject));
