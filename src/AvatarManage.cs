@@ -330,7 +330,7 @@ public class AvatarManage : MonoBehaviour
 
     public static AvatarManage CreateAvatarManage(string AvatarKey, string AnimationName)
     {
-        AvatarManage NewManage = new AvatarManage();
+        AvatarManage NewManage = new GameObject("AvatarManage").AddComponent<AvatarManage>();
         // The animation key is set after the avatar request, and IsElementAsyncFinish reads it
         // when the rebuild completes.
         NewManage.ChangeAvatar(AvatarKey);
@@ -340,7 +340,7 @@ public class AvatarManage : MonoBehaviour
 
     public static AvatarManage CreateAvatarManage(string AvatarKey, Dictionary<ElementCategoryKey, string> BodyKeys, string AnimationName)
     {
-        AvatarManage NewManage = new AvatarManage();
+        AvatarManage NewManage = new GameObject("AvatarManage").AddComponent<AvatarManage>();
         NewManage.ChangeAvatar(AvatarKey, BodyKeys);
         NewManage.m_CurrentAnimationKey = AnimationName;
         return NewManage;
@@ -718,6 +718,13 @@ public class AvatarManage : MonoBehaviour
             // The caller's dictionary is adopted, not copied. The caller should not keep changing
             // it after this call.
             m_ReadyToUseBodysKey = BodyKeys;
+            for (int i = 0; i < (int)ElementCategoryKey.ECK_MAX; ++i)
+            {
+                if (!m_ReadyToUseBodysKey.ContainsKey((ElementCategoryKey)(i)))
+                {
+                    m_ReadyToUseBodysKey.Add((ElementCategoryKey)(i), string.Empty);
+                }
+            }
             return;
         }
         foreach (string str in BodyKeys.Values)
