@@ -31,11 +31,12 @@ namespace EntityLibrary
 		public bool Virtual				{ get;	set;	}
 
 		/// <summary>
-		/// Serialize writes no Target but Deserialize reads it first, so the two sides are not
+		/// Serialize writes Target first, as Deserialize reads it, so the two sides are
 		/// symmetric.
 		/// </summary>
 		public override void Serialize(Peldevio.StreamEncoder Encoder)
 		{
+			 Encoder.EncodeString(Target);
 			 Encoder.EncodeString(Message);
 			 Encoder.EncodeString(Content);
 			 Encoder.EncodeByte(Appendix);
