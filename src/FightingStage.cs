@@ -898,8 +898,7 @@ public class FightingStage : IGameStage
 		/// <summary>
 		/// This maps a shuffled button back to the answer's original 1-based position by matching
 		/// the label text against the stored answers. If no label matches, it logs the failure and
-		/// falls back to answer 1. Answers that are substrings of one another can match the wrong
-		/// entry.
+		/// falls back to answer 1. The label text must equal the stored answer exactly.
 		/// </summary>
 		public int GetMultipleAnswer(int Index)
 		{
@@ -907,7 +906,7 @@ public class FightingStage : IGameStage
 			{
 				for(int i = 0 ; i < m_Answers.Count; i++)
 				{
-					if (m_AnsLabel1.text.Contains(m_Answers[i]))
+					if (m_AnsLabel1.text == m_Answers[i])
 					{
 						return i+1;
 					}
@@ -917,7 +916,7 @@ public class FightingStage : IGameStage
 			{
 				for(int i = 0 ; i < m_Answers.Count; i++)
 				{
-					if (m_AnsLabel2.text.Contains(m_Answers[i]))
+					if (m_AnsLabel2.text == m_Answers[i])
 					{
 						return i+1;
 					}
@@ -927,7 +926,7 @@ public class FightingStage : IGameStage
 			{
 				for(int i = 0 ; i < m_Answers.Count; i++)
 				{
-					if (m_AnsLabel3.text.Contains(m_Answers[i]))
+					if (m_AnsLabel3.text == m_Answers[i])
 					{
 						return i+1;
 					}
@@ -937,7 +936,7 @@ public class FightingStage : IGameStage
 			{
 				for(int i = 0 ; i < m_Answers.Count; i++)
 				{
-					if (m_AnsLabel4.text.Contains(m_Answers[i]))
+					if (m_AnsLabel4.text == m_Answers[i])
 					{
 						return i+1;
 					}
