@@ -347,10 +347,9 @@ namespace LevelSelect
 				return mapName;
 			}
 			
-			// The second argument is used as the LevelID, given here as the number of maps in the
-			// subject minus one, not as a level index. Number must be below the list count, or the
-			// ArrayList indexer throws.
-			ItemTemplateParameter _ItemTemplateParameter = GetItemTemplateData( (uint)_ArrayList[Number] , (uint)( _ArrayList.Count - 1 ) );
+			// The map name is taken from the first level of the chosen map. Number must be below
+			// the list count, or the ArrayList indexer throws.
+			ItemTemplateParameter _ItemTemplateParameter = GetLevelData( (uint)_ArrayList[Number] , 0 );
 			if( _ItemTemplateParameter == null )
 			{
 				Peldevio.PeldevioDebug.Error( LOG_SCOPE , "_ItemTemplateParameter == null" );
