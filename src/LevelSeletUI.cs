@@ -1122,6 +1122,9 @@ public class LevelSeletUI : MonoBehaviour
                                         SetMenuUISubLevel();
                                     }
                                 break;
+                                default:
+                                    SetMenuUISubLevel();
+                                break;
                             }
                         break;
                         case Client.ECountryVersion.ECV_TAIWAN:
