@@ -64,8 +64,9 @@ public class MyUIDraggablePanel : MonoBehaviour
             }
         }
  
-        // Negated so that m_Right is in panel-position terms. For example, children at 0 and 1024
+        // Negated so that m_Left and m_Right are in panel-position terms. For example, children at 0 and 1024
         // give m_Left 0 and m_Right -1024.
+        m_Left *= -1;
         m_Right *= -1;
 
         if( tr != null )
@@ -152,7 +153,7 @@ public class MyUIDraggablePanel : MonoBehaviour
         // Past an end by more than half a page, the move is redirected back toward that edge.
         if( mTrans.localPosition.x > m_Left + m_Length/2 )
         {
-            m_RemainDistance = mTrans.localPosition.x;
+            m_RemainDistance = (mTrans.localPosition.x - m_Left);
             m_DragDirection = DragDirection.Right;
         }
         if( mTrans.localPosition.x < m_Right - m_Length/2 )
