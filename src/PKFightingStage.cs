@@ -535,13 +535,19 @@ public class PKFightingStage : IGameStage
 		{
 			QuestionsMatch Match = m_QuestionsDate.m_MatchObject.GetComponent<QuestionsMatch>();
 			if(null != Match)
+			{
+				Match.onOnMatchFinish -= OnMatchAnswer;
 				Match.onOnMatchFinish += OnMatchAnswer;
+			}
 		}
 		if(null != m_QuestionsDate.m_SortObject)
 		{
 			QuestionsSort Sort = m_QuestionsDate.m_SortObject.GetComponent<QuestionsSort>();
 			if(null != Sort)
+			{
+				Sort.OnFinish -= OnSortAnswer;
 				Sort.OnFinish += OnSortAnswer;			
+			}
 		}
 		
 		// The player's entities may not exist yet. A missing one returns here, and Init retries on
@@ -877,7 +883,7 @@ public class PKFightingStage : IGameStage
 	public void OnRoundEndEvent()
 	{
 		if(m_PlayerCorrect == CorrectType.No &&
-			m_NpcCorrect == CorrectType.No)
+			m_NpcCorrect != CorrectType.Yes)
 		{
 			m_QuestionsDate.OnHideAnswer();
 			m_QuestionsDate.OnHideQuestionsInfo();
