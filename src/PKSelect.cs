@@ -59,6 +59,10 @@ public class PKSelect : IGameStage
 	/// fails, energy runs out or the game starts.
 	/// </summary>
 	private bool						m_bUpdateRankingList			= false;
+	/// <summary>
+	/// True while a rival selection reply is pending; OnUpdate keeps the buttons locked meanwhile.
+	/// </summary>
+	private bool						m_bSelectingRival				= false;
 	private string						m_WinnerName					= string.Empty;
 	private string						m_LoserName						= string.Empty;
 	/// <summary>
@@ -88,6 +92,7 @@ public class PKSelect : IGameStage
 	{
 		m_bySelectionNumber				= 0;
 		m_bUpdateRankingList			= true;
+		m_bSelectingRival				= false;
 
 		if(null != m_PKSelectUIGameObject)
 		{
@@ -474,6 +479,7 @@ public class PKSelect : IGameStage
 		if(null != rankList &&
 			rankList.Count >= 3 &&
 			m_bUpdateRankingList == true &&
+			m_bSelectingRival == false &&
 			m_Label5 != null &&
 			m_Label6 != null &&
 			m_Label7 != null)
@@ -625,6 +631,7 @@ public class PKSelect : IGameStage
 		}
 
 		m_bUpdateRankingList = false;
+		m_bSelectingRival = false;
 		CommonUIManager.GetInstance().AddMessageBoxQueue(MsgBoxUI.EFunctionType.EFT_NOTHING, 
 			MsgBoxUI.EMsgBoxStyle.EMBS_OK_CANCEL, StringTranslator.GetText("SYSTEM_DISABLE_FUNCTION_TITLE"), StringTranslator.GetText("LEVEL_SELECT_ERROR_ENERGY"), 0);
 	}
@@ -644,6 +651,7 @@ public class PKSelect : IGameStage
 			}
 
 			m_bUpdateRankingList = false;
+			m_bSelectingRival = false;
 		}
 	}
 	
@@ -683,6 +691,7 @@ public class PKSelect : IGameStage
 				// select another rival while the reply is pending. The wait UI stays up until
 				// OnGameStart, OnPKRival failure or OnArenaEnergyNotEnough.
 				m_bUpdateRankingList	= true;
+				m_bSelectingRival		= true;
 				m_GameComponent.SelectPKRival(m_bySelectionNumber);
 				
 				if (CommonUIManager.GetInstance().GetWaitUI() != null)
