@@ -140,6 +140,8 @@ namespace Peldevio
                 }
                 m_TcpClient.Close();
                 m_TcpClient = null;
+                m_PacketBufferList.Clear();
+                m_RecieveMessageQueue.Clear();
             }
         }
 
@@ -516,6 +518,7 @@ namespace Peldevio
             }
             catch
             {
+                Close();
                 NotifyDisconnect();
             }
         }
@@ -543,6 +546,7 @@ namespace Peldevio
             }
             catch
             {
+                Close();
                 NotifyDisconnect();
             }
         }
