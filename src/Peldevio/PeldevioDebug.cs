@@ -33,12 +33,12 @@ namespace Peldevio
         }
 
         /// <summary>
-        /// Every log call invokes OnLog directly, so a handler must be attached before the first
-        /// log.
+        /// Every log call invokes OnLog when a handler is attached; otherwise the call does
+        /// nothing.
         /// </summary>
         public static void LogUtils(ELogLevel Level, string Scope, string Text)
         {
-            OnLog(Level, Scope, Text);
+            OnLog?.Invoke(Level, Scope, Text);
         }
 
         public static void Detail(string Scope, string Text)
