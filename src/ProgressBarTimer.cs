@@ -32,12 +32,14 @@ public class ProgressBarTimer : MonoBehaviour
 
 				Enable = false;
 
-				// The timer is reset after stopping, so the final frame sets the slider back to
-				// InitValue rather than FinalValue.
-				m_Timer = 0;
 			}
 
 			m_Slider.value = Mathf.Lerp( InitValue, FinalValue, m_Timer/MaxTime );
+
+			// The timer is reset after stopping, once the final frame has set the slider to
+			// FinalValue.
+			if( !Enable )
+				m_Timer = 0;
 		}
 		else
 		{}
