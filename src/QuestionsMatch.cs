@@ -598,7 +598,7 @@ public class QuestionsMatch : MonoBehaviour
 
     void CheckLineName()
     {
-        // m_bChangeLeft is never set to true here, so this check never exits early.
+        // m_bChangeLeft is true only while SetRightVisible restores a left item's saved link.
         if (m_bChangeLeft)
         {
             return;
@@ -657,7 +657,9 @@ public class QuestionsMatch : MonoBehaviour
             else if (cb.name.Contains(NewRightName))
             {
                 m_RightName = NewRightName;
+                m_bChangeLeft = true;
                 cb.value = true;
+                m_bChangeLeft = false;
                 if (m_ShowLog)
                 {
                     PeldevioDebug.Log(LOG_SCOP, "SetRightVisible, m_RightName:" + m_RightName + ", cb.name:" + cb.name + ", cb.value:" + cb.value);
