@@ -111,11 +111,18 @@ public class ServerProtocolImpl : MonoBehaviour
         }
         yield return _www;
 
-        // On a network error the callback is never called, so a waiting caller gets no failure
-        // notice from here.
+        // On a network error the callback is never called; the matching delegate is invoked
+        // with bSuccess false and a reply whose errorCode no server reply uses.
         if (_www.error != null)
         {
             Debug.LogError("www Error = " + _www.error);
+            string _failure = "{\"errorCode\":-1}";
+            if (p_callback == "ReceiveUserLogin" && OnServerReceiveUserLogin != null)
+                OnServerReceiveUserLogin(_failure, false);
+            else if (p_callback == "ReceiveUserRegister" && OnServerReceiveUserRegister != null)
+                OnServerReceiveUserRegister(_failure, false);
+            else if (p_callback == "ReceiveOpenID" && OnServerReceiveOpenID != null)
+                OnServerReceiveOpenID(_failure, false);
             yield return false;
         }
         else
