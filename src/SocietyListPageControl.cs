@@ -104,6 +104,7 @@ public class SocietyListPageControl : MonoBehaviour
         if (Game.GetInstance().GetGameClient() == null)
             return;
 
+        Game.GetInstance().GetGameClient().Society.OnNotifySocietyEntityChange -= new ClientComponents.SocietyComponent.OnSocietyHandler(OnActivatePanel);
         Game.GetInstance().GetGameClient().Society.OnNotifySocietyEntityChange += new ClientComponents.SocietyComponent.OnSocietyHandler(OnActivatePanel);
     }
 
