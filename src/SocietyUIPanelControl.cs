@@ -46,6 +46,7 @@ public class SocietyUIPanelControl : MonoBehaviour
         }
 
         // Removed again by UnSubscribeComponent in OnDestroy.
+        this.UnSubscribeComponent();
         this.SubscribeComponent();
     }
     void OnDestroy()
