@@ -79,7 +79,7 @@ public static class SocietyUITools
     public static string GetDurationString(ulong unTime)
     {
         DateTime TheStartTime = new DateTime(1970, 1, 1);
-        TimeSpan nowTimeSpan = DateTime.Now - TheStartTime;
+        TimeSpan nowTimeSpan = DateTime.UtcNow - TheStartTime;
         ulong NewTime = (ulong)nowTimeSpan.TotalSeconds;
 
         nowTimeSpan = new TimeSpan(0, 0, (int)(NewTime - unTime));
