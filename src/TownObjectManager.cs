@@ -89,6 +89,12 @@ public class TownObjectManager : MonoBehaviour {
         }
     }
 
+    void OnDestroy()
+    {
+        UIEventManager.OnDragEvent.GetEvent("Main").OnEvent -= new UIEventOneParameter<Vector2>.OnEventHandler(OnDragEvent);
+        UIEventManager.OnPressEvent.GetEvent("Main").OnEvent -= new UIEventOneParameter<bool>.OnEventHandler(OnPressEvent);
+    }
+
     void CreateTownObject(int index)
     {
         string _ResourcesName = "TownSystem/TownObject";
