@@ -1493,8 +1493,8 @@ public class TrainFightStage : IGameStage
     private FightUI m_FightUI = new FightUI();
     
     /// <summary>
-    /// Player HP is static, so it is shared across entries into this stage. Release does not reset
-    /// it.
+    /// Player HP is static, so it is shared across entries into this stage. Release resets it to
+    /// the maximum.
     /// </summary>
     private static ushort m_usPlayerHp = 275;
     private static ushort m_usPlayerMaxHp = 275;
@@ -1544,6 +1544,7 @@ public class TrainFightStage : IGameStage
         m_bBeginAttack = false;
         m_bInit = false;
         m_bSkill = false;
+        m_usPlayerHp = m_usPlayerMaxHp;
 
         m_PreLoadFont = null;
         m_FightingSound = null;
