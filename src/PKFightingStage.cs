@@ -1856,7 +1856,7 @@ public class PKFightingStage : IGameStage
 		
 		/// <summary>
 		/// Returns the 1-based position, in server order, of the answer shown on the given label.
-		/// Matching uses Contains, so an answer that is a substring of another can match earlier.
+		/// The label text must equal the stored answer exactly.
 		/// If nothing matches, or the index is not 1 to 4, it logs and returns 1.
 		/// </summary>
 		public int GetMultipleAnswer(int Index)
@@ -1865,7 +1865,7 @@ public class PKFightingStage : IGameStage
 			{
 				for(int i = 0; i < m_Answers.Count; i++)
 				{
-					if(m_AnsLabel1.text.Contains((string)m_Answers[i]))
+					if(m_AnsLabel1.text == (string)m_Answers[i])
 						return (i + 1);
 				}
 			}
@@ -1873,7 +1873,7 @@ public class PKFightingStage : IGameStage
 			{
 				for(int i = 0; i < m_Answers.Count; i++)
 				{
-					if(m_AnsLabel2.text.Contains((string)m_Answers[i]))
+					if(m_AnsLabel2.text == (string)m_Answers[i])
 						return (i + 1);
 				}				
 			}
@@ -1881,7 +1881,7 @@ public class PKFightingStage : IGameStage
 			{
 				for(int i = 0; i < m_Answers.Count; i++)
 				{
-					if(m_AnsLabel3.text.Contains((string)m_Answers[i]))
+					if(m_AnsLabel3.text == (string)m_Answers[i])
 						return (i + 1);
 				}				
 			}			
@@ -1889,7 +1889,7 @@ public class PKFightingStage : IGameStage
 			{
 				for(int i = 0; i < m_Answers.Count; i++)
 				{
-					if(m_AnsLabel4.text.Contains((string)m_Answers[i]))
+					if(m_AnsLabel4.text == (string)m_Answers[i])
 						return (i + 1);
 				}				
 			}

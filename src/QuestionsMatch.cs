@@ -802,12 +802,12 @@ public class QuestionsMatch : MonoBehaviour
                         // Each left item becomes one decimal digit. Left 1 is thousands, left 2
                         // hundreds, left 3 tens and left 4 ones. The digit is the one-based
                         // position in m_Answers of the answer whose text the linked right label
-                        // contains. For example, if left 1 links to the label showing
+                        // equals. For example, if left 1 links to the label showing
                         // AnswerList[6], that gives 3 * 1000 = 3000. If no answer matches, the
                         // index from above is left in place.
                         for (int iA = 0; iA < m_Answers.Count; ++iA)
                         {
-                            if (tmp.text.Contains(m_Answers[iA]))
+                            if (tmp.text == m_Answers[iA])
                             {
                                 i = (iA + 1) * 1000;
                             }
@@ -818,7 +818,7 @@ public class QuestionsMatch : MonoBehaviour
 
                         for (int iA = 0; iA < m_Answers.Count; ++iA)
                         {
-                            if (tmp.text.Contains(m_Answers[iA]))
+                            if (tmp.text == m_Answers[iA])
                             {
                                 j = (iA + 1) * 100;
                             }
@@ -829,7 +829,7 @@ public class QuestionsMatch : MonoBehaviour
 
                         for (int iA = 0; iA < m_Answers.Count; ++iA)
                         {
-                            if (tmp.text.Contains(m_Answers[iA]))
+                            if (tmp.text == m_Answers[iA])
                             {
                                 k = (iA + 1) * 10;
                             }
@@ -840,7 +840,7 @@ public class QuestionsMatch : MonoBehaviour
 
                         for (int iA = 0; iA < m_Answers.Count; ++iA)
                         {
-                            if (tmp.text.Contains(m_Answers[iA]))
+                            if (tmp.text == m_Answers[iA])
                             {
                                 l = (iA + 1) * 1;
                             }

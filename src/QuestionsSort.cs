@@ -159,7 +159,7 @@ public class QuestionsSort : MonoBehaviour
     /// <summary>
     /// Each pick becomes one decimal digit, the first pick the thousands and the last the ones. The
     /// digit is the one-based position in m_Answers of the answer whose text the picked toggle's
-    /// label contains, or 0 if none does. For example, picking AnswerList[0], [2], [1], [3] in that
+    /// label equals, or 0 if none does. For example, picking AnswerList[0], [2], [1], [3] in that
     /// order reports 1324.
     /// </summary>
     ushort GetSortResult()
@@ -171,7 +171,7 @@ public class QuestionsSort : MonoBehaviour
             int Digit = 0;
             for (int iA = 0; iA < m_Answers.Count; ++iA)
             {
-                if (tmp.text.Contains(m_Answers[iA]))
+                if (tmp.text == m_Answers[iA])
                 {
                     Digit = iA + 1;
                 }
