@@ -98,8 +98,7 @@ public class SocietyConfirmPageControl : MonoBehaviour
         if (Game.GetInstance().GetGameClient() == null)
             return;
 
-        // OnEnable adds this handler on every enable while only OnDestroy removes it, so each
-        // re-enable adds one more subscription.
+        Game.GetInstance().GetGameClient().Society.OnNotifySocietyEntityChange -= new ClientComponents.SocietyComponent.OnSocietyHandler(OnActivatePanel);
         Game.GetInstance().GetGameClient().Society.OnNotifySocietyEntityChange += new ClientComponents.SocietyComponent.OnSocietyHandler(OnActivatePanel);
     }
 

@@ -82,6 +82,7 @@ public class SocietyGiftPageControl : MonoBehaviour
         if (Game.GetInstance().GetGameClient() == null)
             return;
 
+        Game.GetInstance().GetGameClient().Society.OnNotifySocietyEntityChange -= new ClientComponents.SocietyComponent.OnSocietyHandler(OnNotifySocietyEntityChange);
         Game.GetInstance().GetGameClient().Society.OnNotifySocietyEntityChange += new ClientComponents.SocietyComponent.OnSocietyHandler(OnNotifySocietyEntityChange);
     }
 
