@@ -333,16 +333,14 @@ namespace ClientComponents
 		}
 		
 		/// <summary>
-		/// The current time is taken as seconds since 1970-01-01, using local time rather than UTC,
-		/// and compared with GiftTime. A friend is listed only while GiftTime is still earlier than
+		/// The current time is taken as seconds since 1970-01-01 in UTC, and compared with
+		/// GiftTime. A friend is listed only while GiftTime is still earlier than
 		/// that moment.
 		/// </summary>
 		public System.Collections.Generic.IEnumerable<SocietyEntity> GetCanGiftSocietyEntity()
 		{
-			// This value is measured from local DateTime.Now, so it drifts from a UTC epoch count
-			// by the machine's time-zone offset.
 			System.DateTime _Ori = new System.DateTime(1970, 1, 1);
-			System.TimeSpan _Dur = System.DateTime.Now - _Ori;
+			System.TimeSpan _Dur = System.DateTime.UtcNow - _Ori;
 			ulong _Now = (ulong)_Dur.TotalSeconds;
 			
 			foreach (System.Collections.Generic.KeyValuePair<ulong, SocietyEntity> _Pair in m_SocietyMap)
