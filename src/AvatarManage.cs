@@ -172,8 +172,8 @@ public class AvatarManage : MonoBehaviour
     public bool IsElementAsyncFinish()
     {
         // Everything, the base bundle and every configured element, must be loaded before a
-        // rebuild. A single pending download returns false, and Update retries next frame.
-        if (GetCurrentAvatarBase().isDone == false)
+        // rebuild. A single pending or failed download returns false, and Update retries next frame.
+        if (GetCurrentAvatarBase().isDone == false || GetCurrentAvatarBase().assetBundle == null)
         {
             return false;
         }
