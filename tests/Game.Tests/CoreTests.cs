@@ -88,6 +88,39 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void HalfAFrameFromTheOldConnectionDoesNotSpoilTheNewOne()
+        {
+            using (FakeGateway Server = new FakeGateway())
+            {
+                GameClient Cnt = ClientFactory.CreateGameClient();
+                Cnt.Init();
+                Cnt.Connect("127.0.0.1", Server.Port);
+                Server.Accept();
+                Server.ReadFrame();
+                // The length and first bytes of a 64-byte message; the rest never comes.
+                Server.SendRaw(new byte[] { 64, 0, 0, 0, (byte)EProtocolSpaceType.EPST_XGATEWAY, 13, 0 });
+                int Frames = 0;
+                FakeGateway.Pump(Cnt, () => Frames++ == 10);
+
+                Cnt.Reconnect("127.0.0.1", Server.Port);
+                Server.Accept();
+                Server.ReadFrame();
+                int ScoreRank = PropertyIndex(RankPlayerEntity.GetClassPropertyList(), "ScoreRank");
+                Server.SendEntityMessage(13, E =>
+                {
+                    E.EncodeByte(0); E.EncodeUInt64(7); E.EncodeUShort((ushort)RankPlayerEntity.GetStaticClassID()); E.EncodeByte(0);
+                    E.EncodeByte(1); E.EncodeByte((byte)ScoreRank); E.EncodeUInt(3);
+                });
+                FakeGateway.Pump(Cnt, () => Cnt.Rank.GetPlayerEntity() != null);
+
+                RankPlayerEntity Player = Cnt.Rank.GetPlayerEntity() as RankPlayerEntity;
+                Assert.NotNull(Player);
+                Assert.Equal(3u, Player.ScoreRank);
+                Cnt.Close();
+            }
+        }
+
         static MemoryStream Table(string[] Header, params (uint Index, string Key, string Text)[] Rows)
         {
             MemoryStream Stream = new MemoryStream();

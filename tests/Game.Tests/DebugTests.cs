@@ -145,6 +145,8 @@ namespace Game.Tests
                 Run.WaitShow("Sound", "UI_MESSAGESoundPrefab(Clone) (muted)");
                 Run.Game.Send("gui StopAudio");
                 Assert.DoesNotContain(Run.Show(), Line => Line.StartsWith("Sound:"));
+                // No Client in a test scene: the warning of the first play goes to no log handler.
+                Assert.DoesNotContain(Run.Game.LogLines(), Line => Line.Contains("NullReferenceException"));
             }
         }
 

@@ -60,6 +60,9 @@ namespace Game.Tests
             m_Socket.Send(Stream.ToArray());
         }
 
+        /// <summary>Bytes as they are, framed or not.</summary>
+        public void SendRaw(byte[] Data) { m_Socket.Send(Data); }
+
         public static void Pump(Peldevio.Client Cnt, Func<bool> Done)
         {
             for (int i = 0; i < 500 && !Done(); i++)
