@@ -88,6 +88,13 @@ namespace Game.Tests
                 // Remembered: the next start logs in with no typing.
                 Run.Start("--login", "ELVMOGU");
                 Run.WaitShow("PlayerNameLabel", "Cat");
+
+                // The direct login's level screen: a subject's map tapped lists that map's levels.
+                Run.SendAndWaitLog("click MainMenuBRPanel.Button1", "chapter=Function01");
+                Run.Game.Send("click ChapterDragUIPanel.Function01");
+                Run.WaitShow("SeletLevelVirticalClipViewPanel.NameLabel", "Literature");
+                Run.Game.Send("click SeletLevelVirticalClipViewPanel.Item_0");
+                Run.WaitShow("SeletLevelVirticalClipViewPanel.NameLabel", "Words I");
             }
         }
 

@@ -20,6 +20,20 @@ namespace Game.Tests
                 Run.Start();
                 Run.TypeLogin("eve@test.com", "wrong99");
                 Run.WaitShow("MsgBoxOKUIPanel.ContentLabel", "Wrong account or password");
+                Run.Game.Send("quit");
+                Assert.True(Run.Game.HasExited);
+
+                // The sign-in service unreachable (a closed port; the later --signin is the one taken): a login's fail box
+                // shows and the form, unlocked, sends it again; a sign-up's fail box shows too.
+                Run.Start("--signin", "http://127.0.0.1:" + GameRun.FreePort() + "/");
+                Run.TypeLogin("eve@test.com", "secret1");
+                Run.WaitShow("MsgBoxOKUIPanel.TitleLabel", "Login failed");
+                Run.Game.Send("click MsgBoxOKUIPanel.OKButton");
+                Run.SendAndWaitLog("click LoginUIPanel.EnterButton", "www Error");
+                Run.WaitShow("MsgBoxOKUIPanel.TitleLabel", "Login failed");
+                Run.Game.Send("click MsgBoxOKUIPanel.OKButton");
+                Run.SignUp("fay@test.com", "secret1", "secret1");
+                Run.WaitShow("MsgBoxOKUIPanel.TitleLabel", "Sign up");
             }
         }
 
