@@ -186,6 +186,20 @@ namespace Game.Tests
                 Run.Game.Send("click MsgBoxYNUIPanel.NoButton");
                 Run.Game.Send("click BuyCoinUIBtnPanel.CancelButton");
                 Run.WaitLine("BagWindowsPanel.MoneyLabel: 3000");
+
+                // Gold at the most it may hold (the server caps the GM's gain): a pack would not fit, so the shop says so.
+                using (Player Eve = new Player(Run, "eve@test.com", "Eve"))
+                {
+                    Eve.Cnt.TriggerCommand(new[] { "town", "money", "4294967295" });
+                    Eve.Pump(() => Eve.Cnt.Town.GetPlayerEntity().CastTo<TownPlayerEntity>().Money == uint.MaxValue);
+                }
+                Run.LogIn("eve@test.com");
+                Run.GoToTown("HeroTown");
+                Run.Open("Button1", "BagWindowsPanel.MoneyLabel");
+                Run.Game.Send("click BagWindowsPanel.MoneyButton");
+                Run.WaitShow("RewardCoinPanel.Label");
+                Run.Game.Send("click BuyCoinUIBtnPanel.OKButton");
+                Run.WaitShow("MsgBoxOKUIPanel.ContentLabel", "cannot hold that many coins");
             }
         }
 

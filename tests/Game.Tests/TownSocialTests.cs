@@ -329,6 +329,14 @@ namespace Game.Tests
         {
             using (GameRun Run = new GameRun())
             {
+                // A new player has none completed: the completed filter empties the list.
+                Run.SignUpAndCreate("bob@test.com", "Bob");
+                Run.GoToTown("HonorTown");
+                Run.Game.Send("click MainMenuBRPanel.Button2");
+                Run.WaitShow("AchievementPanel.Content", "Have 2000 coins.");
+                Run.Game.Send("click CompletedButton");
+                WaitLines(Run, "AchievementPanel.Content");
+
                 // Ann's third login day completes "Log in on three days": the tracker asks, the server reports it.
                 new Player(Run, "ann@test.com", "Ann").Dispose();
                 NextDay(Run);
