@@ -126,16 +126,16 @@ public class BaseDataManager : MonoBehaviour
         // Sort AvatarElement
         InitAvatartElementsDataBase();
 
-        m_TableCeh = (TableHolder)m_TableDataBaseWWW.assetBundle.mainAsset;
-        m_TableAssetbundlesDownloadedCount = (float)m_TableCeh.m_Content.Count;
-        m_MaterialCeh = (TableHolder)m_MaterialDataBaseWWW.assetBundle.mainAsset;
-        m_MaterialAssetbundlesDownloadedCount = (float)m_MaterialCeh.m_Content.Count;
-        m_UICeh = (TableHolder)m_UIDataBaseWWW.assetBundle.mainAsset;
-        m_UIAssetbundlesDownloadedCount = (float)m_UICeh.m_Content.Count;
-        m_SoundCeh = (TableHolder)m_SoundDataBaseWWW.assetBundle.mainAsset;
-        m_SoundAssetbundlesDownloadedCount = (float)m_SoundCeh.m_Content.Count;
-        m_FXCeh = (TableHolder)m_FXDataBaseWWW.assetBundle.mainAsset;
-        m_FxAssetbundlesDownloadedCount = (float)m_FXCeh.m_Content.Count;
+        m_TableHolder = (TableHolder)m_TableDataBaseWWW.assetBundle.mainAsset;
+        m_TableAssetbundlesDownloadedCount = (float)m_TableHolder.m_Content.Count;
+        m_MaterialHolder = (TableHolder)m_MaterialDataBaseWWW.assetBundle.mainAsset;
+        m_MaterialAssetbundlesDownloadedCount = (float)m_MaterialHolder.m_Content.Count;
+        m_UIHolder = (TableHolder)m_UIDataBaseWWW.assetBundle.mainAsset;
+        m_UIAssetbundlesDownloadedCount = (float)m_UIHolder.m_Content.Count;
+        m_SoundHolder = (TableHolder)m_SoundDataBaseWWW.assetBundle.mainAsset;
+        m_SoundAssetbundlesDownloadedCount = (float)m_SoundHolder.m_Content.Count;
+        m_FXHolder = (TableHolder)m_FXDataBaseWWW.assetBundle.mainAsset;
+        m_FxAssetbundlesDownloadedCount = (float)m_FXHolder.m_Content.Count;
 
         foreach (UnityEngine.Object Obj in m_TableDataBaseWWW.assetBundle.LoadAll(typeof(TextAsset)))
         {
@@ -149,21 +149,21 @@ public class BaseDataManager : MonoBehaviour
             ++m_MaterialAssetbundlesAlreadyDownloaded;
         }
 
-        foreach (string UIName in m_UICeh.m_Content)
+        foreach (string UIName in m_UIHolder.m_Content)
         {
             m_UIDataObjects[UIName] = m_UIDataBaseWWW.assetBundle.Load(UIName, typeof(UnityEngine.Object));
             yield return 1;
             ++m_UIAssetbundlesAlreadyDownloaded;
         }
 
-        foreach (string _FXName in m_FXCeh.m_Content)
+        foreach (string _FXName in m_FXHolder.m_Content)
         {
             m_FXDataObjects[_FXName] = m_FXDataBaseWWW.assetBundle.Load(_FXName, typeof(UnityEngine.Object));
             yield return 1;
             ++m_FxAssetbundlesAlreadyDownloaded;
         }
 
-        foreach (string _SoundName in m_SoundCeh.m_Content)
+        foreach (string _SoundName in m_SoundHolder.m_Content)
         {
             WWW _SoundWWW = CreateVersionWWWObject(_SoundName);
             yield return _SoundWWW;
@@ -284,16 +284,16 @@ public class BaseDataManager : MonoBehaviour
 
                 // ----------------------------------------------------------Other----------------------------------------------------------
         int tempCount = 0;
-                TableHolder _tempTableCeh = (TableHolder)m_TableDataBaseWWW.assetBundle.mainAsset;
-        m_TableAssetbundlesDownloadedCount = (float)_tempTableCeh.m_Content.Count;
-                TableHolder _tempMaterialCeh = (TableHolder)m_MaterialDataBaseWWW.assetBundle.mainAsset;
-                m_MaterialAssetbundlesDownloadedCount = (float)_tempMaterialCeh.m_Content.Count;
-                TableHolder _tempUICeh = (TableHolder)m_UIDataBaseWWW.assetBundle.mainAsset;
-                m_UIAssetbundlesDownloadedCount = (float)_tempUICeh.m_Content.Count;
-                TableHolder _tempSoundCeh = (TableHolder)m_SoundDataBaseWWW.assetBundle.mainAsset;
-                m_SoundAssetbundlesDownloadedCount = (float)_tempSoundCeh.m_Content.Count;
-                TableHolder _tempFXCeh = (TableHolder)m_FXDataBaseWWW.assetBundle.mainAsset;
-                m_FxAssetbundlesDownloadedCount = (float)_tempFXCeh.m_Content.Count;
+                TableHolder _tempTableHolder = (TableHolder)m_TableDataBaseWWW.assetBundle.mainAsset;
+        m_TableAssetbundlesDownloadedCount = (float)_tempTableHolder.m_Content.Count;
+                TableHolder _tempMaterialHolder = (TableHolder)m_MaterialDataBaseWWW.assetBundle.mainAsset;
+                m_MaterialAssetbundlesDownloadedCount = (float)_tempMaterialHolder.m_Content.Count;
+                TableHolder _tempUIHolder = (TableHolder)m_UIDataBaseWWW.assetBundle.mainAsset;
+                m_UIAssetbundlesDownloadedCount = (float)_tempUIHolder.m_Content.Count;
+                TableHolder _tempSoundHolder = (TableHolder)m_SoundDataBaseWWW.assetBundle.mainAsset;
+                m_SoundAssetbundlesDownloadedCount = (float)_tempSoundHolder.m_Content.Count;
+                TableHolder _tempFXHolder = (TableHolder)m_FXDataBaseWWW.assetBundle.mainAsset;
+                m_FxAssetbundlesDownloadedCount = (float)_tempFXHolder.m_Content.Count;
 
                 foreach (AssetBundleRequest ABRequest in m_TableDateRequests.Values)
                 {
@@ -303,7 +303,7 @@ public class BaseDataManager : MonoBehaviour
                     }
                 }
 
-                foreach (string s in _tempTableCeh.m_Content)
+                foreach (string s in _tempTableHolder.m_Content)
                 {
                     if (!m_TableDateRequests.ContainsKey(s))
                     {
@@ -321,7 +321,7 @@ public class BaseDataManager : MonoBehaviour
                     }
                 }
 
-                foreach (string s in _tempMaterialCeh.m_Content)
+                foreach (string s in _tempMaterialHolder.m_Content)
                 {
                     if (!m_MaterialDateRequests.ContainsKey(s))
                     {
@@ -341,7 +341,7 @@ public class BaseDataManager : MonoBehaviour
                     }
                 }
 
-                foreach (string s in _tempUICeh.m_Content)
+                foreach (string s in _tempUIHolder.m_Content)
                 {
                     if (!m_UIDateRequests.ContainsKey(s))
                     {
@@ -369,7 +369,7 @@ public class BaseDataManager : MonoBehaviour
                     }
                 }
 
-                foreach (string s in _tempFXCeh.m_Content)
+                foreach (string s in _tempFXHolder.m_Content)
                 {
                     if (!m_FXDataWWWs.ContainsKey(s))
                     {
@@ -387,7 +387,7 @@ public class BaseDataManager : MonoBehaviour
                     }
                 }
 
-                foreach (string s in _tempSoundCeh.m_Content)
+                foreach (string s in _tempSoundHolder.m_Content)
                 {
                     if (!m_SoundDataWWWs.ContainsKey(s))
                     {
@@ -952,10 +952,10 @@ public class BaseDataManager : MonoBehaviour
     // Time Count
     DateTime m_BeginTime = System.DateTime.Now;
 
-    TableHolder m_TableCeh = null;
-    TableHolder m_MaterialCeh = null;
-    TableHolder m_UICeh = null;
-    TableHolder m_SoundCeh = null;
-    TableHolder m_FXCeh = null;
+    TableHolder m_TableHolder = null;
+    TableHolder m_MaterialHolder = null;
+    TableHolder m_UIHolder = null;
+    TableHolder m_SoundHolder = null;
+    TableHolder m_FXHolder = null;
     #endregion
 }
