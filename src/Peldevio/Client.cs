@@ -688,12 +688,11 @@ namespace Peldevio
 		{
 			if (ID >= 0 && ID < MAX_COMPONENT_SIZE)
 			{
-				object CakeObject = m_ClientComponentArray[ID];
+				object ComponentObject = m_ClientComponentArray[ID];
 				// Returns default(T) both for an empty slot and for a component of another type.
 				if (m_ClientComponentArray[ID] is T)
 				{
-					T CakeComponent = (T)CakeObject;
-					return CakeComponent;
+					return (T)ComponentObject;
 				}
 				return default(T);
 			}
