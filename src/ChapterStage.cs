@@ -70,7 +70,7 @@ public class ChapterStage : IGameStage
         // player-info references.
         Release();
 
-        m_TownComponent = Game.GetInstance().GetGameClient().GetClientComponent<ClientComponents.TownComponent>(1);
+        m_TownComponent = Game.GetInstance().GetGameClient().GetClientComponent<ClientComponents.TownComponent>((int)ClientComponents.EClientComponentID.ECCID_TOWN);
         // OnLeave removes this handler with a new delegate of the same method, which C# matches by
         // target and method, so the pair stays balanced.
         m_TownComponent.OnSelectMapResult += new ClientComponents.TownComponent.OnSuccessHandler(OnSelectMapResult);

@@ -1241,7 +1241,7 @@ public class FightingStage : IGameStage
 	{
 		// This handler subscribes once when the stage is created. The per-battle events are added
 		// in OnEnter and removed in OnLeave.
-		m_TownComponent = Game.GetInstance().GetGameClient().GetClientComponent<ClientComponents.TownComponent>(1);
+		m_TownComponent = Game.GetInstance().GetGameClient().GetClientComponent<ClientComponents.TownComponent>((int)ClientComponents.EClientComponentID.ECCID_TOWN);
 		m_TownComponent.OnGameStart += new ClientComponents.TownComponent.OnGameHandler(OnGameStart);
 		m_TownComponent.OnGameOver += new ClientComponents.TownComponent.OnGameHandler(OnGameOver);
 	}

@@ -41,7 +41,7 @@ public class LevelStage : IGameStage
         Release();
 
         // 註冊comonent 事件
-        m_TownComponent = Game.GetInstance().GetGameClient().GetClientComponent<TownComponent>(1);//current active component ,activea component list
+        m_TownComponent = Game.GetInstance().GetGameClient().GetClientComponent<TownComponent>((int)EClientComponentID.ECCID_TOWN);//current active component ,activea component list
         m_TownComponent.OnEnergyNotEnoughEvent += OnEnergyNotEnoughEvent;
         m_TownComponent.OnSelectGameModeResult += OnSelectGameModeResult;
         m_TownComponent.OnSelectMapResult += OnSelectMapResult;

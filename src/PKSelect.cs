@@ -135,9 +135,9 @@ public class PKSelect : IGameStage
 		// visit never reach the new scene.
 		Release();
 
-		m_GameComponent					= Game.GetInstance().GetGameClient().GetClientComponent<GameComponent>(2);
-		m_RankComponent					= Game.GetInstance().GetGameClient().GetClientComponent<RankComponent>(5);
-		m_TownComponent					= Game.GetInstance().GetGameClient().GetClientComponent<TownComponent>(1);
+		m_GameComponent					= Game.GetInstance().GetGameClient().GetClientComponent<GameComponent>((int)EClientComponentID.ECCID_GAME);
+		m_RankComponent					= Game.GetInstance().GetGameClient().GetClientComponent<RankComponent>((int)EClientComponentID.ECCID_RANK);
+		m_TownComponent					= Game.GetInstance().GetGameClient().GetClientComponent<TownComponent>((int)EClientComponentID.ECCID_TOWN);
 
 		m_RankComponent.OnRankingListUpdate					+= RankingListUpdate;
 		m_GameComponent.OnPKRival							+= OnPKRival;
@@ -222,7 +222,7 @@ public class PKSelect : IGameStage
 		// next frame.
 		if(null == m_TownPlayerEntity)
 		{
-			TownComponent townComponent		= Game.GetInstance().GetGameClient().GetClientComponent<TownComponent>(1);
+			TownComponent townComponent		= Game.GetInstance().GetGameClient().GetClientComponent<TownComponent>((int)EClientComponentID.ECCID_TOWN);
 			if(null == townComponent)
 			{
 				PeldevioDebug.Error(LOG_SCOP, "TownComponent == null");
@@ -246,7 +246,7 @@ public class PKSelect : IGameStage
 		}
 		if(null == m_RankPlayerEntity)
 		{
-			RankComponent rankComponent		= Game.GetInstance().GetGameClient().GetClientComponent<RankComponent>(5);
+			RankComponent rankComponent		= Game.GetInstance().GetGameClient().GetClientComponent<RankComponent>((int)EClientComponentID.ECCID_RANK);
 			if(null == rankComponent)
 			{
 				PeldevioDebug.Error(LOG_SCOP, "RankComponent == null");
@@ -703,7 +703,7 @@ public class PKSelect : IGameStage
         break;
 		case MsgBoxUI.EFunctionType.EFT_ARENG_ENERGY_COST:
 		{
-			TownComponent townComponent		= Game.GetInstance().GetGameClient().GetClientComponent<TownComponent>(1);
+			TownComponent townComponent		= Game.GetInstance().GetGameClient().GetClientComponent<TownComponent>((int)EClientComponentID.ECCID_TOWN);
 			if(null == townComponent)
 			{
 				PeldevioDebug.Error(LOG_SCOP, "TownComponent == null");

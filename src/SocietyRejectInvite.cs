@@ -21,7 +21,7 @@ public class SocietyRejectInvite : MonoBehaviour
 
         // 4 is the component key this client uses for the society component, as in the search
         // button.
-        ClientComponents.SocietyComponent sc = Game.GetInstance().GetGameClient().GetClientComponent<ClientComponents.SocietyComponent>(4);
+        ClientComponents.SocietyComponent sc = Game.GetInstance().GetGameClient().GetClientComponent<ClientComponents.SocietyComponent>((int)ClientComponents.EClientComponentID.ECCID_SOCIETY);
         if (sc == null)
         {
             return;

@@ -17,7 +17,7 @@ public class SocietySearchPlayer : MonoBehaviour
         if (Game.GetInstance().GetGameClient() == null)
             return;
 
-        ClientComponents.SocietyComponent sc = Game.GetInstance().GetGameClient().GetClientComponent<ClientComponents.SocietyComponent>(4);
+        ClientComponents.SocietyComponent sc = Game.GetInstance().GetGameClient().GetClientComponent<ClientComponents.SocietyComponent>((int)ClientComponents.EClientComponentID.ECCID_SOCIETY);
         if (sc == null)
         {
             return;

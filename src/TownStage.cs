@@ -150,7 +150,7 @@ public class TownStage : IGameStage
         m_TownDebug.Init();
         m_StoreBuyUI.m_TownStage = this;
         LevelSelect.LevelSelectSystem.GetInstance().OnInit();
-        m_TownComponent = Game.GetInstance().GetGameClient().GetClientComponent<TownComponent>(1);
+        m_TownComponent = Game.GetInstance().GetGameClient().GetClientComponent<TownComponent>((int)EClientComponentID.ECCID_TOWN);
         m_TownComponent.OnSelectGameModeResult += new TownComponent.OnSuccessHandler(this.OnSelectGameModeResult);
         m_TownComponent.OnLevelUpEvent += new TownComponent.OnEventHandler(this.OnLevelUp);
         m_TownComponent.OnUpdateTownPlayerEntityGem += new TownComponent.OnUpdateEntity(this.UpdatePlayerGem);

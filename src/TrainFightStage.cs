@@ -1507,7 +1507,7 @@ public class TrainFightStage : IGameStage
 
     public void OnInit()
     {
-        m_TownComponent = Game.GetInstance().GetGameClient().GetClientComponent<ClientComponents.TownComponent>(1);
+        m_TownComponent = Game.GetInstance().GetGameClient().GetClientComponent<ClientComponents.TownComponent>((int)ClientComponents.EClientComponentID.ECCID_TOWN);
     }
 
     public void OnDeInit()

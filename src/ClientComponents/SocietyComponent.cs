@@ -36,7 +36,7 @@ namespace ClientComponents
 			GetFramework().OnEntityUpdate += OnEntityUpdate;
 			GetFramework().OnReceiveEvent += OnReceiveEvent;
 			// 获取TownComponent
-			TownComponent TwnComp = TargetClient.GetClientComponent<TownComponent>(1);
+			TownComponent TwnComp = TargetClient.GetClientComponent<TownComponent>((int)EClientComponentID.ECCID_TOWN);
 			// Without a TownComponent the town entity is never seen, so UpdatePlayerEntity never
 			// copies the name, level or scholarship.
 			if (TwnComp == null)
