@@ -750,7 +750,7 @@ namespace Peldevio
 				long TempPos = Encoder.TargetStream.Position;
 				Encoder.TargetStream.Seek(0, System.IO.SeekOrigin.Begin);
 				Encoder.EncodeByte((byte)EProtocolSpaceType.EPST_XGATEWAY);
-				Encoder.EncodeByte(20);
+				Encoder.EncodeByte((byte)EGatewayProtocolType.EGMT_FORWARD);
 
 				// Length is left as 0 here; the header slot must stay four bytes wide.
 				Encoder.EncodeInt(0); //封包长度先暂填 = 0

@@ -145,7 +145,7 @@ namespace Peldevio {
 
             // This marker byte must equal the one checked in _InternalHandleMessage. Both sides
             // drop any message that does not start with it.
-            m_Encoder.EncodeByte(133);
+            m_Encoder.EncodeByte((byte)EProtocolType.EPT_ENTITY);
             return m_Encoder;
         }
 
@@ -158,7 +158,7 @@ namespace Peldevio {
             int magicNumber = Decoder.DecodeByte();
             // Messages without the marker are ignored with no log. Unknown message types that
             // follow a valid marker are ignored too.
-            if (magicNumber == 133) {
+            if (magicNumber == (int)EProtocolType.EPT_ENTITY) {
                 int messageType = Decoder.DecodeByte();
                 if (messageType == (int)EEntityStrategyID.EESID_ENTITY_CREATE) {
                     // 实体创建

@@ -43,8 +43,8 @@ namespace Peldevio
         public override void Serialize(StreamEncoder Encoder)
         {
             Encoder.EncodeByte((byte)ENetMsg.ENM_WORLD);
-            Encoder.EncodeByte(23);
-            Encoder.EncodeByte(3);  // use token
+            Encoder.EncodeByte((byte)EGatewayProtocolType.EGMT_LOGIN_TOKEN);
+            Encoder.EncodeByte((byte)EAccountType.EAT_OPEN_ID);  // use token
             Encoder.EncodeString(TokenCode);
         }
 
@@ -66,8 +66,8 @@ namespace Peldevio
         public override void Serialize(StreamEncoder Encoder)
         {
             Encoder.EncodeByte((byte)ENetMsg.ENM_WORLD);
-            Encoder.EncodeByte(23);
-            Encoder.EncodeByte(2);  // fb交易系統指定 :2
+            Encoder.EncodeByte((byte)EGatewayProtocolType.EGMT_LOGIN_TOKEN);
+            Encoder.EncodeByte((byte)EAccountType.EAT_FACEBOOK);  // fb交易系統指定 :2
             Encoder.EncodeString(InputToken);       // facebook提供的token值
         }
 
@@ -89,8 +89,8 @@ namespace Peldevio
         public override void Serialize(StreamEncoder Encoder)
         {
             Encoder.EncodeByte((byte)ENetMsg.ENM_WORLD);
-            Encoder.EncodeByte(23);
-            Encoder.EncodeByte(4);  // alviro指定 :4
+            Encoder.EncodeByte((byte)EGatewayProtocolType.EGMT_LOGIN_TOKEN);
+            Encoder.EncodeByte((byte)EAccountType.EAT_ALVIRO);  // alviro指定 :4
             // The layout is "1" or "0" for Android, then the member id, then the token, separated
             // by commas. For example: "1,42,tok".
             string strData = (IsAndroid == true? "1":"0");
@@ -120,8 +120,8 @@ namespace Peldevio
 
         public override void Serialize(StreamEncoder Encoder)
         {
-            Encoder.EncodeByte(131);
-            Encoder.EncodeByte(31);
+            Encoder.EncodeByte((byte)EProtocolSpaceType.EPST_GATEWAY_LOBBY);
+            Encoder.EncodeByte((byte)EGatewayProtocolType.EGMT_CREATE_CHARACTER);
 
             // The appearance fields follow the name in a fixed order, and the receiver must read
             // them the same way.
@@ -146,8 +146,8 @@ namespace Peldevio
         public SelectCharacterNetMsg() { }
         public override void Serialize(StreamEncoder Encoder)
         {
-            Encoder.EncodeByte(131);
-            Encoder.EncodeByte(29);
+            Encoder.EncodeByte((byte)EProtocolSpaceType.EPST_GATEWAY_LOBBY);
+            Encoder.EncodeByte((byte)EGatewayProtocolType.EGMT_SELECT_CHARACTER);
         }
 
         public override void Deserialize(StreamDecoder Decoder)
@@ -216,8 +216,8 @@ namespace Peldevio
 		public CommonCharacterDetailInfoNetMsg() { }
 		public override void Serialize(StreamEncoder Encoder)
 		{
-			Encoder.EncodeByte(131);
-			Encoder.EncodeByte(29);
+			Encoder.EncodeByte((byte)EProtocolSpaceType.EPST_GATEWAY_LOBBY);
+			Encoder.EncodeByte((byte)EGatewayProtocolType.EGMT_SELECT_CHARACTER);
 			
 			Encoder.EncodeString(m_Account);
 			Encoder.EncodeString(m_PlayerName);
@@ -248,8 +248,8 @@ namespace Peldevio
 		public PingNetMsg() {}
 		public override void Serialize(StreamEncoder Encoder)
 		{			
-			Encoder.EncodeByte(132);
-			Encoder.EncodeByte(17);
+			Encoder.EncodeByte((byte)EProtocolSpaceType.EPST_XGATEWAY);
+			Encoder.EncodeByte((byte)EGatewayProtocolType.EGMT_PING);
 			
 			Encoder.EncodeInt64(m_Ticks);
 		}		
