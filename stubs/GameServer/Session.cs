@@ -19,7 +19,6 @@ namespace GameServer
 		const byte ENTITY_CREATE = 0;
 		const byte ENTITY_UPDATE = 1;
 		const byte ENTITY_EVENT = 3;
-		const byte FORWARD = 20;
 
 		public delegate void EventAnswerHandler(Session Sess, Entity Ent, EntityEvent Evt);
 
@@ -140,7 +139,7 @@ namespace GameServer
 				OnCreateCharacter(D);
 			else if (Space == EProtocolType.EPT_GATEWAY && Type == (byte)EGatewayProtocolType.EGMT_PING)
 				OnPing(D);
-			else if (Space == EProtocolType.EPT_GATEWAY && Type == FORWARD)
+			else if (Space == EProtocolType.EPT_GATEWAY && Type == (byte)EGatewayProtocolType.EGMT_FORWARD)
 				OnEntityMessage(D);
 			else
 				Log("unhandled message " + (int)Space + "/" + Type + ", " + Size + " bytes");
