@@ -21,7 +21,7 @@ namespace EntityLibrary
         // 对象反序列化
         public override void Deserialize(StreamDecoder Decoder){}
         // 返回对象类ID
-        public static int GetStaticClassID() { return 14; }
+        public static int GetStaticClassID() { return (int)ECustomEventID.EEEID_GAME_REQUEST_CREATE_ROOM_EVENT; }
         // 返回对象类ID
         public override int GetClassID() { return GetStaticClassID(); }
     }
@@ -62,7 +62,7 @@ namespace EntityLibrary
         }
 
         // 返回对象类ID
-        public static int GetStaticClassID() { return 15; }
+        public static int GetStaticClassID() { return (int)ECustomEventID.EEEID_GAME_NOTIFY_CREATE_ROOM_RESULT_EVENT; }
         // 返回对象类ID
         public override int GetClassID() { return GetStaticClassID(); }
     };
@@ -93,7 +93,7 @@ namespace EntityLibrary
             RoomID = Decoder.DecodeUInt();
         }
         // 返回对象类ID
-        public static int GetStaticClassID() { return 16; }
+        public static int GetStaticClassID() { return (int)ECustomEventID.EEEID_GAME_REQUEST_JOIN_ROOM_EVENT; }
         // 返回对象类ID
         public override int GetClassID() { return GetStaticClassID(); }
     }
@@ -122,7 +122,7 @@ namespace EntityLibrary
             Result = Decoder.DecodeByte();
         }
         // 返回对象类ID
-        public static int GetStaticClassID() { return 17; }
+        public static int GetStaticClassID() { return (int)ECustomEventID.EEEID_GAME_NOTIFY_JOIN_ROOM_RESULT_EVENT; }
         // 返回对象类ID
         public override int GetClassID() { return GetStaticClassID(); }
     };
@@ -138,7 +138,7 @@ namespace EntityLibrary
         // 对象反序列化
         public override void Deserialize(StreamDecoder Decoder) { }
         // 返回对象类ID
-        public static int GetStaticClassID() { return 18; }
+        public static int GetStaticClassID() { return (int)ECustomEventID.EEEID_GAME_REQUEST_LEAVE_ROOM_EVENT; }
         // 返回对象类ID
         public override int GetClassID() { return GetStaticClassID(); }
     }
@@ -167,7 +167,7 @@ namespace EntityLibrary
             Result = Decoder.DecodeByte();
         }
         // 返回对象类ID
-        public static int GetStaticClassID() { return 19; }
+        public static int GetStaticClassID() { return (int)ECustomEventID.EEEID_GAME_NOTIFY_LEAVE_ROOM_RESULT_EVENT; }
         // 返回对象类ID
         public override int GetClassID() { return GetStaticClassID(); }
     };
@@ -194,7 +194,7 @@ namespace EntityLibrary
             MapID = Decoder.DecodeUShort();
         }
         // 返回对象类ID
-        public static int GetStaticClassID() { return 20; }
+        public static int GetStaticClassID() { return (int)ECustomEventID.EEEID_GAME_REQUEST_SELECT_MAP_EVENT; }
         // 返回对象类ID
         public override int GetClassID() { return GetStaticClassID(); }
     }
@@ -224,7 +224,7 @@ namespace EntityLibrary
             Success = Decoder.DecodeBool();
         }
         // 返回对象类ID
-        public static int GetStaticClassID() { return 21; }
+        public static int GetStaticClassID() { return (int)ECustomEventID.EEEID_GAME_NOTIFY_SELECT_MAP_RESULE_EVENT; }
         // 返回对象类ID
         public override int GetClassID() { return GetStaticClassID(); }
     };
@@ -251,7 +251,7 @@ namespace EntityLibrary
             LevelID = Decoder.DecodeUShort();
         }
         // 返回对象类ID
-        public static int GetStaticClassID() { return 22; }
+        public static int GetStaticClassID() { return (int)ECustomEventID.EEEID_GAME_REQUEST_SELECT_LEVEL_EVENT; }
         // 返回对象类ID
         public override int GetClassID() { return GetStaticClassID(); }
     }
@@ -280,7 +280,7 @@ namespace EntityLibrary
             Success = Decoder.DecodeBool();
         }
         // 返回对象类ID
-        public static int GetStaticClassID() { return 23; }
+        public static int GetStaticClassID() { return (int)ECustomEventID.EEEID_GAME_NOTIFY_SELECT_LEVEL_RESULT_EVENT; }
         // 返回对象类ID
         public override int GetClassID() { return GetStaticClassID(); }
     };
@@ -308,7 +308,7 @@ namespace EntityLibrary
             Difficulty = Decoder.DecodeUShort();
         }
         // 返回对象类ID
-        public static int GetStaticClassID() { return 24; }
+        public static int GetStaticClassID() { return (int)ECustomEventID.EEEID_GAME_REQUEST_SELECT_DIFFICULTY_EVENT; }
         // 返回对象类ID
         public override int GetClassID()
         {
@@ -339,7 +339,7 @@ namespace EntityLibrary
             Success = Decoder.DecodeBool();
         }
         // 返回对象类ID
-        public static int GetStaticClassID() { return 25; }
+        public static int GetStaticClassID() { return (int)ECustomEventID.EEEID_GAME_NOTIFY_SELECT_DIFFICULTY_RESULT_EVENT; }
         // 返回对象类ID
         public override int GetClassID() { return GetStaticClassID(); }
     };
@@ -372,7 +372,7 @@ namespace EntityLibrary
             Level = Decoder.DecodeUShort();
         }
         // 返回对象类ID
-        public static int GetStaticClassID() { return 26; }
+        public static int GetStaticClassID() { return (int)ECustomEventID.EEEID_GAME_NOTIFY_GAME_START_EVENT; }
         // 返回对象类ID
         public override int GetClassID() { return GetStaticClassID(); }
     }
@@ -388,7 +388,7 @@ namespace EntityLibrary
         // 对象反序列化
         public override void Deserialize(StreamDecoder Decoder) { }
         // 返回对象类ID
-        public static int GetStaticClassID() { return 27; }
+        public static int GetStaticClassID() { return (int)ECustomEventID.EEEID_GAME_NOTIFY_GAME_OVER_EVENT; }
         // 返回对象类ID
         public override int GetClassID() { return GetStaticClassID(); }
     }
@@ -420,7 +420,7 @@ namespace EntityLibrary
         }
         
         // 返回对象类ID
-        public static int GetStaticClassID() { return 28; }
+        public static int GetStaticClassID() { return (int)ECustomEventID.EEEID_GAME_NOTIFY_SPAWN_NPC_EVENT; }
         // 返回对象类ID
         public override int GetClassID() { return GetStaticClassID(); }
     }
@@ -436,7 +436,7 @@ namespace EntityLibrary
         // 对象反序列化
         public override void Deserialize(StreamDecoder Decoder) { }
         // 返回对象类ID
-        public static int GetStaticClassID() { return 29; }
+        public static int GetStaticClassID() { return (int)ECustomEventID.EEEID_GAME_REQUEST_QUESTION_EVENT; }
         // 返回对象类ID
         public override int GetClassID() { return GetStaticClassID(); }
     };
@@ -497,7 +497,7 @@ namespace EntityLibrary
             }
         }
         // 返回对象类ID
-        public static int GetStaticClassID() { return 30; }
+        public static int GetStaticClassID() { return (int)ECustomEventID.EEEID_GAME_NOTIFY_QUESTION_EVENT; }
         // 返回对象类ID
         public override int GetClassID() { return GetStaticClassID(); }
     }
@@ -524,7 +524,7 @@ namespace EntityLibrary
             Answer = Decoder.DecodeUShort();
         }
         // 返回对象类ID
-        public static int GetStaticClassID() { return 31; }
+        public static int GetStaticClassID() { return (int)ECustomEventID.EEEID_GAME_REQUEST_ANSWER_EVENT; }
         // 返回对象类ID
         public override int GetClassID() { return GetStaticClassID(); }
     }
@@ -559,7 +559,7 @@ namespace EntityLibrary
             Value = Decoder.DecodeUShort();
         }
         // 返回对象类ID
-        public static int GetStaticClassID() {return 32;}
+        public static int GetStaticClassID() {return (int)ECustomEventID.EEEID_GAME_NOTIFY_DAMAGE_EVENT;}
         public override int GetClassID(){ return GetStaticClassID(); }
     }
     //--------------------------------------------------------------------------
@@ -616,7 +616,7 @@ namespace EntityLibrary
             GainMoney = Decoder.DecodeUInt();
         }
         // 返回对象类ID
-        public static int GetStaticClassID() {return 33;}
+        public static int GetStaticClassID() {return (int)ECustomEventID.EEEID_GAME_NOTIFY_SCORE_EVENT;}
         public override int GetClassID(){ return GetStaticClassID(); }
     }
     // 等级提升
@@ -641,7 +641,7 @@ namespace EntityLibrary
             Level = Decoder.DecodeByte();
         }
         // 返回对象类ID
-        public static int GetStaticClassID() { return 34; }
+        public static int GetStaticClassID() { return (int)ECustomEventID.EEEID_GAME_NOTIFY_LEVEL_UP_EVENT; }
         // 返回对象类ID
         public override int GetClassID() { return GetStaticClassID(); }
     }
@@ -668,7 +668,7 @@ namespace EntityLibrary
             Location = Decoder.DecodeByte();
         }
         // 返回对象类ID
-        public static int GetStaticClassID() { return 35; }
+        public static int GetStaticClassID() { return (int)ECustomEventID.EEEID_GAME_REQUEST_USE_FUNCTION_EVENT; }
         // 返回对象类ID
         public override int GetClassID() { return GetStaticClassID(); }
     }
@@ -696,7 +696,7 @@ namespace EntityLibrary
             Success = Decoder.DecodeBool();
         }
         // 返回对象类ID
-        public static int GetStaticClassID() { return 36; }
+        public static int GetStaticClassID() { return (int)ECustomEventID.EEEID_GAME_NOTIFY_USE_FUNCTION_RESULT_EVENT; }
         // 返回对象类ID
         public override int GetClassID() { return GetStaticClassID(); }
     };
@@ -726,7 +726,7 @@ namespace EntityLibrary
             Function = Decoder.DecodeByte();
         }
         // 返回对象类ID
-        public static int GetStaticClassID() { return 37; }
+        public static int GetStaticClassID() { return (int)ECustomEventID.EEEID_GAME_NOTIFY_TRIGGER_FUNCTION_EVENT; }
         // 返回对象类ID
         public override int GetClassID() { return GetStaticClassID(); }
     };
@@ -759,7 +759,7 @@ namespace EntityLibrary
         }
 
         // 返回对象类ID
-        public static int GetStaticClassID() { return 38; }
+        public static int GetStaticClassID() { return (int)ECustomEventID.EEEID_GAME_NOTIFY_REWARD_EVENT; }
         // 返回对象类ID
         public override int GetClassID(){		return GetStaticClassID();}
     }
@@ -790,7 +790,7 @@ namespace EntityLibrary
         }
 
         // 返回对象类ID
-        public static int GetStaticClassID() { return 39; }
+        public static int GetStaticClassID() { return (int)ECustomEventID.EEEID_GAME_NOTIFY_REVIVE_COST_EVENT; }
         // 返回对象类ID
         public override int GetClassID(){		return GetStaticClassID();}
     }
@@ -821,7 +821,7 @@ namespace EntityLibrary
         }
 
         // 返回对象类ID
-        public static int GetStaticClassID() { return 40; }
+        public static int GetStaticClassID() { return (int)ECustomEventID.EEEID_GAME_REQUEST_CONFIRM_REVIVE_EVENT; }
         // 返回对象类ID
         public override int GetClassID(){		return GetStaticClassID();}
     }
@@ -846,7 +846,7 @@ namespace EntityLibrary
         }
 
         // 返回对象类ID
-        public static int GetStaticClassID() { return 41; }
+        public static int GetStaticClassID() { return (int)ECustomEventID.EEEID_GAME_NOTIFY_REVIVE_EVENT; }
         // 返回对象类ID
         public override int GetClassID(){		return GetStaticClassID();}
     }
@@ -896,7 +896,7 @@ namespace EntityLibrary
         }
 
         // 返回对象类ID
-        public static int GetStaticClassID() { return 42; }
+        public static int GetStaticClassID() { return (int)ECustomEventID.EEEID_GAME_REQUEST_SELECT_P_K_RIVAL_EVENT; }
         // 返回对象类ID
         public override int GetClassID() { return GetStaticClassID(); }
     }
@@ -944,7 +944,7 @@ namespace EntityLibrary
             PKRival.MaxHP = Decoder.DecodeUShort();
         }
         // 返回对象类ID
-        public static int GetStaticClassID() { return 43; }
+        public static int GetStaticClassID() { return (int)ECustomEventID.EEEID_GAME_NOTIFY_SELECT_P_K_RIVAL_EVENT; }
         // 返回对象类ID
         public override int GetClassID() { return GetStaticClassID(); }
     };
@@ -971,7 +971,7 @@ namespace EntityLibrary
             Result = Decoder.DecodeByte();
         }
         // 返回对象类ID
-        public static int GetStaticClassID() { return 44; }
+        public static int GetStaticClassID() { return (int)ECustomEventID.EEEID_GAME_NOTIFY_P_K_ANSWER_RESULT_EVENT; }
         // 返回对象类ID
         public override int GetClassID(){ return GetStaticClassID(); }
     };
@@ -1015,7 +1015,7 @@ namespace EntityLibrary
             RivalScore = Decoder.DecodeUInt();
         }
         // 返回对象类ID
-        public static int GetStaticClassID() { return 45; }
+        public static int GetStaticClassID() { return (int)ECustomEventID.EEEID_GAME_NOTIFY_P_K_SCORE_EVENT; }
         // 返回对象类ID
         public override int GetClassID() { return GetStaticClassID(); }
     };
@@ -1033,7 +1033,7 @@ namespace EntityLibrary
         // 对象反序列化
         public override void Deserialize(StreamDecoder Decoder) {}
         // 返回对象类ID
-        public static int GetStaticClassID() { return 46; }
+        public static int GetStaticClassID() { return (int)ECustomEventID.EEEID_GAME_NOTIFY_ROUND_END_EVENT; }
         // 返回对象类ID
         public override int GetClassID() { return GetStaticClassID(); }
     };

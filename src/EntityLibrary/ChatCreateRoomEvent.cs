@@ -33,7 +33,7 @@ namespace EntityLibrary
 
 		public static int GetStaticClassID()
 		{
-			return 8;
+			return (int)ECustomEventID.EEEID_CHAT_CREATE_ROOM_EVENT;
 		}
 
 		public override int GetClassID()

@@ -33,7 +33,7 @@ namespace EntityLibrary
 
 		public static int GetStaticClassID()
 		{
-			return 9;
+			return (int)ECustomEventID.EEEID_CHAT_JOIN_ROOM_EVENT;
 		}
 
 		public override int GetClassID()

@@ -27,7 +27,7 @@ namespace EntityLibrary
 
 		public static int GetStaticClassID()
 		{
-			return 10;
+			return (int)ECustomEventID.EEEID_CHAT_LEAVE_ROOM_EVENT;
 		}
 
 		public override int GetClassID()

@@ -41,7 +41,7 @@ namespace EntityLibrary
 
 		public static int GetStaticClassID()
 		{
-			return 7;
+			return (int)ECustomEventID.EEEID_CHAT_NOTIFY_SEND_MESSAGE_FAIL_EVENT;
 		}
 
 		public override int GetClassID()

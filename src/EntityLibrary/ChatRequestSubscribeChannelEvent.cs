@@ -40,7 +40,7 @@ namespace EntityLibrary
 		/// </summary>
 		public static int GetStaticClassID()
 		{
-			return 4;
+			return (int)ECustomEventID.EEEID_CHAT_REQUEST_SUBSCRIBE_CHANNEL_EVENT;
 		}
 
 		public override int GetClassID()

@@ -37,7 +37,7 @@ namespace EntityLibrary
 
 		public static int GetStaticClassID()
 		{
-			return 5;
+			return (int)ECustomEventID.EEEID_CHAT_REQUEST_UNSUBSCRIBE_CHANNEL_EVENT;
 		}
 
 		public override int GetClassID()

@@ -33,7 +33,7 @@ namespace EntityLibrary
 
 		public static int GetStaticClassID()
 		{
-			return 11;
+			return (int)ECustomEventID.EEEID_CHAT_ROOM_CHAT_EVENT;
 		}
 
 		public override int GetClassID()

@@ -46,7 +46,7 @@ namespace EntityLibrary
 
 		public static int GetStaticClassID()
 		{
-			return 6;
+			return (int)ECustomEventID.EEEID_CHAT_SEND_MESSAGE_EVENT;
 		}
 
 		public override int GetClassID()

@@ -45,7 +45,7 @@ namespace EntityLibrary {
 
         public static int GetStaticClassID()
         {
-            return 13;
+            return (int)ECustomEventID.EEEID_GAME_NOTIFY_ROOM_LIST_EVENT;
         }
 
         public override int GetClassID()

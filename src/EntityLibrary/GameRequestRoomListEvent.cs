@@ -29,7 +29,7 @@ namespace EntityLibrary {
         public static int GetStaticClassID()
         {
             // The class ID must stay unique among event types.
-            return 12;
+            return (int)ECustomEventID.EEEID_GAME_REQUEST_ROOM_LIST_EVENT;
         }
 
         public override int GetClassID()

@@ -39,7 +39,7 @@ namespace EntityLibrary
 
 		public static int GetStaticClassID()
 		{
-			return 78;
+			return (int)ECustomEventID.EEEID_GM_REQUEST_ADD_ITEM_EVENT;
 		}
 
 		public override int GetClassID()

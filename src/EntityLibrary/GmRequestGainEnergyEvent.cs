@@ -39,7 +39,7 @@ namespace EntityLibrary
 
 		public static int GetStaticClassID()
 		{
-			return 84;
+			return (int)ECustomEventID.EEEID_GM_REQUEST_GAIN_ENERGY_EVENT;
 		}
 
 		public override int GetClassID()

@@ -34,7 +34,7 @@ namespace EntityLibrary
 
 		public static int GetStaticClassID()
 		{
-			return 85;
+			return (int)ECustomEventID.EEEID_GM_REQUEST_GAIN_MONEY_EVENT;
 		}
 
 		public override int GetClassID()

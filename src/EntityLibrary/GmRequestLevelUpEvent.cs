@@ -34,7 +34,7 @@ namespace EntityLibrary
 
 		public static int GetStaticClassID()
 		{
-			return 86;
+			return (int)ECustomEventID.EEEID_GM_REQUEST_LEVEL_UP_EVENT;
 		}
 
 		public override int GetClassID()

@@ -51,7 +51,7 @@ namespace EntityLibrary
 			Operation = Decoder.DecodeByte();
 		}
 
-		static public int GetStaticClassID() { return 47; }
+		static public int GetStaticClassID() { return (int)ECustomEventID.EEEID_MAIL_REQUEST_OPERATION_EVENT; }
 		public override int GetClassID() { return GetStaticClassID(); }
 	}
 }

@@ -66,7 +66,7 @@ namespace EntityLibrary
         static public int GetStaticClassID()
         {
             // This must stay unique among event class IDs.
-            return 58;
+            return (int)ECustomEventID.EEEID_RANK_NOTIFY_P_K_LIST_EVENT;
         }
 
         override public int GetClassID()

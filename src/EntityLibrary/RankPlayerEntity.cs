@@ -505,7 +505,7 @@ namespace EntityLibrary
         /// Event ID 55. The two request events and the notify event use the consecutive IDs 55, 56
         /// and 57.
         /// </summary>
-        public static int GetStaticClassID() { return 55; }
+        public static int GetStaticClassID() { return (int)ECustomEventID.EEEID_GM_REQUEST_RANKING_EVENT; }
         public override int GetClassID() { return GetStaticClassID(); }
         #endregion
     }
@@ -542,7 +542,7 @@ namespace EntityLibrary
         #endregion
 
         #region 反射相关
-        public static int GetStaticClassID() { return 56; }
+        public static int GetStaticClassID() { return (int)ECustomEventID.EEEID_RANK_REQUEST_RANKING_LIST_EVENT; }
         public override int GetClassID() { return GetStaticClassID(); }
         #endregion
     }
@@ -619,7 +619,7 @@ namespace EntityLibrary
         #endregion
 
         #region 反射相关
-        public static int GetStaticClassID() { return 57; }
+        public static int GetStaticClassID() { return (int)ECustomEventID.EEEID_RANK_NOTIFY_RANKING_LIST_EVENT; }
         public override int GetClassID() { return GetStaticClassID(); }
         #endregion
     }

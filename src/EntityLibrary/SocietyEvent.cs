@@ -35,7 +35,7 @@ namespace EntityLibrary
 
 		public static int GetStaticClassID()
 		{
-			return 59;
+			return (int)ECustomEventID.EEEID_SOCIETY_REQUEST_INVITE_EVENT;
 		}
 
 		public override int GetClassID()
@@ -82,7 +82,7 @@ namespace EntityLibrary
 
 		public static int GetStaticClassID()
 		{
-			return 60;
+			return (int)ECustomEventID.EEEID_SOCIETY_REQUEST_AGREE_EVENT;
 		}
 
 		public override int GetClassID()
@@ -118,7 +118,7 @@ namespace EntityLibrary
 
 		public static int GetStaticClassID()
 		{
-			return 61;
+			return (int)ECustomEventID.EEEID_SOCIETY_REQUEST_REMOVE_EVENT;
 		}
 
 		public override int GetClassID()
@@ -161,7 +161,7 @@ namespace EntityLibrary
 
 		public static int GetStaticClassID()
 		{
-			return 62;
+			return (int)ECustomEventID.EEEID_SOCIETY_REQUEST_GIFT_EVENT;
 		}
 
 		public override int GetClassID()
@@ -198,7 +198,7 @@ namespace EntityLibrary
 
 		public static int GetStaticClassID()
 		{
-			return 63;
+			return (int)ECustomEventID.EEEID_SOCIETY_REQUEST_RANDOM_FRIEND_EVENT;
 		}
 
 		public override int GetClassID()
@@ -258,7 +258,7 @@ namespace EntityLibrary
 
 		public static int GetStaticClassID()
 		{
-			return 64;
+			return (int)ECustomEventID.EEEID_SOCIETY_NOTIFY_RANDOM_FRIEND_EVENT;
 		}
 
 		public override int GetClassID()
@@ -296,7 +296,7 @@ namespace EntityLibrary
 
 		public static int GetStaticClassID()
 		{
-			return 65;
+			return (int)ECustomEventID.EEEID_SOCIETY_REQUEST_SEARCH_EVENT;
 		}
 
 		public override int GetClassID()
@@ -352,7 +352,7 @@ namespace EntityLibrary
 
 		public static int GetStaticClassID()
 		{
-			return 66;
+			return (int)ECustomEventID.EEEID_SOCIETY_NOTIFY_SEARCH_EVENT;
 		}
 
 		public override int GetClassID()
@@ -396,7 +396,7 @@ namespace EntityLibrary
 
 		public static int GetStaticClassID()
 		{
-			return 67;
+			return (int)ECustomEventID.EEEID_SOCIETY_NOTIFY_ERROR_EVENT;
 		}
 
 		public override int GetClassID()
@@ -435,7 +435,7 @@ namespace EntityLibrary
 
 		public static int GetStaticClassID()
 		{
-			return 68;
+			return (int)ECustomEventID.EEEID_SOCIETY_REQUEST_BIND_S_N_S_EVENT;
 		}
 
 		public override int GetClassID()
@@ -472,7 +472,7 @@ namespace EntityLibrary
 
 		public static int GetStaticClassID()
 		{
-			return 69;
+			return (int)ECustomEventID.EEEID_SOCIETY_NOTIFY_BIND_S_N_S_RESULT_EVENT;
 		}
 
 		public override int GetClassID()

@@ -43,7 +43,7 @@ namespace EntityLibrary
         /// </summary>
         public static int GetStaticClassID()
         {
-            return 93;
+            return (int)ECustomEventID.EEEID_TOWN_NOTIFY_PAYMENT_RESULT_EVENT;
         }
 
         public override int GetClassID()
@@ -89,7 +89,7 @@ namespace EntityLibrary
 
         public static int GetStaticClassID()
         {
-            return 94;
+            return (int)ECustomEventID.EEEID_TOWN_NOTIFY_CORRECT_ANSWER_EVENT;
         }
 
         public override int GetClassID()

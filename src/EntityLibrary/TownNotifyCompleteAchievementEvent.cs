@@ -34,7 +34,7 @@ namespace EntityLibrary
 
 		public static int GetStaticClassID()
 		{
-			return 89;
+			return (int)ECustomEventID.EEEID_TOWN_NOTIFY_COMPLETE_ACHIEVEMENT_EVENT;
 		}
 
 		public override int GetClassID()

@@ -34,7 +34,7 @@ namespace EntityLibrary
 
 		public static int GetStaticClassID()
 		{
-			return 91;
+			return (int)ECustomEventID.EEEID_TOWN_NOTIFY_ENERGY_NOT_ENOUGH_EVENT;
 		}
 
 		public override int GetClassID()

@@ -34,7 +34,7 @@ namespace EntityLibrary
 
 		public static int GetStaticClassID()
 		{
-			return 83;
+			return (int)ECustomEventID.EEEID_TOWN_NOTIFY_ITEM_RESULT_EVENT;
 		}
 
 		public override int GetClassID()

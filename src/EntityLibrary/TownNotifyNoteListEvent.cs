@@ -51,7 +51,7 @@ namespace EntityLibrary
 
 		public static int GetStaticClassID()
 		{
-			return 73;
+			return (int)ECustomEventID.EEEID_TOWN_NOTIFY_NOTE_LIST_EVENT;
 		}
 
 		public override int GetClassID()

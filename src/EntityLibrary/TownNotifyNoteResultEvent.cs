@@ -34,7 +34,7 @@ namespace EntityLibrary
 
 		public static int GetStaticClassID()
 		{
-			return 77;
+			return (int)ECustomEventID.EEEID_TOWN_NOTIFY_NOTE_RESULT_EVENT;
 		}
 
 		public override int GetClassID()

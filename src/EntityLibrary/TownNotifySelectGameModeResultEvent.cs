@@ -34,7 +34,7 @@ namespace EntityLibrary
 
 		public static int GetStaticClassID()
 		{
-			return 71;
+			return (int)ECustomEventID.EEEID_TOWN_NOTIFY_SELECT_GAME_MODE_RESULT_EVENT;
 		}
 
 		public override int GetClassID()

@@ -27,7 +27,7 @@ namespace EntityLibrary
 
 		public static int GetStaticClassID()
 		{
-			return 87;
+			return (int)ECustomEventID.EEEID_TOWN_NOTIFY_START_TRACKING_ACHIEVEMENT_EVENT;
 		}
 
 		public override int GetClassID()

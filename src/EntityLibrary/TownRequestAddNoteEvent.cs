@@ -34,7 +34,7 @@ namespace EntityLibrary
 
 		public static int GetStaticClassID()
 		{
-			return 74;
+			return (int)ECustomEventID.EEEID_TOWN_REQUEST_ADD_NOTE_EVENT;
 		}
 
 		public override int GetClassID()

@@ -39,7 +39,7 @@ namespace EntityLibrary
 
 		public static int GetStaticClassID()
 		{
-			return 81;
+			return (int)ECustomEventID.EEEID_TOWN_REQUEST_BUY_ITEM_EVENT;
 		}
 
 		public override int GetClassID()

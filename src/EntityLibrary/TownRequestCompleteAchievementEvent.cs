@@ -34,7 +34,7 @@ namespace EntityLibrary
 
 		public static int GetStaticClassID()
 		{
-			return 88;
+			return (int)ECustomEventID.EEEID_TOWN_REQUEST_COMPLETE_ACHIEVEMENT_EVENT;
 		}
 
 		public override int GetClassID()

@@ -26,7 +26,7 @@ namespace EntityLibrary
 
 		public static int GetStaticClassID()
 		{
-			return 76;
+			return (int)ECustomEventID.EEEID_TOWN_REQUEST_EXPAND_NOTE_EVENT;
 		}
 
 		public override int GetClassID()

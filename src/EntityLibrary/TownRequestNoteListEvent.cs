@@ -26,7 +26,7 @@ namespace EntityLibrary
 
 		public static int GetStaticClassID()
 		{
-			return 72;
+			return (int)ECustomEventID.EEEID_TOWN_REQUEST_NOTE_LIST_EVENT;
 		}
 
 		public override int GetClassID()

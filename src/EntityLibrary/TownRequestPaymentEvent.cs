@@ -59,7 +59,7 @@ namespace EntityLibrary
 
 		public static int GetStaticClassID()
 		{
-			return 92;
+			return (int)ECustomEventID.EEEID_TOWN_REQUEST_PAYMENT_EVENT;
 		}
 
 		public override int GetClassID()

@@ -45,7 +45,7 @@ namespace EntityLibrary
 
 		public static int GetStaticClassID()
 		{
-			return 79;
+			return (int)ECustomEventID.EEEID_TOWN_REQUEST_REMOVE_ITEM_EVENT;
 		}
 
 		public override int GetClassID()

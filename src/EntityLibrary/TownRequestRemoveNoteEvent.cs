@@ -34,7 +34,7 @@ namespace EntityLibrary
 
 		public static int GetStaticClassID()
 		{
-			return 75;
+			return (int)ECustomEventID.EEEID_TOWN_REQUEST_REMOVE_NOTE_EVENT;
 		}
 
 		public override int GetClassID()

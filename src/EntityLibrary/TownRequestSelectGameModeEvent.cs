@@ -34,7 +34,7 @@ namespace EntityLibrary
 
 		public static int GetStaticClassID()
 		{
-			return 70;
+			return (int)ECustomEventID.EEEID_TOWN_REQUEST_SELECT_GAME_MODE_EVENT;
 		}
 
 		public override int GetClassID()

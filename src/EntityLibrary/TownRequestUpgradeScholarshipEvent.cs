@@ -34,7 +34,7 @@ namespace EntityLibrary
 
 		public static int GetStaticClassID()
 		{
-			return 90;
+			return (int)ECustomEventID.EEEID_TOWN_REQUEST_UPGRADE_SCHOLARSHIP_EVENT;
 		}
 
 		public override int GetClassID()

@@ -45,7 +45,7 @@ namespace EntityLibrary
 
 		public static int GetStaticClassID()
 		{
-			return 80;
+			return (int)ECustomEventID.EEEID_TOWN_REQUEST_USE_ITEM_EVENT;
 		}
 
 		public override int GetClassID()
