@@ -1171,7 +1171,7 @@ public class TrainManager : MonoBehaviour
 			{
 				// The index is the enum value minus 1000. A value of 1002 gives slot 2, and
 				// SetQuestionID rejects anything outside 0 to 4.
-				int nIndex = ((int)_Cmd.TrainType - (int)1000);
+				int nIndex = ((int)_Cmd.TrainType - (int)CTrainCommand.ETrainType.ETT_SET_QUESTION_ID_1);
 				SetQuestionID(nIndex, (uint)_Cmd.Argu1);
 			}
 			break;
@@ -1183,7 +1183,7 @@ public class TrainManager : MonoBehaviour
 			{
 				// The index is the enum value minus 1100. A value of 1104 gives slot 4, and
 				// SetNpcID rejects anything outside 0 to 4.
-				int nIndex = ((int)_Cmd.TrainType - (int)1100);
+				int nIndex = ((int)_Cmd.TrainType - (int)CTrainCommand.ETrainType.ETT_SET_NPC_ID_1);
 				SetNpcID(nIndex, (uint)_Cmd.Argu1);
 			}
 			break;
