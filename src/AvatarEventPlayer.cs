@@ -402,7 +402,7 @@ public class AvatarEventPlayer :MonoBehaviour
             int CasterIndexOffset   = 0;
             // Hit slots start at 3, matching CASTER_EVENT_SIZE; more than three events of one kind
             // index past the list.
-            int HitIndexOffset      = 3;
+            int HitIndexOffset      = CASTER_EVENT_SIZE;
 
             int _Count = int.Parse(ReadString());
             for( int Index = 0; Index < _Count; Index++ )
