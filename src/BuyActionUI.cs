@@ -181,7 +181,7 @@ public class BuyActionUI : UIScriptBase {
 			}
 			
 			// The panel is pushed to z -1000 and kept hidden until ShowUI opens it.
-			UI.UIManager.SetUIPositionZ( m_PanelGameObject, -1000 );
+			UI.UIManager.SetUIPositionZ( m_PanelGameObject, UICommonConst.m_fSecondZOrder );
 			m_PanelGameObject.SetActive( false );
 		}
 		else

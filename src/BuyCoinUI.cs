@@ -172,7 +172,7 @@ public class BuyCoinUI : UIScriptBase {
 				return;
 			}
 			
-			UI.UIManager.SetUIPositionZ( m_PanelGameObject, -1000 );
+			UI.UIManager.SetUIPositionZ( m_PanelGameObject, UICommonConst.m_fSecondZOrder );
 			m_PanelGameObject.SetActive( false );
 		}
 		else

@@ -343,7 +343,7 @@ public class BuyDiamondUI : UIScriptBase
             if(!UIPageBase.FindPanel(out m_HotPanel, m_sHotPanelID))
                 return;
             
-            UIManager.SetUIPositionZ(m_PanelGameObject, -1000.0f);
+            UIManager.SetUIPositionZ(m_PanelGameObject, UICommonConst.m_fSecondZOrder);
             // The panel stays hidden until ShowUI is called.
             m_PanelGameObject.SetActive(false);
         }
@@ -723,7 +723,7 @@ public class WaitUI : UIScriptBase
             if(InitChild() == false)
                 return false;
             
-            UIManager.SetUIPositionZ(m_PanelGameObject, -1600.0f);
+            UIManager.SetUIPositionZ(m_PanelGameObject, UICommonConst.m_fTopZOrder);
             m_PanelGameObject.SetActive(false);
         }
         else

@@ -542,7 +542,7 @@ public class MsgBoxUI : MonoBehaviour
                 return;
             }
             //配置Depth
-            UIManager.SetUIPositionZ(m_OKPage.m_PanelGameObject, -1600f);
+            UIManager.SetUIPositionZ(m_OKPage.m_PanelGameObject, UICommonConst.m_fTopZOrder);
             //隐藏界面
             m_OKPage.m_PanelGameObject.SetActive(false);
         }
@@ -589,7 +589,7 @@ public class MsgBoxUI : MonoBehaviour
                 return;
             }
             //配置Depth
-            UIManager.SetUIPositionZ(m_OKBigPage.m_PanelGameObject, -1600f);
+            UIManager.SetUIPositionZ(m_OKBigPage.m_PanelGameObject, UICommonConst.m_fTopZOrder);
             //隐藏界面
             m_OKBigPage.m_PanelGameObject.SetActive(false);
         }
@@ -651,7 +651,7 @@ public class MsgBoxUI : MonoBehaviour
                 return;
             }
             //配置Depth
-            UIManager.SetUIPositionZ(m_OKIconPage.m_PanelGameObject, -1600f);
+            UIManager.SetUIPositionZ(m_OKIconPage.m_PanelGameObject, UICommonConst.m_fTopZOrder);
             //隐藏界面
             m_OKIconPage.m_PanelGameObject.SetActive(false);
         }
@@ -691,7 +691,7 @@ public class MsgBoxUI : MonoBehaviour
                 return;
             }
             //配置Depth
-            UIManager.SetUIPositionZ(m_YNPage.m_PanelGameObject, -1600f);
+            UIManager.SetUIPositionZ(m_YNPage.m_PanelGameObject, UICommonConst.m_fTopZOrder);
             //隐藏界面
             m_YNPage.m_PanelGameObject.SetActive(false);
         }
@@ -742,7 +742,7 @@ public class MsgBoxUI : MonoBehaviour
                 return;
             }
             //配置Depth
-            UIManager.SetUIPositionZ(m_YNBigPage.m_PanelGameObject, -1600f);
+            UIManager.SetUIPositionZ(m_YNBigPage.m_PanelGameObject, UICommonConst.m_fTopZOrder);
             //隐藏界面
             m_YNBigPage.m_PanelGameObject.SetActive(false);
         }
@@ -803,7 +803,7 @@ public class MsgBoxUI : MonoBehaviour
                 return;
             }
             //配置Depth
-            UIManager.SetUIPositionZ(m_YNIconPage.m_PanelGameObject, -1600f);
+            UIManager.SetUIPositionZ(m_YNIconPage.m_PanelGameObject, UICommonConst.m_fTopZOrder);
             //隐藏界面
             m_YNIconPage.m_PanelGameObject.SetActive(false);
         }
@@ -861,7 +861,7 @@ public class MsgBoxUI : MonoBehaviour
                 return;
             }
             //配置Depth
-            UIManager.SetUIPositionZ(m_YNRankPage.m_PanelGameObject, -1600f);
+            UIManager.SetUIPositionZ(m_YNRankPage.m_PanelGameObject, UICommonConst.m_fTopZOrder);
             //隐藏界面
             m_YNRankPage.m_PanelGameObject.SetActive(false);
         }

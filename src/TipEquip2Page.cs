@@ -38,7 +38,7 @@ public class TipEquip2Page
             {
                 return false;
             }
-            UIManager.SetUIPositionZ(m_PanelGameObject, -1600f);
+            UIManager.SetUIPositionZ(m_PanelGameObject, UICommonConst.m_fTopZOrder);
             m_PanelGameObject.SetActive(false);
         }
         return true;

@@ -33,7 +33,7 @@ public class TipEquipPage
             {
                 return false;
             }
-            UIManager.SetUIPositionZ(m_PanelGameObject, -1600f);
+            UIManager.SetUIPositionZ(m_PanelGameObject, UICommonConst.m_fTopZOrder);
             m_PanelGameObject.SetActive(false);
         }
         return true;

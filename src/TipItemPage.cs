@@ -34,7 +34,7 @@ public class TipItemPage
             }
             // The panel is pushed to z -1600 and hidden, so it only appears once a tooltip is
             // requested.
-            UIManager.SetUIPositionZ(m_PanelGameObject, -1600f);
+            UIManager.SetUIPositionZ(m_PanelGameObject, UICommonConst.m_fTopZOrder);
             m_PanelGameObject.SetActive(false);
         }
         return true;
