@@ -194,7 +194,7 @@ public class SocietyGiftPageControl : MonoBehaviour
             string strIcon = pair.Value.Icon;
             // With Appendix 1 the icon comes from the item table entry in Parameter1; when that
             // entry is missing the gift's own icon is kept.
-            if (pair.Value.Appendix == 1)
+            if (pair.Value.Appendix == (uint)EMailAppendixType.EMAT_ITEM)
             {
                 //根据道具表数据
                 ItemTemplate itemTmp = TableManager.GetItemTemplate(pair.Value.Parameter1);

@@ -197,7 +197,7 @@ namespace ClientComponents
 					m_PlayerEntity.TriggerEvent(pOpEvent);
 
 					// 如果是付錢結婚
-					if (pMail.Appendix == 3)
+					if (pMail.Appendix == (uint)EntityLibrary.EMailAppendixType.EMAT_MONEY)
 					{
 						Peldevio.PeldevioDebug.Detail(LOG_SCOPE, "Payment Money = " + pMail.Count);
 
@@ -410,7 +410,7 @@ namespace ClientComponents
 				return;
 			}
 
-			if (pMEntity.Appendix == 1 && pMEntity.ItemID == 0)
+			if (pMEntity.Appendix == (uint)EntityLibrary.EMailAppendixType.EMAT_ITEM && pMEntity.ItemID == 0)
 			{
 				Peldevio.PeldevioDebug.Log(LOG_SCOPE, "GetMailItem MailID[" + EID + "] ItemID is null");
 				return;
