@@ -653,8 +653,8 @@ public class ChapterStage : IGameStage
                 float fSecond = LevelSelect.LevelSelectSystem.GetInstance().GetNextEnergyGenerationTime();
                 // Seconds to the next energy point as mm:ss, for example 125.7 gives 02:05.
                 // Fractions are truncated, and zero shows an empty label.
-                uint min = (uint)(fSecond / 60);
-                uint sec = (uint)(fSecond % 60);
+                uint min = (uint)(fSecond / TimeHelper.SECOND_IN_MINUTE);
+                uint sec = (uint)(fSecond % TimeHelper.SECOND_IN_MINUTE);
 
                 if (min.Equals(0) && sec.Equals(0))
                 {

@@ -2237,8 +2237,8 @@ public class LevelSeletUI : MonoBehaviour
             // The refill time is split into whole minutes and seconds, and any fraction of a
             // second is dropped. For example, 125.7 seconds gives Min 2 and Sec 5, shown as
             // "02:05". Anything under one second shows as empty, the same as no timer.
-            uint Min = (uint)(fTime / 60);
-            uint Sec = (uint)(fTime % 60);
+            uint Min = (uint)(fTime / TimeHelper.SECOND_IN_MINUTE);
+            uint Sec = (uint)(fTime % TimeHelper.SECOND_IN_MINUTE);
             if (Min.Equals(0) && Sec.Equals(0))
             {
                 m_PlayerInfoTimeLabelUILabel.text = string.Empty;
