@@ -677,7 +677,7 @@ public class BaseDataManager : MonoBehaviour
         {
             UnityEngine.Object obj = null;
             m_UIDataObjects.TryGetValue(UIName, out obj);
-            return (UnityEngine.Object)obj;
+            return obj;
         }
 
         if (!m_UIDateRequests.ContainsKey(UIName))

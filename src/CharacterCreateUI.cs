@@ -485,18 +485,18 @@ public class CharacterCreateUI : MonoBehaviour
 		if (m_PlayerAnchorObject == null)
         {
 			//PlayerAnchorObject
-            m_PlayerAnchorObject = GameObject.Find("PlayerAnchor") as GameObject;
+            m_PlayerAnchorObject = GameObject.Find("PlayerAnchor");
         }
 
         if (m_PlayerPosAnchorObject == null)
         {
 			//放置玩家的位置
-            m_PlayerPosAnchorObject = GameObject.Find("PlayerPosAnchor") as GameObject;
+            m_PlayerPosAnchorObject = GameObject.Find("PlayerPosAnchor");
         }
 
         if (m_NameLabel == null)
         {
-            GameObject uiLabelObject = GameObject.Find("NameInput/Label") as GameObject;
+            GameObject uiLabelObject = GameObject.Find("NameInput/Label");
             if (uiLabelObject)
             {
                 m_NameLabel = uiLabelObject.GetComponent<UILabel>();
@@ -505,35 +505,35 @@ public class CharacterCreateUI : MonoBehaviour
 		
 		if(m_AttireValueLabel == null)
 		{
-			GameObject lableAttire = GameObject.Find("Attire/Value") as GameObject;
+			GameObject lableAttire = GameObject.Find("Attire/Value");
             if (lableAttire)
             	m_AttireValueLabel = lableAttire.GetComponent<UILabel>();
 		}
 		
 		if(m_FaceValueLabel == null)
 		{
-			GameObject lableAttire = GameObject.Find("Face/Value") as GameObject;
+			GameObject lableAttire = GameObject.Find("Face/Value");
             if (lableAttire)
             	m_FaceValueLabel = lableAttire.GetComponent<UILabel>();
 		}
 		
 		if(m_HairValueLabel == null)
 		{
-			GameObject lableAttire = GameObject.Find("Hair/Value") as GameObject;
+			GameObject lableAttire = GameObject.Find("Hair/Value");
             if (lableAttire)
             	m_HairValueLabel = lableAttire.GetComponent<UILabel>();
 		}
 		
 		if(m_HelmetValueLabel == null)
 		{
-			GameObject lableAttire = GameObject.Find("Helmet/Value") as GameObject;
+			GameObject lableAttire = GameObject.Find("Helmet/Value");
             if (lableAttire)
             	m_HelmetValueLabel = lableAttire.GetComponent<UILabel>();
 		}		
 		
 		if(m_WeaponValueLabel == null)
 		{		
-			GameObject lableAttire = GameObject.Find("Weapon/Value") as GameObject;
+			GameObject lableAttire = GameObject.Find("Weapon/Value");
 			if (lableAttire)
            		m_WeaponValueLabel = lableAttire.GetComponent<UILabel>();
 		}

@@ -17,7 +17,7 @@ public class DebugTown : MonoBehaviour
 
     private int     m_nQuickInputFlag;
 
-    private const int MAX_SHOW_LOG_BTN_TIMES = (int)10;
+    private const int MAX_SHOW_LOG_BTN_TIMES = 10;
 
     private int	m_nClickShowLogTimes = 0;
 	private bool m_bDebugEnableKeyControl = false;

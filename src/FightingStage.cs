@@ -1894,7 +1894,7 @@ public class FightingStage : IGameStage
 			{
 				if (m_PlayerAnchorObject.GetComponent("AvatarManage") == null)
 				{
-					m_PlayerAvatarManage = m_PlayerAnchorObject.AddComponent<AvatarManage>() as AvatarManage;  
+					m_PlayerAvatarManage = m_PlayerAnchorObject.AddComponent<AvatarManage>();  
 					m_PlayerEventPlayer = m_PlayerAnchorObject.AddComponent<AvatarEventPlayer>();
 				}
 

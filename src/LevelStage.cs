@@ -132,7 +132,7 @@ public class LevelStage : IGameStage
         {
             if (m_TownComponent != null)
             {
-                Entity _Entity = (Entity)m_TownComponent.GetPlayerEntity();
+                Entity _Entity = m_TownComponent.GetPlayerEntity();
 
                 if (_Entity != null)
                 {

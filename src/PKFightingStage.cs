@@ -120,10 +120,8 @@ public class PKFightingStage : IGameStage
 		
 		m_eEPKResult = EPKResult.EPKR_DRAW; 
 		
-		// The cast picks Unity's overloaded null check, which also treats a destroyed object as
-		// null.
-		if(null != (GameObject)m_PKFightingUIGameObject)
-			Game.CloseUI((GameObject)m_PKFightingUIGameObject);
+		if(null != m_PKFightingUIGameObject)
+			Game.CloseUI(m_PKFightingUIGameObject);
 		
 		// Leave is called before the reference is dropped, so the avatar is released rather than
 		// just forgotten.
@@ -149,8 +147,8 @@ public class PKFightingStage : IGameStage
 	/// </summary>
 	public void OnEnter()
 	{
-		if(null != (GameObject)m_PKFightingUIGameObject)
-			GameObject.Destroy((GameObject)m_PKFightingUIGameObject);
+		if(null != m_PKFightingUIGameObject)
+			GameObject.Destroy(m_PKFightingUIGameObject);
 		
 		// Release runs before the level load so that Init, on the following frames, sees null
 		// references and looks up the objects of the new scene.
@@ -401,9 +399,9 @@ public class PKFightingStage : IGameStage
 		
 		// The UI prefab is opened once. If it fails to open, the whole Init is retried on the next
 		// frame.
-		if(null == (GameObject)m_PKFightingUIGameObject)
+		if(null == m_PKFightingUIGameObject)
 			m_PKFightingUIGameObject = Game.OpenUI("Fighting1vs1UIPrefab", true);
-		if(null == (GameObject)m_PKFightingUIGameObject)
+		if(null == m_PKFightingUIGameObject)
 			return;
 		
 		if(null == m_PlayerAnchorObject)
@@ -469,7 +467,7 @@ public class PKFightingStage : IGameStage
 			
 			GameObject new_obj = (GameObject)UnityEngine.Object.Instantiate(obj);
 			
-			if(null != (GameObject)new_obj && null != new_obj.GetComponent<AudioSource>())
+			if(null != new_obj && null != new_obj.GetComponent<AudioSource>())
 			{
 				new_obj.transform.parent = m_FightingSound.transform;
 				new_obj.GetComponent<AudioSource>().loop = true;
@@ -481,7 +479,7 @@ public class PKFightingStage : IGameStage
 		{
 			m_EndSound = GameObject.Find("EndSound");
 			
-			if(null != (GameObject)m_EndSound && null != m_EndSound.GetComponent<AudioSource>())
+			if(null != m_EndSound && null != m_EndSound.GetComponent<AudioSource>())
 			{
 				m_EndSound.GetComponent<AudioSource>().Stop();
 			}	
@@ -1865,7 +1863,7 @@ public class PKFightingStage : IGameStage
 			{
 				for(int i = 0; i < m_Answers.Count; i++)
 				{
-					if(m_AnsLabel1.text == (string)m_Answers[i])
+					if(m_AnsLabel1.text == m_Answers[i])
 						return (i + 1);
 				}
 			}
@@ -1873,7 +1871,7 @@ public class PKFightingStage : IGameStage
 			{
 				for(int i = 0; i < m_Answers.Count; i++)
 				{
-					if(m_AnsLabel2.text == (string)m_Answers[i])
+					if(m_AnsLabel2.text == m_Answers[i])
 						return (i + 1);
 				}				
 			}
@@ -1881,7 +1879,7 @@ public class PKFightingStage : IGameStage
 			{
 				for(int i = 0; i < m_Answers.Count; i++)
 				{
-					if(m_AnsLabel3.text == (string)m_Answers[i])
+					if(m_AnsLabel3.text == m_Answers[i])
 						return (i + 1);
 				}				
 			}			
@@ -1889,7 +1887,7 @@ public class PKFightingStage : IGameStage
 			{
 				for(int i = 0; i < m_Answers.Count; i++)
 				{
-					if(m_AnsLabel4.text == (string)m_Answers[i])
+					if(m_AnsLabel4.text == m_Answers[i])
 						return (i + 1);
 				}				
 			}

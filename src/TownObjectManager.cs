@@ -98,7 +98,7 @@ public class TownObjectManager : MonoBehaviour {
     void CreateTownObject(int index)
     {
         string _ResourcesName = "TownSystem/TownObject";
-        Object _ResourcesObject = (Object)Resources.Load(_ResourcesName);
+        Object _ResourcesObject = Resources.Load(_ResourcesName);
         if (_ResourcesObject == null)
         {
             Debug.LogWarning("_ResourcesObject == null");

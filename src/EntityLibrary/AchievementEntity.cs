@@ -76,7 +76,7 @@ namespace EntityLibrary
         public static int GetPropertyIndexPlayerID() { return s_PropertyIndexPlayerID; }
 
         UInt64 m_PlayerID;
-        static int s_PropertyIndexPlayerID = (int)(0);
+        static int s_PropertyIndexPlayerID = 0;
 
     private static Peldevio.PropertyList s_PropertyList = new Peldevio.PropertyList();
     }

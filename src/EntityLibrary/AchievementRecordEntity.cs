@@ -272,16 +272,16 @@ namespace EntityLibrary
         /// <summary>
         /// Shared by all instances and filled once by UpdatePropertyIndex.
         /// </summary>
-        static int s_PropertyIndexPlayerID = (int)(0);
-        static int s_PropertyIndexRankACount = (int)(0);
-        static int s_PropertyIndexRankSCount = (int)(0);
-        static int s_PropertyIndexLastLoginDate = (int)(0);
-        static int s_PropertyIndexLoginDays = (int)(0);
-        static int s_PropertyIndexAchievementCount = (int)(0);
-        static int s_PropertyIndexWinCount = (int)(0);
-        static int s_PropertyIndexLoseCount = (int)(0);
-        static int s_PropertyIndexPKWinCount = (int)(0);
-        static int s_PropertyIndexBestPKRank = (int)(0);
+        static int s_PropertyIndexPlayerID = 0;
+        static int s_PropertyIndexRankACount = 0;
+        static int s_PropertyIndexRankSCount = 0;
+        static int s_PropertyIndexLastLoginDate = 0;
+        static int s_PropertyIndexLoginDays = 0;
+        static int s_PropertyIndexAchievementCount = 0;
+        static int s_PropertyIndexWinCount = 0;
+        static int s_PropertyIndexLoseCount = 0;
+        static int s_PropertyIndexPKWinCount = 0;
+        static int s_PropertyIndexBestPKRank = 0;
 
     private static Peldevio.PropertyList s_PropertyList = new Peldevio.PropertyList();
     }

@@ -167,18 +167,18 @@ namespace EntityLibrary
         public override bool OnDeserialize(Peldevio.MemoryStreamDecoder DataStream)
 		{
 			//解析属性
-			ID = (UInt32)(DataStream.DecodeUInt());
-			Name = (String)(DataStream.DecodeString());
-			Exposition = (String)(DataStream.DecodeString());
-			Icon1 = (String)(DataStream.DecodeString());
-			Icon2 = (String)(DataStream.DecodeString());
-			AchievementType = (UInt32)(DataStream.DecodeUInt());
-			Parameter1 = (UInt32)(DataStream.DecodeUInt());
-			Parameter2 = (UInt32)(DataStream.DecodeUInt());
-			Parameter3 = (UInt32)(DataStream.DecodeUInt());
-			RewardType = (UInt32)(DataStream.DecodeUInt());
-			RewardParameter1 = (UInt32)(DataStream.DecodeUInt());
-			RewardParameter2 = (UInt32)(DataStream.DecodeUInt());
+			ID = DataStream.DecodeUInt();
+			Name = DataStream.DecodeString();
+			Exposition = DataStream.DecodeString();
+			Icon1 = DataStream.DecodeString();
+			Icon2 = DataStream.DecodeString();
+			AchievementType = DataStream.DecodeUInt();
+			Parameter1 = DataStream.DecodeUInt();
+			Parameter2 = DataStream.DecodeUInt();
+			Parameter3 = DataStream.DecodeUInt();
+			RewardType = DataStream.DecodeUInt();
+			RewardParameter1 = DataStream.DecodeUInt();
+			RewardParameter2 = DataStream.DecodeUInt();
 			
 			return true;
 		}

@@ -63,9 +63,9 @@ namespace EntityLibrary
         public override bool OnDeserialize(Peldevio.MemoryStreamDecoder DataStream)
 		{
 			//解析属性
-			Index = (UInt32)(DataStream.DecodeUInt());
-			AttachName = (String)(DataStream.DecodeString());
-			BoneName = (String)(DataStream.DecodeString());
+			Index = DataStream.DecodeUInt();
+			AttachName = DataStream.DecodeString();
+			BoneName = DataStream.DecodeString();
 			
 			return true;
 		}

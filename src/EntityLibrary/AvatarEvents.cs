@@ -75,10 +75,10 @@ namespace EntityLibrary
         public override bool OnDeserialize(Peldevio.MemoryStreamDecoder DataStream)
 		{
 			//解析属性
-			Index = (UInt32)(DataStream.DecodeUInt());
-			AvatarName = (String)(DataStream.DecodeString());
-			EventName = (String)(DataStream.DecodeString());
-			EventData = (String)(DataStream.DecodeString());
+			Index = DataStream.DecodeUInt();
+			AvatarName = DataStream.DecodeString();
+			EventName = DataStream.DecodeString();
+			EventData = DataStream.DecodeString();
 			
 			return true;
 		}

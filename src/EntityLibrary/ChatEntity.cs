@@ -14,7 +14,7 @@ namespace EntityLibrary
         public ChatEntity()
         {
 			GameID = (byte)0;
-			PlayerName = (string)string.Empty;
+			PlayerName = string.Empty;
 		}
 
 		static private int	s_PropertyIndexGameID = 0;

@@ -10,9 +10,9 @@ namespace EntityLibrary
 	{
         public ChatNotifySendMessageFailEvent()
         {
-			ChannelName = (string)string.Empty;
-			ReceiverName = (string)string.Empty;
-			ChatString = (string)string.Empty;
+			ChannelName = string.Empty;
+			ReceiverName = string.Empty;
+			ChatString = string.Empty;
 		}
 
 		~ChatNotifySendMessageFailEvent()

@@ -11,7 +11,7 @@ namespace EntityLibrary
         public ChatRequestSubscribeChannelEvent()
         {
 			GameID = (byte)0;
-			ChannelName = (string)string.Empty;
+			ChannelName = string.Empty;
 		}
 
 		~ChatRequestSubscribeChannelEvent()

@@ -11,7 +11,7 @@ namespace EntityLibrary
         public ChatRequestUnsubscribeChannelEvent()
         {
 			GameID = (byte)0;
-			ChannelName = (string)string.Empty;
+			ChannelName = string.Empty;
 		}
 
 		~ChatRequestUnsubscribeChannelEvent()

@@ -10,7 +10,7 @@ namespace EntityLibrary
 	{
         public ChatRoomChatEvent()
         {
-			Text = (string)string.Empty;
+			Text = string.Empty;
 		}
 
 		~ChatRoomChatEvent()

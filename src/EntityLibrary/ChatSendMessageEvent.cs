@@ -8,10 +8,10 @@ namespace EntityLibrary
         public ChatSendMessageEvent()
         {
 			GameID = (byte)0;
-			SenderName = (string)string.Empty;
-			ChannelName = (string)string.Empty;
-			ReceiverName = (string)string.Empty;
-			ChatString = (string)string.Empty;
+			SenderName = string.Empty;
+			ChannelName = string.Empty;
+			ReceiverName = string.Empty;
+			ChatString = string.Empty;
 		}
 
 		~ChatSendMessageEvent()
