@@ -17,6 +17,17 @@ namespace Game.Tests
 
         static int PropertyIndex(PropertyList List, string Name) { return List.GetPropertyIndex(Name); }
 
+        /// <summary>Player 7's rank entity, created on the rank channel with ScoreRank 3.</summary>
+        static void SendRankPlayer(FakeGateway Server)
+        {
+            int ScoreRank = PropertyIndex(RankPlayerEntity.GetClassPropertyList(), "ScoreRank");
+            Server.SendEntityMessage(13, E =>
+            {
+                E.EncodeByte(0); E.EncodeUInt64(7); E.EncodeUShort((ushort)RankPlayerEntity.GetStaticClassID()); E.EncodeByte(0);
+                E.EncodeByte(1); E.EncodeByte((byte)ScoreRank); E.EncodeUInt(3);
+            });
+        }
+
         [Fact]
         public void RequestEventLeavesThroughConnectorInTheWireFraming()
         {
@@ -65,12 +76,7 @@ namespace Game.Tests
                 Server.Accept();
                 Server.ReadFrame();
 
-                int ScoreRank = PropertyIndex(RankPlayerEntity.GetClassPropertyList(), "ScoreRank");
-                Server.SendEntityMessage(13, E =>
-                {
-                    E.EncodeByte(0); E.EncodeUInt64(7); E.EncodeUShort((ushort)RankPlayerEntity.GetStaticClassID()); E.EncodeByte(0);
-                    E.EncodeByte(1); E.EncodeByte((byte)ScoreRank); E.EncodeUInt(3);
-                });
+                SendRankPlayer(Server);
                 RankNotifyRankingListEvent Evt = new RankNotifyRankingListEvent();
                 Evt.RankType = (byte)ERankType.ERT_PK_SCORE;
                 Evt.m_RankList.Add(new SRankInfo { PlayerID = 7, Name = "Ann", Scholarship = 2, Value1 = 90, Value2 = 1, Rank = 1 });
@@ -106,12 +112,7 @@ namespace Game.Tests
                 Cnt.Reconnect("127.0.0.1", Server.Port);
                 Server.Accept();
                 Server.ReadFrame();
-                int ScoreRank = PropertyIndex(RankPlayerEntity.GetClassPropertyList(), "ScoreRank");
-                Server.SendEntityMessage(13, E =>
-                {
-                    E.EncodeByte(0); E.EncodeUInt64(7); E.EncodeUShort((ushort)RankPlayerEntity.GetStaticClassID()); E.EncodeByte(0);
-                    E.EncodeByte(1); E.EncodeByte((byte)ScoreRank); E.EncodeUInt(3);
-                });
+                SendRankPlayer(Server);
                 FakeGateway.Pump(Cnt, () => Cnt.Rank.GetPlayerEntity() != null);
 
                 RankPlayerEntity Player = Cnt.Rank.GetPlayerEntity() as RankPlayerEntity;
