@@ -220,7 +220,7 @@ public class BuyCoinUI : UIScriptBase {
 		}
 		
 		// A purchase that would bring gold to uint.MaxValue or beyond is refused with a notice.
-		if( (long)_GetPlayerMoney() + (long)_Data.Money >= uint.MaxValue )
+		if( (long)_GetPlayerMoney() + _Data.Money >= uint.MaxValue )
 		{
 			CommonUIManager.GetInstance().AddMessageBoxQueue( MsgBoxUI.EFunctionType.EFT_NOTHING, 
 					MsgBoxUI.EMsgBoxStyle.EMBS_OK_CANCEL, 
