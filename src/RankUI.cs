@@ -544,11 +544,11 @@ public class RankUI : MonoBehaviour
 
         // 取得勇士玩家 Entity
         Peldevio.Entity _BaseEntity = m_RankComponent.GetPlayerEntity();
-        EntityLibrary.RankPlayerEntity _RankPlayerEntity = _BaseEntity.CastTo< EntityLibrary.RankPlayerEntity >();
+        EntityLibrary.RankPlayerEntity _RankPlayerEntity = null == _BaseEntity ? null : _BaseEntity.CastTo< EntityLibrary.RankPlayerEntity >();
         
         // 取得 Entity
         _BaseEntity = m_TownComponent.GetPlayerEntity(); // 取得玩家 Entity
-        EntityLibrary.TownPlayerEntity _TownPlayerEntity = _BaseEntity.CastTo< EntityLibrary.TownPlayerEntity >();
+        EntityLibrary.TownPlayerEntity _TownPlayerEntity = null == _BaseEntity ? null : _BaseEntity.CastTo< EntityLibrary.TownPlayerEntity >();
         
         if ( _RankPlayerEntity == null ||
             _TownPlayerEntity == null )
@@ -568,6 +568,8 @@ public class RankUI : MonoBehaviour
                     PeldevioDebug.Log( LOG_SCOPE, " CreateGrid, _TownPlayerEntity == null" );
                 }
             }
+
+            return;
         }
 
         // 設定自己的 Rank 資訊
