@@ -238,40 +238,39 @@ public class CommonMenuUI : MonoBehaviour
 				Peldevio.PeldevioDebug.Log(LOG_SCOP, "Init, m_MenuUIGameObject is null");
 				return ;
 			}
-			if(!UIPageBase.FindPanel(out m_MenuUIPanel, m_sPanelID))
-			{
-				// Any failed lookup returns with m_bInit still false, but m_MenuUIGameObject is
-				// already set. Later calls skip this whole block and mark init done without the
-				// missing references.
-				return ;
-			}
-			m_ClipViewPanel = GameObject.Find(m_sPanelID + m_sClipViewPanelID).GetComponent<UIPanel>();
-			if(null == m_ClipViewPanel)
-			{
-				Debug.LogError("CommonMenuUI Init: m_ClipViewPanel is null");
-				return ;
-			}
-			m_VScrollBar = GameObject.Find(m_sPanelID + m_sVScrollBarID).GetComponent<UIScrollBar>();
-			if(null == m_VScrollBar)
-			{
-				Debug.LogError("CommonMenuUI Init: m_VScrollBar is null");
-				return;
-			}
-			m_Grid = GameObject.Find(m_sGridID).GetComponent<UIGrid>();
-			if(null == m_Grid)
-			{
-				Debug.LogError("CommonMenuUI Init: m_Grid is null");
-				return ;
-			}
-			m_TitleTextPic = GameObject.Find(m_sTitleTextPicID).GetComponent<UISprite>();
-			if(null == m_TitleTextPic)
-			{
-				Debug.LogError("CommonMenuUI Init: m_TitleTextPic is null");
-				return ;
-			}
-			// The menu starts hidden; ShowMenuUI is the only path that opens it.
-			m_MenuUIGameObject.SetActive(false);
 		}
+		if(!UIPageBase.FindPanel(out m_MenuUIPanel, m_sPanelID))
+		{
+			// Any failed lookup returns with m_bInit still false; the next call, with the menu
+			// already opened, runs the lookups again.
+			return ;
+		}
+		m_ClipViewPanel = GameObject.Find(m_sPanelID + m_sClipViewPanelID).GetComponent<UIPanel>();
+		if(null == m_ClipViewPanel)
+		{
+			Debug.LogError("CommonMenuUI Init: m_ClipViewPanel is null");
+			return ;
+		}
+		m_VScrollBar = GameObject.Find(m_sPanelID + m_sVScrollBarID).GetComponent<UIScrollBar>();
+		if(null == m_VScrollBar)
+		{
+			Debug.LogError("CommonMenuUI Init: m_VScrollBar is null");
+			return;
+		}
+		m_Grid = GameObject.Find(m_sGridID).GetComponent<UIGrid>();
+		if(null == m_Grid)
+		{
+			Debug.LogError("CommonMenuUI Init: m_Grid is null");
+			return ;
+		}
+		m_TitleTextPic = GameObject.Find(m_sTitleTextPicID).GetComponent<UISprite>();
+		if(null == m_TitleTextPic)
+		{
+			Debug.LogError("CommonMenuUI Init: m_TitleTextPic is null");
+			return ;
+		}
+		// The menu starts hidden; ShowMenuUI is the only path that opens it.
+		m_MenuUIGameObject.SetActive(false);
 		m_bInit = true;
 	}
 	private void OnGUI()

@@ -141,8 +141,8 @@ public class SystemSettingUI : MonoBehaviour
     }
     /// <summary>
     /// Nothing is created while a level is loading. If any lookup fails, m_bInit stays false and
-    /// the next frame retries. Because m_MenuUIGameObject is already set by then, the component
-    /// lookups are skipped on the retry.
+    /// the next frame retries. The menu, already opened by then, is not opened again; the component
+    /// lookups run again.
     /// </summary>
     void Init()
     {
@@ -158,33 +158,33 @@ public class SystemSettingUI : MonoBehaviour
                 PeldevioDebug.Log(LOG_SCOP, "Init, m_MenuUIGameObject is null");
                 return;
             }
-            m_ClipViewPanel = GameObject.Find(m_sPanelID + m_sClipViewPanelID).GetComponent<UIPanel>();
-            if (null == m_ClipViewPanel)
-            {
-                Debug.LogError("SystemSettingUI Init: m_ClipViewPanel is null");
-                return;
-            }
-            m_VScrollBar = GameObject.Find(m_sPanelID + m_sVScrollBarID).GetComponent<UIScrollBar>();
-            if (null == m_VScrollBar)
-            {
-                Debug.LogError("SystemSettingUI Init: m_VScrollBar is null");
-                return;
-            }
-            m_Grid = GameObject.Find(m_sGridID).GetComponent<UIGrid>();
-            if (null == m_Grid)
-            {
-                Debug.LogError("SystemSettingUI Init: m_Grid is null");
-                return;
-            }
-            m_TitleTextPic = GameObject.Find(m_sTitleTextPicID).GetComponent<UISprite>();
-            if (null == m_TitleTextPic)
-            {
-                Debug.LogError("SystemSettingUI Init: m_TitleTextPic is null");
-                return;
-            }
-            // The menu starts hidden and only becomes visible through DelayShowMenuUI.
-            m_MenuUIGameObject.SetActive(false);
         }
+        m_ClipViewPanel = GameObject.Find(m_sPanelID + m_sClipViewPanelID).GetComponent<UIPanel>();
+        if (null == m_ClipViewPanel)
+        {
+            Debug.LogError("SystemSettingUI Init: m_ClipViewPanel is null");
+            return;
+        }
+        m_VScrollBar = GameObject.Find(m_sPanelID + m_sVScrollBarID).GetComponent<UIScrollBar>();
+        if (null == m_VScrollBar)
+        {
+            Debug.LogError("SystemSettingUI Init: m_VScrollBar is null");
+            return;
+        }
+        m_Grid = GameObject.Find(m_sGridID).GetComponent<UIGrid>();
+        if (null == m_Grid)
+        {
+            Debug.LogError("SystemSettingUI Init: m_Grid is null");
+            return;
+        }
+        m_TitleTextPic = GameObject.Find(m_sTitleTextPicID).GetComponent<UISprite>();
+        if (null == m_TitleTextPic)
+        {
+            Debug.LogError("SystemSettingUI Init: m_TitleTextPic is null");
+            return;
+        }
+        // The menu starts hidden and only becomes visible through DelayShowMenuUI.
+        m_MenuUIGameObject.SetActive(false);
         m_bInit = true;
     }
     void OnGUI()
