@@ -806,35 +806,35 @@ public class BaseDataManager : MonoBehaviour
     public float GetTableCurrentConfigProgress()
     {
         #region
-        return m_TableAssetbundlesAlreadyDownloaded / m_TableAssetbundlesDownloadedCount;
+        return 0 == m_TableAssetbundlesDownloadedCount ? 0.0f : m_TableAssetbundlesAlreadyDownloaded / m_TableAssetbundlesDownloadedCount;
         #endregion
     }
 
     public float GetMaterialCurrentConfigProgress()
     {
         #region
-        return m_MaterialAssetbundlesAlreadyDownloaded / m_MaterialAssetbundlesDownloadedCount;
+        return 0 == m_MaterialAssetbundlesDownloadedCount ? 0.0f : m_MaterialAssetbundlesAlreadyDownloaded / m_MaterialAssetbundlesDownloadedCount;
         #endregion
     }
 
     public float GetUICurrentConfigProgress()
     {
         #region
-        return m_UIAssetbundlesAlreadyDownloaded / m_UIAssetbundlesDownloadedCount;
+        return 0 == m_UIAssetbundlesDownloadedCount ? 0.0f : m_UIAssetbundlesAlreadyDownloaded / m_UIAssetbundlesDownloadedCount;
         #endregion	
     }
 
     public float GetFXCurrentConfigProgress()
     {
         #region
-        return m_FxAssetbundlesAlreadyDownloaded / m_FxAssetbundlesDownloadedCount;
+        return 0 == m_FxAssetbundlesDownloadedCount ? 0.0f : m_FxAssetbundlesAlreadyDownloaded / m_FxAssetbundlesDownloadedCount;
         #endregion
     }
 
     public float GetSoundCurrentConfigProgress()
     {
         #region
-        return m_SoundAssetbundlesAlreadyDownloaded / m_SoundAssetbundlesDownloadedCount;
+        return 0 == m_SoundAssetbundlesDownloadedCount ? 0.0f : m_SoundAssetbundlesAlreadyDownloaded / m_SoundAssetbundlesDownloadedCount;
         #endregion
     }
 
