@@ -81,12 +81,12 @@ public class LevelStorage : MonoBehaviour
 	/// <summary>
     /// 根據畫面解析度，將內部所有元素擺放成幾行
 	/// </summary>
-	public int m_MaxRows = 4;
+	public int m_MaxRows = 5;
 
 	/// <summary>
 	/// 根據畫面解析度，將內部所有元素擺放成幾列
 	/// </summary>
-	public int m_MaxColumns = 2;
+	public int m_MaxColumns = 3;
 
 	/// <summary>
 	/// 間格x (根據最大錯處，要鋪成這樣)
@@ -286,8 +286,8 @@ public class LevelStorage : MonoBehaviour
                 return;
             }
 
-            // The grid may hold fewer slots than ITEM_COUNT_PER_PAGE (8 with 4 rows and 2
-            // columns). Entries beyond the slot count abort the fill, and the trailing slots are
+            // The default 5 rows and 3 columns hold ITEM_COUNT_PER_PAGE slots; a grid set smaller
+            // holds fewer. Entries beyond the slot count abort the fill, and the trailing slots are
             // not hidden.
             if ( _nView < 0 || _nView >= _Slots.Length )
             {
